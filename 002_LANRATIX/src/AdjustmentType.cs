@@ -1,0 +1,5 @@
+public enum AdjustmentType
+{
+    Frequency = 0,
+    Volume = 1,
+}

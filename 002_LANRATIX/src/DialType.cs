@@ -1,0 +1,6 @@
+public enum DialType
+{
+    Knob = 0,
+    Lines = 1,
+    Blank = 2,
+}

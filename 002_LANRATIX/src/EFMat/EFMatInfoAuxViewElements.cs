@@ -1,0 +1,8 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMat {
+	public class EFMatInfoAuxViewElements : MonoBehaviour, ITaskViewElements {
+		public Transform container;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace EFMat {
+	public class EFMatML {
+	}
+}

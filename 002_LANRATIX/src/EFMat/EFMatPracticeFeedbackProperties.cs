@@ -1,0 +1,9 @@
+using TaskPattern;
+using UnityEngine;
+
+namespace EFMat {
+	public class EFMatPracticeFeedbackProperties : ITaskTrialFeedbackProperties {
+		public float duration;
+		public EFMatPracticeFeedbackViewElements viewElements;
+	}
+}

@@ -1,0 +1,8 @@
+using TaskPattern;
+
+namespace EFMat{
+	public class EFMatSplashTask : GeneralTask {
+		protected override void FinalizeLoggers () {
+		}
+	}
+}

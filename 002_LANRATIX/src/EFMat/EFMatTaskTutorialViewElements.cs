@@ -1,0 +1,10 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMat
+{
+    public class EFMatTaskTutorialViewElements : MonoBehaviour, ITaskViewElements
+    {
+        public Transform container;
+    }
+}

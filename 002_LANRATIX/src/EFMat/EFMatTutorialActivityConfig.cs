@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public class EFMatTutorialActivityConfig : EFMatUFOTaskIntroConfig
+    {
+        public EFMatTutorialViewElements tutorialViewElements;
+    }
+}

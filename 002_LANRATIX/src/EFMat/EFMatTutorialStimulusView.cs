@@ -1,0 +1,13 @@
+using TaskPattern;
+
+
+namespace EFMat{
+    /*
+        EFMatTutorialStimulusView
+
+        - View for the Tutorial Task/Activity.
+    */
+    public class EFMatTutorialStimulusView : GeneralTaskView {
+
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMat{
+	/*
+		EFMatTutorialTask.
+	 */
+	public class EFMatTutorialTask : GeneralTask, ITutorialTask {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EFMat
+{
+    public class EFmatUFOTaskIntroViewConfig : EFmatTaskIntroViewConfig
+    {
+        public MockTrialProvider mockTrialProvider;
+    }
+}

@@ -1,0 +1,6 @@
+namespace EFMat{
+	public class MockTrialActivityConfig : EFMatTroActivityConfig{
+		public MockTrialProvider mockTrialProvider;
+        public EFMatInfoViewConfig infoViewConfig;
+    }
+}

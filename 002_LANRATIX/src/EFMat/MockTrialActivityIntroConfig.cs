@@ -1,0 +1,10 @@
+namespace EFMat{
+	/*
+		MockTrialActivityIntroConfig holds the properties for this intro.
+	 */
+	public class MockTrialActivityIntroConfig : EFMatUFOActivityIntroConfig{
+		public MockTrialProvider mockTrialProvider;
+		public MockTrialActivityProvider activityProvider;
+		public EFMatInfoViewConfig infoViewConfig;
+	}
+}

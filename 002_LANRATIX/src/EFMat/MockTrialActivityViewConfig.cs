@@ -1,0 +1,5 @@
+namespace EFMat{
+	public class MockTrialActivityViewConfig : EFMatTroActivityViewConfig{
+        public EFMatInfoViewConfig infoViewConfig;
+    }
+}

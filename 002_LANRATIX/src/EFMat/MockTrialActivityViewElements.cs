@@ -1,0 +1,6 @@
+namespace EFMat{
+    public class MockTrialActivityViewElements : EFMatTroActivityViewElements{
+        public EFMatInfoViewElements infoViewElements;
+		public EFMatBubbleInfoViewElements bubbleInfoViewElements;
+	}
+}

@@ -1,0 +1,4 @@
+namespace EFMat{
+	public class MockTrialActivityViewProvider {
+	}
+}

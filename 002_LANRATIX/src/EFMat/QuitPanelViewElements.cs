@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using UnityEngine.UI;
+
+namespace EFMat
+{
+    public class QuitPanelViewElements : MonoBehaviour
+    {
+        // elements
+        public Button btnQuit;
+    }
+}

@@ -1,0 +1,14 @@
+using LightJson;
+using RALNOFEN.IO;
+
+
+namespace EFMatCancellation
+{
+    public class EFMatCancellationActionLogger
+    {
+    }
+
+    public class EFMatCancellationActionLoggerRecord
+    {
+    }
+}

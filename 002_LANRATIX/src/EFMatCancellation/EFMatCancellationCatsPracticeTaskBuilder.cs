@@ -1,0 +1,49 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatCancellation
+{
+    public class EFMatCancellationCatsPracticeTaskBuilder : EFMatCancellationPracticeTaskBuilder
+    {
+        public override ITask BuildTask()
+        {
+            _taskConfig.stimType = EFMatCancellationTaskConfig.StimType.Cats;
+
+            return base.BuildTask();
+        }
+
+        protected override EFMatCancellationDataset UseDataset(EFMatCancellationDataSource dataSource)
+        {
+            return dataSource.DatasetWithKey("catsPractice");
+        }
+
+        protected override ITaskActivityConfig UseTaskIntroConfig()
+        {
+            return new EFMat.MockTrialActivityIntroConfig()
+            {
+                infoViewConfig = new EFMatCancellationInfoViewConfig()
+                {
+                    title = "Your turn to practice.",
+                    body = "From left to right, tap on the matching cats.",
+                    buttonLabel = "",
+                    isDog = false,
+                    isCat = true,
+                    helpTest = "Select cats like this",
+                },
+                waitForClickToBegin = false,
+
+                autoPlayDelay = 0f,
+
+                activityControlsUFO = true,
+
+                activityViewElements = _viewElements.mockTrialIntroViewElements,
+                mockTrialProvider = new EFMatCancellationMockTrialProvider()
+                .SetViewElements(_viewElements.mockTrialViewElements)
+                .SetConfig(new EFMatCancellationMockTrialViewConfig { mockTrialType = EFMatCancellationMockTrialViewConfig.MockTrialType.Cats }),
+                activityProvider = new EFMatCancellationMockTrialActivityProvider()
+                .SelectActivityID("mock")
+            };
+        }
+    }
+
+}

@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace EFMatCancellation
+{
+	public class EFMatCancellationFeedbackProperties : ITaskTrialFeedbackProperties
+	{
+		public float duration;
+        public bool isCorrect;
+	}
+}

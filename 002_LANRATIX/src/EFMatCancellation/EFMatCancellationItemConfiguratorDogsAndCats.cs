@@ -1,0 +1,9 @@
+using RALNOFEN.DataStructures.Generic;
+
+namespace EFMatCancellation
+{
+	public class EFMatCancellationItemConfiguratorDogsAndCats : EFMatCancellationItemConfigurator
+	{
+		
+	}
+}

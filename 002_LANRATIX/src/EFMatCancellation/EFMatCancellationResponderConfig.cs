@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace EFMatCancellation
+{
+    public class EFMatCancellationResponderConfig : GeneralTaskResponderConfig
+    {
+        // Behaviors
+        public bool canTimeout;
+    }
+}

@@ -1,0 +1,6 @@
+namespace EFMatCancellation
+{
+	public class EFMatCancellationStimulusItemTiming
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using RALNOFEN.Audio;
+
+namespace EFMatCancellation
+{
+	public class EFMatCancellationStimulusSetItemGameObject : IEFMatCancellationStimulusSetItem
+	{
+		public GameObject gameObject;
+	}
+}

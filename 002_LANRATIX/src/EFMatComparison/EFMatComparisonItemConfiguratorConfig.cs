@@ -1,0 +1,10 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatComparison
+{
+    public class EFMatComparisonItemConfiguratorConfig : ITaskItemConfiguratorConfig
+    {
+        public EFMatComparisonDataset dataset;
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace EFMatComparison
+{
+    public class EFMatComparisonItemLayout
+    {
+        public virtual void LayoutItems(List<Transform> items)
+        {
+
+        }
+    }
+}

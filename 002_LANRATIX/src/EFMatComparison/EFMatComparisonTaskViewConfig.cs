@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatComparison
+{
+    public class EFMatComparisonTaskViewConfig : ITaskViewConfig
+    {
+        public bool includeProgess;
+    }
+}

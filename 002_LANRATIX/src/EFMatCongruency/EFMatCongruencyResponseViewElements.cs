@@ -1,0 +1,10 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatCongruency
+{
+public class EFMatCongruencyResponseViewElements : GeneralTaskResponseViewElements
+{
+    
+}
+}

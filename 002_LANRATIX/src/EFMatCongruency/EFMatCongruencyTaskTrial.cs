@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using TaskPattern;
+
+namespace EFMatCongruency
+{
+/// Pure trial data.
+public class EFMatCongruencyTaskTrial : GeneralTaskTrial
+{
+
+}
+}

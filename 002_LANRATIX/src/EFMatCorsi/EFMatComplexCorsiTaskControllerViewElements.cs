@@ -1,0 +1,9 @@
+using EFMatCongruency;
+
+namespace EFMatCorsi
+{
+    public class EFMatComplexCorsiTaskControllerViewElements : EFMatCorsiTaskControllerViewElements
+    {
+        public EFMatCongruencyTaskControllerViewElements distractorTaskViewElements;
+    }
+}

@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace EFMatCorsi
+{
+    public class EFMatCorsiFeedbackProperties: ITaskTrialFeedbackProperties
+    {
+        public float duration;
+        public bool isCorrect;
+    }
+}

@@ -1,0 +1,10 @@
+using RALNOFEN.Utility;
+using TaskPattern;
+
+namespace EFMatCorsi
+{
+    public class EFMatCorsiItemConfiguratorConfig : ITaskItemConfiguratorConfig
+    {
+        public EFMatCorsiDataset dataset;
+    }
+}

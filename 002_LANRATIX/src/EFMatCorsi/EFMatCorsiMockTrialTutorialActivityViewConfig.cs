@@ -1,0 +1,9 @@
+using EFMat;
+
+namespace EFMatCorsi
+{
+	public class EFMatCorsiMockTrialTutorialActivityViewConfig : MockTrialActivityViewConfig
+	{
+		public bool isComplex = false;
+	}
+}

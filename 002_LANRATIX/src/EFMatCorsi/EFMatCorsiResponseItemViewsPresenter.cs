@@ -1,0 +1,8 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatCorsi {
+public class EFMatCorsiResponseItemViewsPresenter {
+}
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EFMatCorsi
+{
+    public class EFMatCorsiStimulusSetItemGameObject : IEFMatCorsiStimulusSetItem
+    {
+        public GameObject gameObject;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EFMatCorsi
+{
+    public class EFMatCorsiStimulusSetItemSprite : IEFMatCorsiStimulusSetItem
+    {
+        public Sprite sprite;
+    }
+}

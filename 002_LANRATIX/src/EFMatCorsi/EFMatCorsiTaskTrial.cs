@@ -1,0 +1,6 @@
+namespace EFMatCorsi
+{
+    public class EFMatCorsiTaskTrial : TaskPattern.GeneralTaskTrial
+    {
+    }
+}

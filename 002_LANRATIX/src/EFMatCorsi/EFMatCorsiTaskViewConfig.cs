@@ -1,0 +1,8 @@
+using TaskPattern;
+
+namespace EFMatCorsi
+{
+    public class EFMatCorsiTaskViewConfig : ITaskViewConfig
+    {
+    }
+}

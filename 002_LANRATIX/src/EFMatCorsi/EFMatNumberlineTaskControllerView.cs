@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatCorsi
+{
+    public class EFMatNumberlineTaskControllerView : GeneralTaskView
+    {
+        private EFMatCorsiTaskControllerViewElements _elements => Elements as EFMatCorsiTaskControllerViewElements;
+    }
+}

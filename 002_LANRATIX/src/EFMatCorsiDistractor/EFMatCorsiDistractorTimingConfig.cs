@@ -1,0 +1,9 @@
+using EFMatCongruency;
+
+namespace EFMatCorsiDistractor
+{
+    public class EFMatCorsiDistractorTimingConfig : EFMatCongruencyTimingConfig
+    {
+        public float preTaskTime = .5f; 
+    }
+}

@@ -1,0 +1,12 @@
+using EFMat;
+
+namespace EFMatCountermanding
+{
+    public class EFMatCountermandingPracticeMixedTask : EFMatCountermandingPracticeTask
+    {
+        protected override bool FailedPractice()
+        {
+            return PracticeMissCount() >= _taskConfig.numMixedPracticeMinCorrect;
+        }
+    }
+}

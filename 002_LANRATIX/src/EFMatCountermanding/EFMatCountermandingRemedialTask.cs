@@ -1,0 +1,12 @@
+using TaskPattern;
+
+namespace EFMatCountermanding
+{
+    public class EFMatCountermandingRemedialTask : EFMatCountermandingPracticeTask, IRemedialTask
+    {
+        protected override bool FailedPractice()
+        {
+            return false;
+        }
+    }
+}

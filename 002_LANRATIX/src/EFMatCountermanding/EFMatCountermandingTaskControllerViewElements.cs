@@ -1,0 +1,11 @@
+using EFMat;
+using EFMatCongruency;
+using UnityEngine;
+
+namespace EFMatCountermanding {
+  public class EFMatCountermandingTaskControllerViewElements : EFMatCongruencyTaskControllerViewElements {
+    public MockTrialActivityViewElements mockTrialCongruentTutorialViewElements;
+    public MockTrialActivityViewElements mockTrialIcongruentTutorialViewElements;
+    public MockTrialActivityViewElements mockTrialMixedTutorialViewElements;
+  }
+}

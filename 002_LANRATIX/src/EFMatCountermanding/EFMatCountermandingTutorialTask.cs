@@ -1,0 +1,11 @@
+using EFMat;
+
+namespace EFMatCountermanding
+{
+    public class EFMatCountermandingTutorialTask : EFMatTutorialTask
+    {
+        protected override void FinalizeLoggers()
+        {
+        }
+    }
+}

@@ -1,0 +1,124 @@
+using RALNOFEN.Scripting;
+using EFMat;
+using EFMatCountermanding;
+using EFMatCongruency;
+using Stimuli;
+using UnityEngine;
+
+public class EFMatCountermandingTaskModePanel : EFMatCongruencyTaskModePanel
+{
+    protected override EFMatGeneralTaskController CreateController()
+    {
+        return new EFMatCountermandingController().Configure(new EFMatCongruencyTaskControllerConfig
+        {
+            viewElements = controllerViewElements,
+            taskConfg = CreateTaskConfig()
+        }) as EFMatCountermandingController;
+    }
+
+    private EFMatCongruencyTaskConfig CreateTaskConfig()
+    {
+        if (baseStageInfo is EFMatCountermandingTaskStageInfo codeSubstitutionTaskInfo)
+        {
+            return new EFMatCongruencyTaskConfig
+            {
+                taskOnly = codeSubstitutionTaskInfo.TaskOnly,
+                enableTargetTutorial = codeSubstitutionTaskInfo.EnableTargetTutorial,
+                enableTargetPractice = codeSubstitutionTaskInfo.EnableTargetPractice,
+                enableTargetRemedial = codeSubstitutionTaskInfo.EnableTargetRemedial,            
+                enableTargetAssessment = codeSubstitutionTaskInfo.EnableTargetAssessment,
+                enableNonTargetTutorial = codeSubstitutionTaskInfo.EnableNonTargetTutorial,
+                enableNonTargetPractice = codeSubstitutionTaskInfo.EnableNonTargetPractice,
+                enableNonTargetRemedial = codeSubstitutionTaskInfo.EnableNonTargetRemedial,            
+                enableNonTargetAssessment = codeSubstitutionTaskInfo.EnableNonTargetAssessment,
+                enableMixedTutorial = codeSubstitutionTaskInfo.EnableMixedTutorial,
+                enableMixedPractice = codeSubstitutionTaskInfo.EnableMixedPractice,
+                enableMixedRemedial = codeSubstitutionTaskInfo.EnableMixedRemedial,
+                LoggingMeta = _loggingMeta,
+                stimType = EFMatCongruencyDatasetItem.StimType.Shapes,
+                TimingConfig = new EFMatCongruencyTimingConfig
+                {
+                    responseTime = (float)codeSubstitutionTaskInfo.ResponseTime,
+                    itiTime = (float)codeSubstitutionTaskInfo.ITITime,
+                    feedbackTime = (float)codeSubstitutionTaskInfo.FeedbackTime,
+                },
+                cueTime = 0.5f,
+                practiceRoundsPerStim = 1,
+                assessmentRoundsPerStim = 16,
+                usingJitter = true,
+                skipEndScreen = true,
+                numPracticeMinCorrect = codeSubstitutionTaskInfo.NumPracticeMinCorrect,
+                numMixedPracticeMinCorrect = codeSubstitutionTaskInfo.NumMixedPracticeMinCorrect,
+                numPracticeRoundsEachSide = codeSubstitutionTaskInfo.NumPracticeRoundsEachSide,
+                numTrainingRoundsEachSide = codeSubstitutionTaskInfo.NumTrainingRoundsEachSide,
+                numMixedPracticeLeftTargetRounds = codeSubstitutionTaskInfo.NumMixedPracticeLeftTargetRounds,
+                numMixedPracticeRightTargetRounds = codeSubstitutionTaskInfo.NumMixedPracticeRightTargetRounds,
+                numMixedPracticeLeftNonTargetRounds = codeSubstitutionTaskInfo.NumMixedPracticeLeftNonTargetRounds,
+                numMixedPracticeRightNonTargetRounds = codeSubstitutionTaskInfo.NumMixedPracticeRightNonTargetRounds,
+                numMixedLeftTargetRounds = codeSubstitutionTaskInfo.NumMixedLeftTargetRounds,
+                numMixedRightTargetRounds = codeSubstitutionTaskInfo.NumMixedRightTargetRounds,
+                numMixedLeftNonTargetRounds = codeSubstitutionTaskInfo.NumMixedLeftNonTargetRounds,
+                numMixedRightNonTargetRounds = codeSubstitutionTaskInfo.NumMixedRightNonTargetRounds,
+            };
+        }
+        return CreateDefaultTaskConfig();
+    }
+
+    private EFMatCongruencyTaskConfig CreateDefaultTaskConfig()
+    {
+        return new EFMatCongruencyTaskConfig
+        {
+            taskOnly = false,
+            enableTargetTutorial = true,
+            enableTargetPractice = true,
+            enableTargetRemedial = true,            
+            enableTargetAssessment = true,
+            enableNonTargetTutorial = true,
+            enableNonTargetPractice = true,
+            enableNonTargetRemedial = true,            
+            enableNonTargetAssessment = true,
+            enableMixedTutorial = true,
+            enableMixedPractice = true,
+            enableMixedRemedial = true,
+            LoggingMeta = _loggingMeta,
+            stimType = EFMatCongruencyDatasetItem.StimType.Shapes,
+            TimingConfig = new EFMatCongruencyTimingConfig
+            {
+                stimDisplayTime = 1.0f,
+                responseTime = 15.0f,
+                feedbackTime = 1.5f,
+            },
+            cueTime = 0.5f,
+            practiceRoundsPerStim = 1,
+            assessmentRoundsPerStim = 16,
+            usingJitter = true,
+            skipEndScreen = true,
+            numPracticeMinCorrect = 2,
+            numMixedPracticeMinCorrect = 3,
+            numPracticeRoundsEachSide = 2,
+            numTrainingRoundsEachSide = 6,
+            numMixedPracticeLeftTargetRounds = 1,
+            numMixedPracticeRightTargetRounds = 1,
+            numMixedPracticeLeftNonTargetRounds = 1,
+            numMixedPracticeRightNonTargetRounds = 1,
+            numMixedLeftTargetRounds = 12,
+            numMixedRightTargetRounds = 12,
+            numMixedLeftNonTargetRounds = 12,
+            numMixedRightNonTargetRounds = 12
+        };       
+    }
+
+    public void BeginTask(EFMatCountermandingTaskStageInfo baseStageInfo, GlobalRuntimeContext scriptContext)
+    {
+        Debug.Log("[EFMatCountermandingTaskModePanel] BeginTask\n");
+
+        _loggingMeta = new EFMatLoggingMeta
+        {
+            serializedBatteryStageInfo = baseStageInfo.Serialize(),
+            serializedScriptingContext = scriptContext.Serialize()
+        };
+
+        BeginEFMatTask(baseStageInfo, scriptContext);
+        ShowQuitPanel();
+    }
+}

@@ -1,0 +1,10 @@
+using EFMatCongruency;
+using UnityEngine;
+
+namespace EFMatFlanker
+{
+    public class EFMatFlankerResponderOutput : EFMatCongruencyResponderOutput
+    {
+        public int tappedIndex;
+    }
+}

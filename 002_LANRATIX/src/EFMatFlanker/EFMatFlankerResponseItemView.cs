@@ -1,0 +1,10 @@
+using TaskPattern;
+using UnityEngine;
+
+namespace EFMatFlanker
+{
+    public class EFMatFlankerResponseItemView : GeneralTaskView
+    {
+        
+    }
+}

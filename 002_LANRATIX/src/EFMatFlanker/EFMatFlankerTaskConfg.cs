@@ -1,0 +1,10 @@
+using EFMatCongruency;
+using UnityEngine;
+
+namespace EFMatFlanker
+{
+    public class EFMatFlankerTaskConfg : EFMatCongruencyTaskConfig
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using TaskPattern;
+
+namespace EFMatFluency
+{
+	public class EFMatFluencyDataSourceConfig : ITaskDataSourceConfig
+	{
+		public bool   randomSetFirst;
+	    public EFMatFluencyTaskConfig.FluencyDatasetList datasetList;
+		public double durationPerSet = 10;
+	}
+}

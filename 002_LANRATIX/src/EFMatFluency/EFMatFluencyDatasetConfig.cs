@@ -1,0 +1,7 @@
+namespace EFMatFluency
+{
+    public class EFMatFluencyDatasetConfig
+    {
+        public int numTrials;
+    }
+}

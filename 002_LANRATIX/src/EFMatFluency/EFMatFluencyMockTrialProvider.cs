@@ -1,0 +1,18 @@
+using EFMat;
+using UnityEngine;
+
+namespace EFMatFluency
+{
+    public class EFMatFluencyMockTrialProvider : MockTrialProvider
+    {
+        protected override void CreateView()
+        {
+            Debug.Log("[EFMatFluencyMockTrialProvider] CreateView\n");
+            if (View == null)
+            {
+                EFMatMockTrialView view = new EFMatFluencyMockTrialView();
+                View = view;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatFluency 
+{
+    public class EFMatFluencyResponderConfig : GeneralTaskResponderConfig 
+    {
+        public EFMatFluencyTimingConfig timingConfig;
+    }
+}

@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatFluency
+{
+  public class EFMatFluencyResponseInputViewConfig : ITaskViewConfig
+  {
+    public string labelText;
+  }
+}

@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace EFMatFluency
+{
+  public class EFMatFluencyResponseItemViewConfig : ITaskViewConfig
+  {
+    public int num;
+    public bool isActive;
+  }
+}

@@ -1,0 +1,11 @@
+using ResponderCue;
+using TaskPattern;
+
+namespace EFMatFluency 
+{
+    public class EFMatFluencyResponseViewConfig : ITaskViewConfig 
+    {
+        public EFMatFluencyTimingConfig timingConfig;
+        public EFMatFluencyItemConfig itemConfig;
+    }
+}

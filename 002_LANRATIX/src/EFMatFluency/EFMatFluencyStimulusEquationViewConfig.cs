@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Animations;
+
+using TaskPattern;
+
+namespace EFMatFluency
+{
+  public class EFMatFluencyStimulusEquationViewConfig : ITaskViewConfig
+  {
+    public EFMatFluencyItemConfig itemConfig;
+  }
+}

@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace EFMatFluency
+{
+  public class EFMatFluencyStimulusNumberItemViewConfig : ITaskViewConfig
+  {
+    public int sequenceIndex;
+    public string labelText;
+  }
+}

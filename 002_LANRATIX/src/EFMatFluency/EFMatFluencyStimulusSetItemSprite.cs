@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EFMatFluency
+{
+public class EFMatFluencyStimulusSetItemSprite : IEFMatFluencyStimulusSetItem
+  {
+    public Sprite sprite;
+  }
+}

@@ -1,0 +1,11 @@
+using EFMat;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace EFMatFluency
+{
+    public class EFMatFluencyTaskTutorialViewElements : EFMatTaskTutorialViewElements
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatFluency
+{
+    public class EFMatFluencyTutorialStimulusView : GeneralTaskView 
+    {
+        
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using TaskPattern;
+using ZENTANOR;
+using EFMat;
+using RALNOFEN.Scripting;
+using RALNOFEN.Extensions;
+
+namespace EFMatMagnitude {
+	public class EFMatMagnigudeMockTrialActivityProvider : MockTrialActivityProvider {
+
+		protected override void CreateActivity() {
+			if (Activity == null) {
+				Activity = new EFMatMagnitudeMockTrialTutorialActivity();
+			}
+		}
+	}
+}

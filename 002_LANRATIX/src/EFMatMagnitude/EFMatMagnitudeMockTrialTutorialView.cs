@@ -1,0 +1,4 @@
+namespace EFMatMagnitude {
+	public class EFMatMagnitudeMockTrialTutorialView {
+	}
+}

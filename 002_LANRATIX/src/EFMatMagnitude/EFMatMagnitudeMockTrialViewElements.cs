@@ -1,0 +1,9 @@
+using EFMat;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace EFMatMagnitude {
+	public class EFMatMagnitudeMockTrialViewElements : EFMatMockTrialViewElements {
+		public EFMatMagnitudeStimulusViewElements	stimulusViewElements;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using TaskPattern;
+using EFMatComparison;
+
+namespace EFMatMagnitude
+{
+    public class EFMatMagnitudeResponderConfig : GeneralTaskResponderConfig
+    {
+        public EFMatComparisonTimingConfig timingConfig;
+    }
+}

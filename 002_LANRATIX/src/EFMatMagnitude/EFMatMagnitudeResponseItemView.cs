@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatMagnitude
+{
+    public class EFMatMagnitudeResponseItemView : GeneralTaskView
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using TaskPattern;
+
+namespace EFMatMagnitude
+{
+    public class EFMatMagnitudeResponseItemViewConfig : ITaskViewConfig
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using EFMatComparison;
+using TaskPattern;
+
+namespace EFMatMagnitude
+{
+    public class EFMatMagnitudeStimulusItemViewConfig : ITaskViewConfig
+    {
+        public EFMatComparisonItemConfig itemConfig;
+    }
+}

@@ -1,0 +1,8 @@
+using EFMatComparison;
+
+namespace EFMatMagnitude
+{
+    public class EFMatMagnitudeTaskViewConfig : EFMatComparisonTaskViewConfig
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using EFMat;
+using EFMatComparison;
+
+namespace EFMatMagnitude {
+	public class EFMatMagnitudeTaskViewElements : EFMatComparisonTaskViewElements {
+	}
+}

@@ -1,0 +1,9 @@
+using EFMatComparison;
+
+namespace EFMatMagnitude
+{
+    public class EFMatMagnitudeTimingConfig : EFMatComparisonTimingConfig
+    {
+
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatNumberLine {
+	public class EFMatNumberLineRemedialTask : EFMatNumberLinePracticeTask, IRemedialTask {
+
+		protected override bool FailedPractice() {
+			return false;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatNumberLine {
+  public class EFMatNumberLineResponseItemView {
+		public EFMatNumberLineResponseItemView() {
+		}
+	}
+}

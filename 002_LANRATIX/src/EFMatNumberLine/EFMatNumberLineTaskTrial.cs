@@ -1,0 +1,9 @@
+using TaskPattern;
+using UnityEngine;
+
+namespace EFMatNumberLine
+{
+    public class EFMatNumberLineTaskTrial : GeneralTaskTrial
+    {
+    }
+}

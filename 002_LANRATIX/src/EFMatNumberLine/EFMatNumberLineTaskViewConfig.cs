@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace EFMatNumberLine
+{
+    public class EFMatNumberLineTaskViewConfig : ITaskViewConfig
+    {
+        public bool includeProgess;
+    }
+}

@@ -1,0 +1,10 @@
+using Stacks;
+using UnityEngine;
+
+namespace EFMatNumberLine
+{
+    public class NumberLineControllerViewElements : MonoBehaviour
+    {
+        public NumberLineEngine tempTaskEngine;
+    }
+}

@@ -1,0 +1,13 @@
+using TaskPattern;
+using UnityEngine;
+
+namespace EFMatPasat
+{
+    public class EFMatPasatResponseViewConfig
+    : ITaskViewConfig
+    {
+        public EFMatPasatTimingConfig timingConfig;
+
+        public EFMatPasatItemConfig itemConfig;
+    }
+}

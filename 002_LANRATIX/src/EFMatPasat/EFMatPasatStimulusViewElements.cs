@@ -1,0 +1,11 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatPasat
+{
+	public class EFMatPasatStimulusViewElements : MonoBehaviour, ITaskViewElements
+	{
+        public Transform container;
+        public EFMatPasatStimulusEquationViewElements equationViewElements;
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatPasat {
+    public class EFMatPasatTaskTrial : GeneralTaskTrial {}
+}

@@ -1,0 +1,10 @@
+using TaskPattern;
+using UnityEngine;
+
+namespace EFMatPasat
+{
+	public class EFMatPasatTaskTutorialViewConfig
+	: ITaskViewConfig
+	{
+	}
+}

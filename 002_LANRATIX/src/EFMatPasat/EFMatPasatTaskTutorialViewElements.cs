@@ -1,0 +1,10 @@
+using UnityEngine;
+using EFMat;
+
+namespace EFMatPasat
+{
+	public class EFMatPasatTaskTutorialViewElements
+	: EFMatTaskTutorialViewElements
+	{
+	}
+}

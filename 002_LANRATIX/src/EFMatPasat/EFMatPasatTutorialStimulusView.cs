@@ -1,0 +1,10 @@
+using UnityEngine;
+using EFMat;
+using TaskPattern;
+
+namespace EFMatPasat
+{
+    public class EFMatPasatTutorialStimulusView : GeneralTaskView
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using EFMat;
+
+namespace EFMatPasat
+{
+    public class EFMatPasatTutorialViewElements : EFMatTutorialViewElements
+    {
+    }
+}

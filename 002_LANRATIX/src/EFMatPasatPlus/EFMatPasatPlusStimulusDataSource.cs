@@ -1,0 +1,9 @@
+namespace EFMatPasatPlus
+{
+	public class EFMatPasatPlusStimulusDataSource : TaskPattern.ITaskDataSource
+	{
+		public void Configure(TaskPattern.ITaskDataSourceConfig config)
+		{
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace EFMatPasatPlus
+{
+	public class EFMatPasatPlusStimulusDataSourceConfig : TaskPattern.ITaskDataSourceConfig
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace EFMatPasatPlus
+{
+	public class EFMatPasatPlusStimulusViewConfig : TaskPattern.ITaskViewConfig
+	{
+	}
+}

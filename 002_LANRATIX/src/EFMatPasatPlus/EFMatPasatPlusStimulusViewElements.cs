@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace EFMatPasatPlus
+{
+	public class EFMatPasatPlusStimulusViewElements : MonoBehaviour, TaskPattern.ITaskViewElements
+	{
+		public Transform container;
+	}
+}

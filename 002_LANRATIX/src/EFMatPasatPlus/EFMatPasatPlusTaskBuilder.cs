@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace EFMatPasatPlus
+{
+	public class EFMatPasatPlusTaskBuilder : TaskPattern.GeneralTaskBuilder
+	{
+	}
+}

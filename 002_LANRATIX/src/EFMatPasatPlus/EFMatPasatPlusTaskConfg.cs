@@ -1,0 +1,9 @@
+namespace EFMatPasatPlus
+{
+	using TaskPattern;
+
+	public class EFMatPasatPlusTaskConfg : ITaskConfig
+	{
+		public EFMatPasatPlusStimulusDataSourceConfig stimulusDataSourceConfig;
+	}
+}

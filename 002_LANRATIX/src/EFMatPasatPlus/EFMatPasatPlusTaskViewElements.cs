@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace EFMatPasatPlus
+{
+	public class EFMatPasatPlusTaskViewElements : MonoBehaviour, TaskPattern.ITaskViewElements
+	{
+		public Transform container;
+		
+	}
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+using EFMatCongruency;
+
+namespace EFMatRuleSwitch {
+	public class EFMatRuleSwitchDatasetMixedPractice : EFMatRuleSwitchDataset {
+		public override EFMatRuleSwitchDataset CreateTrials(double preTaskTime) {
+			DatasetId = "mixed_practice";
+			PreTaskTime = preTaskTime;
+			Trials = new List<EFMatCongruencyDatasetItem>();
+			Trials.Add(CreateTrial(EFMatCongruencyDatasetItem.ProblemType.Shape, EFMatCongruencyDatasetItem.StimShape.Square, EFMatCongruencyDatasetItem.StimColor.Red));
+			Trials.Add(CreateTrial(EFMatCongruencyDatasetItem.ProblemType.Shape, EFMatCongruencyDatasetItem.StimShape.Circle, EFMatCongruencyDatasetItem.StimColor.Blue));
+			Trials.Add(CreateTrial(EFMatCongruencyDatasetItem.ProblemType.Color, EFMatCongruencyDatasetItem.StimShape.Circle, EFMatCongruencyDatasetItem.StimColor.Red));
+			Trials.Add(CreateTrial(EFMatCongruencyDatasetItem.ProblemType.Color, EFMatCongruencyDatasetItem.StimShape.Square, EFMatCongruencyDatasetItem.StimColor.Blue));
+			Count = Trials.Count;
+			return this;
+		}
+	}
+}

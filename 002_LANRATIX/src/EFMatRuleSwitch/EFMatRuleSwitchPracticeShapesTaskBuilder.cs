@@ -1,0 +1,32 @@
+using UnityEngine;
+using EFMatCongruency;
+using TaskPattern;
+using EFMat;
+
+namespace EFMatRuleSwitch {
+	public class EFMatRuleSwitchPracticeShapesTaskBuilder : EFMatRuleSwitchPracticeTaskBuilder {
+		protected override GeneralTask UseTask() {
+			return new EFMatRuleSwitchPracticeSingleTask();
+		}
+		protected override EFMatCongruencyDataset UseDataset(EFMatCongruencyDataSource dataSource) {
+			return dataSource.DatasetWithKey("shape_practice");
+		}
+		protected override ITaskActivityConfig UseTaskIntroConfig() {
+			MockTrialActivityIntroConfig config = new MockTrialActivityIntroConfig() {
+				infoViewConfig = new EFMatInfoViewConfig() {
+					title = "Shapes Practice",
+					body = "Tap on the matching shape.",
+					buttonLabel = ""
+				},
+				waitForClickToBegin = false,
+				autoPlayDelay = 0,
+				activityControlsUFO = true,
+				activityViewElements = _viewElements.mockTrialIntroViewElements,
+				mockTrialProvider = new EFMatRuleSwitchMockTrialProvider().SetViewElements(_viewElements.mockTrialViewElements).SetConfig(new EFMatRuleSwitchMockTrialViewConfig() {
+					mockTrialType = EFMatRuleSwitchMockTrialViewConfig.MockTrialType.Shapes
+				})
+			};
+			return config;
+		}
+	}
+}

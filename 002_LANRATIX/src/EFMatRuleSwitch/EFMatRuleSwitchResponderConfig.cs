@@ -1,0 +1,9 @@
+using UnityEngine;
+using TaskPattern;
+using EFMatCongruency;
+
+namespace EFMatRuleSwitch {
+    public class EFMatRuleSwitchResponderConfig : GeneralTaskResponderConfig {
+		public EFMatCongruencyTimingConfig ruleSwitchTimingConfig;
+    }
+}

@@ -1,0 +1,7 @@
+using EFMatCongruency;
+
+namespace EFMatRuleSwitch {
+    public class EFMatRuleSwitchResponderOutput : EFMatCongruencyResponderOutput {
+        public int tappedIndex;
+    }
+}

@@ -1,0 +1,7 @@
+using EFMatCongruency;
+
+namespace EFMatRuleSwitch {
+    public class EFMatRuleSwitchStimulusViewElements : EFMatCongruencyStimulusViewElements {
+		public EFMatRuleSwitchStimulusItemViewElements stimViewElements;
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using TaskPattern;
+using ZENTANOR;
+using EFMat;
+
+namespace EFMatRuleSwitch {
+	public class EFMatRuleSwitchTutorialActivity : EFMatTutorialActivity {
+		protected override void PlayTutorial() {
+			Debug.Log("[EFMatRuleSwitchTutorialActivity] PlayTutorial\n");
+			_tutorialView.Play();
+		}
+
+		protected override EFMatTutorialView CreateTutorialView() {
+			return new EFMatRuleSwitchTutorialView();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using EFMatComparison;
+
+namespace EFMatStroop {
+  public class EFMatStroopResponderOutput : EFMatComparisonResponderOutput {
+    public int	tappedIndex;
+  }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatStroop {
+  public class EFMatStroopResponseItemViewConfig : ITaskViewConfig {
+  }
+}

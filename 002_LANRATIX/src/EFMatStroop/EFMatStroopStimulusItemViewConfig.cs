@@ -1,0 +1,9 @@
+using UnityEngine;
+using TaskPattern;
+
+namespace EFMatStroop {
+  public class EFMatStroopStimulusItemViewConfig : ITaskViewConfig {
+    public Sprite                     sprite;
+    public EFMatStroopItemConfig      itemConfig;
+  }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using TaskPattern;
+
+namespace EFMatStroop {
+  public class EFMatStroopTaskPracticeFeedbackView : GeneralTaskView {
+    
+  }
+}

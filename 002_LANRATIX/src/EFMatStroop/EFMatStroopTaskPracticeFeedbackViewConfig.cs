@@ -1,0 +1,6 @@
+using TaskPattern;
+
+namespace EFMatStroop {
+  public class EFMatStroopTaskPracticeFeedbackViewConfig : ITaskViewConfig {
+  }
+}

@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+using EFMatComparison;
+
+namespace EFMatStroop
+{
+    [Serializable]
+    public class EFMatStroopTaskViewConfig : EFMatComparisonTaskViewConfig
+    {
+
+    }
+}

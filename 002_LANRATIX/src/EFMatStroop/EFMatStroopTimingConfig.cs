@@ -1,0 +1,10 @@
+using UnityEngine;
+using EFMatComparison;
+
+namespace EFMatStroop
+{
+    [System.Serializable]
+    public class EFMatStroopTimingConfig : EFMatComparisonTimingConfig
+    {
+    }
+}

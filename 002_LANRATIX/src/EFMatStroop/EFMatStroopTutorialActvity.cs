@@ -1,0 +1,21 @@
+using ActivityPattern;
+using UnityEngine;
+using UnityEngine.UI;
+using ZENTANOR;
+using Analytics;
+using Engine;
+using EFMat;
+
+namespace EFMatStroop {
+  public class EFMatStroopTutorialActvity : EFMatTutorialActivity {
+
+    protected override void PlayTutorial() {
+      Debug.Log("[EFMatStroopTutorialActvity] PlayTutorial\n");
+      _tutorialView.Play();
+    }
+
+    protected override EFMatTutorialView CreateTutorialView() {
+      return new EFMatStroopTutorialView();
+    }
+  }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace EFMatStroop {
+  public class EFMatStroopTutorialViewElements : EFMat.EFMatTutorialViewElements {
+    public EFMatStroopStimulusViewElements stimulusViewElements;
+    public EFMatComparison.EFMatComparisonStimulusSet stimulusSet;
+  }
+}

@@ -1,0 +1,15 @@
+namespace GeneralTask.Logger
+{
+	public class GeneralSummaryLogger : IGeneralSummaryLogger
+	{
+		public virtual void Finalize(IGeneralSummaryLoggerRecord summaryLoggerRecord)
+		{
+
+		}
+	}
+	
+	public class GeneralSummaryLoggerRecord : IGeneralSummaryLoggerRecord
+	{
+		public IGeneralTaskAccumulatorOutput accumulatorOutput;
+	}
+}

@@ -1,0 +1,7 @@
+namespace GeneralTask.Response
+{
+	public class GeneralResponseConfig : IGeneralResponseConfig
+	{
+		public GeneralResponseConfig() {}
+	}
+}

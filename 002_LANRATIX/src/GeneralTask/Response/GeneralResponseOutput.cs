@@ -1,0 +1,9 @@
+namespace GeneralTask.Response
+{
+	public class GeneralResponseOutput : IResponseOutput
+	{
+		public IResponderOutput responderOutput;
+
+		public GeneralResponseOutput() {}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace LANRATIX.ACE.Core
+{
+    public delegate void DashEvent(Vector2 direction);
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LANRATIX.ACE.Core.Sounds
+{
+    public enum VoiceoverStatus
+    {
+        NotStarted,
+        Playing,
+        Finished
+    }
+}

@@ -1,0 +1,4 @@
+namespace LANRATIX.ACE.Games
+{
+    public delegate void AcceptEvent(GUIAcceptCancelComp component);
+}

@@ -1,0 +1,11 @@
+namespace LANRATIX.ACE.Games.GenericGame
+{
+	public enum IntersitialType
+	{
+		STARTINITIALTRIALS,
+		REPEATSTARTINGWINDOWTRIALS,
+		READYTOTEST,
+		INSTRUCTIONSREMINDER,
+		TIMEISOUT
+	}
+}

@@ -1,0 +1,7 @@
+namespace LANRATIX.ACE.Games
+{
+    public interface IHandednessSetter
+    {
+        void SetHandedness(bool left);
+    }
+}

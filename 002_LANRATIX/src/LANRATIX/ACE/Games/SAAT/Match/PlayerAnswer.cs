@@ -1,0 +1,8 @@
+namespace LANRATIX.ACE.Games.SAAT.Match
+{
+    public enum PlayerAnswer
+    {
+        Unanswered,
+        Answered
+    }
+}

@@ -1,0 +1,8 @@
+namespace LANRATIX.ACE.Games.TNT.Discrimination
+{
+    public enum PlayerAnswer
+    {
+        Unanswered,
+        Answered
+    }
+}

@@ -1,0 +1,4 @@
+namespace LANRATIX.ACE.UI
+{
+    public delegate void ClickCallback(IBasicButton basicButton);
+}

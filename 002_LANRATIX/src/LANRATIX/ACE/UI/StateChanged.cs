@@ -1,0 +1,4 @@
+namespace LANRATIX.ACE.UI
+{
+    public delegate void StateChanged(IBasicButton basicButton, bool isPressed);
+}

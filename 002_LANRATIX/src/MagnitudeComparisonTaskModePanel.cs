@@ -1,0 +1,102 @@
+using RALNOFEN.Audio;
+using RALNOFEN.Scripting;
+using RALNOFEN.Study;
+using RALNOFEN.UI.Panels;
+using RALNOFEN.Users;
+using RALNOFEN.Utility;
+using EFMat;
+using Stimuli;
+using UnityEngine;
+using EFMatMagnitude;
+
+public class MagnitudeComparisonTaskModePanel : ModePanel
+{
+    [SerializeField]
+    private QuitPanelViewElements quitPanelViewElements;
+    private QuitPanel _quitPanel;
+    private bool      _isAborting;
+
+    [SerializeField]
+    private MagnitudeComparisonControllerViewElements controllerViewElements;
+    private MagnitudeComparisonController             _controller;
+    private bool                                      _partHasBegun;
+
+    private MagnitudeComparisonController CreateController(
+        MagnitudeComparisonTaskStageInfo baseStageInfo,
+        GlobalRuntimeContext             scriptContext)
+    {
+        var config = new MagnitudeComparisonControllerConfig
+        {
+            viewElements  = controllerViewElements,
+            baseStageInfo = baseStageInfo,
+            scriptContext = scriptContext,
+            studyMode     = IsStudyMode(),
+        };
+
+        return new MagnitudeComparisonController(config);
+    }
+
+    public void BeginTask(
+        MagnitudeComparisonTaskStageInfo baseStageInfo,
+        GlobalRuntimeContext             scriptContext)
+    {
+        _controller = CreateController(baseStageInfo, scriptContext);
+        _controller.Begin(ControllerDone);
+        ShowQuitPanel();
+    }
+
+
+    private void ControllerDone()
+    {
+        FinishTask();
+    }
+
+    private void ShowQuitPanel()
+    {
+        var isQuittable = CanQuit();
+        if (!isQuittable) return;
+        if (_quitPanel == null) _quitPanel = new QuitPanel();
+        _quitPanel.Present(isQuittable, quitPanelViewElements, OnConfirmedQuit);
+    }
+
+    private void OnConfirmedQuit()
+    {
+        _isAborting = true;
+        FinishTask();
+    }
+
+    private bool IsStudyMode()
+    {
+        return PlayerData.GlobalData.IsLocked;
+    }
+
+    private bool CanQuit()
+    {
+        if (PlayerData.GlobalData.IsLocked || IsStudyMode())
+        {
+            return false;
+        }
+
+        return true;
+    }
+
+    private void FinishTask()
+    {
+        if (_isAborting)
+        {
+            BatteryManager.AbortBattery();
+        }
+        else
+        {
+            BatteryManager.AdvanceBatteryStage();
+        }
+    }
+
+    public override void FocusAcquired()
+    {
+    }
+
+    public override void FocusLost()
+    {
+    }
+}

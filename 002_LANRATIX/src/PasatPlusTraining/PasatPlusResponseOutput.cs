@@ -1,0 +1,10 @@
+using GeneralTask.Response;
+
+namespace PasatPlusTraining {
+
+public class PasatPlusResponseOutput : GeneralResponseOutput
+{
+    public int selectedNumber;
+}
+
+}

@@ -1,0 +1,15 @@
+using RALNOFEN.Scripting;
+using GeneralTask.Algorithm;
+using PasatPlusTraining;
+using UnityEngine;
+
+namespace PasatPlusTraining {
+public class PasatPlusTrainingControllerConfig
+{
+    public PasatPlusTrainingControllerViewElements viewElements;
+    public Stimuli.PasatPlusTrainingStageInfo baseStageInfo;
+    public GlobalRuntimeContext scriptContext;
+    public bool studyMode;
+}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ScreenSleepPreventer : MonoBehaviour {
+    void Start()
+    {
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
+    }
+}

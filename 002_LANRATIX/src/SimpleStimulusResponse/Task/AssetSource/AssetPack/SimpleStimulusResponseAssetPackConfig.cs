@@ -1,0 +1,10 @@
+using Algorithm.IndexSelector;
+
+namespace SimpleStimulusResponse.Task.AssetSource.AssetPack
+{
+    public class SimpleStimulusResponseAssetPackConfig
+    {
+        public IIndexSelector assetSelector;
+        public string packKey;
+    }
+}

@@ -1,0 +1,8 @@
+using TaskPattern;
+
+namespace SimpleStimulusResponse.Task.Response
+{
+    public class SimpleStimulusResponseTaskResponderConfig : GeneralTaskResponderConfig
+    {
+    }
+}

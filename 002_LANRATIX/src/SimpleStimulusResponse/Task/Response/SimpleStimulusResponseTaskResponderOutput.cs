@@ -1,0 +1,9 @@
+using TaskPattern;
+
+namespace SimpleStimulusResponse.Task.Response
+{
+    public class SimpleStimulusResponseTaskResponderOutput : GeneralTaskResponderOutput
+    {
+        public bool timedOut;
+    }
+}

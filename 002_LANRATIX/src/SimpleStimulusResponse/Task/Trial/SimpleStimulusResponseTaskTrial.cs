@@ -1,0 +1,8 @@
+using TaskPattern;
+
+namespace SimpleStimulusResponse.Task.Trial
+{
+    public class SimpleStimulusResponseTaskTrial : GeneralTaskTrial
+    {
+    }
+}

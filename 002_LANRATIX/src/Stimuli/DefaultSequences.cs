@@ -1,0 +1,9 @@
+using RALNOFEN.SequenceType;
+using RALNOFEN.Parameters;
+
+namespace Stimuli
+{
+    class DefaultSequences : DefaultSequencesType
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Stimuli.SpatialRelease
+{
+    interface ISpatialReleaseLanguageUser
+    {
+        bool GetUsesLanguage(TalkerLanguage language);
+    }
+}

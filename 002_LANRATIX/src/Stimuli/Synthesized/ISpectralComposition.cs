@@ -1,0 +1,12 @@
+using RALNOFEN.Parameters;
+using System.Collections.Generic;
+
+namespace Stimuli.Synthesized
+{
+    [PropertyGroupTitle("Spectral Composition", "")]
+    [PropertyGroupInfo("Stipulates how frequencies are selected")]
+    public interface ISpectralComposition : IPropertyGroup
+    {
+        IEnumerable<double> GetFrequencies();
+    }
+}

@@ -1,0 +1,15 @@
+using RALNOFEN.Audio.Envelopes;
+using RALNOFEN.Parameters;
+using Stimuli.Transforms.AmplitudeModulation;
+
+namespace Stimuli.Transforms.AmplitudeModulation
+{
+    [PropertyGroupTitle("Modulation Form", "")]
+    [PropertyGroupInfo("The base form of the modulation.")]
+    public interface IAmplitudeModulator : IPropertyGroup
+    {
+        IBGCEnvelopeStream GetEnvelope();
+
+        double TimeToCycleCount(int cycles);
+    }
+}

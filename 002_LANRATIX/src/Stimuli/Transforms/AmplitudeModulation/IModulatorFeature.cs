@@ -1,0 +1,13 @@
+using RALNOFEN.Audio;
+using RALNOFEN.Parameters;
+using Stimuli.Transforms.AmplitudeModulation;
+
+namespace Stimuli.Transforms.AmplitudeModulation
+{
+    [PropertyGroupTitle("Modulator Feature", "")]
+    [PropertyGroupInfo("Optional modulation features.")]
+    public interface IModulatorFeature : IPropertyGroup
+    {
+        IBGCStream ApplyModulator(IBGCStream inputStream, IAmplitudeModulator modulator);
+    }
+}

@@ -1,0 +1,10 @@
+using RALNOFEN.Parameters;
+
+namespace Stimuli.Transforms.Filters
+{
+    [PropertyGroupTitle("Critical Frequency", "")]
+    public interface ICriticalFrequency : IPropertyGroup
+    {
+        double GetCriticalFrequency();
+    }
+}

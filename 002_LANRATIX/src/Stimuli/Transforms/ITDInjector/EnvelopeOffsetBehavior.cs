@@ -1,0 +1,9 @@
+namespace Stimuli.Transforms.ITDInjector
+{
+    public enum EnvelopeOffsetBehavior
+    {
+        Cut,
+        Extend,
+        MAX
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TaskPattern
+{
+    public class GeneralTaskResponderConfig : ITaskResponderConfig
+    {
+        public GeneralTaskTimingConfig timingConfig;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+
+namespace TaskPattern
+{
+    public class GeneralTaskResponseKeyboardInputConfig : ITaskResponseViewKeyboardInputConfig
+    {
+        public GeneralTaskResponseKeyboardInput keyboardInputObject;
+    }
+}

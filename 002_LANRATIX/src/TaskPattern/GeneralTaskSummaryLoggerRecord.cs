@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public class GeneralTaskSummaryLoggerRecord : ITaskSummaryLoggerRecord
+    {
+        public ITaskAccumulatorOutput accumulatorOutput;
+    }
+}

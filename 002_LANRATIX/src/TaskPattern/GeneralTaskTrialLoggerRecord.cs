@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TaskPattern
+{
+    public class GeneralTaskTrialLoggerRecord : ITaskTrialLoggerRecord
+    {
+        public ITaskTrialOutput trialOutput;
+    }
+}

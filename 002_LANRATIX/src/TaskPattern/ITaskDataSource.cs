@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface ITaskDataSource
+    {
+        void Configure(ITaskDataSourceConfig config);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TaskPattern
+{
+    public interface ITaskResponderOutputSource
+    {
+        ITaskResponderOutput ResponderOutput();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface ITaskStimulusSet
+    {
+        string ID { get; set; }
+    }
+}

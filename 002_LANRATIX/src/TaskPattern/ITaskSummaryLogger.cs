@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface ITaskSummaryLogger
+    {
+        void Finalize(ITaskSummaryLoggerRecord summaryLoggerRecord);
+    }
+}

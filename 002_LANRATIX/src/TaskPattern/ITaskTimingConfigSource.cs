@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace TaskPattern
+{
+    public interface ITaskTimingConfigSource
+    {
+        ITaskTimingConfig TimingConfig { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace TaskPattern
+{
+    public interface ITaskTrialFeedback
+    {
+        void PresentTrialFeedback(ITaskTrialFeedbackProperties properties, Action<ITaskTrialFeedback> done);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEditor;
+
+namespace UnityEditor.SceneManagement{
+    public class ScenesEditorMenu
+    {
+    }
+}

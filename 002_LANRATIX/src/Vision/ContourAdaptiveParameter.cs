@@ -1,0 +1,11 @@
+namespace Vision
+{
+    public enum ContourAdaptiveParameter
+    {
+        None,
+        OrientationJitter,
+        SpatialJitter,
+        Count,
+        MAX
+    }
+}
