@@ -12,7 +12,6 @@ using RALNOFEN.UI.Dialogs;
 using RALNOFEN.Users;
 using RALNOFEN.Utility;
 using JetBrains.Annotations;
-using NativeTouch;
 using Stimuli;
 using Stimuli.PL;
 using Study;

@@ -9,7 +9,7 @@ using RALNOFEN.UI.Panels;
 using RALNOFEN.UI.Dialogs;
 using RALNOFEN.Parameters.View;
 using RALNOFEN.Parameters;
-using RALNOFEN.Users.PlayerData;
+using static RALNOFEN.Users.PlayerData;
 using RALNOFEN.Scripting;
 using RALNOFEN.Scripting.Information;
 using RALNOFEN.Utility;

@@ -347,7 +347,7 @@ namespace Stimuli
     [DoubleFieldDisplay("FeedbackTime", "Feedback Time", 1.5, double.MinValue, double.MaxValue, "s")]
     [DoubleFieldDisplay("ResponseTime", "Time to Respond", 15, 0, double.MaxValue, "s")]
 
-    [IntFieldDisplay("NumTrialsPerCondition", "Number of Trials", 20, 1, int.MaxValue, string.Empty)]
+    [IntFieldDisplay("NumTrialsPerCondition", "Number of Trials", 20, 1, int.MaxValue, "")]
     public class EFMatStroopTaskStageInfo : GeneralBatteryStageInfo
     {
         [DisplayInputField("TaskOnly")]

@@ -3,8 +3,8 @@ using UnityEngine;
 using TaskPattern;
 using SimpleStimulusResponse.Task.DataSource.Dataset;
 using SimpleStimulusResponse.Task.DataSource.JsonInterpretation;
-using SimpleStimulusResponse.Task.DataSource.Algorithm.IndexSelector;
-using SimpleStimulusResponse.Task.DataSource.Algorithm.AdaptiveDifficultyAlgorithm;
+using Algorithm.IndexSelector;
+using Algorithm.AdaptiveDifficultyAlgorithm;
 using SimpleStimulusResponse.Task.DataSource.DataAccessor;
 
 namespace SimpleStimulusResponse.Task.DataSource

@@ -1,5 +1,5 @@
-using SimpleStimulusResponse.Task.DataSource.Algorithm.AdaptiveDifficultyAlgorithm;
-using SimpleStimulusResponse.Task.DataSource.Algorithm.IndexSelector;
+using Algorithm.AdaptiveDifficultyAlgorithm;
+using Algorithm.IndexSelector;
 using SimpleStimulusResponse.Task.DataSource.DataAccessor;
 
 namespace SimpleStimulusResponse.Task.DataSource

@@ -24,7 +24,6 @@ using LANRATIX.ACE.Users;
 using UnityEngine;
 using UnityEngine.Events;
 using Debug = UnityEngine.Debug;
-using FileInfo = RALNOFEN.IO.FileInfo;
 using Random = UnityEngine.Random;
 
 namespace LANRATIX.ACE.Games.GenericGame

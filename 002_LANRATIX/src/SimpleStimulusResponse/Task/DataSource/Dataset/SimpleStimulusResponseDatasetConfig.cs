@@ -1,5 +1,5 @@
-using SimpleStimulusResponse.Task.DataSource.Dataset.Algorithm.AdaptiveDifficultyAlgorithm;
-using SimpleStimulusResponse.Task.DataSource.Dataset.Algorithm.IndexSelector;
+using Algorithm.AdaptiveDifficultyAlgorithm;
+using Algorithm.IndexSelector;
 using System.Collections.Generic;
 
 namespace SimpleStimulusResponse.Task.DataSource.Dataset

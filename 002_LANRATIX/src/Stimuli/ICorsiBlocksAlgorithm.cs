@@ -1,0 +1,10 @@
+using RALNOFEN.Parameters;
+
+namespace Stimuli
+{
+    [PropertyGroupTitle("Algorithm", "")]
+    public interface ICorsiBlocksAlgorithm : IPropertyGroup
+    {
+        bool IsValidInput();
+    }
+}

@@ -1,0 +1,10 @@
+using RALNOFEN.Parameters;
+
+namespace Stimuli
+{
+    [PropertyGroupTitle("Sequences", "")]
+    public interface ICorsiBlocksSequence : IPropertyGroup
+    {
+        bool IsValidSequenceList();
+    }
+}

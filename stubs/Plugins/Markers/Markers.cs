@@ -1,0 +1,24 @@
+// Stand-in for outside namespaces that the program only imports (`using X;`) and never uses: one internal marker each.
+namespace Zenject { internal static class Marker { } }
+namespace Rewired { internal static class Marker { } }
+namespace MyBox { internal static class Marker { } }
+namespace SRDebugger { internal static class Marker { } }
+namespace SR.Databased { internal static class Marker { } }
+namespace CielaSpike { internal static class Marker { } }
+namespace Com.LuisPedroFonseca.ProCamera2D { internal static class Marker { } }
+namespace FrostweepGames.Plugins.Native { internal static class Marker { } }
+namespace BaroqueUI { internal static class Marker { } }
+namespace E7.Introloop { internal static class Marker { } }
+namespace KT.Extensions { internal static class Marker { } }
+namespace ACE.NativeTouch { internal static class Marker { } }
+namespace ACE.NativeTouch.Core { internal static class Marker { } }
+namespace ACE.NativeTouch.Commanding { internal static class Marker { } }
+namespace ACE.NativeTouch.Util { internal static class Marker { } }
+namespace ACE.NativeTouch.Providers { internal static class Marker { } }
+namespace DG.Tweening.Core { internal static class Marker { } }
+namespace DG.Tweening.Plugins.Options { internal static class Marker { } }
+namespace UnityEngine.Assertions { internal static class Marker { } }
+namespace UnityEngine.Animations { internal static class Marker { } }
+namespace UnityEngine.Analytics { internal static class Marker { } }
+namespace UnityEngine.Collections { internal static class Marker { } }
+namespace UnityEngine.Serialization { internal static class Marker { } }

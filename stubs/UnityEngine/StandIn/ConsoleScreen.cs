@@ -1,0 +1,143 @@
+// Stand-in for the Unity engine: the screen and input device on the console (not a Unity name). It shows the texts of the
+// components that implement IScreenText, numbers the clickable IScreenButton ones and the IScreenInput fields, and takes lines.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace UnityStandIn
+{
+    public static class ConsoleScreen
+    {
+        // How many frames in a row the screen must stay the same after a change before it is shown.
+        public static int SettleFrames { get; set; } = 5;
+
+        static string s_Shown;
+        static readonly List<IScreenButton> s_Buttons = new List<IScreenButton>();
+        static readonly List<IScreenInput> s_Inputs = new List<IScreenInput>();
+
+        public static void Render(TextWriter output)
+        {
+            s_Shown = Compose(s_Buttons, s_Inputs);
+            output.Write(s_Shown);
+            output.Flush();
+        }
+
+        public static bool Changed() => Compose(null, null) != s_Shown;
+
+        public static bool Handle(string line)
+        {
+            line = (line ?? "").Trim();
+            if (line == "q")
+            {
+                Engine.RequestQuit();
+                return true;
+            }
+            int space = line.IndexOf(' ');
+            if (!int.TryParse(space < 0 ? line : line.Substring(0, space), out int n) || n < 1) return false;
+            if (space < 0)
+            {
+                if (n > s_Buttons.Count || !Live(s_Buttons[n - 1]) || !s_Buttons[n - 1].ScreenClickable) return false;
+                s_Buttons[n - 1].ScreenClick();
+                return true;
+            }
+            if (n > s_Inputs.Count || !Live(s_Inputs[n - 1])) return false;
+            s_Inputs[n - 1].ScreenValue = line.Substring(space + 1);
+            return true;
+        }
+
+        // Steps frames until the screen has changed and then stayed the same for SettleFrames frames (or nothing changed for
+        // maxIdleFrames), shows it, reads a line and handles it; ends on "q", end of input, or a quit request.
+        public static void RunInteractive(TextReader input, TextWriter output, int maxIdleFrames)
+        {
+            while (!Engine.QuitRequested)
+            {
+                string last = Compose(null, null);
+                bool changed = last != s_Shown;
+                int still = 0, idle = 0, total = 0;
+                while (!Engine.QuitRequested && total++ < maxIdleFrames * 10)
+                {
+                    if (changed ? still >= SettleFrames : idle >= maxIdleFrames) break;
+                    Engine.Step();
+                    string now = Compose(null, null);
+                    if (now != last) { last = now; changed = now != s_Shown; still = 0; idle = 0; }
+                    else { still++; idle++; }
+                }
+                if (Engine.QuitRequested) break;
+                output.WriteLine("----");
+                Render(output);
+                output.Write("> ");
+                output.Flush();
+                string line = input.ReadLine();
+                if (line == null) break;
+                if (!Handle(line)) output.WriteLine("? type a button number, \"N text\" to type into field N, or q to quit");
+            }
+        }
+
+        static bool Live(object c) => !(c is Object o) || o != null;
+
+        // What the screen shows, in hierarchy order; fills the numbered buttons and fields when lists are given.
+        static string Compose(List<IScreenButton> buttons, List<IScreenInput> inputs)
+        {
+            buttons?.Clear();
+            inputs?.Clear();
+            var sb = new StringBuilder();
+            var used = new HashSet<IScreenText>();
+            int nb = 0, ni = 0;
+            foreach (var go in Engine.AllGameObjects)
+                if (go.transform.parent == null) Walk(go, sb, used, buttons, inputs, ref nb, ref ni);
+            return sb.Length == 0 ? "(nothing on the screen)" + Environment.NewLine : sb.ToString();
+        }
+
+        static void Walk(GameObject go, StringBuilder sb, HashSet<IScreenText> used, List<IScreenButton> buttons, List<IScreenInput> inputs, ref int nb, ref int ni)
+        {
+            if (!go.activeInHierarchy) return;
+            var components = go.GetComponents<Component>();
+            foreach (var c in components)
+                if (c is CanvasGroup g && g.enabled && g.alpha <= 0f) return;
+            foreach (var c in components)
+            {
+                if (c is Behaviour b0 && !b0.isActiveAndEnabled) continue;
+                if (c is IScreenButton b && b.ScreenClickable)
+                {
+                    buttons?.Add(b);
+                    sb.Append('[').Append(++nb).Append("] ").AppendLine(Label(go, used, null) ?? go.name);
+                }
+                if (c is IScreenInput i)
+                {
+                    inputs?.Add(i);
+                    string value = i.ScreenValue ?? "";
+                    string hint = Label(go, used, value);
+                    sb.Append("field ").Append(++ni).Append(hint != null ? " (" + hint + ")" : "").Append(": ").AppendLine(value);
+                }
+            }
+            foreach (var c in components)
+                if (c is IScreenText t && !used.Contains(t) && !(c is Behaviour b1 && !b1.isActiveAndEnabled) && !string.IsNullOrEmpty(t.ScreenText))
+                    sb.AppendLine(t.ScreenText);
+            for (int k = 0; k < go.transform.childCount; k++) Walk(go.transform.GetChild(k).gameObject, sb, used, buttons, inputs, ref nb, ref ni);
+        }
+
+        // The first shown text inside a button or field names it; the texts inside it are not listed again.
+        static string Label(GameObject go, HashSet<IScreenText> used, string except)
+        {
+            string label = null;
+            foreach (var t in go.GetComponentsInChildren<IScreenText>())
+            {
+                if (used.Contains(t) || !Shown(t as Component)) continue;
+                used.Add(t);
+                var s = t.ScreenText;
+                if (label == null && !string.IsNullOrEmpty(s) && s != except) label = s.Replace('\n', ' ');
+            }
+            return label;
+        }
+
+        static bool Shown(Component c)
+        {
+            if (c == null || (c is Behaviour b && !b.isActiveAndEnabled)) return false;
+            CanvasGroup.Allowed(c, out bool visible, out _);
+            return visible;
+        }
+    }
+}
