@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using TaskPattern;
 using EFMat;
+using RALNOFEN.Utility;
 
 namespace EFMatComparison
 {

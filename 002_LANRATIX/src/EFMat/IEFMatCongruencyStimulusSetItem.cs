@@ -1,0 +1,6 @@
+namespace EFMat
+{
+    public interface IEFMatCongruencyStimulusSetItem
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public interface IEFMatHasLoggingMeta
+    {
+        EFMatLoggingMeta LoggingMeta { get; set; }
+    }
+}

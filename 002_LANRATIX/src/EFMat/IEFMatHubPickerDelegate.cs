@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public interface IEFMatHubPickerDelegate
+    {
+        void SelectedTaskID(string taskID);
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public interface IEFMatHubPickerViewDelegate
+    {
+        void SelectedIslandViewWithTaskID(EFMatTaskIslandView islandView, string taskID);
+    }
+}

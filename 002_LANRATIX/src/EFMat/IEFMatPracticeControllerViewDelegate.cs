@@ -1,0 +1,11 @@
+namespace EFMat
+{
+    public interface IEFMatPracticeControllerViewDelegate
+    {
+        void ContinueFromPractice();
+
+        void ContinueFromRemedial();
+
+        void ContinueFromSegue();
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public interface IEFMatRouterDelegate
+    {
+        void RouterTaskDone(string taskID);
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public interface IEFMatTaskIslandViewDelegate
+    {
+        void SelectedIslandView(EFMatTaskIslandView islandView);
+    }
+}

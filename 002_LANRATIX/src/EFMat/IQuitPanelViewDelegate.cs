@@ -1,0 +1,7 @@
+namespace EFMat
+{
+    public interface IQuitPanelViewDelegate
+    {
+        void UserClickedQuit();
+    }
+}

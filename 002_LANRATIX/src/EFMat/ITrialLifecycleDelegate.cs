@@ -1,0 +1,11 @@
+using TaskPattern;
+
+namespace EFMat
+{
+    public interface ITrialLifecycleDelegate
+    {
+        void TrialWillRun(ITaskTrial trial);
+
+        void TrialDidRun(ITaskTrial trial);
+    }
+}

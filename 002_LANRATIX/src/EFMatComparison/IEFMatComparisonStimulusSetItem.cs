@@ -1,0 +1,6 @@
+namespace EFMatComparison
+{
+    public interface IEFMatComparisonStimulusSetItem
+    {
+    }
+}

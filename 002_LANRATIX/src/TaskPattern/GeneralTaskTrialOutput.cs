@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public class GeneralTaskTrialOutput : ITaskTrialOutput
+    {
+        public ITaskResponseOutput responseOutput;
+    }
+}

@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface IPostTrialDelegate
+    {
+        void TrialDidFinish(ITask task);
+    }
+}

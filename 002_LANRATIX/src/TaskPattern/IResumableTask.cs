@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface IResumableTask
+    {
+        void ResumeTask();
+    }
+}

@@ -1,0 +1,9 @@
+namespace TaskPattern
+{
+    public interface ITaskBuilder
+    {
+        ITask Build(ITaskBuilderConfig builderConfig);
+
+        ITask Rebuild(ITaskBuilderConfig builderConfig);
+    }
+}

@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface ITaskItemConfigurator
+    {
+        ITaskItemConfigurator Configure(ITaskItemConfiguratorConfig config);
+    }
+}

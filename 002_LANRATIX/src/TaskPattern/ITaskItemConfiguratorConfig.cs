@@ -1,0 +1,6 @@
+namespace TaskPattern
+{
+    public interface ITaskItemConfiguratorConfig
+    {
+    }
+}

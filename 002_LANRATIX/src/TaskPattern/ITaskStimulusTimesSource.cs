@@ -1,0 +1,7 @@
+namespace TaskPattern
+{
+    public interface ITaskStimulusTimesSource
+    {
+        double GetPresentationTime();
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZENTANOR
+{
+	public interface ITKeyframeSequencePlayDelegate
+	{
+		void SequenceWillPlay(TKeyframeSequence sequence, TKeyframeSequenceNode node);
+
+		void SequenceDidPlay(TKeyframeSequence sequence, TKeyframeSequenceNode node);
+	}
+}

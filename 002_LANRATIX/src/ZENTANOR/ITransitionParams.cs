@@ -1,0 +1,9 @@
+namespace ZENTANOR
+{
+	public interface ITransitionParams
+	{
+		float duration { get; set; }
+		float delay { get; set; }
+		TransitionEasing.Ease ease { get; set; }
+	}
+}
