@@ -30,7 +30,8 @@ public class NativeMethods : MonoBehaviour
 
     public static float GetVolume()
     {
-        return GetSystemVolume(VolumeUnit.Scalar);
+        try { return GetSystemVolume(VolumeUnit.Scalar); }
+        catch (System.DllNotFoundException) { return 1.0f; } // no device library on this machine: the volume counts as at maximum
     }
 
     public static ConnectPodResult TryConnectPod()
@@ -38,6 +39,7 @@ public class NativeMethods : MonoBehaviour
         var outPortNameString = new StringBuilder(256);
         var outPortNameLength = outPortNameString.Capacity;
 
-        return new ConnectPodResult((ConnectPodStatus)ConnectPod(outPortNameString, ref outPortNameLength), outPortNameString.ToString());
+        try { return new ConnectPodResult((ConnectPodStatus)ConnectPod(outPortNameString, ref outPortNameLength), outPortNameString.ToString()); }
+        catch (System.DllNotFoundException) { return new ConnectPodResult(ConnectPodStatus.NotFound, ""); } // no device library: no Pod
     }
 }

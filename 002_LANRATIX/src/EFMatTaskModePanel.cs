@@ -67,9 +67,14 @@ public class EFMatTaskModePanel : ModePanel
         this.scriptContext = scriptContext;
 
         _controller = CreateController();
-        _controller.Begin(ControllerDone, null);
+        BeginController();
 
         ShowQuitPanel();        // last because shownQuitPanel is potentially a long-lasting coroutine        
+    }
+
+    protected virtual void BeginController()
+    {
+        _controller.Begin(ControllerDone, null);
     }
 
     protected virtual EFMatGeneralTaskController CreateController()

@@ -16,3 +16,13 @@ namespace RALNOFEN.Scripting.Mining { }
 namespace RALNOFEN.Scripting.Pseudorandomization { }
 namespace RALNOFEN.Scripting.Pseudorandomization.Rules { }
 namespace RALNOFEN.MonoBehaviours.DataVisualizers { }
+namespace RALNOFEN.Async { }
+namespace RALNOFEN.Progress { }
+namespace RALNOFEN.Systems { }
+namespace RALNOFEN.Audio { }
+namespace RALNOFEN.Localization { }
+namespace RALNOFEN.MultiLang { }
+namespace RALNOFEN.UI.Dialogs { }
+namespace RALNOFEN.Study.Battery { }
+namespace RALNOFEN.Study.Data { }
+namespace RALNOFEN.Mobile { }

@@ -12,7 +12,7 @@ namespace EFMat {
 		public List<Color> colorsA;
 		public List<Color> colorsB;
 
-		public IEFMatCongruencyStimulusSetItem GetImage(bool usesImagesA, int imageIndex) {
+		public EFMatCongruencyStimulusSetItemSprite GetImage(bool usesImagesA, int imageIndex = 0) {
 			List<Sprite> images = usesImagesA ? imagesA : imagesB;
 
 			return new EFMatCongruencyStimulusSetItemSprite() { sprite = images[imageIndex] };

@@ -65,7 +65,7 @@ namespace EFMat
 		}
 
 		private System.Action _sequenceWithIdDone;
-		protected virtual void PlaySequenceWithId( List<TKeyframeSequence> sequences, string sequenceId, System.Action sequenceDone )
+		protected virtual void PlaySequenceWithId( List<TKeyframeSequence> sequences, string sequenceId, System.Action sequenceDone = null )
 		{
 			_sequenceWithIdDone = sequenceDone;
 

@@ -148,24 +148,24 @@ namespace EFMatCancellation
 
 		protected override void SetupLoggers()
 		{
-			TrialLogger.startTime = OldEFMatPresentationTime;
-			TrialLogger.logName = "Cancellation";
+			((EFMatTrialLogger)TrialLogger).startTime = OldEFMatPresentationTime;
+			((EFMatTrialLogger)TrialLogger).logName = "Cancellation";
 
-			TaskSummaryLogger.startTime = OldEFMatPresentationTime;
-			TaskSummaryLogger.logName = "Cancellation";
+			((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
+			((EFMatSummaryLogger)TaskSummaryLogger).logName = "Cancellation";
 
 			EFMatLoggingMeta loggingMeta = (_taskConfig as EFMatCancellationTaskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
         	if(loggingMeta == null)
 				return;
-			TrialLogger.serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
-			TaskSummaryLogger.serializedScriptContext = loggingMeta.serializedScriptingContext;
+			((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
+			((EFMatSummaryLogger)TaskSummaryLogger).serializedScriptContext = loggingMeta.serializedScriptingContext;
 		}
 		protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
 		{
 			SimpleSequenceAlgorithmValue algoValue = Algorithm.GetValue() as SimpleSequenceAlgorithmValue;
-			TrialLogger.SetTrialIndex(algoValue.SequenceIndex);
+			((EFMatCancellationTrialLogger)TrialLogger).SetTrialIndex(algoValue.SequenceIndex);
 
-			TrialLogger.SetConfigurator(_itemConfigurator, _taskConfig);
+			((EFMatCancellationTrialLogger)TrialLogger).SetConfigurator(_itemConfigurator, _taskConfig);
         	TrialLogger.AddResults(TrialResult, trialOutput);
 		}
 		protected override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
@@ -175,9 +175,9 @@ namespace EFMatCancellation
 		}
 		protected override void FinalizeLoggers()
 		{
-			TrialLogger.EndTrialLogger();
+			((EFMatTrialLogger)TrialLogger).EndTrialLogger();
 			(TaskSummaryLogger as EFMatCancellationSummaryLogger).SetStimSetType(_taskConfig.stimSetType);
-        	TaskSummaryLogger.Finalize(TaskAccumulator.Output());
+        	((EFMatSummaryLogger)TaskSummaryLogger).Finalize(TaskAccumulator.Output());
 		}
 		#endregion
 	}

@@ -173,17 +173,17 @@ namespace EFMatCorsiDistractor
 
         protected override void SetupLoggers()
         {
-            TrialLogger.startTime = OldEFMatPresentationTime;
-            TrialLogger.logName = "CorsiComplexDistractor";
+            ((EFMatTrialLogger)TrialLogger).startTime = OldEFMatPresentationTime;
+            ((EFMatTrialLogger)TrialLogger).logName = "CorsiComplexDistractor";
 
-            TaskSummaryLogger.startTime = OldEFMatPresentationTime;
-            TaskSummaryLogger.logName = "CorsiComplexDistractor";
+            ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
+            ((EFMatSummaryLogger)TaskSummaryLogger).logName = "CorsiComplexDistractor";
 
             var loggingMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
             if (loggingMeta == null) { return; }
 
-            TrialLogger.serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
-            TaskSummaryLogger.serializedScriptContext = loggingMeta.serializedScriptingContext;
+            ((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
+            ((EFMatSummaryLogger)TaskSummaryLogger).serializedScriptContext = loggingMeta.serializedScriptingContext;
         }
 
         protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
@@ -205,7 +205,7 @@ namespace EFMatCorsiDistractor
 
         protected override void FinalizeLoggers()
         {
-            TrialLogger.EndTrialLogger();
+            ((EFMatTrialLogger)TrialLogger).EndTrialLogger();
         }
     }
 }

@@ -61,18 +61,18 @@ namespace EFMatFlanker
         
         protected override void SetupLoggers()
         {
-            TrialLogger.startTime = OldEFMatPresentationTime;
-            TrialLogger.logName = "Flanker";
+            ((EFMatTrialLogger)TrialLogger).startTime = OldEFMatPresentationTime;
+            ((EFMatTrialLogger)TrialLogger).logName = "Flanker";
             
-            TaskSummaryLogger.startTime = OldEFMatPresentationTime;
-            TaskSummaryLogger.logName = "Flanker";
+            ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
+            ((EFMatSummaryLogger)TaskSummaryLogger).logName = "Flanker";
 
             if (_taskConfig is not IEFMatHasLoggingMeta meta || meta.LoggingMeta is not { } loggingMeta)
             {
                 return;
             }
-            TrialLogger.serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
-            TaskSummaryLogger.serializedScriptContext = loggingMeta.serializedScriptingContext;
+            ((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
+            ((EFMatSummaryLogger)TaskSummaryLogger).serializedScriptContext = loggingMeta.serializedScriptingContext;
         }
 
         protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
@@ -88,8 +88,8 @@ namespace EFMatFlanker
 
         protected override void FinalizeLoggers()
         {
-            TrialLogger.EndTrialLogger();
-            TaskSummaryLogger.Finalize(TaskAccumulator.Output());
+            ((EFMatTrialLogger)TrialLogger).EndTrialLogger();
+            ((EFMatSummaryLogger)TaskSummaryLogger).Finalize(TaskAccumulator.Output());
         }
     }
 }

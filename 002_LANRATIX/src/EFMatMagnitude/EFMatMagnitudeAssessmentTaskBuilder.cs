@@ -29,7 +29,7 @@ namespace EFMatMagnitude
             int trialCount = _taskConfig.dataset.Count;
             builder.SetAlgorithmConfig(UseSimpleSequenceAlgorithmConfig(trialCount));
 
-            builder.SetTaskViewConfig(UseTaskViewConfig(includesTaskViewElements: true));
+            builder.SetTaskViewConfig(UseTaskViewConfig(includeProgess: true));
 
             return builder;
         }

@@ -16,7 +16,7 @@ namespace EFMatMagnitude
             int trialCount = _taskConfig.dataset.Count;
             builder.SetAlgorithmConfig(UseSimpleSequenceAlgorithmConfig(trialCount));
 
-            builder.SetTaskViewConfig(UseTaskViewConfig(includesTaskViewElements: false));
+            builder.SetTaskViewConfig(UseTaskViewConfig(includeProgess: false));
 
             return builder;
         }

@@ -85,36 +85,36 @@ namespace EFMatMagnitude
 
         protected override void SetupLoggers()
         {
-            TrialLogger.startTime = OldEFMatPresentationTime;
-            TrialLogger.logName = "MagnitudeComparison";
+            ((EFMatTrialLogger)TrialLogger).startTime = OldEFMatPresentationTime;
+            ((EFMatTrialLogger)TrialLogger).logName = "MagnitudeComparison";
 
-            TaskSummaryLogger.startTime = OldEFMatPresentationTime;
-            TaskSummaryLogger.logName = "MagnitudeComparison";
+            ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
+            ((EFMatSummaryLogger)TaskSummaryLogger).logName = "MagnitudeComparison";
 
             var loggingMeta = (((IEFMatHasLoggingMeta)_taskConfig)?.LoggingMeta);
             if (loggingMeta is null) return;
 
 
-            TrialLogger.serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
-            TaskSummaryLogger.serializedScriptContext = loggingMeta.serializedScriptingContext;
+            ((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
+            ((EFMatSummaryLogger)TaskSummaryLogger).serializedScriptContext = loggingMeta.serializedScriptingContext;
         }
 
         protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
         {
-            TrialLogger.SetItemConfig((EFMatMagnitudeItemConfigurator)_itemConfigurator);
+            ((EFMatMagnitudeTrialLogger)TrialLogger).SetItemConfig((EFMatMagnitudeItemConfigurator)_itemConfigurator);
             TrialLogger.AddResults(TrialResult, trialOutput);
         }
 
         protected override void AddResultsToAccumulator(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
         {
-            TaskAccumulator.SetTrialData(_itemConfigurator.Trial());
+            ((EFMatMagnitudeAccumulator)TaskAccumulator).SetTrialData(_itemConfigurator.Trial());
             TaskAccumulator.AddResults(taskTrialResult, trialOutput);
         }
 
         protected override void FinalizeLoggers()
         {
-            TrialLogger.EndTrialLogger();
-            TaskSummaryLogger.Finalize(TaskAccumulator.Output());
+            ((EFMatTrialLogger)TrialLogger).EndTrialLogger();
+            ((EFMatSummaryLogger)TaskSummaryLogger).Finalize(TaskAccumulator.Output());
         }
     }
 }

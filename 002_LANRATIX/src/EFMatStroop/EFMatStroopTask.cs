@@ -98,19 +98,19 @@ namespace EFMatStroop
 
         protected override void SetupLoggers()
         {
-            TrialLogger.startTime = this.OldEFMatPresentationTime;
-            TrialLogger.logName = "NumericalStroop";
+            ((EFMatTrialLogger)TrialLogger).startTime = this.OldEFMatPresentationTime;
+            ((EFMatTrialLogger)TrialLogger).logName = "NumericalStroop";
 
-            TaskSummaryLogger.startTime = this.OldEFMatPresentationTime;
-            TaskSummaryLogger.logName = "NumericalStroop";
+            ((EFMatSummaryLogger)TaskSummaryLogger).startTime = this.OldEFMatPresentationTime;
+            ((EFMatSummaryLogger)TaskSummaryLogger).logName = "NumericalStroop";
 
             var loggingMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
             if (loggingMeta == null)
             {
                 return;
             }
-            TrialLogger.serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
-            TaskSummaryLogger.serializedScriptContext = loggingMeta.serializedScriptingContext;
+            ((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;
+            ((EFMatSummaryLogger)TaskSummaryLogger).serializedScriptContext = loggingMeta.serializedScriptingContext;
         }
 
         protected override void LogTrialOutput(ITaskTrialOutput trialOutput)
@@ -127,8 +127,8 @@ namespace EFMatStroop
 
         protected override void FinalizeLoggers()
         {
-            TrialLogger.EndTrialLogger();
-            TaskSummaryLogger.Finalize(TaskAccumulator.Output());
+            ((EFMatTrialLogger)TrialLogger).EndTrialLogger();
+            ((EFMatSummaryLogger)TaskSummaryLogger).Finalize(TaskAccumulator.Output());
         }
         #endregion
     }

@@ -1,6 +1,7 @@
 using RALNOFEN.Scripting;
 using RALNOFEN.Study;
 using RALNOFEN.Utility;
+using Stimuli.Components.Battery;
 using System;
 using System.Threading.Tasks;
 using UnityEngine;

@@ -48,7 +48,7 @@ namespace LANRATIX.ACE
             if (currentUserVersion < context.CurrentUser.UpdatedAt)
             {
                 // The server copy is newer, keep it locally
-                yield return StartCoroutine(context.CurrentUser.Save(throttled: false));
+                yield return StartCoroutine(context.CurrentUser.Save(setUpdatedAt: false));
             }
             else
             {

@@ -120,7 +120,7 @@ namespace LANRATIX.ACE
             {
                 context.CurrentUser.ResetSessionByInactivity();
                 GlobalConfig.Get().Reload();
-                yield return context.CurrentUser.Save(throttled: false);
+                yield return context.CurrentUser.Save();
             }
         }
 

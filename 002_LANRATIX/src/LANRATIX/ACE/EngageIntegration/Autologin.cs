@@ -100,7 +100,7 @@ namespace LANRATIX.ACE.EngageIntegration
         private void Login()
         {
 			_languageSelector.OnLanguageLoaded.RemoveListener(Login);
-            _loginForm.Submit();
+            _loginForm.Submit(_loginForm.GetComponentInChildren<UIButton>().gameObject);
         }
 
         protected override void OnDestroy()

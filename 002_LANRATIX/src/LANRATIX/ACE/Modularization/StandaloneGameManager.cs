@@ -100,7 +100,7 @@ namespace LANRATIX.ACE.Modularization
             User user = new User("StandaloneUser");
             user.IsLeftHanded = false;
             user.isStandaloneUser = true;
-            LANRATIX.ACE.Core.Context.Get().CurrentUser = user;
+            LANRATIX.ACE.Context.Get().CurrentUser = user;
 
             selectedLanguage = LanguageCodeParse(Language.English);
 
@@ -119,7 +119,7 @@ namespace LANRATIX.ACE.Modularization
             user.Age = age;
             user.IsLeftHanded = isLeftHanded;
             user.isStandaloneUser = true;
-            LANRATIX.ACE.Core.Context.Get().CurrentUser = user;
+            LANRATIX.ACE.Context.Get().CurrentUser = user;
         }
 
         private string LanguageCodeParse(Language languageType)

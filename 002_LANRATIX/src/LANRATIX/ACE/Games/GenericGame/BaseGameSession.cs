@@ -22,7 +22,13 @@ namespace LANRATIX.ACE.Games.GenericGame
             Incorrect,
             TimeOut,
             Incomplete,
-            Complete
+            Complete,
+            RealComplete,
+            GameTypeNoComplete,
+            AllGamePlayed,
+            GameNotStarted,
+            Aborted,
+            Given_for_finished
         }
         
         private float _meanFps = -1;

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using LANRATIX.ACE.Games.GenericGame;
-using LANRATIX.ACE.Games.SAAT.Stimuli;
+using Stimuli;
 
 namespace LANRATIX.ACE.Games.SAAT
 {

@@ -294,7 +294,7 @@ namespace LANRATIX.ACE.Games.SAAT {
                 }
 
                 if (!isPractice) {
-                    long elapsedTime = trial.ResponseWindowCountdown.TimeLeft();
+                    long elapsedTime = (long)trial.ResponseWindowCountdown.TimeLeft();
                 }
 
                 OnTrialResponse.Invoke();

@@ -295,7 +295,7 @@ namespace LANRATIX.ACE.Games.TNT {
             
             var finishFlag = new DrawingFinishFlag();
             StartCoroutine(finishFlag._Start(timerCoroutine));
-            _drawingsContainer.SetupFigureCounter(_gameDef.traceTrialCount);
+            _drawingsContainer.SetupFigureCounter(_gameDef.traceTrialCount, false);
             yield return StartCoroutine(_PlayDrawing(Stages.DrawingOnly, figuresSet2, absErrorAvgTraceOnly, finishFlag, false));
         }
 
@@ -500,7 +500,7 @@ namespace LANRATIX.ACE.Games.TNT {
             if(!isPractice){
                 discriminationCtrl.SetStartingResponseTimeWindow(_meanPracticeRT);
             }
-            discriminationCtrl.StartMatch(game: gameDef, practice:isPractice,tapOnly:tapOnly);
+            discriminationCtrl.StartMatch(gameDef: gameDef, isPractice:isPractice,tapOnly:tapOnly);
             MatchStarted = true;
             OnDiscriminationStarted(discriminationCtrl);
 

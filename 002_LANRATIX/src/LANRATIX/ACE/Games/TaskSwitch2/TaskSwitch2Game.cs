@@ -9,7 +9,7 @@ using LANRATIX.ACE.Users;
 using AlriDex.Utils;
 using LANRATIX.ACE.Games.TaskSwitch2.Match;
 using LANRATIX.ACE.UI;
-using LANRATIX.ACE.Games.TaskSwitch2.Stimuli;
+using Stimuli;
 using RALNOFEN.Scripting;
 using LANRATIX.ACE.Core.PlatformSpecifics;
 
@@ -227,7 +227,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 					}
 				}
 				controller.FinishTrial();
-				OnTrialResponse();
+				OnTrialResponse.Invoke();
 				if (_playGuardianOpen)
 				{
 					trial.Result = AnswerResult.Wrong;
@@ -258,14 +258,14 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 		    _rightButton.gameObject.SetActive(false);
             _leftButton.gameObject.SetActive(false);
 
-            OnMatchEndedEvent();
+            OnMatchEndedEvent.Invoke();
             confirmDialog.Open(messageKey);
             yield return StartCoroutine(confirmDialog.Wait());
 			yield return new WaitForSeconds(outTime);
 			_rightButton.gameObject.SetActive(true);
             _leftButton.gameObject.SetActive(true);
 
-            OnMatchStartedEvent();
+            OnMatchStartedEvent.Invoke();
         }
 
 		void OnMatchStarted (Controller controller)
@@ -280,7 +280,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 			_trialTapCount = 0;
 
 			MatchStarted=true;
-			OnMatchStartedEvent ();
+			OnMatchStartedEvent.Invoke ();
 		}
 
 		IEnumerator OnTrialStarted(GameDef gameDef, Trial trial)
@@ -296,7 +296,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 			_session.SetTrialStartDate();
 			var currentCondition = trial.TrialDef;
 			_stimulusContainer.DisplayHint( currentCondition.testType );
-			OnTrialShowCue();
+			OnTrialShowCue.Invoke();
 			CountDown hintCountDown = new CountDown(gameDef.HintIntervalSec, timeProvider);
 			hintCountDown.Start();
 			do
@@ -314,7 +314,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 				_controller.StartWaitForAnswer();
 			}
 
-			OnTrialStartedEvent ();
+			OnTrialStartedEvent.Invoke ();
 		}
 
 		void OnTrialEnded(Trial trial, Controller controller , GameDef gameDef)
@@ -354,7 +354,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 
 		void OnMatchEnded(Controller controller)
 		{
-			OnMatchEndedEvent ();
+			OnMatchEndedEvent.Invoke ();
 
 			_rightButton.gameObject.SetActive(false);
 			_leftButton.gameObject.SetActive(false);

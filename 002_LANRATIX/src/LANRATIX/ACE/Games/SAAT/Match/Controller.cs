@@ -121,7 +121,7 @@ namespace LANRATIX.ACE.Games.SAAT.Match {
             }
             else
             {
-                result = trial.IsCorrect() ? AnswerResult.lateAnswerGood : AnswerResult.lateAnswerBad;
+                result = trial.IsCorrect() ? AnswerResult.Correct : AnswerResult.Wrong;
             }
             return result;
         }

@@ -122,7 +122,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 			testType = TestType;
 			shape = Shape;
 			color = Color;
-			if (TestType == TestType.shape) { answer = shape == Shapes.Moon ? SymbolResponse.PurpleMoon : SymbolResponse.OrangeSun; }
+			if (TestType == TestType.Shape) { answer = shape == Shapes.Moon ? SymbolResponse.PurpleMoon : SymbolResponse.OrangeSun; }
 			else { answer = color == Colors.Orange ? SymbolResponse.OrangeSun : SymbolResponse.PurpleMoon; }
 			isASwitch = IsASwitch;
 			this.isCongruent = isCongruent;

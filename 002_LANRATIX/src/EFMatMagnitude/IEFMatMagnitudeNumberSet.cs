@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace EFMatMagnitude
+{
+    public interface IEFMatMagnitudeNumberSet
+    {
+        List<(string leftValue, string rightValue)> StimulusSet { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TabletopDirector.DirectedScene
+{
+    // Named only by an alias of EFMatMagnitudeRemedialTaskBuilder
+    public class DirectedSceneConfigurationProvider
+    {
+    }
+}
