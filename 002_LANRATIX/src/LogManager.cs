@@ -52,8 +52,8 @@ public static class LogManager
         return log;
     }
 
-    // Logs the outcome of a stage whose result controls later stages: its parameters and the script context
-    public static void LogControlled(BatteryStageInfo stageInfo, double startTime, JsonObject scriptContext)
+    // Logs the outcome of a stage that an algorithm controls: its parameters and the script context holding its outputs
+    public static void LogControlled(ControlledStageInfo stageInfo, double startTime, JsonObject scriptContext)
     {
         GetBatteryLog().LogJsonObject(stageInfo.GetType().Name, startTime, new JsonObject()
         {

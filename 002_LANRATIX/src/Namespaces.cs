@@ -37,3 +37,7 @@ namespace LANRATIX.ACE.Core.AssetManagement { }
 namespace LANRATIX.ACE.Utilities.Timers { }
 namespace AlriDex.Setup { }
 namespace AlriDex.Utils.Common { }
+namespace ACT.WordList.UI { }
+namespace ACT.Question { }
+namespace AlriDex.Behaviours { }
+namespace AlriDex.Systems { }

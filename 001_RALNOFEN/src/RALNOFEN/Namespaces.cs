@@ -26,3 +26,5 @@ namespace RALNOFEN.UI.Dialogs { }
 namespace RALNOFEN.Study.Battery { }
 namespace RALNOFEN.Study.Data { }
 namespace RALNOFEN.Mobile { }
+namespace RALNOFEN.Metrics { }
+namespace RALNOFEN.UI.Map { }

@@ -6,9 +6,6 @@ namespace EFMatStroop
 {
     public class EFMatStroopDataSource : EFMatComparisonDataSource
     {
-        // The practice and the remedial tasks run three trials: one of each problem type
-        private const int kPRACTICE_TRIALS_PER_CONDITION = 1;
-
         private Dictionary<string, EFMatComparisonDataset> _datasets;
 
         private EFMatStroopDataSourceConfig _config => Config as EFMatStroopDataSourceConfig;
@@ -22,9 +19,10 @@ namespace EFMatStroop
                 return;
             }
 
+            // The practice and remedial tasks run the first trials of a run of their own
             if (_config.enablePractice)
             {
-                AddDataset("practice", kPRACTICE_TRIALS_PER_CONDITION);
+                AddDataset("practice", _config.numberOfTrialsPerCondition);
             }
             AddDataset("assessment", _config.numberOfTrialsPerCondition);
         }

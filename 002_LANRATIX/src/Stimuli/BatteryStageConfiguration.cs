@@ -2,24 +2,6 @@ using RALNOFEN.Parameters;
 
 namespace Stimuli
 {
-    // Options of one kind of stage that a ConfigurationStageInfo applies to the stages after it
-    // (they read it through BatteryManager.GetConfiguration<T>)
-    public interface IBatteryStageConfiguration : IPropertyGroup
-    {
-        string BatteryStageName { get; }
-    }
-
-    [PropertyChoiceTitle("Progress Options", "ProgressOptions")]
-    [StringFieldDisplay("CurProgressKey", "Current Progress Variable", "")]
-    public class ProgressConfigurationOptions : CommonPropertyGroup, IBatteryStageConfiguration
-    {
-        public string BatteryStageName => "Progress";
-
-        // The global variable that IncrementProgressStageInfo stages add to
-        [DisplayInputField("CurProgressKey")]
-        public string CurProgressKey { get; set; }
-    }
-
     [PropertyChoiceTitle("Configuration", "Configuration")]
     [PropertyChoiceInfo("Sets the options of a kind of stage for the rest of the battery.")]
     public class ConfigurationStageInfo : BatteryStageInfo

@@ -93,6 +93,10 @@ namespace Stimuli
             }
             set
             {
+                if (!Enum.IsDefined(typeof(InputValueType), value))
+                {
+                    throw new ArgumentOutOfRangeException(nameof(value), $"Unknown input type {value}");
+                }
                 type = valueTypes[(int)value];
             }
         }

@@ -1,3 +1,4 @@
+using System;
 using RALNOFEN.MonoUtility.Interpolation;
 using UnityEngine;
 
@@ -53,7 +54,7 @@ namespace RALNOFEN.UI.Panels
             }
 
             float t = Mathf.Clamp01(progress);
-            float eased = sharpness > 0f ? (1f - Mathf.Exp(-sharpness * t)) / (1f - Mathf.Exp(-sharpness)) : t;
+            float eased = sharpness > 0f ? (float)((1.0 - Math.Exp(-sharpness * t)) / (1.0 - Math.Exp(-sharpness))) : t;
             float away = direction == Direction.HIDE ? eased : 1f - eased;
 
             Rect rect = rectTransform.rect;

@@ -244,7 +244,7 @@ namespace LANRATIX.ACE.Games.GenericGame
             {
                 Firebase baseFirebase = firebase.Child("sessions").Child(User.Key);
                 var pushRoutine = SyncBufferManager.Get()?.Push(baseFirebase, SessionData,
-                    isCollection: true, operationDef: EOperationDefinition.TryUploadOrBuffer);
+                    operationDefinition: EOperationDefinition.TryUploadOrBuffer);
                 if (pushRoutine != null)
                 {
                     yield return pushRoutine.CoroutineRef;

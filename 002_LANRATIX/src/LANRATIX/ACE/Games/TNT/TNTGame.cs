@@ -609,7 +609,7 @@ namespace LANRATIX.ACE.Games.TNT {
                 (trial.PlayerAnswer == PlayerAnswer.Answered),
                 trial.ResponseTime,
                 trial.TrialDef.testType,
-                cue, interTrialTapCount: this.interTrialTapCount, ITI: (int)(trial.ITI*1000),TotalResponseTime:trial.ResponseWindowCountdown.DurationMs+GlobalConfig.Get().ResponseTimeBuffer, ResponseWindowStart:trial.ResponseWindowCountdown.ResponseWindowStart.ToString(), TargetResponseTime:(trial.PlayerAnswered()?TargetResponseTime.ToString():"NoResponse"), FeedBack:this.GetFeedBackResult(trial.Result), resultFB:trial.PlayerAnswered(), TrialStart: _session.GetTrialStartDate().ToString());
+                cue, tapCount: this.interTrialTapCount, interTimeInterval: (int)(trial.ITI*1000),maxResponseTime:trial.ResponseWindowCountdown.DurationMs+GlobalConfig.Get().ResponseTimeBuffer, responseWindowStartDateTime:trial.ResponseWindowCountdown.ResponseWindowStart.ToString(), responseDateTime:(trial.PlayerAnswered()?TargetResponseTime.ToString():"NoResponse"), feedbackResult:this.GetFeedBackResult(trial.Result), wasResponseRecorded:trial.PlayerAnswered(), trialStartDateTime: _session.GetTrialStartDate().ToString());
             ScoreTrackerComp.UpdateScore(trial.Result, trial.ResponseTime, trial.IsTarget(), Streak, true);
             _trialTapCount = 0;
             _trialTapCountTime = 0;

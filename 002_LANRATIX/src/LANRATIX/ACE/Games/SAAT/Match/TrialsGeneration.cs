@@ -203,7 +203,7 @@ namespace LANRATIX.ACE.Games.SAAT.Match
                 return false;
             }
 
-            if (!_isImpulsive && !AreEnoughSeparators(noTargetsAvailable, targetsAvailable))
+            if (!_isImpulsive && !AreEnoughSeparators(noTargetsAvailable, targetsAvailable, 3))
             {
                 return false;
             }

@@ -1,0 +1,7 @@
+namespace AlriDex.Adapters
+{
+    public interface ITimeProvider
+    {
+        int FixedTimeMs { get; }
+    }
+}
