@@ -41,3 +41,10 @@ namespace ACT.WordList.UI { }
 namespace ACT.Question { }
 namespace AlriDex.Behaviours { }
 namespace AlriDex.Systems { }
+namespace Ext { }
+namespace Logging { }
+namespace Data.Exporter { }
+namespace EFCT.Codable { }
+namespace EFTracking { }
+namespace _EFMatBase { }
+namespace AppSupport { }

@@ -28,3 +28,8 @@ namespace RALNOFEN.Study.Data { }
 namespace RALNOFEN.Mobile { }
 namespace RALNOFEN.Metrics { }
 namespace RALNOFEN.UI.Map { }
+namespace RALNOFEN.Audio.Music { }
+namespace RALNOFEN.Scripts { }
+namespace RALNOFEN.App { }
+namespace RALNOFEN.Art { }
+namespace RALNOFEN.MonoBase { }

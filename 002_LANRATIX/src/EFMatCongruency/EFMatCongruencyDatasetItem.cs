@@ -14,7 +14,11 @@ public class EFMatCongruencyDatasetItem
     {
         Left,
         Right,
-        MAX
+        MAX,
+        LEFT = Left,
+        RIGHT = Right,
+        TIMEOUT = MAX + 1,
+        Invalid = MAX + 2,
     }
     public ProblemType problemType;
     public enum ProblemType {
@@ -29,6 +33,8 @@ public class EFMatCongruencyDatasetItem
         CatsAndDogs,
         Images,
         MAX,
+        Silhouettes = Shapes,
+        DogCat = CatsAndDogs,
     }
     public StimImage stimImage;
     public enum StimImage{
@@ -63,6 +69,8 @@ public class EFMatCongruencyDatasetItem
         Shapes,
         Colors,
         MAX,
+        Silhouette = Shapes,
+        Color = Colors,
     }
 }
 }

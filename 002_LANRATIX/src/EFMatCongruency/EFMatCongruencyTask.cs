@@ -1,6 +1,5 @@
 using UnityEngine;
 using TaskPattern;
-using RALNOFEN.Math.NoiseRandom;
 using RALNOFEN.Scripting;
 using Ext;
 using RALNOFEN.Logging;

@@ -1,5 +1,6 @@
 using Logging;
 using TaskPattern;
+using EFMat;
 using UnityEngine;
 
 namespace EFMatCongruency

@@ -1,4 +1,5 @@
 using System;
+using ACT.WordList;
 using LightJson;
 using Study;
 using UnityEngine;
@@ -26,6 +27,32 @@ namespace Serialization
             }
             Debug.LogError($"Unknown session element type: {value}");
             return SessionElementType.MAX;
+        }
+
+        // A word order saved by name; an empty one is the first order
+        public static WordOrderType ParseWordOrderType(string value)
+        {
+            return ParseEnum(value, WordOrderType.Order1, "word order");
+        }
+
+        // A recognition word order saved by name; an empty one is the first order
+        public static RecognitionWordOrderType ParseRecognitionWordOrderType(string value)
+        {
+            return ParseEnum(value, RecognitionWordOrderType.Order1, "recognition word order");
+        }
+
+        private static T ParseEnum<T>(string value, T first, string what) where T : struct, Enum
+        {
+            if (string.IsNullOrWhiteSpace(value))
+            {
+                return first;
+            }
+            if (Enum.TryParse(value.Trim(), true, out T parsed) && Enum.IsDefined(typeof(T), parsed))
+            {
+                return parsed;
+            }
+            Debug.LogError($"Unknown {what}: {value}");
+            return first;
         }
     }
 }

@@ -143,6 +143,12 @@ namespace UnityStandIn
             // scene (for a list, the i-th such root), else a new child object holding it.
             Object MakeObject(Type type, string name, Transform owner, int depth, List<Component> chain, bool single, int index = 0)
             {
+                if (type.IsAbstract && IsStandIn(type) && typeof(Component).IsAssignableFrom(type))
+                {
+                    // a scene holds a concrete engine component there: the one kind the engine has (TMP_Text -> TextMeshProUGUI)
+                    var kinds = Array.FindAll(type.Assembly.GetTypes(), t => t.IsSubclassOf(type) && !t.IsAbstract && t.IsPublic);
+                    if (kinds.Length == 1) type = kinds[0];
+                }
                 if (type.IsAbstract || type.IsInterface || type == typeof(Object)) return null;
                 if (type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type))
                 {

@@ -1,0 +1,8 @@
+namespace EFMatCorsi
+{
+    public interface IEFMatCorsiResponseViewDelegate
+    {
+        void TappedItem(int index);
+        void ResetItems();
+    }
+}

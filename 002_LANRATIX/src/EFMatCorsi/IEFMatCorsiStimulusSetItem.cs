@@ -1,0 +1,6 @@
+namespace EFMatCorsi
+{
+    public interface IEFMatCorsiStimulusSetItem
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMatCorsi
+{
+    public interface IInterleavedTaskControllerDelegate
+    {
+        void ReleaseTaskControl(IResumableTaskController sender);
+    }
+}

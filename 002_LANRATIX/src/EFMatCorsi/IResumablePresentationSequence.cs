@@ -1,0 +1,7 @@
+namespace EFMatCorsi
+{
+    public interface IResumablePresentationSequence
+    {
+        void ResumePresentSequence();
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMatCorsi
+{
+    public interface IResumableTaskController
+    {
+        void ResumeTask();
+    }
+}

@@ -1,0 +1,7 @@
+namespace EFMatCorsi
+{
+    public interface IStimulusSequenceDelegate
+    {
+        void PresentedSequenceItem(IResumablePresentationSequence sender);
+    }
+}

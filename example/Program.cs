@@ -1,0 +1,235 @@
+// The start: does what the Unity host does for this program and no more. It registers the scenes (the component types
+// each scene's root objects hold, in one table), loads the first scene, hands the battery file to BatteryManager.RunBattery
+// as the study protocol would, and runs the frame loop on the console screen.
+//   example <battery.json>   runs the battery; ends when the battery has ended (or on "q" or the end of input)
+//   example ace              starts the LANRATIX.ACE stand-alone app from its RootScene; ends on "q" or the end of input
+using System;
+using System.IO;
+using System.Linq;
+using ACT.Drawing;
+using ACT.TrailMaking;
+using Cognitive.CorsiBlocks;
+using Cognitive.DogsAndMonkeys;
+using Cognitive.MatrixReasoning;
+using KnowledgeBuilder;
+using Lameback;
+using LANRATIX.ACE;
+using LANRATIX.ACE.Authentication;
+using LANRATIX.ACE.Conclusion;
+using LANRATIX.ACE.Core.AdvancedCoroutine;
+using LANRATIX.ACE.Games;
+using LANRATIX.ACE.Games.SAAT;
+using LANRATIX.ACE.Games.TaskSwitch2;
+using LANRATIX.ACE.Games.TNT;
+using LANRATIX.ACE.GamesMap;
+using LANRATIX.ACE.Introduction;
+using LANRATIX.ACE.NewUser;
+using LightJson.Serialization;
+using PL;
+using PL.LandoltC;
+using PL.Periphery;
+using PL.TL;
+using Pod;
+using SR.Databased;
+using Stimuli;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Vision;
+using Object = UnityEngine.Object;
+
+internal static class Program
+{
+    // Frames the console waits for a screen that does not change before it asks for input anyway
+    private const int MaxIdleFrames = 200;
+
+    private static int Main(string[] args)
+    {
+        if (args.Length != 1)
+        {
+            Console.Error.WriteLine("usage: example <battery.json> | example ace");
+            return 2;
+        }
+
+        RegisterScenes();
+        return args[0] == "ace" ? RunAce() : RunBattery(args[0]);
+    }
+
+    // Scene name -> the component types of its root objects. The battery app's names are those of MenuManager.GetScene.
+    private static void RegisterScenes()
+    {
+        Scenes.Register("Main", typeof(MenuManager));
+
+        Scenes.Register("TitleScene", typeof(TitleScreenUI));
+        Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+        Scenes.Register("BatteryEditorScene", typeof(BatteryCustomizationUI));
+        Scenes.Register("AssessmentEditorScene", typeof(AssessmentSettingsUI));
+        Scenes.Register("ManageEditorScene", typeof(ManagePanelUI));
+        Scenes.Register("ViewReportsScene", typeof(ViewReportsPanelUI));
+        // The lockdown page sets the text of the continue button's label
+        Scenes.Register("InstructionsScene", typeof(InstructionsPanelUI)).Then(scene => AddLabel(scene, "continueButton", "Continue"));
+        Scenes.Register("SoundLevelWarningScene", typeof(SoundLevelDialog));
+        Scenes.Register("InputScene", typeof(InputPanelUI));
+        Scenes.Register("BreakScene", typeof(BreakPanelUI));
+        Scenes.Register("ReportScene", typeof(ReportPanelUI));
+        Scenes.Register("PodInitializationScene", typeof(PodInitializationPanelUI));
+        Scenes.Register("VisualizationScene", typeof(VisualizationPanelUI));
+        Scenes.Register("QAAQTaskScene", typeof(QAAQTaskEngine));
+        // "QCCQTaskScene" (WindowState.QCCQTask): nothing routes to it and no code names what it holds
+        Scenes.Register("CRMGridTaskScene", typeof(SpatialReleaseEngine));
+        Scenes.Register("SwipeTaskScene", typeof(SwipeTaskEngine));
+        Scenes.Register("DialTaskScene", typeof(DialTaskEngine));
+        Scenes.Register("DichoticSentencesTaskScene", typeof(DichoticSentencesTaskEngine));
+        Scenes.Register("DigitSequenceTaskScene", typeof(DigitSequenceEngine));
+        Scenes.Register("YesNoTaskScene", typeof(YesNoTaskEngine));
+        Scenes.Register("OpenIntervalTaskScene", typeof(OpenIntervalTaskEngine));
+        Scenes.Register("CustomSelectionTaskScene", typeof(CustomSelectionTaskEngine));
+        Scenes.Register("CorsiTaskScene", typeof(NeoCorsiBlocksEngine));
+        Scenes.Register("MatrixReasoningTaskScene", typeof(MatrixReasoningEngine));
+        Scenes.Register("DogsAndMonkeysTaskScene", typeof(DogsAndMonkeysEngine));
+        Scenes.Register("SurveyScene", typeof(SurveyPanelUI));
+        Scenes.Register("WordListScene", typeof(WordListTaskEngine));
+        Scenes.Register("DrawingScene", typeof(DrawingTaskEngine));
+        Scenes.Register("TrailMakingScene", typeof(TrailMakingTaskEngine));
+        Scenes.Register("QuestionScene", typeof(QuestionTaskEngine));
+        Scenes.Register("PipesScene", typeof(PipesTaskEngine));
+        Scenes.Register("AvdatScene", typeof(AvdatTaskEngine));
+        Scenes.Register("ReadingSpeedScene", typeof(ReadingSpeedTaskEngine));
+        Scenes.Register("SpaceRaceScene", typeof(SpaceRaceEngine));
+        Scenes.Register("SpaceRaceTutorialScene", typeof(SpaceRaceEngineTutorial));
+        Scenes.Register("D2", typeof(D2Engine));
+        Scenes.Register("LetterNumberSpan", typeof(LetterNumberSpanEngine));
+        Scenes.Register("Flanker", typeof(FlankerEngine));
+        Scenes.Register("nearTransferTask", typeof(LameBackBase));
+        Scenes.Register("RuleSwitch", typeof(RuleSwitchEngine));
+        Scenes.Register("PLAssessmentEditorScene", typeof(PLAssessmentSettingsUI));
+        Scenes.Register("PLABTaskScene", typeof(ABTaskEngine));
+        Scenes.Register("PLYesNoTaskScene", typeof(PL.YesNoTaskEngine));
+        Scenes.Register("PLPeripheryTaskScene", typeof(PeripheryTaskEngine));
+        Scenes.Register("PLTLTaskScene", typeof(TLTaskEngine));
+        Scenes.Register("PLLandoltCTaskScene", typeof(LandoltCTaskEngine));
+        Scenes.Register("PLLuminanceScene", typeof(LuminanceCalibrationUI));
+        Scenes.Register("PodViewCalibrationScene", typeof(ViewPodCalibrationPanel));
+        Scenes.Register("PASATPlusScene", typeof(PasatPlusEngine));
+        Scenes.Register("EFMatHubTaskScene", typeof(EFMatHubTaskModePanel));
+        Scenes.Register("EFMatFlankerTaskScene", typeof(EFMatFlankerTaskModePanel));
+        Scenes.Register("EFMatCountermandingTaskScene", typeof(EFMatCountermandingTaskModePanel));
+        Scenes.Register("EFMatRuleSwitchTaskScene", typeof(EFMatRuleSwitchTaskModePanel));
+        Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel));
+        Scenes.Register("EFMatMagnitudeTaskScene", typeof(EFMatMagnitudeTaskModePanel));
+        Scenes.Register("EFMatStroopTaskScene", typeof(EFMatStroopTaskModePanel));
+        Scenes.Register("EFMatCorsiTaskScene", typeof(EFMatCorsiTaskModePanel));
+        Scenes.Register("EFMatCorsiDistractorTaskScene", typeof(EFMatCorsiDistractorTaskModePanel));
+        Scenes.Register("EFMatNumberLineTaskScene", typeof(EFMatNumberLineTaskModePanel));
+        Scenes.Register("EFMatPasatTaskScene", typeof(EFMatPasatTaskModePanel));
+        Scenes.Register("VisionContourTaskScene", typeof(GaborContourTaskEngine));
+        Scenes.Register("VisionContourTutorialScene", typeof(GaborContourTutorialEngine));
+        Scenes.Register("ER40Scene", typeof(ER40Engine));
+        Scenes.Register("PodYesNoTaskScene", typeof(PodYesNoTaskEngine));
+        Scenes.Register("PodOpenIntervalTaskScene", typeof(PodOpenIntervalTaskEngine));
+        Scenes.Register("PodCustomSelectionTaskScene", typeof(PodCustomSelectionTaskEngine));
+        Scenes.Register("PodAmbientNoiseMonitoringScene", typeof(AmbientNoiseMonitorPanelUI));
+        Scenes.Register("ControlledEditorScene", typeof(ControlledSettingsUI));
+        Scenes.Register("TaskSwitch2", typeof(GameScene), typeof(TaskSwitch2Game));
+        Scenes.Register("SAAT", typeof(GameScene), typeof(SAATGame));
+        Scenes.Register("TNT", typeof(GameScene), typeof(TNTGame));
+        Scenes.Register("KnowledgeBuildersScene", typeof(KBModePanel));
+
+        // The ACE stand-alone app: RootScene waits for its preloading components, then UserStateRouter picks the scene.
+        // "BRT", "EngageCodeEntry" and "Signup" are named by the code, but nothing in the first commit is what they hold.
+        Scenes.Register("RootScene", typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp),
+                        typeof(DefaultGameDefinitions), typeof(ScoreStarsCalculator))
+              .Size("listOfComponentsToWait", 4);
+        Scenes.Register("EngageAuthentication", typeof(LoginForm));
+        Scenes.Register("Introduction", typeof(GenderFormSeqFrame), typeof(AgeFormSeqFrame), typeof(HandednessFormSeqFrame));
+        Scenes.Register("WelcomeBack", typeof(WelcomeBack));
+        Scenes.Register("GamesMap", typeof(Platform));
+        Scenes.Register("Conclusion", typeof(ConclusionScreen), typeof(ConclusionSlidesCtrl));
+    }
+
+    // Gives the button that the panel's field names a text label, as the scene file's button holds one
+    private static void AddLabel(Scene scene, string buttonField, string text)
+    {
+        Button button = scene.GetRootGameObjects()
+                             .SelectMany(root => root.GetComponentsInChildren<Button>(true))
+                             .First(b => b.gameObject.name == buttonField);
+        var label = new GameObject("Label", typeof(RectTransform));
+        label.transform.SetParent(button.transform, false);
+        label.AddComponent<Text>().text = text;
+    }
+
+    private static int RunBattery(string batteryFile)
+    {
+        BatteryInfo battery;
+        try
+        {
+            battery = new BatteryInfo(JsonReader.Parse(File.ReadAllText(batteryFile)).AsJsonObject, BatteryFolder.Standard);
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine($"Cannot read the battery \"{batteryFile}\": {e.Message}");
+            return 1;
+        }
+
+        SceneManager.LoadScene("Main");
+        if (!Engine.RunUntil(() => HomeShown(), MaxIdleFrames))
+        {
+            Console.Error.WriteLine("The first scene did not come up.");
+            return 1;
+        }
+
+        // The battery has ended when the window it was started from is shown again
+        bool left = false, ended = false;
+        Engine.FrameTick += () =>
+        {
+            if (!HomeShown())
+            {
+                left = true;
+            }
+            else if (left && !ended)
+            {
+                ended = true;
+                Engine.RequestQuit();
+            }
+        };
+
+        System.Threading.Tasks.Task run = BatteryManager.RunBattery(battery, Object.FindObjectOfType<MenuManager>());
+        if (run.IsFaulted)
+        {
+            Console.Error.WriteLine(run.Exception.InnerException);
+            return 1;
+        }
+
+        ConsoleScreen.RunInteractive(Console.In, Console.Out, MaxIdleFrames);
+        Engine.Quit();
+
+        Console.WriteLine("----");
+        Console.WriteLine(ended ? $"The battery \"{battery.Name}\" has ended." : "Stopped before the battery ended.");
+        string logs = Path.Combine(Application.persistentDataPath, "Logs");
+        string batteryLog = Directory.Exists(logs)
+            ? Directory.GetFiles(logs, "*_Battery_*.jsonl", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTimeUtc).LastOrDefault()
+            : null;
+        Console.WriteLine($"Logs are under {logs}");
+        if (batteryLog != null)
+        {
+            Console.WriteLine($"Battery log: {batteryLog}");
+        }
+        return 0;
+    }
+
+    // The window that a battery is started from (MenuManager's first window) is active
+    private static bool HomeShown()
+    {
+        SettingsInnerPanel home = Object.FindObjectOfType<SettingsInnerPanel>();
+        return home != null && home.gameObject.activeInHierarchy;
+    }
+
+    private static int RunAce()
+    {
+        SceneManager.LoadScene("RootScene");
+        ConsoleScreen.RunInteractive(Console.In, Console.Out, MaxIdleFrames);
+        Engine.Quit();
+        return 0;
+    }
+}
