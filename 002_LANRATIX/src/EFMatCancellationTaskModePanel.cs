@@ -29,6 +29,7 @@ public class EFMatCancellationTaskModePanel : EFMatTaskModePanel
             return new EFMatCancellationTaskConfig()
             {
                 taskOnly = taskConfig.TaskOnly,
+                loggingMeta = _loggingMeta,
                 enableDogTutorial = taskConfig.EnableDogTutorial,
                 enableDogPractice = taskConfig.EnableDogPractice,
                 enableDogRemedial = taskConfig.EnableDogRemedial,

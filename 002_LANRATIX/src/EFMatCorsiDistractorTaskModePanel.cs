@@ -18,7 +18,7 @@ public class EFMatCorsiDistractorTaskModePanel : EFMatCongruencyTaskModePanel
 
     private EFMatCongruencyTaskConfig CreateTaskConfig()
     {
-        if (baseStageInfo is EFMatRuleSwitchTaskStageInfo corsiDistractorTaskInfo)
+        if (baseStageInfo is EFMatCorsiDistractorTaskStageInfo corsiDistractorTaskInfo)
         {
             return new EFMatCorsiDistractorTaskConfig
             {

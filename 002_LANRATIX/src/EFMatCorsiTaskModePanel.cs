@@ -118,6 +118,7 @@ public class EFMatCorsiTaskModePanel : EFMatTaskModePanel
                 NumConsecutiveIncorrectToLoseLife = 2,
                 MinCorrectAtMaxDifficultyToStop = 2
             },
+            sequencesType = new DefaultSequences(),
             usingRemedial = true,
             practiceErrorsForRemedial = 1
         };

@@ -47,9 +47,9 @@ public class EFMatNumberLineTaskModePanel : EFMatTaskModePanel
                 useSubmit = stageInfo.UseSubmitButton,
                 TimingConfig = new EFMatNumberlineTimingConfig()
                 {
-                    responseTime = stageInfo.ResponseTimeoutTime,
-                    highlightTime = stageInfo.HighlightTime,
-                    markDisplayTime = stageInfo.MarkDisplayTime
+                    responseTime = (float)stageInfo.ResponseTimeoutTime,
+                    highlightTime = (float)stageInfo.HighlightTime,
+                    markDisplayTime = (float)stageInfo.MarkDisplayTime
                 },
                 usingRemedial = stageInfo.UsingRemedial,
                 practiceErrorsForRemedial = stageInfo.PracticeErrorsForRemedial

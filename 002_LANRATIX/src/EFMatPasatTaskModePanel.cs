@@ -45,10 +45,10 @@ public class EFMatPasatTaskModePanel : EFMatTaskModePanel
                 LoggingMeta = _loggingMeta,
                 TimingConfig = new EFMatPasatTimingConfig()
                 {
-                    StimPrepDuration = stageInfo.StimPrepDuration,
-                    CueDuration = stageInfo.CueDuration,
-                    ResponseTime = stageInfo.ResponseTime,
-                    PracticeResponseHighlightTime = stageInfo.PracticeResponseHighlightTime
+                    StimPrepDuration = (float)stageInfo.StimPrepDuration,
+                    CueDuration = (float)stageInfo.CueDuration,
+                    ResponseTime = (float)stageInfo.ResponseTime,
+                    PracticeResponseHighlightTime = (float)stageInfo.PracticeResponseHighlightTime
                 },
                 usingRemedial = stageInfo.UsingRemedial,
                 practiceErrorsForRemedial = stageInfo.PracticeErrorsForRemedial,

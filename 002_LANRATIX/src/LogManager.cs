@@ -28,16 +28,16 @@ public static class LogManager
         return batteryLog ?? (batteryLog = new BatteryLog());
     }
 
-    public static GeneralPartLog CreateGeneralLog(string partName, JsonObject stageInfo, JsonObject scriptContext, JsonObject additionalHeaders = null)
+    public static GeneralPartLog CreateGeneralLog(string logType, JsonObject serializedStageInfo, JsonObject serializedScriptContext, JsonObject additionalHeaders = null)
     {
         var headers = new JsonObject();
-        if (stageInfo != null)
+        if (serializedStageInfo != null)
         {
-            headers.Add("Parameters", stageInfo);
+            headers.Add("Parameters", serializedStageInfo);
         }
-        if (scriptContext != null)
+        if (serializedScriptContext != null)
         {
-            headers.Add("ScriptContext", scriptContext);
+            headers.Add("ScriptContext", serializedScriptContext);
         }
         if (additionalHeaders != null)
         {
@@ -47,7 +47,7 @@ public static class LogManager
             }
         }
 
-        var log = new GeneralPartLog(partName, headers);
+        var log = new GeneralPartLog(logType, headers);
         taskLogs.Add(log);
         return log;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using EFMatMagnitude;
 using RALNOFEN.StateMachine;
 using RALNOFEN.Utility;
 using RALNOFEN.Audio;

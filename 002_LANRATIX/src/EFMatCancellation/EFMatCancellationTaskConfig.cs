@@ -7,10 +7,11 @@ using EFMat;
 
 namespace EFMatCancellation
 {
-	public class EFMatCancellationTaskConfig : ITaskConfig, ITaskTimingConfigSource
+	public class EFMatCancellationTaskConfig : ITaskConfig, ITaskTimingConfigSource, IEFMatHasLoggingMeta
 	{
 		public bool taskOnly;
 		public EFMatLoggingMeta loggingMeta;
+		public EFMatLoggingMeta LoggingMeta { get { return loggingMeta; } set { loggingMeta = value; } }
 
 		public EFMatCancellationDataSource dataSource;
 		public EFMatCancellationDataset dataset;

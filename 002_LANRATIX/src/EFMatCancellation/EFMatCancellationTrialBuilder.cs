@@ -52,6 +52,7 @@ namespace EFMatCancellation
             {
                 var trialLogistics = possibleLogisticsCombinations[firstTrialNumTargets - possibleTargets[0]].PopNext();
                 rowList.Add(BuildTrial(trialLogistics, stimType));
+                firstTrialNumTargets = selectedCombination.PopNext();
             }
 
             return rowList;

@@ -228,7 +228,7 @@ namespace EFMatCancellation {
 	{
 		public override ITask BuildTask()
 		{
-			_taskConfig.stimType = EFMatCancellationTaskConfig.StimType.Cats;
+			_taskConfig.stimType = EFMatCancellationTaskConfig.StimType.DogsAndCats;
 			return base.BuildTask();
 		}
 		

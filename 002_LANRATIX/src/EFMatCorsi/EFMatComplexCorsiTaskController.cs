@@ -31,7 +31,7 @@ namespace EFMatCorsi
 
         protected override bool DoBegin()
         {
-            _distractorTaskController.Begin();
+            _distractorTaskController.Begin(null);
             _simpleTaskController.Begin(SimpleControllerDone);
             return false;
         }

@@ -38,7 +38,7 @@ namespace EFMatCorsi
 
 
             _output.totalTrials++;
-            _output.imperfectTrials += (trialResult.perfectAnswer ? 1 : 0);
+            _output.imperfectTrials += (trialResult.perfectAnswer ? 0 : 1);
             _output.CorrectResponsesCorrectSpot += trialResult.numberPerfect;
             _output.CorrectResponsesWrongSpot += trialResult.numberImperfect;
             _output.totalHits += (!trialResult.timedOut ? (trialResult.isCorrect ? 1 : 0) : 0);

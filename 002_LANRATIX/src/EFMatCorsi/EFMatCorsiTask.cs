@@ -104,7 +104,7 @@ namespace EFMatCorsi
                 cueTime = _taskConfig.cueTime,
                 betweenCueTime = _taskConfig.betweenCueTime,
                 slideDownDuration = _taskConfig.slideDownDuration,
-                slideUpDuration = _taskConfig.slideDownDuration,
+                slideUpDuration = _taskConfig.slideUpDuration,
             };
         }
 

@@ -98,7 +98,7 @@ namespace EFMatCorsi
             practiceBuilder.ViewElements = ViewElements;
             practiceBuilder.BuilderConfig = null;
             Tasks.Add(practiceBuilder.BuildTask());
-            AssessmentTask = LastTask();
+            PracticeTask = LastTask();
         }
 
         private void BuildRemedial()
@@ -109,7 +109,7 @@ namespace EFMatCorsi
             remedialBuilder.ViewElements = ViewElements;
             remedialBuilder.BuilderConfig = null;
             Tasks.Add(remedialBuilder.BuildTask());
-            AssessmentTask = LastTask();
+            RemedialTask = LastTask();
         }
 
         private void BuildAssessment()
@@ -120,6 +120,7 @@ namespace EFMatCorsi
             assessmentBuilder.ViewElements = ViewElements;
             assessmentBuilder.BuilderConfig = null;
             Tasks.Add(assessmentBuilder.BuildTask());
+            AssessmentTask = LastTask();
         }
 
         EFMatCorsiTask LastTask()

@@ -79,7 +79,7 @@ namespace EFMatCorsi
                 {"PerfectAnswer", result.perfectAnswer},
                 {"ClearCount", result.clearCount},
                 {"PresentationTime", result.presentationTime},
-                {"ResponseStartTime", result.responseTime},
+                {"ResponseStartTime", result.responseStartTime},
                 {"ResponseSubmitTrue", !result.timedOut},
                 {"ResponseSubmitTime", responseTime},
                  

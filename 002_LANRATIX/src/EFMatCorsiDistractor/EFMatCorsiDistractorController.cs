@@ -67,7 +67,7 @@ namespace EFMatCorsiDistractor
 		protected override void AllTasksDone()
 		{
 			Debug.Log(String.Format("[EFMatCorsiDistractorController] AllTasksDone\n"));
-			TaskDone();
+			TaskDone(null);
 		}
 
 		protected override void BuildTasks()

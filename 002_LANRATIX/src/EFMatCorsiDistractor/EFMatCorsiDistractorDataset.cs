@@ -19,8 +19,8 @@ namespace EFMatCorsiDistractor
 		public EFMatCorsiDistractorDataset(EFMatCorsiDistractorDatasetConfig config)
 		{
 			_config = config;
-			_stimImagesBag = new DepletableBag<EFMatCongruencyDatasetItem.StimImage>(GenerateStimImages());
-			_stimTargetBag = new DepletableBag<EFMatCongruencyDatasetItem.Stim>(GenerateStims());
+			_stimImagesBag = new DepletableBag<EFMatCongruencyDatasetItem.StimImage>(GenerateStimImages(), true);
+			_stimTargetBag = new DepletableBag<EFMatCongruencyDatasetItem.Stim>(GenerateStims(), true);
 		}
 
 		private EFMatCorsiDistractorTrialEvaluator CreateEvaluator(EFMatCongruencyDatasetItem trial)

@@ -14,7 +14,7 @@ namespace EFMatCorsiDistractor
         protected override float TimeoutDurationInSeconds() 
         { 
             if (_config == null) { return 15.0f; }
-            return _config.timingConfig.trialTimeoutTime;
+            return _config.timingConfig.responseTime;
         }
 
         protected override void OnTimeout()

@@ -6,9 +6,5 @@ namespace EFMatCorsiDistractor
 {
     public class EFMatCorsiDistractorTaskConfig : EFMatCongruencyTaskConfig, ITaskTimingConfigSource, IEFMatHasLoggingMeta
     {
-        // Logging
-        public EFMatLoggingMeta LoggingMeta {get; set;}
-
-        public ITaskTimingConfig TimingConfig { get; set; }
     }
 }

@@ -55,7 +55,7 @@ namespace EFMatCorsiDistractor
 		{
 			EFMatCorsiDistractorDataSource dataSource = new EFMatCorsiDistractorDataSource();
 
-			EFMatCorsiDistractorTimingConfig timingConfig = (TaskConfg as EFMatCorsiDistractorTaskConfig).TimingConfig;
+			EFMatCorsiDistractorTimingConfig timingConfig = (TaskConfg as EFMatCorsiDistractorTaskConfig).TimingConfig as EFMatCorsiDistractorTimingConfig;
 
 			dataSource.Configure(new EFMatCorsiDistractorDataSourceConfig
 			{

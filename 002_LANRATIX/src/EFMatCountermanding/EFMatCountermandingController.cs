@@ -25,7 +25,7 @@ namespace EFMatCountermanding {
 
     protected override void AllTasksDone() {
       Debug.Log("[EFMatCountermandingController] AllTasksDone\n");
-      this.TaskDone();
+      this.TaskDone(null);
     }
   }
 }

@@ -36,7 +36,7 @@ namespace EFMatCountermanding
 
 			EFMatCongruency.EFMatCongruencyDatasetItem.Direction selectedDirection = responderOut.timedOut ? EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Invalid : outp.SelectedInt == 0 ? EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Left : EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Right;
 			
-			bool correct = IsCorrect(dataItem.stim, outp.SelectedInt);
+			bool correct = !responderOut.timedOut && IsCorrect(dataItem.stim, outp.SelectedInt);
 
 			return new EFMatCountermandingTaskTrialResult
 			{

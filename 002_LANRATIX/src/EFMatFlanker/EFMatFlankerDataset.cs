@@ -32,7 +32,7 @@ namespace EFMatFlanker
 			return this;
 		}
 
-		protected List<EFMatCongruency.EFMatCongruencyDatasetItem> ConstructSet(bool usingCongruent, bool usingIncongruent, int trialsForEachStimType)
+		protected List<EFMatCongruency.EFMatCongruencyDatasetItem> ConstructSet(bool congruent, bool incongruent, int trialsForEachStimType)
 		{
 			List<EFMatCongruency.EFMatCongruencyDatasetItem> trials = new List<EFMatCongruency.EFMatCongruencyDatasetItem>();
 			bool badSet = false;
@@ -41,7 +41,7 @@ namespace EFMatFlanker
 				badSet = false;
 				DepletableBag<EFMatCongruency.EFMatCongruencyDatasetItem> tempTrials = new DepletableBag<EFMatCongruency.EFMatCongruencyDatasetItem>();
 				//Create the required amount of randlomized trials. 
-				if (usingCongruent)
+				if (congruent)
 				{
 					for (int i = 0; i < trialsForEachStimType; i++)
 					{
@@ -57,7 +57,7 @@ namespace EFMatFlanker
 						});
 					}
 				}
-				if (usingIncongruent)
+				if (incongruent)
 				{
 					for (int i = 0; i < trialsForEachStimType; i++)
 					{
@@ -81,7 +81,7 @@ namespace EFMatFlanker
 					trials.Add(tempTrials.PopNext());
 					if (i >= 3)
 					{
-						if (usingCongruent && usingIncongruent)
+						if (congruent && incongruent)
 						{
 							if (trials[i].trialType == trials[i - 1].trialType &&
 								trials[i].trialType == trials[i - 2].trialType &&

@@ -5,7 +5,7 @@ namespace EFMatFlanker
 {
     public class EFMatFlankerRemedialTask : EFMatFlankerPracticeTask, IRemedialTask
     {
-        protected virtual bool FailedPractice() {
+        protected override bool FailedPractice() {
             return false;
         }
     }

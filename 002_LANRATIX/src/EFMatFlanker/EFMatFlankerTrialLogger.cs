@@ -24,8 +24,8 @@ namespace EFMatFlanker
 
 		public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
 		{
-			double responseTime = Epoch.Time;
 			EFMatFlankerTaskTrialResult logObj = taskTrialResult as EFMatFlankerTaskTrialResult;
+			double responseTime = logObj.responseTime;
 			if (TrialLog == null)
 			{
 				BeginTrialLogger();

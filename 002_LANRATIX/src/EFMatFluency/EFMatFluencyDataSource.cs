@@ -19,7 +19,7 @@ namespace EFMatFluency
 	    {
 	        _datasets = new Dictionary<string, EFMatFluencyDataset>();
 
-	        if (_config.datasetList == EFMatFluencyTaskConfig.FluencyDatasetList.QuickMath) {
+	        if (_config.datasetList == EFMatFluencyTaskConfig.FluencyDatasetList.QM) {
 	            AddQMAssessment ();
 	        } else if (_config.datasetList == EFMatFluencyTaskConfig.FluencyDatasetList.WJ) {
 	            AddWJAssessment ();

@@ -2,7 +2,6 @@ using UnityEngine;
 using TaskPattern;
 using EFMat;
 using PropellerUFO;
-using AppSettingsConfig = TaskPattern.AppSettingsConfig;
 using EFMat.ResultScreen;
 
 namespace EFMatFluency

@@ -146,14 +146,14 @@ namespace EFMatNumberLine {
 		}
 
 		public float GetFirstAnswer() {
-			if(_config.itemConfig.numberSetLabel == NumberSetLabel.FreeForm)
+			if(_config.itemConfig.numberSetLabel == EFMatNumberLineDatasetItem.NumberSetLabel.WholeNumbers)
 				return firstAnswer * 1000;
 
 			return firstAnswer;
 		}
 
 		public float GetFinalAnswer() {
-			if(_config.itemConfig.numberSetLabel == NumberSetLabel.FreeForm)
+			if(_config.itemConfig.numberSetLabel == EFMatNumberLineDatasetItem.NumberSetLabel.WholeNumbers)
 				return finalAnswer * 1000;
 
 			return finalAnswer;

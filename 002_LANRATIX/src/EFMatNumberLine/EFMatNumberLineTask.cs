@@ -36,7 +36,7 @@ namespace EFMatNumberLine
             
             float selectedValue = response.selectedAnswer;
 
-            float percentage = _taskConfig.numberSetLabel == EFMatNumberLineDatasetItem.NumberSetLabel.wholeNumbers
+            float percentage = _taskConfig.numberSetLabel == EFMatNumberLineDatasetItem.NumberSetLabel.WholeNumbers
                 ? datasetItem.percent * 1000
                 : datasetItem.percent;
             

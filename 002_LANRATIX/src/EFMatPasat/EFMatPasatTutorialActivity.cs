@@ -2,7 +2,6 @@ using RALNOFEN.Scripting;
 using RALNOFEN.Utility;
 using TKeyframeSequence = ZENTANOR.TKeyframeSequence;
 using TKeyframeSequenceEventNode = ZENTANOR.TKeyframeSequenceEventNode;
-using TMultiThreadKeyframeSequenceGroup = ZENTANOR.TMultiThreadKeyframeSequenceGroup;
 using UnityEngine;
 using RALNOFEN.IO;
 using RALNOFEN.Localization;

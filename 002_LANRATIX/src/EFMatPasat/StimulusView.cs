@@ -3,8 +3,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using LogCat = TaskPattern.LogCategory;
-using TC = TaskPattern.TrialCounter;
 
 namespace EFMatPasat
 {

@@ -2,7 +2,6 @@ using System;
 using TaskPattern;
 using EFMat;
 using UnityEngine;
-using LogCat = TaskPattern.LogCategory;
 
 namespace EFMatPasat {
     public class EFMatPasatTask : GeneralTask, IAssessmentTask

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using LogCat = TaskPattern.LogCategory;
-using TC = TaskPattern.TrialCounter;
 using UnityEngine.EventSystems;
 using TMPro;
 

@@ -12,6 +12,7 @@ using RALNOFEN.Art;
 using Stopwatch = System.Diagnostics.Stopwatch;
 using _EFMatBase;
 using EFMat;
+using TaskPattern;
 
 namespace EFMatRuleSwitch
 {

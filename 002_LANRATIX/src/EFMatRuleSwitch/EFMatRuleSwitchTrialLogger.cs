@@ -36,7 +36,7 @@ namespace EFMatRuleSwitch
                 {"TargetShape", itemConfigurator.Trial().stimShape.ToString()},
                 {
                     "IsCongruent",
-                    itemConfigurator.Trial().trialType == EFMatCongruencyTrialType.EFMatCongruencyTrialTypeCongruent &&
+                    itemConfigurator.Trial().trialType == EFMatCongruency.EFMatCongruencyDatasetItem.TrialType.Congruent &&
                     true
                 },
                 {"ResponseColor", result.response.Item3.ToString()},

@@ -40,7 +40,7 @@ namespace Stimuli
     [IntFieldDisplay("NumOfSetsPerBlock", "Num of Sets Per Block", 10)]
     [BoolDisplay("UsingRemedial", "Using Remedial", true)]
     [IntFieldDisplay("PracticeErrorsForRemedial", "Num Practice Errors For Remedial", 2)]
-    [EnumDropdownDisplay("StimSet", "Stim Set", (int) EFMatCancellation.EFMatCancellationTaskConfig.StimSetType.Dogs, "GetStimSet")]
+    [EnumDropdownDisplay("StimSet", "Stim Set", (int) EFMatCancellation.EFMatCancellationTaskConfig.StimSetType.DogsAndCats, "GetStimSet")]
     [DoubleFieldDisplay("TimePerRow", "Time Per Row", 6, double.MinValue, double.MaxValue, "s")]
     [DoubleFieldDisplay("ITITime", "Time Between Rows", 1, double.MinValue, double.MaxValue, "s")]
     [StringFieldDisplay("CancellationHits", "Cancellation Hits Output", "")]
@@ -193,7 +193,7 @@ namespace Stimuli
         public static List<ValueNamePair> GetStimSet()
         {
             List<ValueNamePair> items = new List<ValueNamePair>();
-            items.Add(new ValueNamePair((int) EFMatCancellation.EFMatCancellationTaskConfig.StimSetType.Dogs, "Dogs and Cats"));
+            items.Add(new ValueNamePair((int) EFMatCancellation.EFMatCancellationTaskConfig.StimSetType.DogsAndCats, "Dogs and Cats"));
             return items;
         }
 

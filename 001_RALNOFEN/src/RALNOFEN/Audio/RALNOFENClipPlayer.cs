@@ -1,0 +1,50 @@
+using UnityEngine;
+
+namespace RALNOFEN.Audio
+{
+    // Plays an IBGCStream: each frame it reads the samples that the frame's time covers, and stops at the stream's end
+    public class RALNOFENClipPlayer : MonoBehaviour
+    {
+        private IBGCStream stream;
+        private float[] buffer = new float[0];
+        private double pendingSamples;
+
+        public bool IsPlaying => stream != null;
+
+        public void PlayStream(IBGCStream stream)
+        {
+            stream.Reset();
+            this.stream = stream;
+            pendingSamples = 0.0;
+        }
+
+        public void Stop()
+        {
+            stream = null;
+        }
+
+        private void Update()
+        {
+            if (stream == null)
+            {
+                return;
+            }
+
+            pendingSamples += Time.deltaTime * stream.SamplingRate * stream.Channels;
+            int count = (int)pendingSamples;
+            pendingSamples -= count;
+            if (count == 0)
+            {
+                return;
+            }
+            if (buffer.Length < count)
+            {
+                buffer = new float[count];
+            }
+            if (stream.Read(buffer, 0, count) < count)
+            {
+                stream = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace RALNOFEN.Audio.Windowing
+{
+    public enum Function
+    {
+        BlackmanHarris
+    }
+}

@@ -1,0 +1,6 @@
+namespace EFMatCancellation
+{
+	public class EFMatCancellationTaskTrial : TaskPattern.GeneralTaskTrial
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using TaskPattern;
+
+namespace EFMatCancellation
+{
+	public class EFMatCancellationTaskViewConfig : ITaskViewConfig
+	{
+		public bool usingTimer;
+		public float timerDuration;
+	}
+}

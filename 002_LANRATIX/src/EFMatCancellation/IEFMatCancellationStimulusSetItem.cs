@@ -1,0 +1,6 @@
+namespace EFMatCancellation
+{
+	public interface IEFMatCancellationStimulusSetItem
+	{
+	}
+}

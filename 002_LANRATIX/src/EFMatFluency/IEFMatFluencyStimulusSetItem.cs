@@ -1,0 +1,6 @@
+namespace EFMatFluency
+{
+  public interface IEFMatFluencyStimulusSetItem
+  {
+  }
+}

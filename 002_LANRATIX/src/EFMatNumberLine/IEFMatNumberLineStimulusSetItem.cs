@@ -1,0 +1,6 @@
+namespace EFMatNumberLine
+{
+    public interface IEFMatNumberLineStimulusSetItem
+    {
+    }
+}

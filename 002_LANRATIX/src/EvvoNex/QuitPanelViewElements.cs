@@ -1,0 +1,6 @@
+namespace EvvoNex
+{
+    public class QuitPanelViewElements : EFMat.QuitPanelViewElements
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using LightJson;
+
+namespace SimpleStimulusResponse.Task.AssetSource.Resources
+{
+    public interface ISimpleStimulusResponseResource
+    {
+        JsonObject ResourceInfo { get; }
+    }
+}

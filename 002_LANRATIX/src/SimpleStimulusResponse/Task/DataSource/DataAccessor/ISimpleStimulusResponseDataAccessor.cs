@@ -1,0 +1,6 @@
+namespace SimpleStimulusResponse.Task.DataSource.DataAccessor
+{
+    public interface ISimpleStimulusResponseDataAccessor
+    {
+    }
+}

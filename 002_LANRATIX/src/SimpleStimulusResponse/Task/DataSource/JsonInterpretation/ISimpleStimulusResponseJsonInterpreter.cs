@@ -1,0 +1,6 @@
+namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation
+{
+    public interface ISimpleStimulusResponseJsonInterpreter
+    {
+    }
+}

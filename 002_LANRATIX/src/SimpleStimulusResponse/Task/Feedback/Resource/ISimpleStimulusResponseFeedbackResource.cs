@@ -1,0 +1,6 @@
+namespace SimpleStimulusResponse.Task.Feedback.Resource
+{
+    public interface ISimpleStimulusResponseFeedbackResource
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace SimpleStimulusResponse.Task.Logging.Events
+{
+    public interface ISimpleStimulusResponseEvent
+    {
+    }
+}

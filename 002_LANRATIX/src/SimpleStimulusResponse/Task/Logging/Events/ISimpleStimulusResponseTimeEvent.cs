@@ -1,0 +1,7 @@
+namespace SimpleStimulusResponse.Task.Logging.Events
+{
+    public interface ISimpleStimulusResponseTimeEvent : ISimpleStimulusResponseEvent
+    {
+        double Time { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace SimpleStimulusResponse.Task.Logging
+{
+    public interface ISimpleStimulusResponseTaskHasLoggingMeta
+    {
+        SimpleStimulusResponseTaskLoggingMeta LoggingMeta { get; }
+    }
+}

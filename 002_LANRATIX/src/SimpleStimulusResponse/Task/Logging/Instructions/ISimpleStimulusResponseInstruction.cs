@@ -1,0 +1,6 @@
+namespace SimpleStimulusResponse.Task.Logging.Instructions
+{
+    public interface ISimpleStimulusResponseInstruction
+    {
+    }
+}
