@@ -28,5 +28,46 @@ namespace Games.Tests
             Assert.True(algorithm.IsDone);
             Assert.Equal(2, algorithm.Threshold);
         }
+
+        [Fact]
+        public void LivesAlgorithmClimbsAndEndsWhenLivesAreSpent()
+        {
+            var algorithm = new LivesDifficultyAlgorithm
+            {
+                NumLives = 2, MinimumDifficulty = 1, MaximumDifficulty = 9, MinimumCorrectToAdvance = 2,
+                NumConsecutiveIncorrectToLoseLife = 2, MinCorrectAtMaxDifficultyToStop = 3
+            };
+            algorithm.Initialize();
+            var correct = IAdaptiveDifficultyAlgorithm.TrialResult.Correct;
+            var incorrect = IAdaptiveDifficultyAlgorithm.TrialResult.Incorrect;
+
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.Equal(2, algorithm.Difficulty);
+            Assert.True(algorithm.SubmitTrialResult(incorrect));
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.True(algorithm.SubmitTrialResult(incorrect));
+            Assert.Equal(2, algorithm.LivesLeft);
+            Assert.True(algorithm.SubmitTrialResult(incorrect));
+            Assert.Equal(1, algorithm.LivesLeft);
+            Assert.True(algorithm.SubmitTrialResult(incorrect));
+            Assert.False(algorithm.SubmitTrialResult(incorrect));
+            Assert.True(algorithm.IsDone);
+            Assert.False(algorithm.SubmitTrialResult(correct));
+        }
+
+        [Fact]
+        public void FixedTrialsRunOneTrialPerListedDifficulty()
+        {
+            var algorithm = new FixedTrialsDifficultyAlgorithm { Trials = "2,3,5" };
+            algorithm.Initialize();
+            Assert.Equal(2, algorithm.Difficulty);
+            Assert.True(algorithm.SubmitTrialResult(IAdaptiveDifficultyAlgorithm.TrialResult.Incorrect));
+            Assert.Equal(3, algorithm.Difficulty);
+            Assert.True(algorithm.SubmitTrialResult(IAdaptiveDifficultyAlgorithm.TrialResult.Correct));
+            Assert.Equal(5, algorithm.Difficulty);
+            Assert.False(algorithm.SubmitTrialResult(IAdaptiveDifficultyAlgorithm.TrialResult.Correct));
+            Assert.True(algorithm.IsDone);
+        }
     }
 }
