@@ -1,5 +1,4 @@
 using LightJson;
-using RALNOFEN.IO;
 using RALNOFEN.IO.Logging;
 using RALNOFEN.Users;
 

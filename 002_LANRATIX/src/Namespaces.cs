@@ -67,3 +67,11 @@ namespace Stacks { }
 namespace StageLib { }
 namespace SimpleStimulusResponse.Task.AssetSource.Asset { }
 namespace SimpleStimulusResponse.Task.DataSource.Data { }
+namespace EFMGeneralTask.Timing.Trial { }
+namespace EFMGeneralTask.Trial.Stimulus { }
+namespace EFMGeneralTask.Trial.Stimulus.Presenter { }
+namespace EFMGeneralTask.Goons { }
+namespace EFMGeneralTask.Utilities { }
+namespace ActivityFramework { }
+namespace Util.Timing { }
+namespace Stimuli.PreBuiltNoise { }

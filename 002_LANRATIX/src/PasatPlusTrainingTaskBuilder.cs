@@ -2,12 +2,12 @@ using RALNOFEN.Scripting;
 using RALNOFEN.Scripting.Info;
 using zalsatiaAssignments;
 using UnityEngine;
-using GeneralTask;
+using EFMGeneralTask;
 using PasatPlusTraining;
-using GeneralTask.Logger;
-using GeneralTask.Presenter;
-using GeneralTask.Response;
-using GeneralTask.Task;
+using EFMGeneralTask.Logger;
+using EFMGeneralTask.Presenter;
+using EFMGeneralTask.Response;
+using EFMGeneralTask.Task;
 using Util.Timing; 
 
 public class PasatPlusTrainingTaskBuilder : IGeneralTaskBuilder

@@ -51,3 +51,4 @@ namespace RALNOFEN.ExceptionHandling { }
 namespace RALNOFEN.Data.Converters { }
 namespace RALNOFEN.Audio.Synthesis { }
 namespace RALNOFEN.UI.Transitions { }
+namespace RALNOFEN.Audio.Calibration { }

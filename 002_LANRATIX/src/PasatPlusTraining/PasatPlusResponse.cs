@@ -1,6 +1,6 @@
 using System;
-using GeneralTask.Response;
-using GeneralTask.Trial;
+using EFMGeneralTask.Response;
+using EFMGeneralTask.Trial;
 using PasatPlusTraining;
 
 namespace PasatPlusTraining {

@@ -2,8 +2,8 @@ using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using GeneralTask;
-using GeneralTask.Goons;
+using EFMGeneralTask;
+using EFMGeneralTask.Goons;
 
 namespace PasatPlusTraining {
 public class PasatPlusResponseAffordance : GeneralAffordance

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using GeneralTask;
+using EFMGeneralTask;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

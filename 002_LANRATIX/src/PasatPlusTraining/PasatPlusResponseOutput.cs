@@ -1,4 +1,4 @@
-using GeneralTask.Response;
+using EFMGeneralTask.Response;
 
 namespace PasatPlusTraining {
 

@@ -1,6 +1,6 @@
 using TaskPattern;
-using GeneralTask.Algorithm;
-using GeneralTask;
+using EFMGeneralTask.Algorithm;
+using EFMGeneralTask;
 
 namespace PasatPlusTraining {
         public class PasatSingleCueAlgorithmValue : IGeneralAlgorithmValue {

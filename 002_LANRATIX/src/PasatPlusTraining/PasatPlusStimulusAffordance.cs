@@ -1,7 +1,7 @@
 using System;
 using RALNOFEN.Utility;
-using GeneralTask;
-using GeneralTask.Trial.Stimulus;
+using EFMGeneralTask;
+using EFMGeneralTask.Trial.Stimulus;
 using UnityEngine;
 
 namespace PasatPlusTraining {

@@ -1,5 +1,5 @@
 using RALNOFEN.Scripting;
-using GeneralTask.Algorithm;
+using EFMGeneralTask.Algorithm;
 using PasatPlusTraining;
 using UnityEngine;
 

@@ -1,11 +1,11 @@
 using RALNOFEN.Utility;
-using GeneralTask;
-using GeneralTask.Task;
-using GeneralTask.Timing;
-using GeneralTask.Timing.Trial;
-using GeneralTask.Trial;
-using GeneralTask.Trial.Stimulus.Presenter;
-using GeneralTask.Algorithm;
+using EFMGeneralTask;
+using EFMGeneralTask.Task;
+using EFMGeneralTask.Timing;
+using EFMGeneralTask.Timing.Trial;
+using EFMGeneralTask.Trial;
+using EFMGeneralTask.Trial.Stimulus.Presenter;
+using EFMGeneralTask.Algorithm;
 
 namespace PasatPlusTraining {
 	public class PasatPlusTrainingConfig : GeneralTaskConfig {

@@ -1,13 +1,13 @@
-using GeneralTask;
-using GeneralTask.Response;
-using GeneralTask.Task;
-using GeneralTask.Trial;
-using GeneralTask.Trial.Stimulus;
-using GeneralTask.Trial.Stimulus.Presenter;
-using GeneralTask.Utilities;
+using EFMGeneralTask;
+using EFMGeneralTask.Response;
+using EFMGeneralTask.Task;
+using EFMGeneralTask.Trial;
+using EFMGeneralTask.Trial.Stimulus;
+using EFMGeneralTask.Trial.Stimulus.Presenter;
+using EFMGeneralTask.Utilities;
 using UnityEngine;
 using PasatPlusTraining;
-using GeneralTask.Algorithm;
+using EFMGeneralTask.Algorithm;
 using Stimuli;
 
 namespace PasatPlusTraining {

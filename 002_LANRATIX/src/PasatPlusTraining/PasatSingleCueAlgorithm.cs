@@ -1,6 +1,6 @@
 using UnityEngine;
-using GeneralTask.Algorithm;
-using GeneralTask.Timing;
+using EFMGeneralTask.Algorithm;
+using EFMGeneralTask.Timing;
 using UnityEngine.UI;
 using TMPro;
 using System;

@@ -28,14 +28,14 @@ namespace Stimuli
         public static System.Collections.Generic.List<RALNOFEN.Parameters.ValueNamePair> GetCueType()
         {
             return new System.Collections.Generic.List<RALNOFEN.Parameters.ValueNamePair> {
-                new RALNOFEN.Parameters.ValueNamePair((int)Stimuli.PasatPlusTraining.PasatPlusTrainingProperties.CueType.Single, "Single"),
+                new RALNOFEN.Parameters.ValueNamePair((int)PasatPlusTraining.PasatPlusTrainingProperties.CueType.Single, "Single"),
             };
         }
 
         public static System.Collections.Generic.List<RALNOFEN.Parameters.ValueNamePair> GetResponseType()
         {
             return new System.Collections.Generic.List<RALNOFEN.Parameters.ValueNamePair> {
-                new RALNOFEN.Parameters.ValueNamePair((int)Stimuli.PasatPlusTraining.PasatPlusTrainingProperties.ResponseType.MultipleChoice, "MultipleChoice"),
+                new RALNOFEN.Parameters.ValueNamePair((int)PasatPlusTraining.PasatPlusTrainingProperties.ResponseType.MultipleChoice, "MultipleChoice"),
             };
         } 
     }

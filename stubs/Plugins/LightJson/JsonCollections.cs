@@ -23,6 +23,7 @@ namespace LightJson
         }
 
         public bool ContainsKey(string key) => properties.ContainsKey(key);
+        public JsonValue Get(string key) => Get(key, JsonValue.Null);
         public JsonValue Get(string key, JsonValue defaultValue) => properties.TryGetValue(key, out var v) ? v : defaultValue;
 
         public IEnumerator<KeyValuePair<string, JsonValue>> GetEnumerator() => properties.GetEnumerator();

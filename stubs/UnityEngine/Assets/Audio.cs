@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: AudioClip (a float sample buffer), AudioSource (plays on the stand-in clock) and Microphone (none here).
+// Stand-in for the Unity engine: AudioClip (a float sample buffer), AudioSource (plays on the stand-in clock) and Microphone (one
+// stand-in device that records silence on the stand-in clock).
 using System;
 using UnityStandIn;
 
@@ -58,14 +59,23 @@ namespace UnityEngine
 
     public static class Microphone
     {
-        public static string[] devices => Array.Empty<string>();
+        const string Device = "Stand-in microphone";
+        static AudioClip s_Clip;
+        static bool s_Loop;
+        static double s_Start;
+
+        public static string[] devices => new[] { Device };
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
-            Debug.LogWarning("Microphone.Start: this machine has no microphone (stand-in); no recording.");
-            return null;
+            s_Clip = AudioClip.Create(Device, lengthSec * frequency, 1, frequency, false);
+            s_Loop = loop;
+            s_Start = Engine.s_UnscaledTime;
+            return s_Clip;
         }
-        public static void End(string deviceName) { }
-        public static bool IsRecording(string deviceName) => false;
-        public static int GetPosition(string deviceName) => 0;
+        public static void End(string deviceName) => s_Clip = null;
+        public static bool IsRecording(string deviceName) => s_Clip != null && (s_Loop || Recorded < s_Clip.samples);
+        public static int GetPosition(string deviceName) =>
+            s_Clip == null ? 0 : s_Loop ? (int)(Recorded % s_Clip.samples) : (int)System.Math.Min(Recorded, s_Clip.samples);
+        static long Recorded => (long)((Engine.s_UnscaledTime - s_Start) * s_Clip.frequency);
     }
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-        public static bool HasUserAuthorization(UserAuthorization mode) => false;
+        public static bool HasUserAuthorization(UserAuthorization mode) => mode == UserAuthorization.Microphone;
     }
 
     public static class Screen

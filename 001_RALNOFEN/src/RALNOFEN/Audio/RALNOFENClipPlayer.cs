@@ -11,9 +11,12 @@ namespace RALNOFEN.Audio
 
         public bool IsPlaying => stream != null;
 
-        public void PlayStream(IBGCStream stream)
+        public void PlayStream(IBGCStream stream, bool resetStream = true)
         {
-            stream.Reset();
+            if (resetStream)
+            {
+                stream.Reset();
+            }
             this.stream = stream;
             pendingSamples = 0.0;
         }

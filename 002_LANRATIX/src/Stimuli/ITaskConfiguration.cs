@@ -1,0 +1,35 @@
+using RALNOFEN.Parameters.Algorithms;
+
+namespace Stimuli
+{
+    // The task part of an assessment: which engine runs it and the algorithm that drives its trials
+    public interface ITaskConfiguration
+    {
+        TaskType GetTaskType();
+        IAlgorithm GetAlgorithm();
+    }
+
+    // A task whose trials collect a response each (a step value) and that outputs the step value they amount to
+    public interface IResponseCollectionTask
+    {
+        IResponseCollectionAlgorithm GetAlgorithm();
+        void SetOutputStepValue(double stepValue);
+    }
+
+    // The parameters of a dial task: the participant turns a dial through StepRange steps, each step is presented,
+    // and each submitted step is a response. Durations are in seconds.
+    public interface IDialTaskParameters : IResponseCollectionTask
+    {
+        string TitleText { get; }
+        string IncreaseText { get; }
+        string DecreaseText { get; }
+        bool MaskBounds { get; }
+        double InterTrialDuration { get; }
+        double InterStimulusDuration { get; }
+        double RotationsPerStep { get; }
+        int StepRange { get; }
+        int InitialStepValue { get; }
+
+        RALNOFEN.Parameters.StepStatus SetStepValue(int stepNumber);
+    }
+}

@@ -1,0 +1,5 @@
+// The kind of sound a Pod task presents
+public enum Tone
+{
+    Noise
+}

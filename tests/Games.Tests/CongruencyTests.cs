@@ -1,0 +1,412 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using EFMat;
+using EFMatCongruency;
+using EFMatCountermanding;
+using EFMatFlanker;
+using EFMatRuleSwitch;
+using TaskPattern;
+using Xunit;
+using Item = EFMatCongruency.EFMatCongruencyDatasetItem;
+
+namespace Games.Tests
+{
+    // The left/right congruency family (Flanker, Countermanding, Rule Switch): the rules their trial sequences rest on,
+    // and how their own task classes score a trial.
+    public class CongruencyTests : StandInTestBase
+    {
+        // The longest run of neighbours that share a key
+        private static int MaxRun<T, K>(IList<T> items, Func<T, K> key)
+        {
+            int longest = 0, run = 0;
+            for (int i = 0; i < items.Count; i++)
+            {
+                run = i > 0 && EqualityComparer<K>.Default.Equals(key(items[i]), key(items[i - 1])) ? run + 1 : 1;
+                longest = Math.Max(longest, run);
+            }
+            return longest;
+        }
+
+        private static bool IsRight(Item.Stim stim) => stim == Item.Stim.TargetRight || stim == Item.Stim.NonTargetRight;
+        private static bool IsTarget(Item.Stim stim) => stim == Item.Stim.TargetLeft || stim == Item.Stim.TargetRight;
+
+        // ---  The enum members other code names  ---
+
+        [Fact]
+        public void AliasesNameTheSameValues()
+        {
+            Assert.Equal(Item.Direction.Left, Item.Direction.LEFT);
+            Assert.Equal(Item.Direction.Right, Item.Direction.RIGHT);
+            Assert.Equal("Left", Item.Direction.LEFT.ToString());
+            Assert.NotEqual(Item.Direction.Left, Item.Direction.TIMEOUT);
+            Assert.NotEqual(Item.Direction.Right, Item.Direction.Invalid);
+            Assert.NotEqual(Item.Direction.TIMEOUT, Item.Direction.Invalid);
+            Assert.Equal(Item.StimType.Shapes, Item.StimType.Silhouettes);
+            Assert.Equal(Item.StimType.CatsAndDogs, Item.StimType.DogCat);
+            Assert.Equal(Item.FirstAssessment.Shapes, Item.FirstAssessment.Silhouette);
+            Assert.Equal(Item.FirstAssessment.Colors, Item.FirstAssessment.Color);
+        }
+
+        // ---  Flanker sequences: balanced, and never four of one side or of one type in a row  ---
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(4)]
+        [InlineData(16)]
+        public void FlankerAssessmentIsBalancedWithNoFourInARow(int roundsPerStim)
+        {
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                EFMatFlankerDataset dataset = new EFMatFlankerDatasetMixedAssessment().CreateTrials(roundsPerStim);
+                List<Item> trials = dataset.Trials;
+
+                Assert.Equal(4 * roundsPerStim, dataset.Count);
+                foreach (Item.TrialType type in new[] { Item.TrialType.Congruent, Item.TrialType.Incongruent })
+                    foreach (Item.Direction direction in new[] { Item.Direction.Left, Item.Direction.Right })
+                        Assert.Equal(roundsPerStim, trials.Count(t => t.trialType == type && t.direction == direction));
+                Assert.True(MaxRun(trials, t => t.direction) <= 3);
+                Assert.True(MaxRun(trials, t => t.trialType) <= 3);
+            }
+        }
+
+        [Fact]
+        public void FlankerPracticeGoesCongruentThenIncongruentThenMixed()
+        {
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                List<Item> trials = new EFMatFlankerDatasetMixedPractice().CreateTrials(2).Trials;
+
+                Assert.Equal(16, trials.Count);
+                Assert.All(trials.Take(4), t => Assert.Equal(Item.TrialType.Congruent, t.trialType));
+                Assert.All(trials.Skip(4).Take(4), t => Assert.Equal(Item.TrialType.Incongruent, t.trialType));
+                List<Item> mixed = trials.Skip(8).ToList();
+                Assert.Equal(4, mixed.Count(t => t.trialType == Item.TrialType.Congruent));
+                foreach (List<Item> block in new[] { trials.Take(4).ToList(), trials.Skip(4).Take(4).ToList(), mixed })
+                    Assert.True(MaxRun(block, t => t.direction) <= 3);
+                Assert.True(MaxRun(mixed, t => t.trialType) <= 3);
+            }
+        }
+
+        // ---  Countermanding sequences  ---
+
+        [Fact]
+        public void CountermandingDatasetsHoldTheAskedCountsOfEachStimulus()
+        {
+            List<Item> mixed = new EFMatCountermandingDatasetMixedAssessment().CreateTrials(12, 11, 10, 9).Trials;
+            Assert.Equal(12, mixed.Count(t => t.stim == Item.Stim.TargetLeft));
+            Assert.Equal(11, mixed.Count(t => t.stim == Item.Stim.TargetRight));
+            Assert.Equal(10, mixed.Count(t => t.stim == Item.Stim.NonTargetLeft));
+            Assert.Equal(9, mixed.Count(t => t.stim == Item.Stim.NonTargetRight));
+
+            List<Item> targets = new EFMatCountermandingDatasetTargetAssessment().CreateTrials(6, 0).Trials;
+            Assert.Equal(12, targets.Count);
+            Assert.All(targets, t => Assert.True(IsTarget(t.stim)));
+            Assert.Equal(6, targets.Count(t => IsRight(t.stim)));
+
+            List<Item> nonTargets = new EFMatCountermandingDatasetNonTargetPractice().CreateTrials(0, 2).Trials;
+            Assert.Equal(4, nonTargets.Count);
+            Assert.All(nonTargets, t => Assert.False(IsTarget(t.stim)));
+        }
+
+        [Fact]
+        public void CountermandingKeepsRunsOfOneSideOrTypeShort()
+        {
+            // The generator tries at most three of a side or a type in a row, and only on a dead end relaxes to 4, then 6
+            int withinThree = 0;
+            for (int attempt = 0; attempt < 200; attempt++)
+            {
+                List<Item> trials = new EFMatCountermandingDatasetMixedAssessment().CreateTrials(12, 12, 12, 12).Trials;
+                Assert.Equal(48, trials.Count);
+                int sideRun = MaxRun(trials, t => IsRight(t.stim));
+                int typeRun = MaxRun(trials, t => IsTarget(t.stim));
+                Assert.True(sideRun <= 6 && typeRun <= 6, "runs " + sideRun + "/" + typeRun);
+                if (sideRun <= 3 && typeRun <= 3) withinThree++;
+            }
+            Assert.True(withinThree >= 150, withinThree + " of 200 sequences kept runs to three");
+        }
+
+        // ---  Rule Switch sequences  ---
+
+        [Fact]
+        public void RuleSwitchMixedAssessmentHoldsEachKindEquallyWithNoFiveInARow()
+        {
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                EFMatRuleSwitchDataset dataset = new EFMatRuleSwitchDatasetMixedAssessment().CreateTrials(0.5, false, 8, 5, 5, true);
+                List<Item> trials = dataset.Trials;
+
+                Assert.Equal(64, dataset.Count);
+                foreach (var kind in trials.GroupBy(t => (t.problemType, t.stimShape, t.stimColor)))
+                    Assert.Equal(8, kind.Count());
+                Assert.Equal(8, trials.GroupBy(t => (t.problemType, t.stimShape, t.stimColor)).Count());
+                Assert.True(MaxRun(trials, t => t.problemType) <= 4);
+                Assert.True(MaxRun(trials, t => t.stimShape) <= 4);
+                Assert.True(MaxRun(trials, t => t.stimColor) <= 4);
+            }
+        }
+
+        [Fact]
+        public void RuleSwitchSingleRuleAssessmentsAskOneRuleOnly()
+        {
+            List<Item> colors = new EFMatRuleSwitchDatasetColorAssessment().CreateTrials(0.5, false, 8, 5, 5, true).Trials;
+            List<Item> shapes = new EFMatRuleSwitchDatasetShapeAssessment().CreateTrials(0.5, false, 8, 5, 5, true).Trials;
+
+            Assert.Equal(20, colors.Count);
+            Assert.All(colors, t => Assert.Equal(Item.ProblemType.Color, t.problemType));
+            Assert.Equal(20, shapes.Count);
+            Assert.All(shapes, t => Assert.Equal(Item.ProblemType.Shape, t.problemType));
+            foreach (List<Item> trials in new[] { colors, shapes })
+            {
+                Assert.True(MaxRun(trials, t => t.stimShape) <= 4);
+                Assert.True(MaxRun(trials, t => t.stimColor) <= 4);
+            }
+        }
+
+        // ---  Scoring  ---
+
+        private static ITaskTrialOutput Output(int selected, ITaskResponderOutput responderOutput)
+        {
+            return new GeneralTaskTrialOutput
+            {
+                responseOutput = new GeneralTaskResponseOutput { SelectedInt = selected, responderOutput = responderOutput }
+            };
+        }
+
+        private class FlankerProbe : EFMatFlankerTask
+        {
+            public EFMatFlankerTaskTrialResult Evaluate(ITaskTrialOutput output) => EvaluateTrial(null, output) as EFMatFlankerTaskTrialResult;
+        }
+
+        private static EFMatFlankerTaskTrialResult FlankerAnswer(FlankerProbe task, int trialIndex, int tapped)
+        {
+            var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
+            configurator.trialIndex = trialIndex;
+            configurator.UpdateConfiguration();
+            bool timedOut = tapped < 0;
+            return task.Evaluate(Output(tapped, new EFMatFlankerResponderOutput { tappedIndex = tapped, timedOut = timedOut, responseTime = timedOut ? -1 : 1000 }));
+        }
+
+        [Fact]
+        public void FlankerScoresTheSideOfTheMiddleArrow()
+        {
+            EFMatFlankerDataset dataset = new EFMatFlankerDatasetMixedAssessment().CreateTrials(1);
+            var task = new FlankerProbe { ItemConfigurator = new EFMatFlankerItemConfiguratorArrows() };
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+            var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
+
+            for (int i = 0; i < dataset.Count; i++)
+            {
+                Item trial = dataset.Trials[i];
+                int correctButton = trial.direction == Item.Direction.Left ? 0 : 1;
+
+                EFMatFlankerTaskTrialResult right = FlankerAnswer(task, i, correctButton);
+                Assert.True(right.isCorrect);
+                Assert.Equal(trial.direction, right.response);
+                // the target points to its side; congruent flankers point the same way, incongruent ones the other way
+                Assert.Equal(trial.direction == Item.Direction.Left, configurator.targetConfg.useImagesA);
+                Assert.All(configurator.distractorConfigs, d =>
+                    Assert.Equal(trial.trialType == Item.TrialType.Congruent, d.useImagesA == configurator.targetConfg.useImagesA));
+
+                Assert.False(FlankerAnswer(task, i, 1 - correctButton).isCorrect);
+                EFMatFlankerTaskTrialResult none = FlankerAnswer(task, i, -1);
+                Assert.False(none.isCorrect);
+                Assert.True(none.timedOut);
+                Assert.Equal(Item.Direction.TIMEOUT, none.response);
+            }
+        }
+
+        [Fact]
+        public void FlankerSwitchTrialIsAChangeOfCongruency()
+        {
+            EFMatFlankerDataset dataset = new EFMatFlankerDatasetMixedAssessment().CreateTrials(4);
+            var task = new FlankerProbe { ItemConfigurator = new EFMatFlankerItemConfiguratorArrows() };
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+
+            for (int i = 0; i < dataset.Count; i++)
+            {
+                bool expected = i > 0 && dataset.Trials[i].trialType != dataset.Trials[i - 1].trialType;
+                Assert.Equal(expected, FlankerAnswer(task, i, 0).isSwitchTrial);
+            }
+        }
+
+        [Fact]
+        public void FlankerAccumulatorSplitsCongruentAndIncongruentTrials()
+        {
+            var accumulator = new EFMatFlankerAccumulator();
+            void Add(Item.TrialType type, bool correct, bool timedOut, bool isSwitch, double reaction)
+            {
+                accumulator.SetTrialData(new Item { trialType = type });
+                accumulator.AddResults(new EFMatFlankerTaskTrialResult
+                {
+                    isCorrect = correct, timedOut = timedOut, isSwitchTrial = isSwitch,
+                    presentationTime = 1000, responseTime = timedOut ? -1 : 1000 + reaction
+                }, null);
+            }
+            Add(Item.TrialType.Congruent, true, false, false, 400);
+            Add(Item.TrialType.Congruent, true, false, false, 600);
+            Add(Item.TrialType.Incongruent, false, false, true, 700);
+            Add(Item.TrialType.Incongruent, true, false, false, 800);
+            Add(Item.TrialType.Incongruent, false, true, true, 0);
+
+            var output = (EFMatFlankerAccumulatorOutput)accumulator.Output();
+            Assert.Equal(5, output.totalTrials);
+            Assert.Equal(2, output.totalCongruentHits);
+            Assert.Equal(0, output.totalCongruentMisses);
+            Assert.Equal(500, output.totalCongruentHitAverageReactionTime, 6);
+            Assert.Equal(1, output.totalIncongruentHits);
+            Assert.Equal(1, output.totalIncongruentMisses);
+            Assert.Equal(1, output.totalIncongruentNoResponses);
+            Assert.Equal(1f / 3f, output.totalIncongruentHitAccuracy, 5);
+            Assert.Equal(0, output.totalSwitchHits);
+            Assert.Equal(1, output.totalSwitchMisses);
+            Assert.Equal(1, output.totalSwitchNoResponses);
+            Assert.Equal(3, output.totalCorrect);
+            Assert.Equal(1, output.totalNoResponse);
+        }
+
+        [Fact]
+        public void FlankerRemedialNeverReportsAFailedPractice()
+        {
+            var practice = new EFMatFlankerPracticeTask();
+            practice.Configure(new EFMatCongruencyTaskConfig { practiceErrorsForRemedial = 0 });
+            var remedial = new EFMatFlankerRemedialTask();
+            remedial.Configure(new EFMatCongruencyTaskConfig { practiceErrorsForRemedial = 0 });
+
+            Assert.True(((EFMatTaskOutput)practice.TaskOutput()).failedPractice);
+            Assert.False(((EFMatTaskOutput)remedial.TaskOutput()).failedPractice);
+        }
+
+        private class CountermandingProbe : EFMatCountermandingTask
+        {
+            public EFMatCountermandingTaskTrialResult Evaluate(ITaskTrialOutput output) => EvaluateTrial(null, output) as EFMatCountermandingTaskTrialResult;
+        }
+
+        [Fact]
+        public void CountermandingScoresSameSideForTargetsAndOppositeSideForNonTargets()
+        {
+            EFMatCountermandingDataset dataset = new EFMatCountermandingDatasetMixedAssessment().CreateTrials(1, 1, 1, 1);
+            var task = new CountermandingProbe { ItemConfigurator = new EFMatCountermandingItemConfigurator() };
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+            var configurator = (EFMatCountermandingItemConfigurator)task.ItemConfigurator;
+
+            EFMatCountermandingTaskTrialResult Answer(Item.Stim stim, int tapped)
+            {
+                configurator.trialIndex = dataset.Trials.FindIndex(t => t.stim == stim);
+                configurator.UpdateConfiguration();
+                bool timedOut = tapped < 0;
+                return task.Evaluate(Output(tapped, new EFMatCountermandingResponderOutput { timedOut = timedOut, responseTime = timedOut ? -1 : 1000 }));
+            }
+
+            Assert.True(Answer(Item.Stim.TargetLeft, 0).isCorrect);
+            Assert.False(Answer(Item.Stim.TargetLeft, 1).isCorrect);
+            Assert.True(Answer(Item.Stim.TargetRight, 1).isCorrect);
+            Assert.True(Answer(Item.Stim.NonTargetLeft, 1).isCorrect);
+            Assert.False(Answer(Item.Stim.NonTargetLeft, 0).isCorrect);
+            Assert.True(Answer(Item.Stim.NonTargetRight, 0).isCorrect);
+            Assert.Equal(Item.Direction.Right, Answer(Item.Stim.NonTargetLeft, 1).response);
+
+            // no answer is never right, whatever side the alien is on
+            foreach (Item.Stim stim in new[] { Item.Stim.TargetLeft, Item.Stim.TargetRight, Item.Stim.NonTargetLeft, Item.Stim.NonTargetRight })
+            {
+                EFMatCountermandingTaskTrialResult none = Answer(stim, -1);
+                Assert.False(none.isCorrect);
+                Assert.True(none.timedOut);
+                Assert.Equal(Item.Direction.Invalid, none.response);
+            }
+            // the yellow (target) alien shows image 0 and the blue one image 1, on the side of the stimulus
+            configurator.trialIndex = dataset.Trials.FindIndex(t => t.stim == Item.Stim.NonTargetRight);
+            configurator.UpdateConfiguration();
+            Assert.Equal("non_target", configurator.StimulusConfig.problemType);
+            Assert.Equal(1, configurator.StimulusConfig.imagesIndex);
+            Assert.False(configurator.StimulusConfig.useImagesA);
+        }
+
+        [Fact]
+        public void CountermandingAccumulatorCountsTargetsAsCongruentAndNonTargetsAsIncongruent()
+        {
+            var accumulator = new EFMatCountermandingAccumulator();
+            void Add(Item.Stim stim, bool correct, bool timedOut, bool isSwitch)
+            {
+                accumulator.SetTrialData(new Item { stim = stim });
+                accumulator.AddResults(new EFMatCountermandingTaskTrialResult
+                {
+                    isCorrect = correct, timedOut = timedOut, isSwitchTrial = isSwitch,
+                    presentationTime = 1000, responseTime = timedOut ? -1 : 1500
+                }, null);
+            }
+            Add(Item.Stim.TargetLeft, true, false, false);
+            Add(Item.Stim.TargetRight, false, false, false);
+            Add(Item.Stim.NonTargetLeft, true, false, true);
+            Add(Item.Stim.NonTargetRight, false, true, false);
+
+            var output = (EFMatCountermandingAccumulatorOutput)accumulator.Output();
+            Assert.Equal(4, output.totalTrials);
+            Assert.Equal(1, output.totalCongruentHits);
+            Assert.Equal(1, output.totalCongruentMisses);
+            Assert.Equal(1, output.totalIncongruentHits);
+            Assert.Equal(1, output.totalIncongruentNoResponses);
+            Assert.Equal(1, output.totalSwitchHits);
+            Assert.Equal(2, output.totalCorrect);
+            Assert.Equal(1, output.totalIncorrect);
+            Assert.Equal(1, output.totalNoResponse);
+            Assert.Equal(500, output.totalHitAverageReactionTime, 6);
+        }
+
+        private class RuleSwitchProbe : EFMatRuleSwitchTask
+        {
+            public EFMatRuleSwitchTaskTrialResult Evaluate(ITaskTrialOutput output) => EvaluateTrial(null, output) as EFMatRuleSwitchTaskTrialResult;
+        }
+
+        [Fact]
+        public void RuleSwitchScoresByTheRuleOfTheTrialAndMarksRuleChanges()
+        {
+            // practice order: shape/square/red, shape/circle/blue, color/circle/red, color/square/blue
+            EFMatRuleSwitchDataset dataset = new EFMatRuleSwitchDatasetMixedPractice().CreateTrials(0.5);
+            var task = new RuleSwitchProbe { ItemConfigurator = new EFMatRuleSwitchItemConfigurator() };
+            task.Configure(new EFMatRuleSwitchTaskConfig { TimingConfig = new EFMatRuleSwitchTimingConfig { preTaskTime = 0.5f }, dataset = dataset });
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+            var configurator = (EFMatRuleSwitchItemConfigurator)task.ItemConfigurator;
+
+            EFMatRuleSwitchTaskTrialResult Answer(int trialIndex, int tapped)
+            {
+                configurator.trialIndex = trialIndex;
+                configurator.UpdateConfiguration();
+                bool timedOut = tapped < 0;
+                return task.Evaluate(Output(tapped, new EFMatRuleSwitchResponderOutput { tappedIndex = tapped, timedOut = timedOut, responseTime = timedOut ? -1 : 1000 }));
+            }
+
+            // button A is red and square, button B blue and round
+            EFMatRuleSwitchTaskTrialResult first = Answer(0, 0);
+            Assert.True(first.isCorrect);
+            Assert.False(first.isSwitchTrial);
+            Assert.Equal("Shape", configurator.Stim.problemType);
+            EFMatRuleSwitchTaskTrialResult second = Answer(1, 0);
+            Assert.False(second.isCorrect);
+            Assert.False(second.isSwitchTrial);
+            // a red circle under the colour rule is answered by the red square button
+            EFMatRuleSwitchTaskTrialResult third = Answer(2, 0);
+            Assert.True(third.isCorrect);
+            Assert.True(third.isSwitchTrial);
+            Assert.Equal("Color", configurator.Stim.problemType);
+            Assert.Equal((Item.ProblemType.Color, Item.StimShape.Square, Item.StimColor.Red), third.response);
+            EFMatRuleSwitchTaskTrialResult fourth = Answer(3, -1);
+            Assert.False(fourth.isCorrect);
+            Assert.True(fourth.timedOut);
+            Assert.False(fourth.isSwitchTrial);
+            Assert.True(Answer(3, 1).isCorrect);
+        }
+
+        [Fact]
+        public void RuleSwitchPracticeFailsOnTheErrorsItAllows()
+        {
+            var single = new EFMatRuleSwitchPracticeSingleTask();
+            single.Configure(new EFMatRuleSwitchTaskConfig { singlePracticeErrorsForRemedial = 1, mixedPracticeErrorsForRemedial = 2 });
+            var remedial = new EFMatRuleSwitchRemedialTask();
+            remedial.Configure(new EFMatRuleSwitchTaskConfig { singlePracticeErrorsForRemedial = 0, mixedPracticeErrorsForRemedial = 0 });
+
+            Assert.False(((EFMatTaskOutput)single.TaskOutput()).failedPractice);
+            Assert.False(((EFMatTaskOutput)remedial.TaskOutput()).failedPractice);
+        }
+    }
+}

@@ -1,0 +1,515 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Algorithm.AdaptiveDifficultyAlgorithm;
+using EFMatCancellation;
+using EFMat;
+using EFMatCorsi;
+using EFMatNumberLine;
+using EFMatPasat;
+using LightJson;
+using RALNOFEN.SequenceType;
+using TaskPattern;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityStandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // The rules of the EFMat Corsi, Cancellation, Number Line and PASAT tasks, through their own classes,
+    // and whole runs of the Corsi and Cancellation tasks through their controllers on the stand-in engine.
+    public class EFMatFamiliesTests : StandInTestBase, IDisposable
+    {
+        private readonly List<(string name, JsonObject data)> logged = new List<(string, JsonObject)>();
+        private readonly int monitor;
+
+        public EFMatFamiliesTests()
+        {
+            monitor = LogManager.RegisterLogMonitor((name, data) => logged.Add((name, data)));
+        }
+
+        void IDisposable.Dispose()
+        {
+            LogManager.UnregisterLogMonitor(monitor);
+            LogManager.ClearAllLogs();
+            Dispose();
+        }
+
+        // ---  Corsi  ---
+
+        private static LivesDifficultyAlgorithm Lives(int lives, int min, int max)
+        {
+            return new LivesDifficultyAlgorithm
+            {
+                NumLives = lives,
+                MinimumDifficulty = min,
+                MaximumDifficulty = max,
+                MinimumCorrectToAdvance = 1,
+                NumConsecutiveIncorrectToLoseLife = 2,
+                MinCorrectAtMaxDifficultyToStop = 2
+            };
+        }
+
+        private static string Labels(int[] blocks)
+        {
+            return new string(blocks.Select(b => "123456789ABC"[b]).ToArray());
+        }
+
+        [Fact]
+        public void CorsiSpanGrowsAfterEachCorrectTrialAndStopsWhenTheLivesAreSpent()
+        {
+            var sequences = new DefaultSequencesType();
+            var dataset = new EFMatCorsiDataset(new EFMatCorsiDatasetConfig
+            {
+                DifficultyAlgorithm = Lives(2, 2, 10),
+                SequenceType = sequences,
+                StimType = EFMatCorsiDatasetItem.StimType.SmallGopher
+            });
+
+            var spans = new List<int>();
+            List<EFMatCorsiDatasetItem> trial = dataset.NextTrial(true);
+            foreach (bool previousCorrect in new[] { true, true, false, false, false })
+            {
+                int[] target = dataset.Evaluator.GetTargetSequence();
+                spans.Add(target.Length);
+
+                // 12 blocks; the target blocks are active and numbered in the order they light up
+                Assert.Equal(12, trial.Count);
+                Assert.Contains(Labels(target), sequences.StandardSequences[target.Length]);
+                for (int i = 0; i < target.Length; i++)
+                {
+                    Assert.Equal(EFMatCorsiDatasetItem.BlockActivityType.Active, trial[target[i]].blockActivityType);
+                    Assert.Equal(i, trial[target[i]].presentOrder);
+                }
+                Assert.Equal(12 - target.Length, trial.Count(item => item.presentOrder == -1));
+
+                trial = dataset.NextTrial(previousCorrect);
+            }
+            spans.Add(dataset.Evaluator.GetTargetSequence().Length);
+
+            // 2 -> 3 -> 4, two misses in a row cost a life and a block, two more cost the last life
+            Assert.Equal(new[] { 2, 3, 4, 4, 3, 3 }, spans);
+            Assert.Null(dataset.NextTrial(false));
+        }
+
+        [Fact]
+        public void CorsiAnswerIsCorrectOnlyInTheExactOrder()
+        {
+            var evaluator = new EFMatCorsiTrialEvaluator(new[] { 4, 9, 2 });
+            Assert.True(evaluator.Evaluate(new[] { 4, 9, 2 }));
+            Assert.False(evaluator.Evaluate(new[] { 4, 2, 9 }));
+            Assert.False(evaluator.Evaluate(new[] { 4, 9 }));
+
+            var exact = EFMatCorsiCorrectnessChecker.CheckCorrectness(new List<int> { 4, 9, 2 }, new List<int> { 4, 9, 2 });
+            Assert.Equal((true, 3, 0), exact);
+            var swapped = EFMatCorsiCorrectnessChecker.CheckCorrectness(new List<int> { 4, 9, 2 }, new List<int> { 4, 2, 9 });
+            Assert.Equal((false, 1, 2), swapped);
+            var wrong = EFMatCorsiCorrectnessChecker.CheckCorrectness(new List<int> { 4, 9, 2 }, new List<int> { 7 });
+            Assert.Equal((false, 0, 0), wrong);
+        }
+
+        [Fact]
+        public void SimpleCorsiRunsUntilItsAlgorithmStopsAndLogsTheSpan()
+        {
+            EFMatCorsiTaskControllerViewElements elements = LoadCorsiScene();
+            var controller = new EFMatSimpleCorsiTaskController();
+            controller.Configure(new EFMatCorsiTaskControllerConfig
+            {
+                viewElements = elements,
+                taskConfg = CorsiTaskConfig(Lives(1, 2, 3))
+            });
+            bool done = false;
+            controller.Begin(c => done = true);
+
+            // right at 2 and 3 blocks (the longest span), then wrong twice at 3: the only life is spent
+            AnswerCorsi(controller, elements, correct: true);
+            AnswerCorsi(controller, elements, correct: true);
+            AnswerCorsi(controller, elements, correct: false);
+            AnswerCorsi(controller, elements, correct: false);
+            Assert.True(Engine.RunUntil(() => done, 2000));
+
+            var trials = logged.Where(l => l.name == "EFMatSimpleCorsiTrial" && l.data["Event"] == "Trial").Select(l => l.data).ToList();
+            Assert.Equal(4, trials.Count);
+            Assert.Equal(new[] { true, true, false, false }, trials.Select(t => t["PerfectAnswer"].AsBoolean));
+            Assert.Equal(trials[0]["TargetSequence"].AsString, trials[0]["ResponseSequence"].AsString);
+
+            JsonObject summary = logged.Single(l => l.name == "Corsi").data;
+            Assert.Equal(4, summary["TotalTrials"].AsInteger);
+            Assert.Equal(3, summary["LongestForwardSequenceLength"].AsInteger);
+            Assert.Equal(2, summary["TotalHits"].AsInteger);
+            Assert.Equal(2, summary["TotalMisses"].AsInteger);
+            Assert.Equal(2, summary["ImperfectTrials"].AsInteger);
+            Assert.Equal("SimpleCorsi", summary["CorsiTask"].AsString);
+        }
+
+        [Fact]
+        public void ComplexCorsiRunsADistractorTrialAfterEachBlockAndLogsItsCounts()
+        {
+            // the distractor's views are the distractor kinds of the Congruency elements the scene names
+            Scenes.Register("EFMatComplexCorsiTestScene", typeof(EFMatComplexCorsiTaskControllerViewElements),
+                    typeof(EFMatCorsiDistractor.EFMatCorsiDistractorStimulusViewElements), typeof(EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements))
+                .Size("stims", 12).Size("items", 12).Size("EFMatCorsiTaskControllerViewElements.stimulusSets", 1)
+                .Size("EFMatCorsiStimulusSet.sprites", 5).Size("EFMatCongruencyTaskControllerViewElements.stimulusSets", 1)
+                .Size("imagesA", 3).Size("imagesB", 3);
+            var elements = (EFMatComplexCorsiTaskControllerViewElements)LoadCorsiScene("EFMatComplexCorsiTestScene");
+            elements.distractorTaskViewElements.stimulusSets[0].key = "distractor";
+            var distractorResponse = (EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements)elements.distractorTaskViewElements.taskViewElements.responseViewElements;
+            distractorResponse.container.gameObject.SetActive(false);
+
+            EFMatCorsiTaskConfig taskConfig = CorsiTaskConfig(Lives(1, 2, 3));
+            taskConfig.isComplex = true;
+            var controller = new EFMatComplexCorsiTaskController();
+            controller.Configure(new EFMatCorsiTaskControllerConfig { viewElements = elements, taskConfg = taskConfig });
+            bool done = false;
+            controller.Begin(c => done = true);
+            var simpleController = (EFMatSimpleCorsiTaskController)typeof(EFMatComplexCorsiTaskController)
+                .GetField("_simpleTaskController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
+
+            // each distractor trial: tap the left planet; the Corsi answers: right, right, wrong, wrong
+            int distractorTrials = 0;
+            EFMatCorsiResponseViewElements corsiResponse = elements.taskViewElements.responseViewElements;
+            var answers = new Queue<bool>(new[] { true, true, false, false });
+            while (!done && Engine.RunUntil(() => done || distractorResponse.container.gameObject.activeSelf || corsiResponse.btnDone.gameObject.activeSelf, 3000))
+            {
+                if (distractorResponse.container.gameObject.activeSelf)
+                {
+                    distractorTrials++;
+                    distractorResponse.responseA.button.onClick.Invoke();
+                    Assert.True(Engine.RunUntil(() => !distractorResponse.container.gameObject.activeSelf, 100));
+                }
+                else if (corsiResponse.btnDone.gameObject.activeSelf)
+                {
+                    AnswerCorsi(simpleController, elements, answers.Dequeue());
+                }
+            }
+            Assert.True(done);
+            Assert.Empty(answers);
+            // one distractor after each block shown: 2 + 3 + 3 + 3
+            Assert.Equal(11, distractorTrials);
+
+            var distractions = logged.Where(l => l.name == "EFMatComplexCorsiDistractionTrial" && l.data["Event"] == "Trial").ToList();
+            Assert.Equal(11, distractions.Count);
+            JsonObject summary = logged.Single(l => l.name == "Corsi").data;
+            Assert.Equal("ComplexCorsi", summary["CorsiTask"].AsString);
+            Assert.Equal(4, summary["TotalTrials"].AsInteger);
+            Assert.Equal(11, summary["DistractorHits"].AsInteger + summary["DistractorMisses"].AsInteger);
+            Assert.Equal(0, summary["DistractorNoResponse"].AsInteger);
+        }
+
+        private EFMatCorsiTaskControllerViewElements LoadCorsiScene(string sceneName = null)
+        {
+            if (sceneName == null)
+            {
+                sceneName = "EFMatCorsiTestScene";
+                Scenes.Register(sceneName, typeof(EFMatCorsiTaskControllerViewElements))
+                    .Size("stims", 12).Size("items", 12).Size("stimulusSets", 1).Size("EFMatCorsiStimulusSet.sprites", 5);
+            }
+            SceneManager.LoadScene(sceneName);
+            Engine.Step();
+            var elements = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
+            elements.stimulusSets[0].key = "example";
+            foreach (EFMatCorsiStimulusItemViewElements stim in elements.taskViewElements.stimulusViewElements.stims)
+            {
+                // a UI object: its sprite slides inside a RectTransform
+                stim.spriteContainer = stim.spriteContainer.gameObject.AddComponent<RectTransform>();
+            }
+            // hidden until the blocks can be tapped
+            elements.taskViewElements.responseViewElements.btnDone.gameObject.SetActive(false);
+            return elements;
+        }
+
+        private static EFMatCorsiTaskConfig CorsiTaskConfig(IAdaptiveDifficultyAlgorithm algorithm)
+        {
+            return new EFMatCorsiTaskConfig
+            {
+                taskOnly = true,
+                stimType = EFMatCorsiDatasetItem.StimType.SmallGopher,
+                TimingConfig = new EFMatCorsiTimingConfig { stimDisplayTime = 0.1f, betweenCueDelay = 0.1f, selectionTime = 30f },
+                slideUpDuration = 0.05f,
+                slideDownDuration = 0.05f,
+                difficultyAlgorithm = algorithm,
+                sequencesType = new DefaultSequencesType()
+            };
+        }
+
+        // Waits for the blocks to be tappable, taps the target sequence (or its reverse) and presses Done
+        private static void AnswerCorsi(EFMatGeneralTaskController controller, EFMatCorsiTaskControllerViewElements elements, bool correct)
+        {
+            EFMatCorsiResponseViewElements response = elements.taskViewElements.responseViewElements;
+            Assert.True(Engine.RunUntil(() => response.btnDone.gameObject.activeSelf, 2000));
+            int[] target = ((EFMatCorsiTaskConfig)controller.CurrentTask.Config).dataset.Evaluator.GetTargetSequence();
+            IEnumerable<int> taps = correct ? target : target.Reverse();
+            foreach (int block in taps)
+            {
+                response.items[block].button.onClick.Invoke();
+            }
+            response.btnDone.onClick.Invoke();
+            Assert.False(response.btnDone.gameObject.activeSelf);
+        }
+
+        // ---  Cancellation  ---
+
+        [Fact]
+        public void CancellationRowScoresHitsMissesAndFalseAlarms()
+        {
+            // targets at 1, 3 and 6 of a row of 8 dogs (target: image 0) among cats
+            bool[] targets = { false, true, false, true, false, false, true, false };
+            EFMatCancellationDatasetRow row = EFMatCancellationTrialBuilder.BuildTrial(targets, EFMatCancellationTaskConfig.StimType.Dogs);
+            Assert.Equal(new[] { 1, 3, 6 }, row.GetTargetSequence().ToArray());
+            Assert.All(row.items.Where(item => item.isTarget), item => Assert.Equal(0, item.imageIndex));
+            Assert.All(row.items.Where(item => !item.isTarget), item => Assert.InRange(item.imageIndex, 2, 4));
+
+            var evaluator = new EFMatCancellationTrialEvaluator(row.GetStimSequence().ToArray(), row.GetTargetSequence().ToArray());
+            var taps = new[] { 1, 2, 6 };
+            Assert.Equal(2, evaluator.GetHits(taps));
+            Assert.Equal(1, evaluator.GetMisses(taps));
+            Assert.Equal(1, evaluator.GetFalseAlarms(taps));
+            Assert.False(evaluator.Evaluate(taps));
+            Assert.True(evaluator.Evaluate(new[] { 1, 3, 6 }));
+            Assert.Equal(3, evaluator.GetMisses(new int[0]));
+
+            var accumulator = new EFMatCancellationAccumulator();
+            accumulator.AddResults(new EFMatCancellationTaskTrialResult { hits = 2, misses = 1, falseAlarms = 1 }, null);
+            accumulator.AddResults(new EFMatCancellationTaskTrialResult { hits = 3, perfectAnswer = true }, null);
+            var output = (EFMatCancellationAccumulatorOutput)accumulator.Output();
+            Assert.Equal(5, output.totalHits);
+            Assert.Equal(1, output.totalMisses);
+            Assert.Equal(1, output.totalFalseAlarms);
+            Assert.Equal(4 + 5, output.totalCorrectRejections);
+            Assert.Equal(1, output.totalPerfectRows);
+            Assert.Equal(16 - 2, output.totalPerformance);
+            Assert.Equal(5 - 1, output.concentrationPerformance);
+        }
+
+        [Fact]
+        public void CancellationRowsBalanceThreeFourAndFiveTargets()
+        {
+            List<EFMatCancellationDatasetRow> rows = new EFMatCancellationTrialBuilder().BuildTrials(6, EFMatCancellationTaskConfig.StimType.DogsAndCats);
+            Assert.Equal(6, rows.Count);
+            Assert.All(rows, row => Assert.Equal(8, row.items.Count));
+            Assert.All(rows, row => Assert.InRange(row.GetTargetSequence().Count, 3, 5));
+            Assert.Equal(4 * 6, rows.Sum(row => row.GetTargetSequence().Count));
+        }
+
+        [Fact]
+        public void CancellationBlockTimerEndsTheBlockAfterTheRowInProgress()
+        {
+            Scenes.Register("EFMatCancellationTestScene", typeof(EFMatCancellationTaskControllerViewElements))
+                .Size("EFMatCancellationStimulusViewElements.stims", 8).Size("EFMatCancellationResponseViewElements.items", 8)
+                .Size("stimulusSets", 1).Size("EFMatCancellationStimulusSet.sprites", 8);
+            SceneManager.LoadScene("EFMatCancellationTestScene");
+            Engine.Step();
+            var elements = Object.FindObjectOfType<EFMatCancellationTaskControllerViewElements>();
+            elements.stimulusSets[0].key = "dogsAndCats";
+
+            var controller = new EFMatCancellationTaskController();
+            controller.Configure(new EFMatCancellationTaskControllerConfig
+            {
+                viewElements = elements,
+                taskConfig = new EFMatCancellationTaskConfig
+                {
+                    taskOnly = true,
+                    stimSetType = EFMatCancellationTaskConfig.StimSetType.DogsAndCats,
+                    TimingConfig = new EFMatCancellationTimingConfig { singleBlockLength = 5, mixedBlockLength = 5, timePerRow = 2, itiTime = 0.5f },
+                    NumberOfSetsPerBlock = 10,
+                    MixedBlockAmount = 3,
+                    SingleBlockAmount = 3,
+                    PracticeBlockAmount = 3
+                }
+            });
+            bool done = false;
+            controller.Begin(c => done = true);
+
+            // no taps: each row of 8 times out after 2 s, 0.5 s apart; the 5 s block ends after the row it is in
+            Assert.True(Engine.RunUntil(() => done, 5000));
+            Assert.False(elements.taskViewElements.timer.HasBeenStarted);
+
+            var rows = logged.Where(l => l.name == "EFMatCancellationTrial" && l.data["Event"] == "Trial").ToList();
+            Assert.Equal(2, rows.Count);
+            JsonObject summary = logged.Single(l => l.name == "Cancellation").data;
+            Assert.Equal(2, summary["TotalRowsProcessed"].AsInteger);
+            Assert.Equal(0, summary["Hits"].AsInteger);
+            Assert.Equal(0, summary["FalseAlarms"].AsInteger);
+            Assert.Equal(summary["Misses"].AsInteger + summary["CorrectRejections"].AsInteger, 16);
+            Assert.Equal("DogsAndCats", summary["StimSet"].AsString);
+        }
+
+        // ---  Number line  ---
+
+        [Fact]
+        public void NumberLinePercentAbsoluteErrorIsScaledToTheLength()
+        {
+            var dataset = new EFMatNumberLineDataset().CreateTrials(new EFMatNumberLineNumberSetWholeNumbers(), EFMatNumberLineDatasetItem.NumberSetLabel.WholeNumbers);
+            var itemConfigurator = new EFMatNumberLineItemConfigurator();
+            itemConfigurator.Configure(new EFMatNumberLineItemConfiguratorConfig { dataset = dataset });
+            itemConfigurator.trialIndex = 0;
+            itemConfigurator.UpdateConfiguration();
+            EFMatNumberLineDatasetItem item = itemConfigurator.Trial();
+            Assert.Equal((item.numerator - 1) / 999f, item.percent, 5);
+            Assert.Equal(1000, itemConfigurator.Stim.numberLineMax);
+
+            var task = new EFMatNumberLineTask { ItemConfigurator = itemConfigurator };
+            // on a 0-1000 line, placing 250 where 200 belongs is 5 % off; 0.55 for 1/2 on a 0-1 line is 5 % off too
+            Assert.Equal(5f, task.PercentAbsoluteError(250, 200), 3);
+            Assert.Equal(10f, task.PercentAbsoluteError(100, 200), 3);
+
+            var fractions = new EFMatNumberLineDataset().CreateTrials(new EFMatNumberLineNumberSetFractions(), EFMatNumberLineDatasetItem.NumberSetLabel.Fractions);
+            itemConfigurator.Configure(new EFMatNumberLineItemConfiguratorConfig { dataset = fractions });
+            itemConfigurator.UpdateConfiguration();
+            Assert.Equal(1, itemConfigurator.Stim.numberLineMax);
+            Assert.Equal(5f, task.PercentAbsoluteError(0.55f, 0.5f), 3);
+            EFMatNumberLineDatasetItem fraction = itemConfigurator.Trial();
+            Assert.Equal((float)fraction.numerator / fraction.denominator, fraction.percent, 5);
+        }
+
+        [Fact]
+        public void NumberLineRunCountsAnAnswerWithinTenPercentAsCorrect()
+        {
+            Scenes.Register("EFMatNumberLineTestScene", typeof(EFMatNumberLineTaskControllerViewElements));
+            SceneManager.LoadScene("EFMatNumberLineTestScene");
+            Engine.Step();
+            var elements = Object.FindObjectOfType<EFMatNumberLineTaskControllerViewElements>();
+            EFMatNumberLineResponseViewElements response = elements.taskViewElements.responseViewElements;
+            // a 0-1000 line 10 units long, centred on the origin
+            GameObject bar = response.numberLineViewElements.bar;
+            bar.AddComponent<MeshRenderer>();
+            bar.transform.localScale = new Vector3(10, 1, 1);
+
+            var controller = new EFMatNumberLineTaskController();
+            controller.Configure(new EFMatNumberLineTaskControllerConfig
+            {
+                viewElements = elements,
+                taskConfig = new EFMatNumberLineTaskConfig
+                {
+                    taskOnly = true,
+                    numberSetLabel = EFMatNumberLineDatasetItem.NumberSetLabel.WholeNumbers,
+                    TimingConfig = new EFMatNumberlineTimingConfig { responseTime = 10f, highlightTime = 0.1f, markDisplayTime = 0.1f }
+                }
+            });
+            bool done = false;
+            controller.Begin(c => done = true);
+
+            // each number: dropped on its spot, 8 % of the line off, or 12 % off
+            float[] offsets = { 0f, 0.08f, -0.12f };
+            int answered = 0;
+            Func<int> trialsLogged = () => logged.Count(l => l.name == "EFMatNumberLine" && l.data["Event"] == "Trial");
+            while (!done)
+            {
+                int before = trialsLogged();
+                float offset = offsets[answered % offsets.Length];
+                Assert.True(Engine.RunUntil(() =>
+                {
+                    if (done || trialsLogged() > before) return true;
+                    var configurator = (EFMatNumberLineItemConfigurator)controller.CurrentTask?.ItemConfigurator;
+                    if (configurator?.Trial() == null) return false;
+                    float percent = configurator.Trial().percent;
+                    float place = percent + (percent + offset > 1 || percent + offset < 0 ? -offset : offset);
+                    response.dragAndDropper.transform.position = new Vector3(place * 10 - 5, 0, 0);
+                    response.dragAndDropper.OnEndDrag(null);
+                    return false;
+                }, 2000));
+                if (!done) answered++;
+            }
+
+            var trials = logged.Where(l => l.name == "EFMatNumberLine" && l.data["Event"] == "Trial").Select(l => l.data).ToList();
+            Assert.Equal(22, trials.Count);
+            for (int i = 0; i < trials.Count; i++)
+            {
+                Assert.Equal(new[] { 0, 8, 12 }[i % 3], trials[i]["PercentageAbsoluteError"].AsNumber, 1);
+                Assert.Equal(i % 3 != 2, trials[i]["AnsweredWithinCorrectnessThreshold"].AsBoolean);
+            }
+            JsonObject summary = logged.Single(l => l.name == "NumberLine").data;
+            Assert.Equal(22, summary["TotalTrials"].AsInteger);
+            Assert.Equal(15, summary["NumCorrect"].AsInteger);
+            Assert.Equal(7, summary["NumIncorrect"].AsInteger);
+        }
+
+        // ---  PASAT  ---
+
+        [Fact]
+        public void PasatRunScoresEachAnswerAgainstTheRunningSum()
+        {
+            Scenes.Register("EFMatPasatTestScene", typeof(EFMatPasatTaskControllerViewElements)).Size("buttons", 9);
+            SceneManager.LoadScene("EFMatPasatTestScene");
+            Engine.Step();
+            var elements = Object.FindObjectOfType<EFMatPasatTaskControllerViewElements>();
+            EFMatPasatResponseViewElements response = elements.taskViewElements.responseViewElements;
+            response.layout.displayCount = 9;
+            response.buttons.ForEach(b => b.button.enabled = false);
+
+            var controller = new EFMatPasatTaskController();
+            controller.Configure(new EFMatPasatTaskControllerConfig
+            {
+                viewElements = elements,
+                taskConfg = new EFMatPasatTaskConfig
+                {
+                    taskOnly = true,
+                    numTrialsPerBlock = 4,
+                    TimingConfig = new EFMatPasatTimingConfig { StimPrepDuration = 0.2f, CueDuration = 0.5f, ResponseTime = 10f }
+                }
+            });
+            bool done = false;
+            controller.Begin(c => done = true);
+
+            // the first number only shows; then the sum, a wrong sum, the sum
+            var answers = new Queue<bool>(new[] { true, false, true });
+            while (answers.Count > 0)
+            {
+                Assert.True(Engine.RunUntil(() => response.buttons[0].button.enabled, 2000));
+                EFMatPasatDatasetItem trial = ((EFMatPasatItemConfigurator)controller.CurrentTask.ItemConfigurator).Trial;
+                int answer = answers.Dequeue() ? trial.sum : (trial.sum == trial.minSum ? trial.sum + 1 : trial.sum - 1);
+                response.buttons[answer - trial.minSum].button.onClick.Invoke();
+            }
+            Assert.True(Engine.RunUntil(() => done, 2000));
+
+            var trials = logged.Where(l => l.name == "EFMatPasat" && l.data["Event"] == "Trial").Select(l => l.data).ToList();
+            Assert.Equal(4, trials.Count);
+            Assert.Equal(new[] { true, false, true }, trials.Skip(1).Select(t => t["CorrectlyAnswered"].AsBoolean));
+            for (int i = 1; i < 4; i++)
+            {
+                Assert.Equal(trials[i - 1]["CurrentCue"].AsInteger, trials[i]["PreviousNumber"].AsInteger);
+                Assert.Equal(trials[i]["PreviousNumber"].AsInteger + trials[i]["CurrentCue"].AsInteger, trials[i]["CorrectSum"].AsInteger);
+            }
+            JsonObject summary = logged.Single(l => l.name == "Pasat").data;
+            // the first number, with nothing to add to, is not scored
+            Assert.Equal(3, summary["TotalTrials"].AsInteger);
+            Assert.Equal(2, summary["TotalHits"].AsInteger);
+            Assert.Equal(1, summary["TotalMisses"].AsInteger);
+        }
+
+        [Fact]
+        public void PasatEachAnswerIsTheSumOfTheLastTwoNumbers()
+        {
+            var itemConfigurator = new EFMatPasatItemConfigurator();
+            itemConfigurator.Configure(new EFMatPasatItemConfiguratorConfig
+            {
+                dataset = new EFMatPasatDataset(new EFMatPasatDatasetConfig { minSum = 6, maxSum = 10, numTrials = 30 })
+            });
+
+            EFMatPasatDatasetItem previous = null;
+            for (int i = 0; i < 30; i++)
+            {
+                itemConfigurator.trialIndex = i;
+                itemConfigurator.UpdateConfiguration();
+                EFMatPasatDatasetItem trial = itemConfigurator.Trial;
+                if (previous == null)
+                {
+                    // the first number has nothing to add to
+                    Assert.Equal(-1, trial.previousCueNumber);
+                }
+                else
+                {
+                    Assert.Equal(previous.currentCueNumber, trial.previousCueNumber);
+                    Assert.Equal(previous.currentCueNumber + trial.currentCueNumber, trial.sum);
+                    Assert.InRange(trial.sum, 6, 10);
+                    Assert.NotEqual(previous.sum, trial.sum);
+                    Assert.NotEqual(trial.previousCueNumber, trial.currentCueNumber);
+                }
+                Assert.Equal(trial.sum, itemConfigurator.StimulusItemConfig.sum);
+                previous = trial;
+            }
+        }
+    }
+}
