@@ -171,6 +171,7 @@ public class PodDialTaskEngine : ModePanel
                     if (lastPlayback == step)
                         break;
                     diff = step - lastPlayback;
+                    lastPlayback = step;
                     newTaskState = TaskState.Stimulus;
                     break;
                 }

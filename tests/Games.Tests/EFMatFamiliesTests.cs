@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Algorithm.AdaptiveDifficultyAlgorithm;
-using EFMatCancellation;
 using EFMat;
+using EFMatCancellation;
 using EFMatCorsi;
+using EFMatFluency;
 using EFMatNumberLine;
 using EFMatPasat;
 using LightJson;
@@ -18,8 +19,9 @@ using Object = UnityEngine.Object;
 
 namespace Games.Tests
 {
-    // The rules of the EFMat Corsi, Cancellation, Number Line and PASAT tasks, through their own classes,
-    // and whole runs of the Corsi and Cancellation tasks through their controllers on the stand-in engine.
+    // The rules of the EFMat Corsi, Cancellation, Number Line and PASAT tasks through their own classes, and runs of
+    // Corsi (simple and complex), the Corsi distractor, Cancellation, Fluency, Number Line and PASAT through their
+    // controllers on the stand-in engine, answering as a child would and reading the logs they write.
     public class EFMatFamiliesTests : StandInTestBase, IDisposable
     {
         private readonly List<(string name, JsonObject data)> logged = new List<(string, JsonObject)>();
@@ -198,6 +200,48 @@ namespace Games.Tests
             Assert.Equal(0, summary["DistractorNoResponse"].AsInteger);
         }
 
+        [Fact]
+        public void CorsiDistractorAloneScoresEachPlanetTap()
+        {
+            Scenes.Register("EFMatCorsiDistractorTestScene", typeof(EFMatCongruency.EFMatCongruencyTaskControllerViewElements),
+                    typeof(EFMatCorsiDistractor.EFMatCorsiDistractorStimulusViewElements), typeof(EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements))
+                .Size("stimulusSets", 1).Size("imagesA", 3).Size("imagesB", 3);
+            SceneManager.LoadScene("EFMatCorsiDistractorTestScene");
+            Engine.Step();
+            var elements = Object.FindObjectOfType<EFMatCongruency.EFMatCongruencyTaskControllerViewElements>();
+            elements.stimulusSets[0].key = "distractor";
+            var response = Object.FindObjectOfType<EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements>();
+            response.container.gameObject.SetActive(false);
+
+            var controller = new EFMatCorsiDistractor.EFMatCorsiDistractorController();
+            controller.Configure(new EFMatCongruency.EFMatCongruencyTaskControllerConfig
+            {
+                viewElements = elements,
+                taskConfg = new EFMatCorsiDistractor.EFMatCorsiDistractorTaskConfig
+                {
+                    TimingConfig = new EFMatCorsiDistractor.EFMatCorsiDistractorTimingConfig { responseTime = 5f, feedbackTime = 0.2f, itiTime = 0.2f, stimDisplayTime = 0.2f }
+                }
+            });
+            controller.Begin(null);
+
+            // the side of the signal, the other side, then no answer within the 5 s
+            var taps = new[] { true, false };
+            foreach (bool correct in taps)
+            {
+                Assert.True(Engine.RunUntil(() => response.container.gameObject.activeSelf, 1000));
+                var dataset = (EFMatCorsiDistractor.EFMatCorsiDistractorDataset)((EFMatCongruency.EFMatCongruencyTaskConfig)controller.CurrentTask.Config).dataset;
+                bool leftIsRight = dataset.Evaluator.Evaluate(EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Left);
+                (leftIsRight == correct ? response.responseA : response.responseB).button.onClick.Invoke();
+                Assert.True(Engine.RunUntil(() => !response.container.gameObject.activeSelf, 100));
+            }
+            Assert.True(Engine.RunUntil(() => logged.Count(l => l.name == "EFMatComplexCorsiDistractionTrial" && l.data["Event"] == "Trial") == 3, 1000));
+
+            var trials = logged.Where(l => l.name == "EFMatComplexCorsiDistractionTrial" && l.data["Event"] == "Trial").Select(l => l.data).ToList();
+            Assert.Equal(new[] { true, false, false }, trials.Select(t => t["CorrectlyAnswered"].AsBoolean));
+            Assert.Equal(new[] { false, false, true }, trials.Select(t => t["TimeOut"].AsBoolean));
+            Assert.Equal(new[] { 100.0, 50.0, 33.0 }, trials.Select(t => t["AccuracyAfterAnswer"].AsNumber));
+        }
+
         private EFMatCorsiTaskControllerViewElements LoadCorsiScene(string sceneName = null)
         {
             if (sceneName == null)
@@ -334,6 +378,57 @@ namespace Games.Tests
             Assert.Equal(0, summary["FalseAlarms"].AsInteger);
             Assert.Equal(summary["Misses"].AsInteger + summary["CorrectRejections"].AsInteger, 16);
             Assert.Equal("DogsAndCats", summary["StimSet"].AsString);
+        }
+
+        // ---  Fluency  ---
+
+        [Fact]
+        public void FluencyAssessmentTimerEndsTheBlockAfterTheProblemInProgress()
+        {
+            Scenes.Register("EFMatFluencyTestScene", typeof(EFMatFluencyTaskControllerViewElements)).Size("numberButtons", 10);
+            SceneManager.LoadScene("EFMatFluencyTestScene");
+            Engine.Step();
+            var elements = Object.FindObjectOfType<EFMatFluencyTaskControllerViewElements>();
+            EFMatFluencyResponseViewElements response = elements.taskViewElements.responseViewElements;
+            response.numberButtons.ForEach(b => b.button.enabled = false);
+
+            var controller = new EFMatFluencyTaskController();
+            controller.Configure(new EFMatFluencyTaskControllerConfig
+            {
+                viewElements = elements,
+                taskConfg = new EFMatFluencyTaskConfig
+                {
+                    taskOnly = true,
+                    showTimer = true,
+                    datasetList = EFMatFluencyTaskConfig.FluencyDatasetList.QM,
+                    TimingConfig = new EFMatFluencyTimingConfig { StimPrepDuration = 0.1f, CueDuration = 0.2f, ResponseTime = 6f, assessmentTimer = 4 }
+                }
+            });
+            bool done = false;
+            controller.Begin(c => done = true);
+
+            // two right answers and a wrong one, then no answer: the 4 s timer runs out during the 6 s problem
+            foreach (bool correct in new[] { true, true, false })
+            {
+                Assert.True(Engine.RunUntil(() => response.numberButtons[0].button.enabled, 2000));
+                int answer = ((EFMatFluencyItemConfigurator)controller.CurrentTask.ItemConfigurator).Trial.answer + (correct ? 0 : 1);
+                foreach (char digit in answer.ToString())
+                {
+                    response.numberButtons[digit - '0'].button.onClick.Invoke();
+                }
+                response.goButton.button.onClick.Invoke();
+            }
+            Assert.True(elements.taskViewElements.timer.HasBeenStarted);
+            Assert.True(Engine.RunUntil(() => done, 1000));
+            Assert.Equal(0f, elements.taskViewElements.timer.GetRemainingTime());
+
+            var trials = logged.Where(l => l.name == "EFMatFluency" && l.data["Event"] == "Trial").Select(l => l.data).ToList();
+            Assert.Equal(4, trials.Count);
+            JsonObject summary = logged.Single(l => l.name == "EFMatFluency" && l.data.ContainsKey("TotalTrials")).data;
+            Assert.Equal(4, summary["TotalTrials"].AsInteger);
+            Assert.Equal(2, summary["TotalHits"].AsInteger);
+            Assert.Equal(1, summary["TotalMisses"].AsInteger);
+            Assert.Equal(1, summary["TotalNoResponse"].AsInteger);
         }
 
         // ---  Number line  ---

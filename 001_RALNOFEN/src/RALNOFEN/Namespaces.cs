@@ -52,3 +52,4 @@ namespace RALNOFEN.Data.Converters { }
 namespace RALNOFEN.Audio.Synthesis { }
 namespace RALNOFEN.UI.Transitions { }
 namespace RALNOFEN.Audio.Calibration { }
+namespace RALNOFEN.Audio.Filters { }

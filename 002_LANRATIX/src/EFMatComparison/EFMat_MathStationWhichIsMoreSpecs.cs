@@ -7,6 +7,7 @@ namespace EFMatComparison {
 
         public enum NumberSetLabel {
             WholeNumbers,
+            Default = WholeNumbers,
             Fractions,
             Fractions1,
             Fractions2,

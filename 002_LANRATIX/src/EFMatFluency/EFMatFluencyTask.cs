@@ -30,7 +30,7 @@ namespace EFMatFluency
       double responseTime = output.responseTime;
       double reactionTime = output.responseTime - presentationTime;
       int correctAnswer = _itemConfigurator.Trial.answer;
-      bool isCorrect = IsCorrect(output.selectedAnswer, correctAnswer);
+      bool isCorrect = !output.timedOut && IsCorrect(output.selectedAnswer, correctAnswer);
 
       if (output.timedOut) {
         reactionTime = -1.0;

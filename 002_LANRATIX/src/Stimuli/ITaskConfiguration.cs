@@ -33,3 +33,22 @@ namespace Stimuli
         RALNOFEN.Parameters.StepStatus SetStepValue(int stepNumber);
     }
 }
+
+namespace Stimuli
+{
+    // The parameters of a custom selection task: each trial the participant picks one of four labelled buttons;
+    // durations are in seconds
+    public interface ICustomSelectionTask
+    {
+        double InterTrialDuration { get; }
+        double InterStimulusDelay { get; }
+        string InstructionsText { get; }
+        string Button1Text { get; }
+        string Button2Text { get; }
+        string Button3Text { get; }
+        string Button4Text { get; }
+
+        void SubmitAverageResponse(double responseValue);
+        IResponseCollectionAlgorithm GetAlgorithm();
+    }
+}
