@@ -127,7 +127,7 @@ namespace LANRATIX.ACE.Games.TNT {
             this.isPractice = triTracInfo.EnablePractice;
             this._baseGameController.StartGame(false, triTracInfo.EnablePractice);
             scoreStage.StarsCalculator = new StarsCalculator();
-            var stimulusContainer = GameObject.Find("Root/UI Root/Content/StimulusContainer");
+            var stimulusContainer = transform.Find("UI Root/Content/StimulusContainer");
             _drawingsContainer = stimulusContainer.GetComponentInChildren<DrawingsContainer>(true);
         }
 

@@ -1,0 +1,726 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EFMat;
+using EFMatCongruency;
+using EFMatCountermanding;
+using EFMatFlanker;
+using EFMatRuleSwitch;
+using LightJson;
+using LightJson.Serialization;
+using TaskPattern;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Item = EFMatCongruency.EFMatCongruencyDatasetItem;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // The left/right congruency family (Flanker, Countermanding, Rule Switch): the rules their trial sequences rest on,
+    // how their own task classes score a trial, and whole runs of each task through its controller on the stand-in
+    // engine, answered by clicks, read back from the trial logs and battery-log summaries they write.
+    public class CongruencyTests : StandInTestBase, IDisposable
+    {
+        void IDisposable.Dispose()
+        {
+            LogManager.ClearAllLogs();
+            Dispose();
+        }
+
+        // The longest run of neighbours that share a key
+        private static int MaxRun<T, K>(IList<T> items, Func<T, K> key)
+        {
+            int longest = 0, run = 0;
+            for (int i = 0; i < items.Count; i++)
+            {
+                run = i > 0 && EqualityComparer<K>.Default.Equals(key(items[i]), key(items[i - 1])) ? run + 1 : 1;
+                longest = Math.Max(longest, run);
+            }
+            return longest;
+        }
+
+        private static bool IsRight(Item.Stim stim) => stim == Item.Stim.TargetRight || stim == Item.Stim.NonTargetRight;
+        private static bool IsTarget(Item.Stim stim) => stim == Item.Stim.TargetLeft || stim == Item.Stim.TargetRight;
+
+        // ---  The enum members other code names  ---
+
+        [Fact]
+        public void AliasesNameTheSameValues()
+        {
+            Assert.Equal(Item.Direction.Left, Item.Direction.LEFT);
+            Assert.Equal(Item.Direction.Right, Item.Direction.RIGHT);
+            Assert.Equal("Left", Item.Direction.LEFT.ToString());
+            Assert.NotEqual(Item.Direction.Left, Item.Direction.TIMEOUT);
+            Assert.NotEqual(Item.Direction.Right, Item.Direction.Invalid);
+            Assert.NotEqual(Item.Direction.TIMEOUT, Item.Direction.Invalid);
+            Assert.Equal(Item.StimType.Shapes, Item.StimType.Silhouettes);
+            Assert.Equal(Item.StimType.CatsAndDogs, Item.StimType.DogCat);
+            Assert.Equal(Item.FirstAssessment.Shapes, Item.FirstAssessment.Silhouette);
+            Assert.Equal(Item.FirstAssessment.Colors, Item.FirstAssessment.Color);
+        }
+
+        // ---  Flanker sequences: balanced, and never four of one side or of one type in a row  ---
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(4)]
+        [InlineData(16)]
+        public void FlankerAssessmentIsBalancedWithNoFourInARow(int roundsPerStim)
+        {
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                EFMatFlankerDataset dataset = new EFMatFlankerDatasetMixedAssessment().CreateTrials(roundsPerStim);
+                List<Item> trials = dataset.Trials;
+
+                Assert.Equal(4 * roundsPerStim, dataset.Count);
+                foreach (Item.TrialType type in new[] { Item.TrialType.Congruent, Item.TrialType.Incongruent })
+                    foreach (Item.Direction direction in new[] { Item.Direction.Left, Item.Direction.Right })
+                        Assert.Equal(roundsPerStim, trials.Count(t => t.trialType == type && t.direction == direction));
+                Assert.True(MaxRun(trials, t => t.direction) <= 3);
+                Assert.True(MaxRun(trials, t => t.trialType) <= 3);
+            }
+        }
+
+        [Fact]
+        public void FlankerPracticeGoesCongruentThenIncongruentThenMixed()
+        {
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                List<Item> trials = new EFMatFlankerDatasetMixedPractice().CreateTrials(2).Trials;
+
+                Assert.Equal(16, trials.Count);
+                Assert.All(trials.Take(4), t => Assert.Equal(Item.TrialType.Congruent, t.trialType));
+                Assert.All(trials.Skip(4).Take(4), t => Assert.Equal(Item.TrialType.Incongruent, t.trialType));
+                List<Item> mixed = trials.Skip(8).ToList();
+                Assert.Equal(4, mixed.Count(t => t.trialType == Item.TrialType.Congruent));
+                foreach (List<Item> block in new[] { trials.Take(4).ToList(), trials.Skip(4).Take(4).ToList(), mixed })
+                    Assert.True(MaxRun(block, t => t.direction) <= 3);
+                Assert.True(MaxRun(mixed, t => t.trialType) <= 3);
+            }
+        }
+
+        // ---  Countermanding sequences  ---
+
+        [Fact]
+        public void CountermandingDatasetsHoldTheAskedCountsOfEachStimulus()
+        {
+            List<Item> mixed = new EFMatCountermandingDatasetMixedAssessment().CreateTrials(12, 11, 10, 9).Trials;
+            Assert.Equal(12, mixed.Count(t => t.stim == Item.Stim.TargetLeft));
+            Assert.Equal(11, mixed.Count(t => t.stim == Item.Stim.TargetRight));
+            Assert.Equal(10, mixed.Count(t => t.stim == Item.Stim.NonTargetLeft));
+            Assert.Equal(9, mixed.Count(t => t.stim == Item.Stim.NonTargetRight));
+
+            List<Item> targets = new EFMatCountermandingDatasetTargetAssessment().CreateTrials(6, 0).Trials;
+            Assert.Equal(12, targets.Count);
+            Assert.All(targets, t => Assert.True(IsTarget(t.stim)));
+            Assert.Equal(6, targets.Count(t => IsRight(t.stim)));
+
+            List<Item> nonTargets = new EFMatCountermandingDatasetNonTargetPractice().CreateTrials(0, 2).Trials;
+            Assert.Equal(4, nonTargets.Count);
+            Assert.All(nonTargets, t => Assert.False(IsTarget(t.stim)));
+        }
+
+        [Fact]
+        public void CountermandingKeepsRunsOfOneSideOrTypeShort()
+        {
+            // The generator allows three of a side or a type in a row, and only when it runs into a dead end relaxes
+            // that to 4, then 6 (about four sequences in five keep to three)
+            int withinThree = 0;
+            for (int attempt = 0; attempt < 200; attempt++)
+            {
+                List<Item> trials = new EFMatCountermandingDatasetMixedAssessment().CreateTrials(12, 12, 12, 12).Trials;
+                Assert.Equal(48, trials.Count);
+                if (MaxRun(trials, t => IsRight(t.stim)) <= 3 && MaxRun(trials, t => IsTarget(t.stim)) <= 3) withinThree++;
+            }
+            Assert.True(withinThree >= 120, withinThree + " of 200 sequences kept runs to three");
+        }
+
+        // ---  Rule Switch sequences  ---
+
+        [Fact]
+        public void RuleSwitchMixedAssessmentHoldsEachKindEquallyWithNoFiveInARow()
+        {
+            for (int attempt = 0; attempt < 20; attempt++)
+            {
+                EFMatRuleSwitchDataset dataset = new EFMatRuleSwitchDatasetMixedAssessment().CreateTrials(0.5, false, 8, 5, 5, true);
+                List<Item> trials = dataset.Trials;
+
+                Assert.Equal(64, dataset.Count);
+                foreach (var kind in trials.GroupBy(t => (t.problemType, t.stimShape, t.stimColor)))
+                    Assert.Equal(8, kind.Count());
+                Assert.Equal(8, trials.GroupBy(t => (t.problemType, t.stimShape, t.stimColor)).Count());
+                Assert.True(MaxRun(trials, t => t.problemType) <= 4);
+                Assert.True(MaxRun(trials, t => t.stimShape) <= 4);
+                Assert.True(MaxRun(trials, t => t.stimColor) <= 4);
+            }
+        }
+
+        [Fact]
+        public void RuleSwitchSingleRuleAssessmentsAskOneRuleOnly()
+        {
+            List<Item> colors = new EFMatRuleSwitchDatasetColorAssessment().CreateTrials(0.5, false, 8, 5, 5, true).Trials;
+            List<Item> shapes = new EFMatRuleSwitchDatasetShapeAssessment().CreateTrials(0.5, false, 8, 5, 5, true).Trials;
+
+            Assert.Equal(20, colors.Count);
+            Assert.All(colors, t => Assert.Equal(Item.ProblemType.Color, t.problemType));
+            Assert.Equal(20, shapes.Count);
+            Assert.All(shapes, t => Assert.Equal(Item.ProblemType.Shape, t.problemType));
+            foreach (List<Item> trials in new[] { colors, shapes })
+            {
+                Assert.True(MaxRun(trials, t => t.stimShape) <= 4);
+                Assert.True(MaxRun(trials, t => t.stimColor) <= 4);
+            }
+        }
+
+        // ---  Scoring  ---
+
+        private static ITaskTrialOutput Output(int selected, ITaskResponderOutput responderOutput)
+        {
+            return new GeneralTaskTrialOutput
+            {
+                responseOutput = new GeneralTaskResponseOutput { SelectedInt = selected, responderOutput = responderOutput }
+            };
+        }
+
+        private class FlankerProbe : EFMatFlankerTask
+        {
+            public EFMatFlankerTaskTrialResult Evaluate(ITaskTrialOutput output) => EvaluateTrial(null, output) as EFMatFlankerTaskTrialResult;
+        }
+
+        private static EFMatFlankerTaskTrialResult FlankerAnswer(FlankerProbe task, int trialIndex, int tapped)
+        {
+            var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
+            configurator.trialIndex = trialIndex;
+            configurator.UpdateConfiguration();
+            bool timedOut = tapped < 0;
+            return task.Evaluate(Output(tapped, new EFMatFlankerResponderOutput { tappedIndex = tapped, timedOut = timedOut, responseTime = timedOut ? -1 : 1000 }));
+        }
+
+        [Fact]
+        public void FlankerScoresTheSideOfTheMiddleArrow()
+        {
+            EFMatFlankerDataset dataset = new EFMatFlankerDatasetMixedAssessment().CreateTrials(1);
+            var task = new FlankerProbe { ItemConfigurator = new EFMatFlankerItemConfiguratorArrows() };
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+            var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
+
+            for (int i = 0; i < dataset.Count; i++)
+            {
+                Item trial = dataset.Trials[i];
+                int correctButton = trial.direction == Item.Direction.Left ? 0 : 1;
+
+                EFMatFlankerTaskTrialResult right = FlankerAnswer(task, i, correctButton);
+                Assert.True(right.isCorrect);
+                Assert.Equal(trial.direction, right.response);
+                // the target points to its side; congruent flankers point the same way, incongruent ones the other way
+                Assert.Equal(trial.direction == Item.Direction.Left, configurator.targetConfg.useImagesA);
+                Assert.All(configurator.distractorConfigs, d =>
+                    Assert.Equal(trial.trialType == Item.TrialType.Congruent, d.useImagesA == configurator.targetConfg.useImagesA));
+
+                Assert.False(FlankerAnswer(task, i, 1 - correctButton).isCorrect);
+                EFMatFlankerTaskTrialResult none = FlankerAnswer(task, i, -1);
+                Assert.False(none.isCorrect);
+                Assert.True(none.timedOut);
+                Assert.Equal(Item.Direction.TIMEOUT, none.response);
+            }
+        }
+
+        [Fact]
+        public void FlankerSwitchTrialIsAChangeOfCongruency()
+        {
+            EFMatFlankerDataset dataset = new EFMatFlankerDatasetMixedAssessment().CreateTrials(4);
+            var task = new FlankerProbe { ItemConfigurator = new EFMatFlankerItemConfiguratorArrows() };
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+
+            for (int i = 0; i < dataset.Count; i++)
+            {
+                bool expected = i > 0 && dataset.Trials[i].trialType != dataset.Trials[i - 1].trialType;
+                Assert.Equal(expected, FlankerAnswer(task, i, 0).isSwitchTrial);
+            }
+        }
+
+        [Fact]
+        public void FlankerAccumulatorSplitsCongruentAndIncongruentTrials()
+        {
+            var accumulator = new EFMatFlankerAccumulator();
+            void Add(Item.TrialType type, bool correct, bool timedOut, bool isSwitch, double reaction)
+            {
+                accumulator.SetTrialData(new Item { trialType = type });
+                accumulator.AddResults(new EFMatFlankerTaskTrialResult
+                {
+                    isCorrect = correct, timedOut = timedOut, isSwitchTrial = isSwitch,
+                    presentationTime = 1000, responseTime = timedOut ? -1 : 1000 + reaction
+                }, null);
+            }
+            Add(Item.TrialType.Congruent, true, false, false, 400);
+            Add(Item.TrialType.Congruent, true, false, false, 600);
+            Add(Item.TrialType.Incongruent, false, false, true, 700);
+            Add(Item.TrialType.Incongruent, true, false, false, 800);
+            Add(Item.TrialType.Incongruent, false, true, true, 0);
+
+            var output = (EFMatFlankerAccumulatorOutput)accumulator.Output();
+            Assert.Equal(5, output.totalTrials);
+            Assert.Equal(2, output.totalCongruentHits);
+            Assert.Equal(0, output.totalCongruentMisses);
+            Assert.Equal(500, output.totalCongruentHitAverageReactionTime, 6);
+            Assert.Equal(1, output.totalIncongruentHits);
+            Assert.Equal(1, output.totalIncongruentMisses);
+            Assert.Equal(1, output.totalIncongruentNoResponses);
+            Assert.Equal(1f / 3f, output.totalIncongruentHitAccuracy, 5);
+            Assert.Equal(0, output.totalSwitchHits);
+            Assert.Equal(1, output.totalSwitchMisses);
+            Assert.Equal(1, output.totalSwitchNoResponses);
+            Assert.Equal(3, output.totalCorrect);
+            Assert.Equal(1, output.totalNoResponse);
+        }
+
+        [Fact]
+        public void FlankerRemedialNeverReportsAFailedPractice()
+        {
+            var practice = new EFMatFlankerPracticeTask();
+            practice.Configure(new EFMatCongruencyTaskConfig { practiceErrorsForRemedial = 0 });
+            var remedial = new EFMatFlankerRemedialTask();
+            remedial.Configure(new EFMatCongruencyTaskConfig { practiceErrorsForRemedial = 0 });
+
+            Assert.True(((EFMatTaskOutput)practice.TaskOutput()).failedPractice);
+            Assert.False(((EFMatTaskOutput)remedial.TaskOutput()).failedPractice);
+        }
+
+        private class CountermandingProbe : EFMatCountermandingTask
+        {
+            public EFMatCountermandingTaskTrialResult Evaluate(ITaskTrialOutput output) => EvaluateTrial(null, output) as EFMatCountermandingTaskTrialResult;
+        }
+
+        [Fact]
+        public void CountermandingScoresSameSideForTargetsAndOppositeSideForNonTargets()
+        {
+            EFMatCountermandingDataset dataset = new EFMatCountermandingDatasetMixedAssessment().CreateTrials(1, 1, 1, 1);
+            var task = new CountermandingProbe { ItemConfigurator = new EFMatCountermandingItemConfigurator() };
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+            var configurator = (EFMatCountermandingItemConfigurator)task.ItemConfigurator;
+
+            EFMatCountermandingTaskTrialResult Answer(Item.Stim stim, int tapped)
+            {
+                configurator.trialIndex = dataset.Trials.FindIndex(t => t.stim == stim);
+                configurator.UpdateConfiguration();
+                bool timedOut = tapped < 0;
+                return task.Evaluate(Output(tapped, new EFMatCountermandingResponderOutput { timedOut = timedOut, responseTime = timedOut ? -1 : 1000 }));
+            }
+
+            Assert.True(Answer(Item.Stim.TargetLeft, 0).isCorrect);
+            Assert.False(Answer(Item.Stim.TargetLeft, 1).isCorrect);
+            Assert.True(Answer(Item.Stim.TargetRight, 1).isCorrect);
+            Assert.True(Answer(Item.Stim.NonTargetLeft, 1).isCorrect);
+            Assert.False(Answer(Item.Stim.NonTargetLeft, 0).isCorrect);
+            Assert.True(Answer(Item.Stim.NonTargetRight, 0).isCorrect);
+            Assert.Equal(Item.Direction.Right, Answer(Item.Stim.NonTargetLeft, 1).response);
+
+            // no answer is never right, whatever side the alien is on
+            foreach (Item.Stim stim in new[] { Item.Stim.TargetLeft, Item.Stim.TargetRight, Item.Stim.NonTargetLeft, Item.Stim.NonTargetRight })
+            {
+                EFMatCountermandingTaskTrialResult none = Answer(stim, -1);
+                Assert.False(none.isCorrect);
+                Assert.True(none.timedOut);
+                Assert.Equal(Item.Direction.Invalid, none.response);
+            }
+            // the yellow (target) alien shows image 0 and the blue one image 1, on the side of the stimulus
+            configurator.trialIndex = dataset.Trials.FindIndex(t => t.stim == Item.Stim.NonTargetRight);
+            configurator.UpdateConfiguration();
+            Assert.Equal("non_target", configurator.StimulusConfig.problemType);
+            Assert.Equal(1, configurator.StimulusConfig.imagesIndex);
+            Assert.False(configurator.StimulusConfig.useImagesA);
+        }
+
+        [Fact]
+        public void CountermandingAccumulatorCountsTargetsAsCongruentAndNonTargetsAsIncongruent()
+        {
+            var accumulator = new EFMatCountermandingAccumulator();
+            void Add(Item.Stim stim, bool correct, bool timedOut, bool isSwitch)
+            {
+                accumulator.SetTrialData(new Item { stim = stim });
+                accumulator.AddResults(new EFMatCountermandingTaskTrialResult
+                {
+                    isCorrect = correct, timedOut = timedOut, isSwitchTrial = isSwitch,
+                    presentationTime = 1000, responseTime = timedOut ? -1 : 1500
+                }, null);
+            }
+            Add(Item.Stim.TargetLeft, true, false, false);
+            Add(Item.Stim.TargetRight, false, false, false);
+            Add(Item.Stim.NonTargetLeft, true, false, true);
+            Add(Item.Stim.NonTargetRight, false, true, false);
+
+            var output = (EFMatCountermandingAccumulatorOutput)accumulator.Output();
+            Assert.Equal(4, output.totalTrials);
+            Assert.Equal(1, output.totalCongruentHits);
+            Assert.Equal(1, output.totalCongruentMisses);
+            Assert.Equal(1, output.totalIncongruentHits);
+            Assert.Equal(1, output.totalIncongruentNoResponses);
+            Assert.Equal(1, output.totalSwitchHits);
+            Assert.Equal(2, output.totalCorrect);
+            Assert.Equal(1, output.totalIncorrect);
+            Assert.Equal(1, output.totalNoResponse);
+            Assert.Equal(500, output.totalHitAverageReactionTime, 6);
+        }
+
+        private class RuleSwitchProbe : EFMatRuleSwitchTask
+        {
+            public EFMatRuleSwitchTaskTrialResult Evaluate(ITaskTrialOutput output) => EvaluateTrial(null, output) as EFMatRuleSwitchTaskTrialResult;
+        }
+
+        [Fact]
+        public void RuleSwitchScoresByTheRuleOfTheTrialAndMarksRuleChanges()
+        {
+            // practice order: shape/square/red, shape/circle/blue, color/circle/red, color/square/blue
+            EFMatRuleSwitchDataset dataset = new EFMatRuleSwitchDatasetMixedPractice().CreateTrials(0.5);
+            var task = new RuleSwitchProbe { ItemConfigurator = new EFMatRuleSwitchItemConfigurator() };
+            task.Configure(new EFMatRuleSwitchTaskConfig { TimingConfig = new EFMatRuleSwitchTimingConfig { preTaskTime = 0.5f }, dataset = dataset });
+            task.ItemConfigurator.Configure(new EFMatCongruencyItemConfiguratorConfig { dataset = dataset });
+            var configurator = (EFMatRuleSwitchItemConfigurator)task.ItemConfigurator;
+
+            EFMatRuleSwitchTaskTrialResult Answer(int trialIndex, int tapped)
+            {
+                configurator.trialIndex = trialIndex;
+                configurator.UpdateConfiguration();
+                bool timedOut = tapped < 0;
+                return task.Evaluate(Output(tapped, new EFMatRuleSwitchResponderOutput { tappedIndex = tapped, timedOut = timedOut, responseTime = timedOut ? -1 : 1000 }));
+            }
+
+            // button A is red and square, button B blue and round
+            EFMatRuleSwitchTaskTrialResult first = Answer(0, 0);
+            Assert.True(first.isCorrect);
+            Assert.False(first.isSwitchTrial);
+            Assert.Equal("Shape", configurator.Stim.problemType);
+            EFMatRuleSwitchTaskTrialResult second = Answer(1, 0);
+            Assert.False(second.isCorrect);
+            Assert.False(second.isSwitchTrial);
+            // a red circle under the colour rule is answered by the red square button
+            EFMatRuleSwitchTaskTrialResult third = Answer(2, 0);
+            Assert.True(third.isCorrect);
+            Assert.True(third.isSwitchTrial);
+            Assert.Equal("Color", configurator.Stim.problemType);
+            Assert.Equal((Item.ProblemType.Color, Item.StimShape.Square, Item.StimColor.Red), third.response);
+            EFMatRuleSwitchTaskTrialResult fourth = Answer(3, -1);
+            Assert.False(fourth.isCorrect);
+            Assert.True(fourth.timedOut);
+            Assert.False(fourth.isSwitchTrial);
+            Assert.True(Answer(3, 1).isCorrect);
+        }
+
+        [Fact]
+        public void RuleSwitchPracticeFailsOnTheErrorsItAllows()
+        {
+            var single = new EFMatRuleSwitchPracticeSingleTask();
+            single.Configure(new EFMatRuleSwitchTaskConfig { singlePracticeErrorsForRemedial = 1, mixedPracticeErrorsForRemedial = 2 });
+            var remedial = new EFMatRuleSwitchRemedialTask();
+            remedial.Configure(new EFMatRuleSwitchTaskConfig { singlePracticeErrorsForRemedial = 0, mixedPracticeErrorsForRemedial = 0 });
+
+            Assert.False(((EFMatTaskOutput)single.TaskOutput()).failedPractice);
+            Assert.False(((EFMatTaskOutput)remedial.TaskOutput()).failedPractice);
+        }
+
+        // ---  Whole tasks: every block of a task, run by its controller as the task's panel starts it, answered by clicks  ---
+
+        // The scene of a task as its scene file would hold it: the panel's view elements, the family's own kinds of
+        // stimulus, response and mock-trial elements, and stimulus sets with two images, shapes and colours on each side
+        private static EFMatCongruencyTaskControllerViewElements LoadTaskScene(string sceneName, string stimulusSetKey, params Type[] roots)
+        {
+            Scenes.Register(sceneName, roots)
+                .Size("stimulusSets", 1).Size("imagesA", 2).Size("imagesB", 2).Size("shapesA", 1).Size("shapesB", 1)
+                .Then(scene =>
+                {
+                    T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
+                    foreach (var elements in All<EFMatCongruencyTaskControllerViewElements>())
+                        elements.stimulusSets[0].key = stimulusSetKey;
+                    // the continue buttons are inside the panels they close, which are hidden until shown
+                    foreach (var info in All<EFMatInfoViewElements>())
+                    {
+                        info.continueButton.transform.SetParent(info.content, false);
+                        info.content.gameObject.SetActive(false);
+                    }
+                    foreach (var mock in All<EFMatMockTrialViewElements>())
+                    {
+                        mock.continueButton.transform.SetParent(mock.content, false);
+                        mock.content.gameObject.SetActive(false);
+                    }
+                    // and the answer buttons wait for a trial
+                    foreach (var answers in All<EFMatCongruencyResponseViewElements>())
+                        foreach (var button in answers.GetComponentsInChildren<Button>(true))
+                            button.enabled = false;
+                });
+            SceneManager.LoadScene(sceneName);
+            Engine.Run(2);
+            return Object.FindObjectOfType<EFMatCongruencyTaskControllerViewElements>();
+        }
+
+        private static EFMatLoggingMeta LoggingMeta(string stage)
+        {
+            return new EFMatLoggingMeta
+            {
+                serializedBatteryStageInfo = new JsonObject { { "StageLabel", stage } },
+                serializedScriptingContext = new JsonObject()
+            };
+        }
+
+        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
+
+        // Runs the controller until it is done: a panel's continue button is clicked when one is shown, and when the two
+        // answer buttons can be clicked the trial's answer (0 or 1, or -1 to let the trial time out), asked once per
+        // trial, is clicked (again if the buttons still wait, as a person taps again when nothing happens)
+        private static void RunController(EFMatGeneralTaskController controller, Func<Button[]> responseButtons,
+            Func<ITask, int> answer, int maxFrames = 60000)
+        {
+            bool done = false;
+            var answers = new Dictionary<(ITask, int), int>();
+            controller.Begin(_ => done = true);
+            for (int frame = 0; frame < maxFrames && !done; frame++)
+            {
+                Engine.Step();
+                ITask task = controller.CurrentTask;
+                Button[] buttons = responseButtons();
+                if (task?.ItemConfigurator is EFMatCongruencyItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
+                {
+                    var trial = (task, configurator.trialIndex);
+                    if (!answers.TryGetValue(trial, out int choice)) answers[trial] = choice = answer(task);
+                    if (choice >= 0) ((IScreenButton)buttons[choice]).ScreenClick();
+                    continue;
+                }
+                EFMatInfoViewElements info = Object.FindObjectsOfType<EFMatInfoViewElements>()
+                    .FirstOrDefault(e => e.GetType() == typeof(EFMatInfoViewElements) && Clickable(e.continueButton));
+                if (info != null)
+                {
+                    ((IScreenButton)info.continueButton).ScreenClick();
+                    continue;
+                }
+                EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
+                if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
+            }
+            Assert.True(done, "the task did not finish");
+        }
+
+        // The lines of the logs whose file names end in _<name>_<date>, oldest first, without their header line
+        private List<List<JsonObject>> Logs(string name)
+        {
+            LogManager.ClearAllLogs();
+            return Directory.GetFiles(DataFolder, "*_" + name + "_*.jsonl", SearchOption.AllDirectories)
+                .OrderBy(f => f, StringComparer.Ordinal)
+                .Select(f => File.ReadAllLines(f).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject).ToList())
+                .ToList();
+        }
+
+        private List<JsonObject> BatteryEntries(string logName)
+        {
+            return Logs("Battery").SelectMany(lines => lines).Where(e => e["Log"].AsString == logName)
+                .Select(e => e["Data"].AsJsonObject).ToList();
+        }
+
+        private static int Number(JsonObject o, string key) => (int)o[key].AsNumber;
+
+        [Fact]
+        public void FlankerRunsEveryBlockAndLogsItsTrialsAndSummaries()
+        {
+            var elements = LoadTaskScene("EFMatFlankerTaskScene", "arrows",
+                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                typeof(EFMatFlankerStimulusViewElements), typeof(EFMatFlankerResponseViewElements), typeof(EFMatFlankerMockTrialViewElements));
+            var response = Object.FindObjectOfType<EFMatFlankerResponseViewElements>();
+            var config = new EFMatCongruencyTaskConfig
+            {
+                LoggingMeta = LoggingMeta("Flanker"),
+                stimType = Item.StimType.Shapes,
+                TimingConfig = new EFMatCongruencyTimingConfig { responseTime = 2f, stimDisplayTime = 1f, feedbackTime = 0.5f, itiTime = 0.5f },
+                practiceRoundsPerStim = 1,
+                assessmentRoundsPerStim = 4,
+                usingJitter = true,
+                practiceErrorsForRemedial = 2,
+            };
+            var controller = (EFMatGeneralTaskController)new EFMatFlankerTaskController().Configure(
+                new EFMatCongruencyTaskControllerConfig { viewElements = elements, taskConfg = config });
+
+            // practice: the first two trials wrong (so the remedial block runs); assessment: a wrong answer, no answer, the rest right
+            var seen = new List<ITask>();
+            RunController(controller, () => new[] { response.responseA.button, response.responseB.button }, task =>
+            {
+                if (!seen.Contains(task)) seen.Add(task);
+                var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
+                int right = configurator.Trial().direction == Item.Direction.Left ? 0 : 1;
+                if (task is EFMatFlankerRemedialTask) return right;
+                if (task is EFMatFlankerPracticeTask) return configurator.trialIndex < 2 ? 1 - right : right;
+                return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
+            });
+            Assert.Equal(3, seen.Count);
+            Assert.IsType<EFMatFlankerPracticeTask>(seen[0]);
+            Assert.IsType<EFMatFlankerRemedialTask>(seen[1]);
+            Assert.IsType<EFMatFlankerTask>(seen[2]);
+
+            List<List<JsonObject>> trialLogs = Logs("EFMatFlanker");
+            Assert.Equal(3, trialLogs.Count);
+            List<JsonObject> assessment = trialLogs[2].Where(e => e["Event"].AsString == "Trial").ToList();
+            Assert.Equal(16, assessment.Count);
+            Assert.Equal("Start", trialLogs[2].First()["Event"].AsString);
+            Assert.Equal("End", trialLogs[2].Last()["Event"].AsString);
+            Assert.False(assessment[0]["IsCorrect"].AsBoolean);
+            Assert.True(assessment[1]["IsNoResponse"].AsBoolean);
+            Assert.Equal("TIMEOUT", assessment[1]["Response"].AsString);
+            Assert.All(assessment.Skip(2), e => Assert.Equal(e["Target"].AsString, e["Response"].AsString));
+            Assert.All(assessment.Skip(2), e => Assert.True(e["ReactionTime"].AsNumber >= 0));
+            Assert.Equal(8, trialLogs[0].Count(e => e["Event"].AsString == "Trial"));
+
+            List<JsonObject> summaries = BatteryEntries("Flanker");
+            Assert.Equal(3, summaries.Count);
+            JsonObject summary = summaries[2];
+            Assert.Equal(16, Number(summary, "TotalTrials"));
+            Assert.Equal(14, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalMisses"));
+            Assert.Equal(1, Number(summary, "TotalNoResponse"));
+            Assert.Equal(16, Number(summary, "CongruentHits") + Number(summary, "CongruentMisses") + Number(summary, "CongruentNoResponse")
+                + Number(summary, "IncongruentHits") + Number(summary, "IncongruentMisses") + Number(summary, "IncongruentNoResponse"));
+            Assert.Equal(6, Number(summaries[0], "TotalHits"));
+            Assert.Equal(8, Number(summaries[1], "TotalHits"));
+        }
+
+        [Fact]
+        public void CountermandingRunsEveryBlockAndLogsItsTrialsAndSummaries()
+        {
+            var elements = LoadTaskScene("EFMatCountermandingTaskScene", "default",
+                typeof(EFMatCountermandingTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                typeof(EFMatCountermandingStimulusViewElements), typeof(EFMatCountermandingResponseViewElements),
+                typeof(EFMatCountermandingMockTrialViewElements));
+            var response = Object.FindObjectOfType<EFMatCountermandingResponseViewElements>();
+            var config = new EFMatCongruencyTaskConfig
+            {
+                LoggingMeta = LoggingMeta("Countermanding"),
+                stimType = Item.StimType.Shapes,
+                TimingConfig = new EFMatCongruencyTimingConfig { responseTime = 2f, itiTime = 0.5f, feedbackTime = 0.5f },
+                numPracticeMinCorrect = 2,
+                numMixedPracticeMinCorrect = 3,
+                numPracticeRoundsEachSide = 2,
+                numTrainingRoundsEachSide = 3,
+                numMixedPracticeLeftTargetRounds = 1,
+                numMixedPracticeRightTargetRounds = 1,
+                numMixedPracticeLeftNonTargetRounds = 1,
+                numMixedPracticeRightNonTargetRounds = 1,
+                numMixedLeftTargetRounds = 3,
+                numMixedRightTargetRounds = 3,
+                numMixedLeftNonTargetRounds = 3,
+                numMixedRightNonTargetRounds = 3,
+            };
+            var controller = (EFMatGeneralTaskController)new EFMatCountermandingController().Configure(
+                new EFMatCongruencyTaskControllerConfig { viewElements = elements, taskConfg = config });
+
+            // the target practice fails (two wrong), so its remedial block runs; in the mixed assessment the
+            // first two trials are not answered and the third is answered wrongly
+            var seen = new List<ITask>();
+            RunController(controller, () => new[] { response.responseA.button, response.responseB.button }, task =>
+            {
+                if (!seen.Contains(task)) seen.Add(task);
+                var configurator = (EFMatCountermandingItemConfigurator)task.ItemConfigurator;
+                Item.Stim stim = configurator.Trial().stim;
+                int right = (stim == Item.Stim.TargetLeft || stim == Item.Stim.NonTargetRight) ? 0 : 1;
+                if (seen.IndexOf(task) == 0) return configurator.trialIndex < 2 ? 1 - right : right;
+                if (task is EFMatCountermandingPracticeTask) return right;
+                if (seen.IndexOf(task) == seen.Count - 1 && task is EFMatCountermandingTask && seen.Count == 7)
+                    return configurator.trialIndex < 2 ? -1 : configurator.trialIndex == 2 ? 1 - right : right;
+                return right;
+            });
+            // target practice, remedial, assessment; non-target practice, assessment; mixed practice, assessment
+            Assert.Equal(7, seen.Count);
+            Assert.IsType<EFMatCountermandingPracticeSingleTask>(seen[0]);
+            Assert.IsType<EFMatCountermandingRemedialTask>(seen[1]);
+            Assert.IsType<EFMatCountermandingPracticeMixedTask>(seen[5]);
+
+            List<List<JsonObject>> trialLogs = Logs("EFMatCountermanding");
+            Assert.Equal(7, trialLogs.Count);
+            List<JsonObject> mixed = trialLogs[6].Where(e => e["Event"].AsString == "Trial").ToList();
+            Assert.Equal(12, mixed.Count);
+            Assert.True(mixed[0]["TimedOut"].AsBoolean);
+            Assert.False(mixed[0]["IsCorrect"].AsBoolean);
+            Assert.False(mixed[1]["IsCorrect"].AsBoolean);
+            Assert.Equal("Invalid", mixed[1]["ResponsePos"].AsString);
+            Assert.False(mixed[2]["IsCorrect"].AsBoolean);
+            Assert.All(mixed.Skip(3), e => Assert.True(e["IsCorrect"].AsBoolean));
+
+            List<JsonObject> summaries = BatteryEntries("EFMatCountermanding");
+            Assert.Equal(7, summaries.Count);
+            JsonObject summary = summaries[6];
+            Assert.Equal(12, Number(summary, "TotalTrials"));
+            Assert.Equal(9, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalMisses"));
+            Assert.Equal(2, Number(summary, "TotalNoResponse"));
+            Assert.Equal(12, Number(summary, "CongruentHits") + Number(summary, "CongruentMisses") + Number(summary, "CongruentNoResponse")
+                + Number(summary, "IncongruentHits") + Number(summary, "IncongruentMisses") + Number(summary, "IncongruentNoResponse"));
+            Assert.Equal(2, Number(summaries[0], "TotalHits"));
+            Assert.Equal(2, Number(summaries[0], "TotalMisses"));
+        }
+
+        [Fact]
+        public void RuleSwitchRunsEveryBlockAndLogsItsTrialsAndSummaries()
+        {
+            var elements = LoadTaskScene("EFMatRuleSwitchTaskScene", "default",
+                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                typeof(EFMatRuleSwitchStimulusViewElements), typeof(EFMatRuleSwitchResponseViewElements),
+                typeof(EFMatRuleSwitchMockTrialViewElements));
+            var response = Object.FindObjectOfType<EFMatRuleSwitchResponseViewElements>();
+            var config = new EFMatRuleSwitchTaskConfig
+            {
+                LoggingMeta = LoggingMeta("RuleSwitch"),
+                stimType = Item.StimType.Shapes,
+                TimingConfig = new EFMatRuleSwitchTimingConfig { responseTime = 2f, feedbackTime = 0.5f, itiTime = 0.5f, stimDisplayTime = 1f, preTaskTime = 0.5f },
+                firstAssessment = Item.FirstAssessment.Shapes,
+                mixedAssessmentSets = 2,
+                colorAssessmentSets = 1,
+                shapeAssessmentSets = 1,
+                singlePracticeErrorsForRemedial = 1,
+                mixedPracticeErrorsForRemedial = 2,
+            };
+            var controller = (EFMatGeneralTaskController)new EFMatRuleSwitchController().Configure(
+                new EFMatCongruencyTaskControllerConfig { viewElements = elements, taskConfg = config });
+
+            // button A answers red or square, B blue or round; the colour practice gets one wrong answer (so its
+            // remedial block runs), and the last (mixed) assessment one wrong answer and one unanswered trial
+            var seen = new List<ITask>();
+            RunController(controller, () => new[] { response.responseA.button, response.responseB.button }, task =>
+            {
+                if (!seen.Contains(task)) seen.Add(task);
+                var configurator = (EFMatRuleSwitchItemConfigurator)task.ItemConfigurator;
+                Item trial = configurator.Trial();
+                int right = trial.problemType == Item.ProblemType.Color
+                    ? (trial.stimColor == Item.StimColor.Red ? 0 : 1)
+                    : (trial.stimShape == Item.StimShape.Square ? 0 : 1);
+                if (seen.IndexOf(task) == 0) return configurator.trialIndex == 0 ? 1 - right : right;
+                if (seen.Count == 7 && seen.IndexOf(task) == 6)
+                    return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
+                return right;
+            });
+            // colour practice, remedial, assessment; shape practice, assessment; mixed practice, assessment
+            Assert.Equal(7, seen.Count);
+            Assert.IsType<EFMatRuleSwitchPracticeSingleTask>(seen[0]);
+            Assert.IsType<EFMatRuleSwitchRemedialTask>(seen[1]);
+
+            List<List<JsonObject>> trialLogs = Logs("EFMatRuleSwitch");
+            Assert.Equal(7, trialLogs.Count);
+            List<JsonObject> mixed = trialLogs[6].Where(e => e["Event"].AsString == "Trial").ToList();
+            Assert.Equal(16, mixed.Count);
+            Assert.False(mixed[0]["IsCorrect"].AsBoolean);
+            Assert.True(mixed[1]["IsNoResponse"].AsBoolean);
+            Assert.All(mixed.Skip(2), e => Assert.True(e["IsCorrect"].AsBoolean));
+            for (int i = 1; i < mixed.Count; i++)
+                Assert.Equal(mixed[i]["ProblemType"].AsString != mixed[i - 1]["ProblemType"].AsString, mixed[i]["IsSwitchTrial"].AsBoolean);
+
+            List<JsonObject> summaries = BatteryEntries("RuleSwitch");
+            Assert.Equal(7, summaries.Count);
+            JsonObject summary = summaries[6];
+            Assert.Equal(16, Number(summary, "TotalTrials"));
+            Assert.Equal(14, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalMisses"));
+            Assert.Equal(1, Number(summary, "TotalNoResponse"));
+            Assert.Equal(16, Number(summary, "ColorHits") + Number(summary, "ColorMisses") + Number(summary, "ColorNoResponse")
+                + Number(summary, "ShapeHits") + Number(summary, "ShapeMisses") + Number(summary, "ShapeNoResponse"));
+            Assert.Equal(16, Number(summary, "SwitchHits") + Number(summary, "SwitchMisses") + Number(summary, "SwitchNoResponse")
+                + Number(summary, "NonSwitchHits") + Number(summary, "NonSwitchMisses") + Number(summary, "NonSwitchNoResponse"));
+        }
+    }
+}
+
