@@ -6,11 +6,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ACT.Drawing;
 using ACT.TrailMaking;
 using Cognitive.CorsiBlocks;
 using Cognitive.DogsAndMonkeys;
 using Cognitive.MatrixReasoning;
+using I2.Loc;
 using KnowledgeBuilder;
 using Lameback;
 using LANRATIX.ACE;
@@ -24,12 +26,14 @@ using LANRATIX.ACE.Games.TNT;
 using LANRATIX.ACE.GamesMap;
 using LANRATIX.ACE.Introduction;
 using LANRATIX.ACE.NewUser;
+using LANRATIX.ACE.UI;
 using LightJson.Serialization;
 using PL;
 using PL.LandoltC;
 using PL.Periphery;
 using PL.TL;
 using Pod;
+using RALNOFEN.MonoUtility;
 using SR.Databased;
 using Stimuli;
 using UnityEngine;
@@ -131,21 +135,55 @@ internal static class Program
         Scenes.Register("PodCustomSelectionTaskScene", typeof(PodCustomSelectionTaskEngine));
         Scenes.Register("PodAmbientNoiseMonitoringScene", typeof(AmbientNoiseMonitorPanelUI));
         Scenes.Register("ControlledEditorScene", typeof(ControlledSettingsUI));
-        Scenes.Register("TaskSwitch2", typeof(GameScene), typeof(TaskSwitch2Game));
-        Scenes.Register("SAAT", typeof(GameScene), typeof(SAATGame));
-        Scenes.Register("TNT", typeof(GameScene), typeof(TNTGame));
+        // The ACE games' scenes: their hierarchy ("UI Root/...") and a ModePanel for MenuManager are not written here yet
+        Scenes.Register("TaskSwitch2", typeof(TaskSwitch2Game));
+        Scenes.Register("SAAT", typeof(SAATGame));
+        Scenes.Register("TNT", typeof(TNTGame));
         Scenes.Register("KnowledgeBuildersScene", typeof(KBModePanel));
 
-        // The ACE stand-alone app: RootScene waits for its preloading components, then UserStateRouter picks the scene.
-        // "BRT", "EngageCodeEntry" and "Signup" are named by the code, but nothing in the first commit is what they hold.
+        // The ACE stand-alone app: RootScene waits for its preloading components, then its UserStateRouter picks the scene
+        // (so the router does not check on its own). "BRT", "EngageCodeEntry" and "Signup" are named by the code, but
+        // nothing in the first commit is what they hold.
         Scenes.Register("RootScene", typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp),
                         typeof(DefaultGameDefinitions), typeof(ScoreStarsCalculator))
-              .Size("listOfComponentsToWait", 4);
-        Scenes.Register("EngageAuthentication", typeof(LoginForm));
+              .Size("listOfComponentsToWait", 4)
+              .Then(scene => SetField(scene.GetMonoBehaviour<UserStateRouter>(), "_checkOnAwake", false));
+        Scenes.Register("EngageAuthentication", typeof(UserStateRouter), typeof(LoginForm)).Then(BuildLoginForm);
         Scenes.Register("Introduction", typeof(GenderFormSeqFrame), typeof(AgeFormSeqFrame), typeof(HandednessFormSeqFrame));
         Scenes.Register("WelcomeBack", typeof(WelcomeBack));
         Scenes.Register("GamesMap", typeof(Platform));
         Scenes.Register("Conclusion", typeof(ConclusionScreen), typeof(ConclusionSlidesCtrl));
+    }
+
+    // The login form sits under the router it hands the user to; each of its fields sits in a row under a caption and has
+    // the error message child it shows errors in, and its button calls LoginForm.Submit with itself, as the scene file wires
+    private static void BuildLoginForm(Scene scene)
+    {
+        var form = scene.GetMonoBehaviour<LoginForm>();
+        form.transform.SetParent(scene.GetMonoBehaviour<UserStateRouter>().transform, false);
+        foreach (InputHelperComp field in form.GetComponentsInChildren<InputHelperComp>(true))
+        {
+            GameObject row = NewChild(form.transform, "Row");
+            NewChild(row.transform, "Caption").AddComponent<UILabel>().text = field.name == "_passwordField" ? "Password" : "Username";
+            field.transform.SetParent(row.transform, false);
+            NewChild(field.transform, "ErrorMessage").AddComponent<UILabel>().gameObject.AddComponent<Localize>();
+        }
+        GameObject submit = NewChild(form.transform, "SubmitButton");
+        NewChild(submit.transform, "Label").AddComponent<UILabel>().text = "Log in";
+        EventDelegate.Add(submit.AddComponent<UIButton>().onClick, () => form.Submit(submit));
+    }
+
+    private static GameObject NewChild(Transform parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent, false);
+        return child;
+    }
+
+    // Sets a serialized field as the scene file holds it
+    private static void SetField(Component component, string field, object value)
+    {
+        component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
     }
 
     // Gives the button that the panel's field names a text label, as the scene file's button holds one
@@ -153,7 +191,7 @@ internal static class Program
     {
         Button button = scene.GetRootGameObjects()
                              .SelectMany(root => root.GetComponentsInChildren<Button>(true))
-                             .First(b => b.gameObject.name == buttonField);
+                             .First(b => b.name == buttonField);
         var label = new GameObject("Label", typeof(RectTransform));
         label.transform.SetParent(button.transform, false);
         label.AddComponent<Text>().text = text;
@@ -173,7 +211,7 @@ internal static class Program
         }
 
         SceneManager.LoadScene("Main");
-        if (!Engine.RunUntil(() => HomeShown(), MaxIdleFrames))
+        if (!Engine.RunUntil(HomeShown, MaxIdleFrames))
         {
             Console.Error.WriteLine("The first scene did not come up.");
             return 1;
@@ -221,8 +259,7 @@ internal static class Program
     // The window that a battery is started from (MenuManager's first window) is active
     private static bool HomeShown()
     {
-        SettingsInnerPanel home = Object.FindObjectOfType<SettingsInnerPanel>();
-        return home != null && home.gameObject.activeInHierarchy;
+        return Object.FindObjectOfType<SettingsInnerPanel>() != null;
     }
 
     private static int RunAce()

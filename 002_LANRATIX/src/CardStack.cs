@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// A pile of Cards: the first value loaded is on top; only the top card is shown.
+// A pile of Cards: the first value loaded is on top; only the top card is shown. The first top card is shown face up;
+// a card that comes up later stays as it was loaded until its game reveals it.
 public class CardStack : MonoBehaviour
 {
     protected List<Card> allCards = new List<Card>();
@@ -48,6 +49,10 @@ public class CardStack : MonoBehaviour
 
         remainingCards.Clear();
         ShowTopCard();
+        if (HasCards)
+        {
+            TopCard.Obfuscate(false);
+        }
     }
 
     // Takes the top card off the stack; destroys it, or leaves it where it is (a card placed on a number line).

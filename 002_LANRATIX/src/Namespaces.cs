@@ -74,4 +74,3 @@ namespace EFMGeneralTask.Goons { }
 namespace EFMGeneralTask.Utilities { }
 namespace ActivityFramework { }
 namespace Util.Timing { }
-namespace Stimuli.PreBuiltNoise { }

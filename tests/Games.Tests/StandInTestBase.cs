@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using RALNOFEN.Users;
 using UnityStandIn;
 using Xunit;
 
@@ -14,6 +15,7 @@ namespace Games.Tests
 
         protected StandInTestBase()
         {
+            LogManager.ClearAllLogs();
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataFolder);
             Engine.Reset();
             PlayerPrefsStore.Reload();
@@ -21,7 +23,9 @@ namespace Games.Tests
 
         public void Dispose()
         {
+            PlayerData.LogOut();
             Engine.Reset();
+            LogManager.ClearAllLogs();
             try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }
     }

@@ -52,3 +52,48 @@ namespace Stimuli
         IResponseCollectionAlgorithm GetAlgorithm();
     }
 }
+
+namespace Stimuli
+{
+    // The configurations of the audio engines' tasks (absent engines), as far as the visualization reads them: each
+    // task's trials have a correct or an incorrect outcome
+    public interface IIntervalTaskParameters
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface ICRMGridTask
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface ICRMPipesTask
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface ISpaceRacePipesTask
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface IREABXTask
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface ISentenceTaskParameters
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface IDigitSequenceTask
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+
+    public interface IYesNoTask
+    {
+        IBinaryOutcomeAlgorithm GetAlgorithm();
+    }
+}

@@ -10,11 +10,6 @@ namespace RALNOFEN.Audio
         {
             Stop();
         }
-
-        public void Clear()
-        {
-            Stop();
-        }
     }
 
     public static class ContinuousClipPlayer

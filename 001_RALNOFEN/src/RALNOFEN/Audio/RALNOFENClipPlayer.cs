@@ -26,6 +26,13 @@ namespace RALNOFEN.Audio
             stream = null;
         }
 
+        // Stops and lets go of the stream and of the read buffer
+        public void Clear()
+        {
+            Stop();
+            buffer = new float[0];
+        }
+
         private void Update()
         {
             if (stream == null)

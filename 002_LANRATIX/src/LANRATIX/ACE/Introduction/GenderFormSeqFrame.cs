@@ -14,6 +14,7 @@ namespace LANRATIX.ACE.Introduction
         {
             base.Awake();
             dialogSequence.GoNext();
+            _buttons = GetComponentsInChildren<UIButton>();
         }
 
         [UsedImplicitly]

@@ -1,0 +1,7 @@
+namespace Vision
+{
+    // A piece of a contour (see IContour)
+    public interface ISubContour
+    {
+    }
+}
