@@ -26,17 +26,15 @@ namespace Games.Tests
     public class PodAndAudioTests : StandInTestBase, IDisposable
     {
         private readonly List<string> errors = new List<string>();
-        private readonly RecordingRunner runner = new RecordingRunner();
+        private readonly RecordingRunner runner = RecordingRunner.Install();
 
         public PodAndAudioTests()
         {
             LogSettings.Logged += OnLogged;
-            RunnerField.SetValue(null, runner);
         }
 
         void IDisposable.Dispose()
         {
-            RunnerField.SetValue(null, null);
             LogSettings.Logged -= OnLogged;
             base.Dispose();
         }
@@ -47,33 +45,6 @@ namespace Games.Tests
             {
                 errors.Add(text);
             }
-        }
-
-        private static readonly FieldInfo RunnerField =
-            typeof(BatteryManager).GetField("batteryStageRunner", BindingFlags.Static | BindingFlags.NonPublic);
-
-        // Stands for the battery that hands the stage over: counts the stages it is asked to advance past
-        private class RecordingRunner : IBatteryStageRunner
-        {
-            public int Advanced;
-            public int Aborted;
-
-            public Task<bool> RunNextStage()
-            {
-                Advanced++;
-                return Task.FromResult(true);
-            }
-
-            public Task Abort()
-            {
-                Aborted++;
-                return Task.CompletedTask;
-            }
-
-            public bool PopSubBattery() => false;
-            public void Cleanup() { }
-            public bool HasConfiguration<T>() where T : class, IBatteryStageConfiguration => false;
-            public T GetConfiguration<T>() where T : class, IBatteryStageConfiguration => null;
         }
 
         private static T Field<T>(object owner, string name)

@@ -24,6 +24,7 @@ namespace Games.Tests
         public void Dispose()
         {
             PlayerData.LogOut();
+            RecordingRunner.Remove();
             Engine.Reset();
             LogManager.ClearAllLogs();
             try { Directory.Delete(DataFolder, true); } catch (IOException) { }

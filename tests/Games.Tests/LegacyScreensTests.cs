@@ -1,0 +1,282 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using TMPro;
+using EFMatNumberLine;
+using NumericalStroop;
+using PasatPlusTraining;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
+using Stimuli;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // The four legacy screens that no menu routes to (Numerical Stroop, Magnitude Comparison, Number Line, PASAT+ Training),
+    // each run from its panel's BeginTask on the stand-in engine and answered by clicks until the panel ends the stage.
+    public class LegacyScreensTests : StandInTestBase
+    {
+        private readonly RecordingRunner runner = RecordingRunner.Install();
+
+        private static T Begin<T>(string scene) where T : MonoBehaviour
+        {
+            SceneManager.LoadScene(scene);
+            Engine.Step();
+            return Object.FindObjectOfType<T>();
+        }
+
+        // The game's task object lives in the engine's task panel, as in the game's scene: it stops when the panel is hidden
+        private static void TaskInTaskPanel<TEngine, TTask>(Scene scene) where TEngine : Component where TTask : Component
+        {
+            var root = scene.GetRootGameObjects()[0];
+            var panel = root.GetComponentInChildren<TEngine>(true).transform.Find("taskPanel");
+            root.GetComponentInChildren<TTask>(true).transform.SetParent(panel, false);
+        }
+
+        private static T Stage<T>() where T : IPropertyGroup, new()
+        {
+            var stage = new T();
+            stage.InitializeProperties();
+            return stage;
+        }
+
+        private static string Screen()
+        {
+            var text = new StringWriter();
+            ConsoleScreen.Render(text);
+            return text.ToString();
+        }
+
+        // Clicks the button that the screen shows with this label
+        private static void Click(string label)
+        {
+            Match button = Regex.Match(Screen(), @"^\[(\d+)\] " + Regex.Escape(label) + @"\r?$", RegexOptions.Multiline);
+            Assert.True(button.Success, "no button '" + label + "' on the screen:\n" + Screen());
+            Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
+            Engine.Run(2);
+        }
+
+        private static T Named<T>(string name) where T : Component
+        {
+            return Object.FindObjectsOfType<T>().Single(c => c.name == name);
+        }
+
+        private static readonly PointerEventData Pointer = new PointerEventData(null);
+
+        // Taps the larger (or, when asked, the smaller) of the two cards once both are up and tappable
+        private static void TapCard(Func<Card> left, Func<Card> right, Func<Card, float> value, bool larger)
+        {
+            Assert.True(Engine.RunUntil(() => left() != null && right() != null && !left().Disabled && !right().Disabled
+                                              && left().gameObject.activeInHierarchy, 200));
+            bool leftIsLarger = value(left()) > value(right());
+            (leftIsLarger == larger ? left() : right()).OnPointerClick(Pointer);
+            Engine.Run(2);
+        }
+
+        [Fact]
+        public void NumericalStroopGivesARemedialPracticeAfterAMistakeThenRunsSixtyPairs()
+        {
+            Scenes.Register("NumericalStroopScene", typeof(NumericalStroopTaskModePanel))
+                .Then(TaskInTaskPanel<NumericalStroopEngine, NumericalStroopTask>);
+            var panel = Begin<NumericalStroopTaskModePanel>("NumericalStroopScene");
+            panel.BeginTask(Stage<NumericalStroopTaskStageInfo>(), new GlobalRuntimeContext());
+            Engine.Run(2);
+
+            var left = Named<NumericalStroopCardStack>("leftCardStack");
+            var right = Named<NumericalStroopCardStack>("rightCardStack");
+            var task = Object.FindObjectOfType<NumericalStroopTask>();
+            Func<Card> l = () => left.TopCard, r = () => right.TopCard;
+            Func<Card, float> value = c => ((NumericalStroopCard)c).Value;
+
+            Assert.Contains("Do not look at how big the number is drawn.", Screen());
+            Click("startButton");
+            TapCard(l, r, value, true);
+            TapCard(l, r, value, false);
+            Assert.True(Engine.RunUntil(() => Screen().Contains("Let's try another practice!"), 100));
+            Engine.RunFor(1f);
+            Click("startButton");
+            TapCard(l, r, value, true);
+            TapCard(l, r, value, true);
+            Assert.True(Engine.RunUntil(() => Screen().Contains("Now we will start the game!"), 100));
+            Engine.RunFor(1f);
+            Click("startButton");
+
+            for (int i = 0; i < 60; i++)
+            {
+                Assert.Equal(0, runner.Advanced);
+                TapCard(l, r, value, i % 10 != 0);
+            }
+            Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 100));
+            Assert.Equal(54, task.numCorrect);
+            Assert.Equal(6, task.numIncorrect);
+            Assert.Equal(0, runner.Aborted);
+        }
+
+        [Fact]
+        public void MagnitudeComparisonMovesFromPracticeToTwentyFourPairsAndEnds()
+        {
+            Scenes.Register("MagnitudeComparisonScene", typeof(MagnitudeComparisonTaskModePanel))
+                .Then(TaskInTaskPanel<MagnitudeComparisonEngine, EFMatMagnitude.MagnitudeComparisonTask>);
+            var panel = Begin<MagnitudeComparisonTaskModePanel>("MagnitudeComparisonScene");
+            panel.BeginTask(Stage<MagnitudeComparisonTaskStageInfo>(), new GlobalRuntimeContext());
+            Engine.Run(2);
+
+            var left = Named<MagnitudeComparisonCardStack>("leftCardStack");
+            var right = Named<MagnitudeComparisonCardStack>("rightCardStack");
+            Func<Card> l = () => left.TopCard, r = () => right.TopCard;
+            Func<Card, float> value = c => c.Value;
+
+            Assert.Contains("Tap on the higher number", Screen());
+            Click("startButton");
+            // the practice pairs in their order: 850 or 175, then 25 or 70
+            Assert.Contains("850", Screen());
+            TapCard(l, r, value, true);
+            Assert.True(Engine.RunUntil(() => Screen().Contains("70"), 100));
+            TapCard(l, r, value, true);
+            Assert.True(Engine.RunUntil(() => Screen().Contains("Now we will start the game!"), 100));
+            Engine.RunFor(1f);
+            Click("startButton");
+
+            for (int i = 0; i < 24; i++)
+            {
+                Assert.Equal(0, runner.Advanced);
+                TapCard(l, r, value, true);
+            }
+            Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 100));
+            Assert.Equal(0, runner.Aborted);
+        }
+
+        [Fact]
+        public void NumberLineTakesADraggedCardOnSubmitAndEndsAfterItsPairs()
+        {
+            Scenes.Register("NumberLineScene", typeof(NumberLineTaskModePanel))
+                .Then(TaskInTaskPanel<NumberLineEngine, NumberLineTask>)
+                .Then(scene =>
+                {
+                    // the panel sits on a canvas; the number line runs 1000 units right from its pivot inside its border, its
+                    // cards are UI and its marks images
+                    var root = scene.GetRootGameObjects()[0];
+                    root.AddComponent<Canvas>();
+                    foreach (var mark in root.GetComponentsInChildren<NumberLineMark>(true))
+                    {
+                        mark.gameObject.AddComponent<Image>();
+                    }
+                    foreach (var line in root.GetComponentsInChildren<NumberLine>(true))
+                    {
+                        line.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1000, 20);
+                        var border = (RectTransform)line.transform.Find("imageBorderRT");
+                        border.localPosition = new Vector3(500, 0, 0);
+                        border.sizeDelta = new Vector2(1000, 20);
+                    }
+                    foreach (var card in root.GetComponentsInChildren<NumberLineCard>(true))
+                    {
+                        card.gameObject.AddComponent<RectTransform>();
+                    }
+                });
+            var panel = Begin<NumberLineTaskModePanel>("NumberLineScene");
+            panel.BeginTask(Stage<NumberLineTaskStageInfo>(), new GlobalRuntimeContext());
+            Engine.Run(2);
+
+            var stack = Object.FindObjectOfType<NumberLineCardStack>();
+            var line = Object.FindObjectOfType<NumberLine>();
+
+            Assert.Contains("mark numbers where they belong on a number line", Screen());
+            int cards = 0;
+            while (runner.Advanced == 0 && cards < 40)
+            {
+                if (Screen().Contains("] startButton"))
+                {
+                    Click("startButton");
+                    continue;
+                }
+                Assert.True(Engine.RunUntil(() => stack.TopCard != null && stack.TopCard.TextValue.Length > 0
+                                                  && Screen().Contains(stack.TopCard.TextValue) || runner.Advanced > 0, 400));
+                if (runner.Advanced > 0)
+                {
+                    break;
+                }
+                var card = (NumberLineCard)stack.TopCard;
+                card.OnBeginDrag(Pointer);
+                Engine.Run(1);
+                card.OnDrag(new PointerEventData(null) { delta = new Vector2(card.Value / line.UpperBound * 1000, 0) });
+                card.OnEndDrag(new PointerEventData(null));
+                Engine.Run(1);
+                Click("submitButton");
+                Assert.Equal(card.Value, line.Selection, 1);
+                cards++;
+                Engine.RunFor(2.1f);
+            }
+
+            // three practice cards, then three remedial ones (the first commit never counts NumCorrect, so the remedial round
+            // always follows), then the 22 cards of the game
+            Assert.Equal(28, cards);
+            Assert.Equal(1, runner.Advanced);
+        }
+
+        [Fact]
+        public void PasatPlusTrainingRunsIntroTutorialAndBlocksUntilTheStageEnds()
+        {
+            Scenes.Register("PasatPlusTrainingScene", typeof(PasatPlusTrainingModePanel)).Size("buttons", 10)
+                .Then(scene =>
+                {
+                    // the equation shows the two numbers of the stimulus, each answer button its number on a label inside it;
+                    // the explanation screen starts hidden
+                    var root = scene.GetRootGameObjects()[0];
+                    var stimulus = root.GetComponentInChildren<PasatPlusStimulusAffordanceElements>(true);
+                    stimulus.equationSequence.numberLeft = stimulus.numberLeft;
+                    stimulus.equationSequence.numberRight = stimulus.numberRight;
+                    root.GetComponentInChildren<TutorialFeedbackViewElements>(true).gameObject.SetActive(false);
+                    foreach (var button in root.GetComponentInChildren<PasatPlusResponseAffordanceElements>(true).buttons)
+                    {
+                        var label = new GameObject("label");
+                        label.transform.SetParent(button.transform, false);
+                        label.AddComponent<TextMeshProUGUI>();
+                    }
+                });
+            var panel = Begin<PasatPlusTrainingModePanel>("PasatPlusTrainingScene");
+            panel.BeginTask(Stage<PasatPlusTrainingStageInfo>(), new GlobalRuntimeContext());
+            Engine.Run(2);
+
+            Click("bntStart");
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Contains("Add the number you just saw to the one before it.", Screen());
+                Click("btnNext");
+            }
+
+            var elements = Object.FindObjectOfType<PasatPlusStimulusAffordanceElements>();
+            int answered = 0, explanations = 0;
+            for (int step = 0; step < 80 && runner.Advanced == 0; step++)
+            {
+                // the answer buttons come back once the next number has dropped in
+                Assert.True(Engine.RunUntil(() => Regex.IsMatch(Screen(), @"\] (5|btnContinue)\r?\n") || runner.Advanced > 0, 500));
+                if (runner.Advanced > 0)
+                {
+                    break;
+                }
+                if (Screen().Contains("] btnContinue"))
+                {
+                    explanations++;
+                    Click("btnContinue");
+                    continue;
+                }
+                int sum = int.Parse(elements.numberLeft.label.text) + int.Parse(elements.numberRight.label.text);
+                Click(sum.ToString());
+                answered++;
+            }
+            Assert.Equal(1, runner.Advanced);
+            // six practice sums right, the explanation before the game, then the game's block of ten
+            Assert.Equal(16, answered);
+            Assert.Equal(1, explanations);
+        }
+    }
+}
