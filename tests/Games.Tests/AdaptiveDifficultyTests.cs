@@ -69,5 +69,25 @@ namespace Games.Tests
             Assert.False(algorithm.SubmitTrialResult(IAdaptiveDifficultyAlgorithm.TrialResult.Correct));
             Assert.True(algorithm.IsDone);
         }
+
+        [Fact]
+        public void StandardProgressionShortCircuitsAndEndsPastTheMaximum()
+        {
+            var algorithm = new StandardDifficultyProgressionAlgorithm
+            {
+                StartingDifficulty = 1, MaximumDifficulty = 2, TrialsPerLevel = 3, MinimumCorrectToAdvance = 2, ShortCircuiting = true
+            };
+            algorithm.Initialize();
+            var correct = IAdaptiveDifficultyAlgorithm.TrialResult.Correct;
+
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.Equal(2, algorithm.Difficulty);
+            Assert.True(algorithm.SubmitTrialResult(IAdaptiveDifficultyAlgorithm.TrialResult.Incorrect));
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.False(algorithm.SubmitTrialResult(correct));
+            Assert.True(algorithm.IsDone);
+            Assert.Equal(2, algorithm.Threshold);
+        }
     }
 }
