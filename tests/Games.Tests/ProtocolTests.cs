@@ -1,0 +1,234 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using RALNOFEN.IO;
+using RALNOFEN.NexusSpace;
+using RALNOFEN.Study;
+using RALNOFEN.Users;
+using RALNOFEN.Web;
+using Serialization;
+using Study;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // A study protocol run the way RALNOFENScienceUserIDMenu runs it: CustomProtocolManager's specializers, the user's
+    // place in PlayerData, ProtocolManager.ExecuteNextElement once per element, the elements running through MenuManager.
+    public class ProtocolTests : StandInTestBase
+    {
+        private const string ProtocolSet = "study";
+
+        // Session 1: a battery, a break, the end; session 2: the battery again
+        private const string ProtocolFile = @"{""Version"":1,""Protocols"":{""A"":[1,2]},
+            ""Sessions"":[{""Id"":1,""Password"":""pw"",""Elements"":[1,2,3]},{""Id"":2,""Elements"":[1]}],
+            ""SessionElements"":[
+              {""Id"":1,""Type"":""Battery"",""Battery"":""Welcome""},
+              {""Id"":2,""Type"":""Message"",""Message"":""Take a break"",""ButtonText"":""Go"",""EnforceTimer"":true,""TimeLimit"":5},
+              {""Id"":3,""Type"":""End"",""Instructions"":""See you tomorrow"",""Lockout"":60,""Password"":""pw""}]}";
+
+        private const string WelcomeBattery = @"{""Name"":""Welcome"",""Stages"":[
+            {""Type"":""Instructions"",""HeaderText"":""Welcome"",""InstructionsText"":""Click Continue.""}]}";
+
+        public ProtocolTests()
+        {
+            PlayerData.AddUser("u1", "");
+            PlayerData.LogIn("u1", null);
+            CustomProtocolManager.InitializeProtocolManager();
+            ProtocolManager.HardClearAll();
+            File.WriteAllText(DataManagement.PathForDataFile("Protocols", ProtocolSet + ".json", true), ProtocolFile);
+            File.WriteAllText(DataManagement.PathForDataFile("Batteries", "Welcome.json", true), WelcomeBattery);
+            BatterySerialization.SetUser(null);
+        }
+
+        // The scenes MenuManager.GetScene names for the windows these elements use
+        private static void StartMenu()
+        {
+            Scenes.Register("Main", typeof(MenuManager));
+            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            Scenes.Register("InstructionsScene", typeof(InstructionsPanelUI)).Then(scene =>
+            {
+                Button button = scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<Button>(true)).First(b => b.name == "continueButton");
+                var label = new GameObject("Label", typeof(RectTransform));
+                label.transform.SetParent(button.transform, false);
+                label.AddComponent<Text>().text = "Continue";
+            });
+            Scenes.Register("BreakScene", typeof(BreakPanelUI));
+            SceneManager.LoadScene("Main");
+            Assert.True(Engine.RunUntil(HomeShown, 200));
+        }
+
+        private static bool HomeShown() => Object.FindObjectOfType<SettingsInnerPanel>() != null;
+
+        private static string Screen()
+        {
+            var text = new StringWriter();
+            ConsoleScreen.Render(text);
+            return text.ToString();
+        }
+
+        // The element has started (the frames it needed have run): its status
+        private static ProtocolStatus Done(Task<ProtocolStatus> element)
+        {
+            Assert.True(element.IsCompleted);
+            return element.Result;
+        }
+
+        private static ProtocolStatus Resume() =>
+            ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", ProtocolManager.SessionNumber, ProtocolManager.ElementNumber);
+
+        [Fact]
+        public void BatteryThenBreakRunInOrderAndAReloadResumesAtTheNextElement()
+        {
+            StartMenu();
+            Assert.Equal(ProtocolStatus.Success, Resume());
+            Assert.Equal("pw", ProtocolManager.currentSession.GetPassword());
+
+            // The battery element runs its battery: the instructions page, left with Continue
+            Task<ProtocolStatus> battery = ProtocolManager.ExecuteNextElement(false);
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<InstructionsPanelUI>() != null && Screen().Contains("Welcome"), 200));
+            Assert.Equal(1, ProtocolManager.ElementNumber);
+            Assert.True(ProtocolManager.SessionInProgress);
+            Assert.Equal("Welcome", UserAdapter.currentReport.BatteryName);
+            string screen = Screen();
+            Assert.Contains("Click Continue.", screen);
+            Match button = Regex.Match(screen, @"^\[(\d+)\] Continue\r?$", RegexOptions.Multiline);
+            Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
+            Assert.True(Engine.RunUntil(() => HomeShown() && battery.IsCompleted, 200));
+            Assert.Equal(ProtocolStatus.Success, Done(battery));
+
+            // The program restarts: the saved place resumes at the message element
+            ProtocolManager.HardClearAll();
+            PlayerData.Save();
+            PlayerData.LogOut();
+            Assert.True(PlayerData.LogIn("u1", null));
+            Assert.Equal(ProtocolStatus.Success, Resume());
+            Assert.Equal(1, ProtocolManager.nextSessionElementIndex);
+
+            bool breakShown = false;
+            Action watch = () => breakShown |= Object.FindObjectOfType<BreakPanelUI>() != null;
+            Engine.FrameTick += watch;
+            try
+            {
+                Task<ProtocolStatus> message = ProtocolManager.ExecuteNextElement(true);
+                Assert.True(Engine.RunUntil(() => breakShown, 200));
+                Assert.Equal("Temp Break Battery", UserAdapter.currentReport.BatteryName);
+                Assert.True(Engine.RunUntil(() => HomeShown() && message.IsCompleted, 200));
+                Assert.Equal(ProtocolStatus.Success, Done(message));
+            }
+            finally
+            {
+                Engine.FrameTick -= watch;
+            }
+            Assert.Equal(2, ProtocolManager.ElementNumber);
+            Assert.Equal(0, ProtocolManager.SessionNumber);
+        }
+
+        [Fact]
+        public void EndElementFailsOnTheDeprecatedScienceProxyThenTheSessionRunsOut()
+        {
+            StartMenu();
+            Assert.Equal(ProtocolStatus.Success, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, 2));
+            SettingsMenu.RunNumber = 4;
+
+            // A resumed element keeps the run number; End sets RALNOFENScience.LockoutRelease first, which throws
+            Task<ProtocolStatus> end = ProtocolManager.ExecuteNextElement(true);
+            Engine.Run(10);
+            Assert.IsType<NotSupportedException>(end.Exception.InnerException);
+            Assert.Equal(4, SettingsMenu.RunNumber);
+            Assert.Equal(3, ProtocolManager.ElementNumber);
+            Assert.Equal(0, ProtocolManager.SessionNumber);
+            Assert.True(ProtocolManager.SessionInProgress);
+            Assert.Null(Object.FindObjectOfType<InstructionsPanelUI>());
+
+            // Past the last element the session is over: not in progress, its cleanup resets the run number
+            Assert.Equal(ProtocolStatus.NoSessionsRemaining, Done(ProtocolManager.ExecuteNextElement(false)));
+            Assert.False(ProtocolManager.SessionInProgress);
+            Assert.Equal(-1, SettingsMenu.RunNumber);
+
+            // A fresh (not resumed) element resets the run number before it runs
+            Assert.Equal(ProtocolStatus.Success, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, 2));
+            SettingsMenu.RunNumber = 4;
+            Assert.True(ProtocolManager.ExecuteNextElement(false).IsFaulted);
+            Assert.Equal(-1, SettingsMenu.RunNumber);
+        }
+
+        [Fact]
+        public void ProtocolPlaceRules()
+        {
+            Assert.Equal(ProtocolStatus.Uninitialized, ProtocolManager.TryUpdateProtocol("nope", "A", 0, 0));
+            Assert.Equal(ProtocolStatus.InvalidProtocol, ProtocolManager.TryUpdateProtocol(ProtocolSet, "B", 0, 0));
+            Assert.Equal(ProtocolStatus.InvalidProtocol, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, -1));
+            Assert.Equal(ProtocolStatus.ElementExceedsSessionLimit, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, 3));
+            Assert.Equal(ProtocolStatus.Success, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 1, 0));
+            Assert.Single(ProtocolManager.currentSession.sessionElements);
+
+            // Past the last session the protocol is finished: nothing to run
+            Assert.Equal(ProtocolStatus.Incomplete, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 2, 0));
+            Assert.Equal(ProtocolStatus.Incomplete, Done(ProtocolManager.ExecuteNextElement(false)));
+            ProtocolManager.HardClearAll();
+            Assert.Equal(ProtocolStatus.Uninitialized, Done(ProtocolManager.ExecuteNextElement(false)));
+
+            // An element of an unknown type makes the protocol invalid
+            File.WriteAllText(DataManagement.PathForDataFile("Protocols", "bad.json", true),
+                @"{""Version"":1,""Protocols"":{""A"":[1]},""Sessions"":[{""Id"":1,""Elements"":[1]}],""SessionElements"":[{""Id"":1,""Type"":""Dance""}]}");
+            Assert.Equal(ProtocolStatus.InvalidProtocol, ProtocolManager.TryUpdateProtocol("bad", "A", 0, 0));
+
+            ProtocolManager.DeleteProtocol(ProtocolSet);
+            Assert.Equal(ProtocolStatus.Uninitialized, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, 0));
+        }
+
+        [Fact]
+        public void SessionPayloadHoldsTheTrialsByMeasurementAndIsWrappedForAParticipantId()
+        {
+            var nexus = new GameObject("Nexus").AddComponent<Nexus>();
+            Nexus.vars.urlServer = "http://localhost/api";
+            Nexus.vars.instance = "inst";
+            Nexus.vars.appId = "app";
+            Nexus.vars.apiKey = "key";
+            NexusServerStandIn.AddPidParticipant("P1", "task9");
+            nexus.LoginType = LoginType.pid;
+            var logins = new List<LoginResponse>();
+            nexus.session.OnLogin = r => logins.Add(r);
+            nexus.session.Login("P1");
+            Assert.True(Engine.RunUntil(() => logins.Count > 0, 200));
+            Assert.True(logins[0].loginSuccess);
+            Engine.Run(5);
+
+            Nexus.SetGameName("Flanker");
+            nexus.sessionData.set_measurement_unit_name("ms");
+            nexus.sessionData.AddNewTrial(new Dictionary<string, object> { { "rt", 512 } });
+            nexus.sessionData.CreateNewMeasurement();
+            nexus.sessionData.AddNewTrial(new Dictionary<string, object> { { "rt", 300 } });
+            nexus.sessionData.AddNewTrial(new Dictionary<string, object> { { "rt", 280 } });
+            WebRequestResponseWithHandler sent = null;
+            nexus.StartCoroutine(nexus.sessionData.SendSessionData(r => sent = r));
+            Assert.True(Engine.RunUntil(() => sent != null, 200));
+            Assert.False(sent.HasError);
+
+            JObject received = Assert.Single(NexusServerStandIn.Sessions());
+            Assert.Equal("task9", (string)received["task"]);
+            Assert.Equal("key", (string)received["api_key"]);
+            JObject data = (JObject)received["data"];
+            Assert.Equal("inst", (string)data["instance_code"]);
+            Assert.Equal("task9", (string)data["SessionData"]["participantTaskId"]);
+            Assert.Equal("app", (string)data["SessionData"]["appId"]);
+            Assert.NotNull(data["SessionData"]["sessionCompletedUtc"]);
+            Assert.Equal("Desktop", (string)data["ClientData"]["deviceType"]);
+            Assert.Equal("Flanker", (string)data["details"]["gameType"]);
+            JArray measurements = (JArray)data["details"]["measurements"];
+            Assert.Equal(2, measurements.Count);
+            Assert.Equal("ms", (string)measurements[0]["measurement_unit"]);
+            Assert.Equal(new[] { 512 }, measurements[0]["results"].Select(t => (int)t["rt"]));
+            Assert.Equal(new[] { 300, 280 }, measurements[1]["results"].Select(t => (int)t["rt"]));
+        }
+    }
+}
