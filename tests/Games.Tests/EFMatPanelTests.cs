@@ -18,16 +18,16 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
-using Xunit.Abstractions;
 using Object = UnityEngine.Object;
 
 namespace Games.Tests
 {
+    // The EFMat "which is more" stages (Stroop, Magnitude) as a battery hands them to MenuManager: the panel in the scene
+    // that MenuManager loads runs splash, tutorial, practice, remedial (only after a failed practice) and the assessment,
+    // answered by clicks, then ends the stage; read back from the trial logs and battery-log summaries they write.
     public class EFMatPanelTests : StandInTestBase
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
-        private readonly ITestOutputHelper output;
-        public EFMatPanelTests(ITestOutputHelper output) { this.output = output; }
 
         private static readonly FieldInfo ControllerField = typeof(EFMatTaskModePanel).GetField("_controller", BindingFlags.Instance | BindingFlags.NonPublic);
 
@@ -75,17 +75,16 @@ namespace Games.Tests
 
         private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
 
+        // Runs the panel's task until it ends the stage: a shown continue button is clicked; when both answer buttons can
+        // be clicked, the trial's answer (0 or 1, or -1 to let it time out), asked once per trial, is clicked and submitted
         private void Drive(Func<Button[]> answerButtons, Func<Button> submit, Func<ITask, int> answer, int maxFrames = 60000)
         {
             var panel = Object.FindObjectOfType<EFMatTaskModePanel>();
             var answers = new Dictionary<(ITask, int), int>();
-            var seen = new List<string>();
             for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
             {
                 Engine.Step();
-                var controller = (EFMatGeneralTaskController)ControllerField.GetValue(panel);
-                ITask task = controller?.CurrentTask;
-                if (task != null && !seen.Contains(task.GetType().Name)) { seen.Add(task.GetType().Name); output.WriteLine(frame + " " + task.GetType().Name); }
+                ITask task = ((EFMatGeneralTaskController)ControllerField.GetValue(panel))?.CurrentTask;
                 Button[] buttons = answerButtons();
                 if (task?.ItemConfigurator is EFMatComparisonItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
                 {
@@ -101,16 +100,13 @@ namespace Games.Tests
                 EFMatInfoViewElements info = Object.FindObjectsOfType<EFMatInfoViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
                 if (info != null)
                 {
-                    output.WriteLine(frame + " info " + info.name + " " + info.title.text);
                     ((IScreenButton)info.continueButton).ScreenClick();
                     continue;
                 }
                 EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
-                if (mock != null) { output.WriteLine(frame + " mock"); ((IScreenButton)mock.continueButton).ScreenClick(); }
+                if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
             }
-            var text = new StringWriter();
-            ConsoleScreen.Render(text);
-            output.WriteLine(text.ToString());
+            Assert.True(runner.Advanced == 1, "the stage did not end");
         }
 
         // The lines of the logs whose file names end in _<name>_<date>, oldest first, without their header line
@@ -159,13 +155,36 @@ namespace Games.Tests
                 if (task is EFMatStroopPracticeTask) return configurator.trialIndex == 0 ? 1 - right : right;
                 return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
             });
-            Assert.Equal(1, runner.Advanced);
             Assert.Equal(0, runner.Aborted);
             Assert.Equal(new[] { typeof(EFMatStroopPracticeTask), typeof(EFMatStroopRemedialTask), typeof(EFMatStroopTask) }, seen.Select(t => t.GetType()));
 
+
+            // one trial log and one summary per block; the assessment holds 2 trials of each of the 3 conditions
             List<List<JsonObject>> trialLogs = Logs("EFMatStroop");
-            foreach (var l in trialLogs) foreach (var e in l) output.WriteLine(e.ToString());
-            foreach (var e in BatteryEntries("NumericalStroop")) output.WriteLine(e.ToString());
+            Assert.Equal(3, trialLogs.Count);
+            Assert.False(Trials(trialLogs[0])[0]["AnsweredCorrectly"].AsBoolean);
+            List<JsonObject> assessment = Trials(trialLogs[2]);
+            Assert.Equal(6, assessment.Count);
+            Assert.Equal("End", trialLogs[2].Last()["Event"].AsString);
+            Assert.Equal(2, assessment.Count(e => e["ProblemType"].AsString == "Congruent"));
+            Assert.Equal(2, assessment.Count(e => e["ProblemType"].AsString == "Neutral"));
+            Assert.False(assessment[0]["AnsweredCorrectly"].AsBoolean);
+            Assert.False(assessment[0]["IsNoResponse"].AsBoolean);
+            Assert.False(assessment[1]["AnsweredCorrectly"].AsBoolean);
+            Assert.True(assessment[1]["IsNoResponse"].AsBoolean);
+            Assert.Equal(-1, assessment[1]["ReactionTime"].AsNumber);
+            Assert.All(assessment.Skip(2), e => Assert.True(e["AnsweredCorrectly"].AsBoolean));
+
+            List<JsonObject> summaries = BatteryEntries("NumericalStroop");
+            Assert.Equal(3, summaries.Count);
+            Assert.Equal(1, Number(summaries[0], "TotalMisses"));
+            JsonObject summary = summaries[2];
+            Assert.Equal(6, Number(summary, "TotalTrials"));
+            Assert.Equal(4, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalMisses"));
+            Assert.Equal(1, Number(summary, "TotalNoResponse"));
+            Assert.Equal(6, new[] { "Congruent", "Incongruent", "Neutral" }
+                .Sum(c => Number(summary, c + "Hits") + Number(summary, c + "Misses") + Number(summary, c + "NoResponse")));
         }
 
         [Fact]
@@ -192,11 +211,31 @@ namespace Games.Tests
                 if (task is EFMatMagnitudePracticeTask) return right;
                 return configurator.trialIndex == 1 ? 1 - right : configurator.trialIndex == 2 ? -1 : right;
             });
-            Assert.Equal(1, runner.Advanced);
-            output.WriteLine(string.Join(",", seen.Select(t => t.GetType().Name)));
+            Assert.Equal(0, runner.Aborted);
+            Assert.Equal(new[] { typeof(EFMatMagnitudePracticeTask), typeof(EFMatMagnitudeTask) }, seen.Select(t => t.GetType()));
+
+            // the practice's two pairs, then the 24 pairs of the whole-number assessment
             List<List<JsonObject>> trialLogs = Logs("EFMatMagnitude");
-            foreach (var l in trialLogs) foreach (var e in l) output.WriteLine(e.ToString());
-            foreach (var e in BatteryEntries("MagnitudeComparison")) output.WriteLine(e.ToString());
+            Assert.Equal(2, trialLogs.Count);
+            Assert.Equal(2, Trials(trialLogs[0]).Count);
+            List<JsonObject> assessment = Trials(trialLogs[1]);
+            Assert.Equal(24, assessment.Count);
+            Assert.True(assessment[0]["AnsweredCorrectly"].AsBoolean);
+            Assert.False(assessment[1]["AnsweredCorrectly"].AsBoolean);
+            Assert.False(assessment[1]["IsNoResponse"].AsBoolean);
+            Assert.False(assessment[2]["AnsweredCorrectly"].AsBoolean);
+            Assert.True(assessment[2]["IsNoResponse"].AsBoolean);
+            Assert.All(assessment.Skip(3), e => Assert.True(e["AnsweredCorrectly"].AsBoolean));
+
+            List<JsonObject> summaries = BatteryEntries("MagnitudeComparison");
+            Assert.Equal(2, summaries.Count);
+            JsonObject summary = summaries[1];
+            Assert.Equal(24, Number(summary, "TotalTrials"));
+            Assert.Equal(22, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalMisses"));
+            Assert.Equal(1, Number(summary, "TotalNoResponses"));
+            Assert.Equal(24, new[] { "Switch", "NonSwitch" }
+                .Sum(c => Number(summary, c + "Hits") + Number(summary, c + "Misses") + Number(summary, c + "NoResponse")));
         }
     }
 }

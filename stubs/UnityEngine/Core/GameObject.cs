@@ -91,13 +91,17 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 
-        public T GetComponentInChildren<T>(bool includeInactive)
+        // The object called on is searched even when it is inactive, and its active children below it (a clone just
+        // deactivated still finds its own button and label)
+        public T GetComponentInChildren<T>(bool includeInactive) => FindInChildren<T>(includeInactive, true);
+
+        T FindInChildren<T>(bool includeInactive, bool top)
         {
-            if (!includeInactive && !activeInHierarchy) return default;
+            if (!top && !includeInactive && !activeSelf) return default;
             foreach (var c in m_Components) if (c is T t) return t;
             foreach (var child in m_Transform.m_Children)
             {
-                var r = child.m_GameObject.GetComponentInChildren<T>(includeInactive);
+                var r = child.m_GameObject.FindInChildren<T>(includeInactive, false);
                 if (r != null) return r;
             }
             return default;

@@ -1,0 +1,286 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using ACT.Question;
+using ACT.WordList;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.IO;
+using RALNOFEN.MonoUtility;
+using RALNOFEN.Users;
+using Stimuli;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // The ACT word list and question stages, run as battery stages that MenuManager hands to their engines
+    public class WordListAndQuestionTests : StandInTestBase
+    {
+        // The scenes that MenuManager loads for these stages, built as their scene files hold them
+        public static class ActScenes
+        {
+            private static readonly Type LocalizedButtonType = typeof(MenuManager).Assembly.GetType("LocalizedButton");
+
+            public static void Register()
+            {
+                Scenes.Register("Main", typeof(MenuManager));
+                Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+                Scenes.Register("WordListScene", typeof(WordListTaskEngine)).Size("answerButtons", 4).Then(BuildWordList);
+                Scenes.Register("QuestionScene", typeof(QuestionTaskEngine)).Then(BuildQuestion);
+            }
+
+            // The tap arrow holds a localized label; the continue button is a localized button; the yes, no and answer
+            // buttons show a label; the record status text is localized
+            private static void BuildWordList(Scene scene)
+            {
+                var engine = scene.GetMonoBehaviour<WordListTaskEngine>();
+                SetField(engine, "arrowPrefab", Arrow());
+                LocalizedLabel(Field<Button>(engine, "continueButton"), "Continue");
+                Label(Field<Button>(engine, "yesButton"), "YES");
+                Label(Field<Button>(engine, "noButton"), "NO");
+                foreach (Button answer in Field<Button[]>(engine, "answerButtons"))
+                    Label(answer, "");
+                Field<Text>(engine, "recordStatusText").gameObject.AddComponent<LocalizedText>();
+            }
+
+            // The prefabs: an answer panel is its button and holds its text and the right/wrong marks; the grid's texts and
+            // buttons hold a label, and a grid button its selection circle
+            private static void BuildQuestion(Scene scene)
+            {
+                var engine = scene.GetMonoBehaviour<QuestionTaskEngine>();
+                SetField(engine, "arrowPrefab", Arrow());
+                LocalizedLabel(Field<Button>(engine, "continueButton"), "Continue");
+
+                GameObject panel = Prefab("AnswerPanel");
+                panel.AddComponent<Button>().image = panel.AddComponent<Image>();
+                panel.AddComponent<QuestionnaireAnswerPanel>().text = Child(panel.transform, "Text").AddComponent<Text>();
+                Child(panel.transform, "CorrectImage").AddComponent<RawImage>();
+                Child(panel.transform, "IncorrectImage").AddComponent<RawImage>();
+                SetField(engine, "answerPanelPrefab", panel.GetComponent<QuestionnaireAnswerPanel>());
+
+                GameObject answerText = Prefab("GridAnswerText");
+                Child(answerText.transform, "Text").AddComponent<Text>();
+                SetField(engine, "gridAnswerTextPrefab", answerText);
+                GameObject questionText = Prefab("GridQuestionText");
+                Child(questionText.transform, "Text").AddComponent<Text>();
+                SetField(engine, "gridQuestionTextPrefab", questionText);
+                GameObject gridButton = Prefab("GridAnswerButton");
+                gridButton.AddComponent<Button>();
+                Child(gridButton.transform, "Text").AddComponent<Text>();
+                Child(gridButton.transform, "CircleImage").AddComponent<Image>();
+                SetField(engine, "gridAnswerButtonPrefab", gridButton);
+            }
+
+            private static GameObject Arrow()
+            {
+                GameObject arrow = Prefab("Arrow");
+                Child(arrow.transform, "Label").AddComponent<Text>().gameObject.AddComponent<LocalizedText>();
+                return arrow;
+            }
+
+            // A prefab asset: out of the scene, cloned by Instantiate
+            private static GameObject Prefab(string name)
+            {
+                var prefab = new GameObject(name, typeof(RectTransform));
+                UnityStandIn.Engine.MakeAsset(prefab);
+                return prefab;
+            }
+
+            private static void SetField(object owner, string name, object value) =>
+                owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
+
+            private static void LocalizedLabel(Button button, string text)
+            {
+                Label(button, text);
+                button.gameObject.AddComponent(LocalizedButtonType);
+            }
+
+            private static void Label(Button button, string text) => Child(button.transform, "Label").AddComponent<Text>().text = text;
+
+            private static GameObject Child(Transform parent, string name)
+            {
+                var child = new GameObject(name, typeof(RectTransform));
+                child.transform.SetParent(parent, false);
+                return child;
+            }
+
+            private static T Field<T>(object owner, string name) =>
+                (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        private bool batteryEnded;
+
+        // Loads the first scene and runs the battery through MenuManager, as the start does
+        private void RunBattery(string json)
+        {
+            ActScenes.Register();
+            var battery = new BatteryInfo(JsonReader.Parse(json).AsJsonObject, BatteryFolder.Standard);
+            SceneManager.LoadScene("Main");
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<SettingsInnerPanel>() != null, 200));
+            bool left = false;
+            Engine.FrameTick += () =>
+            {
+                if (Object.FindObjectOfType<SettingsInnerPanel>() == null) left = true;
+                else if (left) batteryEnded = true;
+            };
+            var run = BatteryManager.RunBattery(battery, Object.FindObjectOfType<MenuManager>());
+            Assert.False(run.IsFaulted, run.Exception?.ToString());
+        }
+
+        // Runs frames (the engines time their steps on the wall clock) until the condition holds
+        private static void Until(Func<bool> condition, double seconds = 10)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds)
+                {
+                    var screen = new StringWriter();
+                    ConsoleScreen.Render(screen);
+                    Assert.Fail("timed out; the screen:\n" + screen);
+                }
+                Engine.Step();
+                Thread.Sleep(2);
+            }
+        }
+
+        private static T Find<T>() where T : Component
+        {
+            Until(() => Object.FindObjectOfType<T>() != null);
+            return Object.FindObjectOfType<T>();
+        }
+
+        private static Button ButtonOf(Component engine, string field) =>
+            (Button)engine.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(engine);
+
+        private static bool Shown(Button b) => b != null && b.gameObject.activeInHierarchy && b.interactable;
+
+        // Clicks a shown button through the console screen, as a person would
+        private static void Click(Button button) => Click(() => button);
+
+        private static void Click(Func<Button> find)
+        {
+            var shown = (System.Collections.IList)typeof(ConsoleScreen).GetField("s_Buttons", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Until(() =>
+            {
+                ConsoleScreen.Render(TextWriter.Null);
+                return Shown(find()) && shown.Contains(find());
+            });
+            int number = shown.IndexOf(find()) + 1;
+            Assert.True(ConsoleScreen.Handle(number.ToString()));
+        }
+
+        private static JsonObject[] BatteryLog()
+        {
+            LogManager.ClearAllLogs();
+            string file = Directory.GetFiles(LogDirectories.UserPermanentDirectory(PlayerData.LoggingName), "*Battery*").Single();
+            using (var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var reader = new StreamReader(stream))
+                return reader.ReadToEnd().Split('\n').Where(l => l.Trim().Length > 0).Select(l => (JsonObject)JsonReader.Parse(l)).ToArray();
+        }
+
+        private static JsonObject Entry(string log) => (JsonObject)BatteryLog().Last(e => (string)e["Log"] == log)["Data"];
+
+        [Fact]
+        public void InstructionsShowWordsAndRecognitionRunAsBatteryStages()
+        {
+            RunBattery(@"{""Name"":""WL"",""Stages"":[
+                {""Type"":""WordListInstructions"",""Instructions"":""Remember the words."",""Timeout"":0},
+                {""Type"":""WordListShowWords"",""WordOrder"":""Custom"",""WordShowTime"":10,""WordBlankTime"":0,""AutoProgress"":true,
+                 ""Words"":[{""Word"":""apple""},{""Word"":""pear""}]},
+                {""Type"":""WordListRecognition"",""WordOrder"":""Custom"",""Words"":[{""Word"":""apple"",""IsCorrect"":true},
+                 {""Word"":""tree"",""IsCorrect"":false},{""Word"":""pear"",""IsCorrect"":true},{""Word"":""stone"",""IsCorrect"":false}]}]}");
+            Click(() => ButtonOf(Find<WordListTaskEngine>(), "continueButton"));
+            foreach (var answer in new[] { "yesButton", "yesButton", "noButton", "noButton" })
+                Click(() => ButtonOf(Find<WordListTaskEngine>(), answer));
+            Until(() => batteryEnded);
+
+            Assert.Equal("Remember the words.", (string)((JsonObject)Entry("WordListInstructions")["Parameters"])["Instructions"]);
+            Assert.Equal(new[] { "apple", "pear" }, ((JsonArray)Entry("WordListShowWords")["WordList"]).Select(w => (string)w.AsJsonObject["Word"]));
+            var summary = (JsonObject)Entry("WordListRecognition")["Summary"];
+            Assert.Equal(4, (int)summary["NumAnswers"]);
+            Assert.Equal(2, (int)summary["NumCorrectAnswers"]);
+            Assert.Equal(1, (int)summary["NumCorrectYesAnswers"]);   // hit
+            Assert.Equal(1, (int)summary["NumIncorrectYesAnswers"]); // false alarm
+            Assert.Equal(1, (int)summary["NumIncorrectNoAnswers"]);  // miss
+            Assert.Equal(1, (int)summary["NumCorrectNoAnswers"]);    // correct rejection
+        }
+
+        [Fact]
+        public void RecallRecordsAnOggFile()
+        {
+            RunBattery(@"{""Name"":""WL"",""Stages"":[{""Type"":""WordListRecall"",""TitleText"":""Recall"",""InstructionsText"":""Say the words"",
+                ""ShowDoneButtonDelay"":0,""RecallTimeLimit"":90,""CountdownType"":{""Type"":""NoCountdown""}}]}");
+            var engine = Find<WordListTaskEngine>();
+            Thread.Sleep(50);
+            Click(ButtonOf(engine, "continueButton"));
+            Until(() => batteryEnded);
+
+            var summary = (JsonObject)Entry("Recording")["Summary"];
+            string file = Path.Combine(LogDirectories.UserPermanentDirectory(PlayerData.LoggingName), (string)summary["RecordingFilename"]);
+            Assert.EndsWith(".ogg", file);
+            Assert.True(File.Exists(file) && new FileInfo(file).Length > 0);
+        }
+
+        [Fact]
+        public void SingleQuestionChecksTheAnswer()
+        {
+            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionSingle"",""TitleText"":""Quiz"",""QuestionText"":""Pick B"",
+                ""Answers"":[{""AnswerTitle"":""A"",""AnswerText"":""Alpha""},{""AnswerTitle"":""B"",""AnswerText"":""Beta""}],
+                ""AnswerCheckType"":{""Type"":""CorrectAnswerCheck"",""CorrectAnswerTitle"":""B""}}]}");
+            var engine = Find<QuestionTaskEngine>();
+            Func<QuestionnaireAnswerPanel> answerAlpha = () => Object.FindObjectsOfType<QuestionnaireAnswerPanel>()
+                .FirstOrDefault(p => p.gameObject.activeInHierarchy && p.GetComponentInChildren<Text>().text == "Alpha");
+            Until(() => answerAlpha() != null);
+            var alpha = answerAlpha();
+            Click(alpha.GetComponentInChildren<Button>());
+            Click(ButtonOf(engine, "continueButton"));
+            // the wrong mark is shown on the chosen answer before the stage ends
+            Until(() => alpha.GetComponentsInChildren<RawImage>().Any(i => i.name == "IncorrectImage"));
+            Until(() => batteryEnded);
+
+            var answer = (JsonObject)((JsonArray)Entry("Questionnaire")["Answers"])[0];
+            Assert.Equal("A", (string)answer["AnswerTitle"]);
+            Assert.False((bool)answer["IsCorrect"]);
+        }
+
+        [Fact]
+        public void MultiQuestionAsksEachQuestionInTurn()
+        {
+            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionMulti"",""TitleText"":""Mood"",""GridLayout"":false,""QuestionsAndAnswers"":[
+                {""Type"":""Question"",""QuestionTitle"":""Q1"",""QuestionText"":""Slept well?""},
+                {""Type"":""Question"",""QuestionTitle"":""Q2"",""QuestionText"":""Hungry?""},
+                {""Type"":""Answer"",""AnswerTitle"":""Y"",""AnswerText"":""Yes""},{""Type"":""Answer"",""AnswerTitle"":""N"",""AnswerText"":""No""}]}]}");
+            foreach (var pick in new[] { "Yes", "No" })
+            {
+                Click(() => Object.FindObjectsOfType<QuestionnaireAnswerPanel>().FirstOrDefault(p => p.text.text == pick)?.GetComponent<Button>());
+                Click(() => ButtonOf(Find<QuestionTaskEngine>(), "continueButton"));
+            }
+            Until(() => batteryEnded);
+
+            var answers = (JsonArray)Entry("Questionnaire")["Answers"];
+            Assert.Equal(new[] { "Y", "N" }, answers.Select(a => (string)a.AsJsonObject["AnswerTitle"]));
+            Assert.Equal("Hungry?", (string)answers[1].AsJsonObject["QuestionText"]);
+        }
+
+        [Fact]
+        public void EachWordOrderChoiceReadsBack()
+        {
+            foreach (string choice in WordListShowWordsStageInfo.GetWordOrderChoices())
+                Assert.Equal(choice, Serialization.SerializationManager.ParseWordOrderType(choice).ToString());
+            foreach (string choice in WordListRecognitionStageInfo.GetWordOrderChoices())
+                Assert.Equal(choice, Serialization.SerializationManager.ParseRecognitionWordOrderType(choice).ToString());
+            Assert.Equal(WordOrderType.Order1, Serialization.SerializationManager.ParseWordOrderType(""));
+            Assert.NotEmpty(WordListPicker.GetWordList(WordOrderType.Order2));
+            Assert.All(WordListPicker.GetWordList(WordOrderType.Order2), w => Assert.True(WordListPicker.IsFixedWord(w)));
+        }
+    }
+}
