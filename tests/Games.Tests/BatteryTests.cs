@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Cognitive.DogsAndMonkeys;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
+using Stimuli;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityStandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // Batteries run from BatteryManager.RunBattery through MenuManager, answered on the console screen as a user would
+    public class BatteryTests : StandInTestBase, IDisposable
+    {
+        // A last stage that never runs: the runner hands it the battery's runtime context when it asks whether to run it
+        private class ContextProbe : BatteryStageInfo
+        {
+            public GlobalRuntimeContext Context;
+            public override string DisplayStageTypeText => "Probe";
+            public override string DisplayText => "Probe";
+            public override string DisplayName => "Probe";
+
+            public override bool GetShouldRun(GlobalRuntimeContext globalContext)
+            {
+                Context = globalContext;
+                return false;
+            }
+        }
+
+        private readonly List<string> logged = new List<string>();
+
+        public BatteryTests()
+        {
+            Scenes.Register("Main", typeof(MenuManager));
+            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            Scenes.Register("InstructionsScene", typeof(InstructionsPanelUI));
+            Scenes.Register("InputScene", typeof(InputPanelUI));
+            Scenes.Register("DogsAndMonkeysTaskScene", typeof(DogsAndMonkeysEngine));
+            LogSettings.Logged += OnLogged;
+        }
+
+        void IDisposable.Dispose()
+        {
+            LogSettings.Logged -= OnLogged;
+            base.Dispose();
+        }
+
+        private void OnLogged(string kind, string text) => logged.Add(text);
+
+        // The window the battery was started from (MenuManager's first) is shown
+        private static bool HomeShown() => Object.FindObjectOfType<SettingsInnerPanel>() != null;
+
+        private static void RunBattery(params BatteryStageInfo[] stages)
+        {
+            SceneManager.LoadScene("Main");
+            Assert.True(Engine.RunUntil(HomeShown, 100));
+            BatteryManager.RunBattery(new BatteryInfo("Test", "", stages), Object.FindObjectOfType<MenuManager>());
+            Engine.Run(20);
+        }
+
+        private static string Screen()
+        {
+            var screen = new StringWriter();
+            ConsoleScreen.Render(screen);
+            return screen.ToString();
+        }
+
+        // Types the number of the first button or field at or after the line that holds the label, then the text if any
+        private static void Answer(string label, string text = null)
+        {
+            List<string> lines = Screen().Split('\n').ToList();
+            string line = lines.Skip(lines.FindIndex(l => l.Contains(label))).First(l => l.StartsWith("[") || l.StartsWith("field "));
+            string number = line.StartsWith("[") ? line.Substring(1, line.IndexOf(']') - 1) : line.Split(' ', ':')[1];
+            Assert.True(ConsoleScreen.Handle(text == null ? number : number + " " + text));
+            Engine.Run(20);
+        }
+
+        private static DogsAndMonkeysStageInfo DogsAndMonkeys(string showScoreKey)
+        {
+            var stage = new DogsAndMonkeysStageInfo();
+            ((IPropertyGroup)stage).InitializeProperties();
+            stage.ShowEndingScoreKey = showScoreKey;
+            return stage;
+        }
+
+        [Fact]
+        public void InstructionsAndInputStoreTheValueAndWriteTheBatteryLog()
+        {
+            var input = new InputStageInfo("Participant", "Enter the age");
+            input.Elements.Add(new InputStageElement("Age", "age", typeof(int)));
+            var probe = new ContextProbe();
+            RunBattery(new InstructionsStageInfo("Welcome", "Read this first"), input, probe);
+
+            Assert.Contains("Read this first", Screen());
+            Answer("continueButton");
+            Assert.Contains("Enter the age", Screen());
+            Answer("Age", "34");
+            Answer("continueButton");
+
+            Assert.True(HomeShown());
+            Assert.Equal(34, probe.Context.GetExistingValue<int>("age"));
+            string log = Directory.GetFiles(DataFolder, "*_Battery_*.jsonl", SearchOption.AllDirectories).Single();
+            JsonObject entry = File.ReadAllLines(log).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject).Single();
+            Assert.Equal("Input", entry["Log"].AsString);
+            Assert.Equal("34", entry["Data"].AsJsonObject["Input"].AsJsonObject["age"].AsString);
+        }
+
+        [Fact]
+        public void StageOfAnAbsentEngineIsPassedOver()
+        {
+            var probe = new ContextProbe();
+            RunBattery(DogsAndMonkeys(""), probe);
+
+            Assert.True(HomeShown());
+            Assert.NotNull(probe.Context);
+            Assert.Contains(logged, l => l.Contains("Dogs and Monkeys engine is not part of this program"));
+        }
+
+        [Fact]
+        public void UnsatisfiedVariableGetsAnInputStagePrepended()
+        {
+            var probe = new ContextProbe();
+            RunBattery(DogsAndMonkeys("showScore"), probe);
+
+            string screen = Screen();
+            Assert.Contains("Unsatisfied Variables", screen);
+            Answer("showScore");
+            Answer("continueButton");
+
+            Assert.True(HomeShown());
+            Assert.True(probe.Context.GetExistingValue<bool>("showScore"));
+        }
+    }
+}
