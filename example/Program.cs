@@ -8,10 +8,15 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ACT.Drawing;
+using ACT.Question;
 using ACT.TrailMaking;
 using Cognitive.CorsiBlocks;
 using Cognitive.DogsAndMonkeys;
 using Cognitive.MatrixReasoning;
+using EFMat;
+using EFMatComparison;
+using EFMatMagnitude;
+using EFMatStroop;
 using I2.Loc;
 using KnowledgeBuilder;
 using Lameback;
@@ -93,10 +98,10 @@ internal static class Program
         Scenes.Register("MatrixReasoningTaskScene", typeof(MatrixReasoningEngine));
         Scenes.Register("DogsAndMonkeysTaskScene", typeof(DogsAndMonkeysEngine));
         Scenes.Register("SurveyScene", typeof(SurveyPanelUI));
-        Scenes.Register("WordListScene", typeof(WordListTaskEngine));
+        Scenes.Register("WordListScene", typeof(WordListTaskEngine)).Size("answerButtons", 4).Then(BuildWordList);
         Scenes.Register("DrawingScene", typeof(DrawingTaskEngine));
         Scenes.Register("TrailMakingScene", typeof(TrailMakingTaskEngine));
-        Scenes.Register("QuestionScene", typeof(QuestionTaskEngine));
+        Scenes.Register("QuestionScene", typeof(QuestionTaskEngine)).Then(BuildQuestion);
         Scenes.Register("PipesScene", typeof(PipesTaskEngine));
         Scenes.Register("AvdatScene", typeof(AvdatTaskEngine));
         Scenes.Register("ReadingSpeedScene", typeof(ReadingSpeedTaskEngine));
@@ -121,8 +126,13 @@ internal static class Program
         Scenes.Register("EFMatCountermandingTaskScene", typeof(EFMatCountermandingTaskModePanel));
         Scenes.Register("EFMatRuleSwitchTaskScene", typeof(EFMatRuleSwitchTaskModePanel));
         Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel));
-        Scenes.Register("EFMatMagnitudeTaskScene", typeof(EFMatMagnitudeTaskModePanel));
-        Scenes.Register("EFMatStroopTaskScene", typeof(EFMatStroopTaskModePanel));
+        ComparisonScene("EFMatMagnitudeTaskScene", typeof(EFMatMagnitudeTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
+                        typeof(EFMatMagnitudeTaskViewElements), typeof(EFMatMagnitudeStimulusViewElements),
+                        typeof(EFMatMagnitudeResponseViewElements), typeof(EFMatMagnitudeMockTrialViewElements),
+                        typeof(EFMatMagnitudeTutorialViewElements));
+        ComparisonScene("EFMatStroopTaskScene", typeof(EFMatStroopTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
+                        typeof(EFMatStroopTaskViewElements), typeof(EFMatStroopStimulusViewElements),
+                        typeof(EFMatStroopResponseViewElements), typeof(EFMatStroopMockTrialViewElements));
         Scenes.Register("EFMatCorsiTaskScene", typeof(EFMatCorsiTaskModePanel));
         Scenes.Register("EFMatCorsiDistractorTaskScene", typeof(EFMatCorsiDistractorTaskModePanel));
         Scenes.Register("EFMatNumberLineTaskScene", typeof(EFMatNumberLineTaskModePanel));
@@ -173,6 +183,121 @@ internal static class Program
         EventDelegate.Add(submit.AddComponent<UIButton>().onClick, () => form.Submit(submit));
     }
 
+    // A "which is more" scene (Stroop, Magnitude): the panel and its view elements; one stimulus set ("basic"), the image
+    // slots; the info and mock-trial pages hold their continue button in their hidden content; the answer sides and the
+    // submit button show a label and start disabled (the response elements enable them)
+    private static void ComparisonScene(string name, params Type[] roots)
+    {
+        Scenes.Register(name, roots)
+              .Size("stimulusSets", 1).Size("largeImages", 1).Size("smallImages", 1).Size("shapes", 1).Size("images", 6)
+              .Then(scene =>
+              {
+                  T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
+                  foreach (EFMatComparisonTaskControllerViewElements elements in All<EFMatComparisonTaskControllerViewElements>())
+                      elements.stimulusSets[0].key = "basic";
+                  foreach (EFMatInfoViewElements info in All<EFMatInfoViewElements>())
+                      Hide(info.content, info.continueButton, "Continue");
+                  foreach (EFMatMockTrialViewElements mock in All<EFMatMockTrialViewElements>())
+                      Hide(mock.content, mock.continueButton, "Next");
+                  foreach (EFMatStroopResponseViewElements answers in All<EFMatStroopResponseViewElements>())
+                      Sides(answers.responseA.button, answers.responseB.button);
+                  foreach (EFMatMagnitudeResponseViewElements answers in All<EFMatMagnitudeResponseViewElements>())
+                      Sides(answers.responseA.button, answers.responseB.button);
+                  foreach (EFMatComparisonResponseViewElements answers in All<EFMatComparisonResponseViewElements>())
+                  {
+                      Label(answers.button, "Submit");
+                      foreach (Button button in answers.GetComponentsInChildren<Button>(true))
+                          button.enabled = false;
+                  }
+              });
+    }
+
+    private static void Hide(Transform content, Button continueButton, string text)
+    {
+        Label(continueButton, text);
+        continueButton.transform.SetParent(content, false);
+        content.gameObject.SetActive(false);
+    }
+
+    private static void Sides(Button left, Button right)
+    {
+        Label(left, "Left side");
+        Label(right, "Right side");
+    }
+
+    // The word list engine: the tap arrow holds a localized label, the continue button is a localized button, the yes, no
+    // and answer buttons show a label, the record status text is localized
+    private static void BuildWordList(Scene scene)
+    {
+        var engine = scene.GetMonoBehaviour<WordListTaskEngine>();
+        SetField(engine, "arrowPrefab", Arrow());
+        LocalizedLabel(GetField<Button>(engine, "continueButton"), "Continue");
+        Label(GetField<Button>(engine, "yesButton"), "YES");
+        Label(GetField<Button>(engine, "noButton"), "NO");
+        foreach (Button answer in GetField<Button[]>(engine, "answerButtons"))
+            Label(answer, "");
+        GetField<Text>(engine, "recordStatusText").gameObject.AddComponent<LocalizedText>();
+    }
+
+    // The question engine's prefabs: an answer panel is its button and holds its text and the right/wrong marks; the grid's
+    // texts and buttons hold a label, and a grid button its selection circle
+    private static void BuildQuestion(Scene scene)
+    {
+        var engine = scene.GetMonoBehaviour<QuestionTaskEngine>();
+        SetField(engine, "arrowPrefab", Arrow());
+        LocalizedLabel(GetField<Button>(engine, "continueButton"), "Continue");
+        GameObject panel = Prefab("AnswerPanel");
+        panel.AddComponent<Button>().image = panel.AddComponent<Image>();
+        panel.AddComponent<QuestionnaireAnswerPanel>().text = UiChild(panel.transform, "Text").AddComponent<Text>();
+        UiChild(panel.transform, "CorrectImage").AddComponent<RawImage>();
+        UiChild(panel.transform, "IncorrectImage").AddComponent<RawImage>();
+        SetField(engine, "answerPanelPrefab", panel.GetComponent<QuestionnaireAnswerPanel>());
+        GameObject answerText = Prefab("GridAnswerText");
+        UiChild(answerText.transform, "Text").AddComponent<Text>();
+        SetField(engine, "gridAnswerTextPrefab", answerText);
+        GameObject questionText = Prefab("GridQuestionText");
+        UiChild(questionText.transform, "Text").AddComponent<Text>();
+        SetField(engine, "gridQuestionTextPrefab", questionText);
+        GameObject gridButton = Prefab("GridAnswerButton");
+        gridButton.AddComponent<Button>();
+        UiChild(gridButton.transform, "Text").AddComponent<Text>();
+        UiChild(gridButton.transform, "CircleImage").AddComponent<Image>();
+        SetField(engine, "gridAnswerButtonPrefab", gridButton);
+    }
+
+    private static GameObject Arrow()
+    {
+        GameObject arrow = Prefab("Arrow");
+        UiChild(arrow.transform, "Label").AddComponent<Text>().gameObject.AddComponent<LocalizedText>();
+        return arrow;
+    }
+
+    // A prefab asset: out of the scene, cloned by Instantiate
+    private static GameObject Prefab(string name)
+    {
+        var prefab = new GameObject(name, typeof(RectTransform));
+        Engine.MakeAsset(prefab);
+        return prefab;
+    }
+
+    private static void LocalizedLabel(Button button, string text)
+    {
+        Label(button, text);
+        button.gameObject.AddComponent(typeof(MenuManager).Assembly.GetType("LocalizedButton"));
+    }
+
+    private static void Label(Button button, string text)
+    {
+        UiChild(button.transform, "Label").AddComponent<Text>().text = text;
+    }
+
+    private static GameObject UiChild(Transform parent, string name)
+    {
+        var child = new GameObject(name, typeof(RectTransform));
+        child.transform.SetParent(parent, false);
+        return child;
+    }
+
     private static GameObject NewChild(Transform parent, string name)
     {
         var child = new GameObject(name);
@@ -183,7 +308,12 @@ internal static class Program
     // Sets a serialized field as the scene file holds it
     private static void SetField(Component component, string field, object value)
     {
-        component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+        component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(component, value);
+    }
+
+    private static T GetField<T>(Component component, string field)
+    {
+        return (T)component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(component);
     }
 
     // Gives the button that the panel's field names a text label, as the scene file's button holds one
