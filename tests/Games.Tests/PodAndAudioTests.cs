@@ -251,5 +251,48 @@ namespace Games.Tests
             Assert.Empty(Rows());
             Assert.True(errors.Count == 0, string.Join("\n", errors));
         }
+
+        [Fact]
+        public void VisualizationShowsPlaysAndSavesTheStimuliOfAnAssessment()
+        {
+            Scenes.Register("Main", typeof(MenuManager));
+            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            Scenes.Register("VisualizationScene", typeof(VisualizationPanelUI));
+            SceneManager.LoadScene("Main");
+            Engine.Run(3);
+            var assessment = new AssessmentInfo();
+            ((IPropertyGroup)assessment).InitializeProperties();
+            assessment.Name = "Four Interval";
+            assessment.TaskType = TaskType._4I2C;
+            Object.FindObjectOfType<MenuManager>().InitiateVisualization(assessment, new GlobalRuntimeContext());
+            Engine.Run(10);
+
+            var panel = Object.FindObjectOfType<VisualizationPanelUI>();
+            Assert.Equal("Four Interval", Field<Text>(panel, "visualizationTitle").text);
+            var plot = Assert.Single(Field<GameObject>(panel, "visualizationWidgetArea").transform.Cast<Transform>());
+            Assert.Contains("interval 1 (Left)", plot.name);
+
+            var play = Field<Button>(panel, "playButton");
+            Assert.True(play.interactable);
+            play.onClick.Invoke();
+            Assert.True(Field<RALNOFEN.Audio.RALNOFENClipPlayer>(panel, "clipPlayer").IsPlaying);
+
+            Field<Button>(panel, "saveWavButton").onClick.Invoke();
+            string[] wavs = Directory.GetFiles(Path.Combine(DataFolder, "Stimuli"), "*.wav", SearchOption.AllDirectories)
+                .Select(Path.GetFileName).OrderBy(n => n).ToArray();
+            Assert.Equal(new[] { "Four Interval_Standard.wav", "Four Interval_Target.wav" }, wavs);
+
+            var correct = Field<Button>(panel, "simulateCorrectButton");
+            Assert.True(correct.interactable);
+            correct.onClick.Invoke();
+            Assert.False(correct.interactable);
+            Engine.Step();
+            Assert.True(correct.interactable);
+            Assert.Equal(2, Field<int>(panel, "trialNum"));
+
+            Field<Button>(panel, "closeButton").onClick.Invoke();
+            Assert.Equal(1, runner.Advanced);
+            Assert.True(errors.Count == 0, string.Join("\n", errors));
+        }
     }
 }

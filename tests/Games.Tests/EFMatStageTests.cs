@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using EFMat;
+using EFMatCongruency;
+using Algorithm.AdaptiveDifficultyAlgorithm;
+using EFMatCancellation;
+using EFMatCorsi;
+using EFMatCountermanding;
+using EFMatFlanker;
+using EFMatRuleSwitch;
+using RALNOFEN.SequenceType;
+using LightJson;
+using LightJson.Serialization;
+using RALNOFEN.Parameters;
+using RALNOFEN.Scripting;
+using Stimuli;
+using TaskPattern;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Item = EFMatCongruency.EFMatCongruencyDatasetItem;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // The other EFMat stages as a battery hands them to MenuManager: the task panel in the scene that MenuManager loads
+    // runs every block, answered by clicks, until it ends the stage; read back from the battery-log summaries.
+    public class EFMatStageTests : StandInTestBase
+    {
+        private readonly RecordingRunner runner = RecordingRunner.Install();
+
+        private static readonly System.Reflection.FieldInfo ControllerField = typeof(EFMatTaskModePanel).GetField("_controller",
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        private static T Stage<T>() where T : IPropertyGroup, new()
+        {
+            var stage = new T();
+            stage.InitializeProperties();
+            return stage;
+        }
+
+        private static MenuManager StartMenu()
+        {
+            Scenes.Register("Main", typeof(MenuManager));
+            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            SceneManager.LoadScene("Main");
+            Engine.Run(3);
+            return Object.FindObjectOfType<MenuManager>();
+        }
+
+        // A congruency task's scene as its scene file would hold it (as CongruencyTests sets it up), with the task's panel
+        private static void RegisterCongruencyScene(string sceneName, string stimulusSetKey, params Type[] roots)
+        {
+            Scenes.Register(sceneName, roots)
+                .Size("stimulusSets", 1).Size("imagesA", 2).Size("imagesB", 2).Size("shapesA", 1).Size("shapesB", 1)
+                .Then(scene =>
+                {
+                    T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
+                    foreach (var elements in All<EFMatCongruencyTaskControllerViewElements>())
+                        elements.stimulusSets[0].key = stimulusSetKey;
+                    foreach (var info in All<EFMatInfoViewElements>())
+                    {
+                        info.continueButton.transform.SetParent(info.content, false);
+                        info.content.gameObject.SetActive(false);
+                    }
+                    foreach (var mock in All<EFMatMockTrialViewElements>())
+                    {
+                        mock.continueButton.transform.SetParent(mock.content, false);
+                        mock.content.gameObject.SetActive(false);
+                    }
+                    foreach (var answers in All<EFMatCongruencyResponseViewElements>())
+                        foreach (var button in answers.GetComponentsInChildren<Button>(true))
+                            button.enabled = false;
+                });
+        }
+
+        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
+
+        // Runs the stage until it ends: when both answer buttons can be clicked, the right one for the trial is clicked;
+        // else a shown continue button is clicked
+        private void DriveCongruency(Func<Button[]> answerButtons, Func<Item, int> right, int maxFrames = 60000)
+        {
+            var panel = Object.FindObjectOfType<EFMatTaskModePanel>();
+            for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
+            {
+                Engine.Step();
+                ITask task = ((EFMatGeneralTaskController)ControllerField.GetValue(panel))?.CurrentTask;
+                Button[] buttons = answerButtons();
+                if (task?.ItemConfigurator is EFMatCongruencyItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
+                {
+                    ((IScreenButton)buttons[right(configurator.Trial())]).ScreenClick();
+                    continue;
+                }
+                EFMatInfoViewElements info = Object.FindObjectsOfType<EFMatInfoViewElements>()
+                    .FirstOrDefault(e => e.GetType() == typeof(EFMatInfoViewElements) && Clickable(e.continueButton));
+                if (info != null)
+                {
+                    ((IScreenButton)info.continueButton).ScreenClick();
+                    continue;
+                }
+                EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
+                if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
+            }
+            Assert.True(runner.Advanced == 1, "the stage did not end");
+            Assert.Equal(0, runner.Aborted);
+        }
+
+        // The battery-log summaries of one log name, oldest first
+        private List<JsonObject> BatteryEntries(string logName)
+        {
+            LogManager.ClearAllLogs();
+            return Directory.GetFiles(DataFolder, "*_Battery_*.jsonl", SearchOption.AllDirectories)
+                .OrderBy(f => f, StringComparer.Ordinal)
+                .SelectMany(f => File.ReadAllLines(f).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject))
+                .Where(e => e["Log"].AsString == logName).Select(e => e["Data"].AsJsonObject).ToList();
+        }
+
+        private static int Number(JsonObject o, string key) => (int)o[key].AsNumber;
+
+        [Fact]
+        public void FlankerStageRunsFromMenuManagerThroughItsBlocks()
+        {
+            RegisterCongruencyScene("EFMatFlankerTaskScene", "arrows", typeof(EFMatFlankerTaskModePanel),
+                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                typeof(EFMatFlankerStimulusViewElements), typeof(EFMatFlankerResponseViewElements), typeof(EFMatFlankerMockTrialViewElements));
+            MenuManager menu = StartMenu();
+            var stage = Stage<EFMatFlankerTaskStageInfo>();
+            stage.AssessmentRoundsPerStim = 2;
+            stage.ResponseTime = 2;
+            menu.InitiateEFMatFlankerTask(stage, new GlobalRuntimeContext());
+            Engine.Run(3);
+
+            var response = Object.FindObjectOfType<EFMatFlankerResponseViewElements>();
+            DriveCongruency(() => new[] { response.responseA.button, response.responseB.button }, t => t.direction == Item.Direction.Left ? 0 : 1);
+
+            // practice, then the assessment of 2 rounds of each of the 4 stimuli, all answered right
+            List<JsonObject> summaries = BatteryEntries("Flanker");
+            Assert.Equal(2, summaries.Count);
+            Assert.Equal(8, Number(summaries[1], "TotalTrials"));
+            Assert.Equal(8, Number(summaries[1], "TotalHits"));
+        }
+
+        [Fact]
+        public void CountermandingStageRunsFromMenuManagerThroughItsBlocks()
+        {
+            RegisterCongruencyScene("EFMatCountermandingTaskScene", "default", typeof(EFMatCountermandingTaskModePanel),
+                typeof(EFMatCountermandingTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                typeof(EFMatCountermandingStimulusViewElements), typeof(EFMatCountermandingResponseViewElements),
+                typeof(EFMatCountermandingMockTrialViewElements));
+            MenuManager menu = StartMenu();
+            var stage = Stage<EFMatCountermandingTaskStageInfo>();
+            stage.NumTrainingRoundsEachSide = 1;
+            stage.NumMixedLeftTargetRounds = stage.NumMixedRightTargetRounds = 1;
+            stage.NumMixedLeftNonTargetRounds = stage.NumMixedRightNonTargetRounds = 1;
+            stage.ResponseTime = 2;
+            menu.InitiateEFMatCountermandingTask(stage, new GlobalRuntimeContext());
+            Engine.Run(3);
+
+            var response = Object.FindObjectOfType<EFMatCountermandingResponseViewElements>();
+            DriveCongruency(() => new[] { response.responseA.button, response.responseB.button },
+                t => t.stim == Item.Stim.TargetLeft || t.stim == Item.Stim.NonTargetRight ? 0 : 1);
+
+            // target, non-target and mixed blocks, each a practice and an assessment; the mixed one of 4 trials
+            List<JsonObject> summaries = BatteryEntries("EFMatCountermanding");
+            Assert.Equal(6, summaries.Count);
+            Assert.Equal(4, Number(summaries[5], "TotalTrials"));
+            Assert.Equal(4, Number(summaries[5], "TotalHits"));
+        }
+
+        [Fact]
+        public void RuleSwitchStageRunsFromMenuManagerThroughItsBlocks()
+        {
+            RegisterCongruencyScene("EFMatRuleSwitchTaskScene", "default", typeof(EFMatRuleSwitchTaskModePanel),
+                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                typeof(EFMatRuleSwitchStimulusViewElements), typeof(EFMatRuleSwitchResponseViewElements),
+                typeof(EFMatRuleSwitchMockTrialViewElements));
+            MenuManager menu = StartMenu();
+            var stage = Stage<EFMatRuleSwitchTaskStageInfo>();
+            stage.MixedAssessmentSets = 1;
+            stage.ColorAssessmentSets = stage.ShapeAssessmentSets = 1;
+            stage.ResponseTime = 2;
+            menu.InitiateEFMatRuleSwitchTask(stage, new GlobalRuntimeContext());
+            Engine.Run(3);
+
+            // button A answers red or square, B blue or round
+            var response = Object.FindObjectOfType<EFMatRuleSwitchResponseViewElements>();
+            DriveCongruency(() => new[] { response.responseA.button, response.responseB.button }, t => t.problemType == Item.ProblemType.Color
+                ? (t.stimColor == Item.StimColor.Red ? 0 : 1)
+                : (t.stimShape == Item.StimShape.Square ? 0 : 1));
+
+            // colour, shape and mixed blocks, each a practice and an assessment; the mixed one of 8 trials
+            List<JsonObject> summaries = BatteryEntries("RuleSwitch");
+            Assert.Equal(6, summaries.Count);
+            Assert.Equal(8, Number(summaries[5], "TotalTrials"));
+            Assert.Equal(8, Number(summaries[5], "TotalHits"));
+        }
+            [Fact]
+        public void SimpleCorsiStageRunsFromMenuManagerUntilItsAlgorithmStops()
+        {
+            Scenes.Register("EFMatCorsiTaskScene", typeof(EFMatCorsiTaskModePanel), typeof(EFMatCorsiTaskControllerViewElements))
+                .Size("stims", 12).Size("items", 12).Size("stimulusSets", 1).Size("EFMatCorsiStimulusSet.sprites", 5)
+                .Then(scene =>
+                {
+                    // as EFMatFamiliesTests sets the scene up: UI sprites, and Done hidden until the blocks can be tapped
+                    var elements = scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatCorsiTaskControllerViewElements>(true)).First();
+                    elements.stimulusSets[0].key = "example";
+                    foreach (EFMatCorsiStimulusItemViewElements stim in elements.taskViewElements.stimulusViewElements.stims)
+                        stim.spriteContainer = stim.spriteContainer.gameObject.AddComponent<RectTransform>();
+                    elements.taskViewElements.responseViewElements.btnDone.gameObject.SetActive(false);
+                });
+            MenuManager menu = StartMenu();
+            var stage = Stage<EFMatCorsiTaskStageInfo>();
+            stage.TaskOnly = true;
+            stage.Sequence = new DefaultSequencesType();
+            stage.Algorithm = new LivesDifficultyAlgorithm
+            {
+                NumLives = 1, MinimumDifficulty = 2, MaximumDifficulty = 3, MinimumCorrectToAdvance = 1,
+                NumConsecutiveIncorrectToLoseLife = 2, MinCorrectAtMaxDifficultyToStop = 2
+            };
+            menu.InitiateEFMatCorsiTask(stage, new GlobalRuntimeContext());
+            Engine.Run(3);
+
+            // every trial: the target blocks tapped in order, then Done
+            var panel = Object.FindObjectOfType<EFMatTaskModePanel>();
+            var response = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>().taskViewElements.responseViewElements;
+            for (int frame = 0; frame < 60000 && runner.Advanced == 0; frame++)
+            {
+                Engine.Step();
+                if (!response.btnDone.gameObject.activeSelf) continue;
+                var controller = (EFMatGeneralTaskController)ControllerField.GetValue(panel);
+                foreach (int block in ((EFMatCorsiTaskConfig)controller.CurrentTask.Config).dataset.Evaluator.GetTargetSequence())
+                    response.items[block].button.onClick.Invoke();
+                response.btnDone.onClick.Invoke();
+            }
+            Assert.True(runner.Advanced == 1, "the stage did not end: " + string.Join(",", ((EFMatGeneralTaskController)ControllerField.GetValue(panel))?.CurrentTask?.GetType().Name));
+            Assert.Equal(0, runner.Aborted);
+
+            // right at 2 blocks, then twice at 3 (the longest span): the algorithm stops
+            JsonObject summary = BatteryEntries("Corsi").Single();
+            Assert.Equal(3, Number(summary, "TotalTrials"));
+            Assert.Equal(3, Number(summary, "TotalHits"));
+            Assert.Equal("SimpleCorsi", summary["CorsiTask"].AsString);
+        }
+            [Fact]
+        public void CancellationStageRunsFromMenuManagerUntilItsBlockTimeIsUp()
+        {
+            Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel), typeof(EFMatCancellationTaskControllerViewElements))
+                .Size("EFMatCancellationStimulusViewElements.stims", 8).Size("EFMatCancellationResponseViewElements.items", 8)
+                .Size("stimulusSets", 1).Size("EFMatCancellationStimulusSet.sprites", 8)
+                .Then(scene => scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatCancellationTaskControllerViewElements>(true))
+                    .First().stimulusSets[0].key = "dogsAndCats");
+            MenuManager menu = StartMenu();
+            var stage = Stage<EFMatCancellationTaskStageInfo>();
+            stage.TaskOnly = true;
+            stage.StimSet = EFMatCancellationTaskConfig.StimSetType.DogsAndCats;
+            stage.SingleBlockLength = 5;
+            stage.MixedBlockLength = 5;
+            stage.TimePerRow = 2;
+            stage.ITITime = 0.5;
+            menu.InitiateEFMatCancellationTask(stage, new GlobalRuntimeContext());
+
+            // no taps: each row of 8 times out after 2 s; the 5 s block ends after the row it is in
+            Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 20000), "the stage did not end");
+            Assert.Equal(0, runner.Aborted);
+            JsonObject summary = BatteryEntries("Cancellation").Single();
+            Assert.Equal(2, Number(summary, "TotalRowsProcessed"));
+            Assert.Equal(0, Number(summary, "Hits"));
+        }
+    }
+}
