@@ -4,6 +4,15 @@
 //   example <battery.json>   runs the battery; ends when the battery has ended (or on "q" or the end of input)
 //   example ace              starts the LANRATIX.ACE stand-alone app from its RootScene; ends on "q" or the end of input
 using System;
+using RALNOFEN.Scripting;
+using LANRATIX.ACE.Modularization;
+using LANRATIX.ACE.Games.TNT.Drawing;
+using LANRATIX.ACE.Games.GenericGame;
+using LANRATIX.ACE.Games.Common;
+using LANRATIX.ACE.Core.Sounds;
+using LANRATIX.ACE.Core.FirebaseSyncBuffer;
+using LANRATIX.ACE.Core;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -28,7 +37,6 @@ using LANRATIX.ACE.Games;
 using LANRATIX.ACE.Games.SAAT;
 using LANRATIX.ACE.Games.TaskSwitch2;
 using LANRATIX.ACE.Games.TNT;
-using LANRATIX.ACE.GamesMap;
 using LANRATIX.ACE.Introduction;
 using LANRATIX.ACE.NewUser;
 using LANRATIX.ACE.UI;
@@ -47,6 +55,7 @@ using UnityEngine.UI;
 using UnityStandIn;
 using Vision;
 using Object = UnityEngine.Object;
+using GamesMap = LANRATIX.ACE.GamesMap;
 
 internal static class Program
 {
@@ -145,42 +154,25 @@ internal static class Program
         Scenes.Register("PodCustomSelectionTaskScene", typeof(PodCustomSelectionTaskEngine));
         Scenes.Register("PodAmbientNoiseMonitoringScene", typeof(AmbientNoiseMonitorPanelUI));
         Scenes.Register("ControlledEditorScene", typeof(ControlledSettingsUI));
-        // The ACE games' scenes: their hierarchy ("UI Root/...") and a ModePanel for MenuManager are not written here yet
-        Scenes.Register("TaskSwitch2", typeof(TaskSwitch2Game));
-        Scenes.Register("SAAT", typeof(SAATGame));
-        Scenes.Register("TNT", typeof(TNTGame));
+        // The ACE games' scenes: the app's managers, the stand-alone manager, the panel MenuManager shows and the GameScene
+        // that holds the game (AceScenes below builds their hierarchy)
+        Scenes.Register("TaskSwitch2", AceScenes.GameRoots).Then(s => AceScenes.BuildGame(s, typeof(TaskSwitch2Game), AceScenes.BuildTaskSwitch2));
+        Scenes.Register("SAAT", AceScenes.GameRoots).Then(s => AceScenes.BuildGame(s, typeof(SAATGame), AceScenes.BuildSAAT));
+        Scenes.Register("TNT", AceScenes.GameRoots).Then(s => AceScenes.BuildGame(s, typeof(TNTGame), AceScenes.BuildTNT));
         Scenes.Register("KnowledgeBuildersScene", typeof(KBModePanel));
 
-        // The ACE stand-alone app: RootScene waits for its preloading components, then its UserStateRouter picks the scene
-        // (so the router does not check on its own). "BRT", "EngageCodeEntry" and "Signup" are named by the code, but
+        // The ACE stand-alone app: RootScene waits for its preloading components and routes; the login form sits under a
+        // router; the introduction is the sequence of the three demographic forms; the games map holds the platform, the
+        // close-session button and the local admin overlay. "BRT", "EngageCodeEntry" and "Signup" are named by the code, but
         // nothing in the first commit is what they hold.
-        Scenes.Register("RootScene", typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp),
-                        typeof(DefaultGameDefinitions), typeof(ScoreStarsCalculator))
-              .Size("listOfComponentsToWait", 4)
-              .Then(scene => SetField(scene.GetMonoBehaviour<UserStateRouter>(), "_checkOnAwake", false));
-        Scenes.Register("EngageAuthentication", typeof(UserStateRouter), typeof(LoginForm)).Then(BuildLoginForm);
-        Scenes.Register("Introduction", typeof(GenderFormSeqFrame), typeof(AgeFormSeqFrame), typeof(HandednessFormSeqFrame));
+        Scenes.Register("RootScene", new[] { typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp), typeof(DefaultGameDefinitions),
+                                             typeof(ScoreStarsCalculator) }.Concat(AceScenes.Managers.Where(m => m != typeof(CoroutineManagerComp))).ToArray())
+              .Size("listOfComponentsToWait", 4);
+        Scenes.Register("EngageAuthentication", typeof(UserStateRouter)).Then(AceScenes.BuildLogin);
+        Scenes.Register("Introduction", typeof(UserStateRouter)).Then(AceScenes.BuildIntroduction);
         Scenes.Register("WelcomeBack", typeof(WelcomeBack));
-        Scenes.Register("GamesMap", typeof(Platform));
+        Scenes.Register("GamesMap", typeof(UserStateRouter)).Then(AceScenes.BuildGamesMap);
         Scenes.Register("Conclusion", typeof(ConclusionScreen), typeof(ConclusionSlidesCtrl));
-    }
-
-    // The login form sits under the router it hands the user to; each of its fields sits in a row under a caption and has
-    // the error message child it shows errors in, and its button calls LoginForm.Submit with itself, as the scene file wires
-    private static void BuildLoginForm(Scene scene)
-    {
-        var form = scene.GetMonoBehaviour<LoginForm>();
-        form.transform.SetParent(scene.GetMonoBehaviour<UserStateRouter>().transform, false);
-        foreach (InputHelperComp field in form.GetComponentsInChildren<InputHelperComp>(true))
-        {
-            GameObject row = NewChild(form.transform, "Row");
-            NewChild(row.transform, "Caption").AddComponent<UILabel>().text = field.name == "_passwordField" ? "Password" : "Username";
-            field.transform.SetParent(row.transform, false);
-            NewChild(field.transform, "ErrorMessage").AddComponent<UILabel>().gameObject.AddComponent<Localize>();
-        }
-        GameObject submit = NewChild(form.transform, "SubmitButton");
-        NewChild(submit.transform, "Label").AddComponent<UILabel>().text = "Log in";
-        EventDelegate.Add(submit.AddComponent<UIButton>().onClick, () => form.Submit(submit));
     }
 
     // A "which is more" scene (Stroop, Magnitude): the panel and its view elements; one stimulus set ("basic"), the image
@@ -398,5 +390,370 @@ internal static class Program
         ConsoleScreen.RunInteractive(Console.In, Console.Out, MaxIdleFrames);
         Engine.Quit();
         return 0;
+    }
+}
+
+
+// The ACE scenes as the Unity scene files hold them: the objects the code finds by path, the stages linked in order,
+// and the app's managers that each scene carries. Fields left empty are filled with blank objects, as Scenes does.
+internal static class AceScenes
+{
+    public static readonly Type[] Managers =
+    {
+        typeof(SyncBufferManager), typeof(CoroutineManagerComp), typeof(ActionButtonDebugMessage), typeof(UI_StatsManager),
+        typeof(BgMusicManager), typeof(VoiceoverManager), typeof(TouchInputHelper)
+    };
+
+    // A game scene of the battery: the managers, the stand-alone manager (its default user, its log), the panel that
+    // MenuManager shows, and the GameScene that holds the game.
+    public static readonly Type[] GameRoots =
+        Managers.Concat(new[] { typeof(StandaloneGameManager), typeof(ACEModePanel), typeof(GameScene) }).ToArray();
+
+    private static Component RootOf(Scene scene, Type type) =>
+        scene.GetRootGameObjects().Select(r => r.GetComponent(type)).First(c => c != null);
+
+    private static InputHelperComp Input(Component owner, string field)
+    {
+        var input = Field<InputHelperComp>(owner, field);
+        Add<I2.Loc.Localize>(Child(input.transform, "ErrorMessage"), typeof(UILabel));
+        return input;
+    }
+
+    public static void BuildLogin(Scene scene)
+    {
+        var router = RootOf(scene, typeof(UserStateRouter));
+        var form = Add<LANRATIX.ACE.Authentication.LoginForm>(Child(router.transform, "LoginForm"));
+        Input(form, "_usernameField").name = "Username";
+        Input(form, "_passwordField").name = "Password";
+        var submit = Button(form.transform, "Log in", null);
+        EventDelegate.Add(submit.onClick, () => form.Submit(submit.gameObject));
+    }
+
+    public static void BuildIntroduction(Scene scene)
+    {
+        var router = (UserStateRouter)RootOf(scene, typeof(UserStateRouter));
+        // The gender form sits on the sequence and opens its first frame when the scene wakes
+        var sequence = Add<DialogSequence>(Child(router.transform, "Sequence"));
+        var genderForm = sequence.gameObject.AddComponent<LANRATIX.ACE.Introduction.GenderFormSeqFrame>();
+        var gender = Child(sequence.transform, "Gender");
+        Add<UIWidget>(gender);
+        Button(gender, "Female", genderForm.SubmitFemale);
+        Button(gender, "Male", genderForm.SubmitMale);
+        Button(gender, "Other", genderForm.SubmitOther);
+        var age = Child(sequence.transform, "Age");
+        var ageInput = Child(age, "AgeInput");
+        Add<I2.Loc.Localize>(Child(ageInput, "ErrorMessage"), typeof(UILabel));
+        Add<InputHelperComp>(ageInput);
+        var ageForm = Add<LANRATIX.ACE.Introduction.AgeFormSeqFrame>(age, typeof(UIWidget));
+        var ageSubmit = Button(age, "Submit", null);
+        EventDelegate.Add(ageSubmit.onClick, () => ageForm.Submit(ageSubmit));
+        var hand = Child(sequence.transform, "Handedness");
+        var handForm = Add<LANRATIX.ACE.Introduction.HandednessFormSeqFrame>(hand, typeof(UIWidget));
+        Button(hand, "Right", handForm.SubmitRight);
+        Button(hand, "Left", handForm.SubmitLeft);
+        var done = Child(sequence.transform, "Done");
+        Add<UIWidget>(done);
+        Button(done, "Continue", router.CheckUserAndReroute);
+    }
+
+    public static void BuildGamesMap(Scene scene)
+    {
+        var router = RootOf(scene, typeof(UserStateRouter));
+        SetField(router, "_checkOnAwake", false);
+        var root = Child(router.transform, "Root");
+        var ui = Child(root, "UI Root");
+        Add<UIWidget>(Child(ui, "Background")).width = 1000;
+        var platformObject = Child(ui, "Platform");
+        var lights = Add<UIWidget>(Child(platformObject, "Lights"));
+        lights.width = 400;
+        lights.height = 200;
+        Add<GamesMap.Platform>(platformObject);
+        Field<GameObject>(platformObject.GetComponent<GamesMap.Platform>(), "_lightPrefab").AddComponent<UIWidget>();
+
+        // The close-session button and its confirmation popup
+        var closeObject = Child(ui, "CloseSession");
+        closeObject.gameObject.AddComponent<UIWidget>();
+        var close = closeObject.gameObject.AddComponent<LANRATIX.ACE.Authentication.CloseSession>();
+        var popup = Add<UIPanel>(Child(closeObject, "ConfirmationPopup"));
+        SetField(close, "_ConfirmationPopup", popup);
+        SetField(close, "_confirmBtn", Button(popup.transform, "Log out", close.AcceptCloseSessionBtn));
+        SetField(close, "_cancelBtn", Button(popup.transform, "Cancel", close.CancelCloseSessionBtn));
+        foreach (var b in popup.GetComponentsInChildren<UIButton>(true)) b.gameObject.AddComponent<UISprite>();
+        SetField(close, "_synchStatusLocalize", Add<I2.Loc.Localize>(Child(popup.transform, "SyncStatus"), typeof(UILabel), typeof(TweenAlpha)));
+        SetField(close, "_smallCloseBtn", Button(closeObject, "Close session", close.LogoutButtonPressed).gameObject);
+        FillAll(closeObject);
+
+        // The local admin overlay, which no code of this version opens: a button on the map opens it
+        var admin = BuildAdmin(ui.Find("Background"));
+        Button(ui, "Local admin", () => admin.gameObject.SetActive(true));
+    }
+
+    // The local admin screen (an overlay that no code of this version opens): its panel list and the user panel's toggles
+    public static LANRATIX.ACE.LocalAdmin.AdminMainScreenCtrl BuildAdmin(Transform parent)
+    {
+        var adminObject = Child(parent, "LocalAdmin");
+        adminObject.gameObject.SetActive(false);
+        var admin = Add<LANRATIX.ACE.LocalAdmin.AdminMainScreenCtrl>(adminObject);
+        var panels = Field<Transform>(admin, "_panelsContainer");
+        var userPanel = Child(panels, "UserInfoPanel");
+        var scrolled = Child(userPanel, "Scrolled");
+        var demo = Add<UIToggle>(Child(scrolled, "DemoToggle"));
+        var stats = Add<UIToggle>(Child(scrolled, "StatsToggle"));
+        var fullscreen = Add<UIToggle>(Child(scrolled, "FullscreenToggle"));
+        var list = Field<Transform>(admin, "_panelButtonList");
+        Child(list, "GamesSettingsList");
+        var open = Button(list, "User", null);
+        EventDelegate.Add(open.onClick, () => admin.OpenPanel(userPanel.gameObject, open.gameObject));
+        EventDelegate.Add(demo.onChange, () => admin.EnableDemoMode(demo));
+        EventDelegate.Add(stats.onChange, () => admin.ActiveStats(stats));
+        EventDelegate.Add(fullscreen.onChange, () => admin.EnableFullScreenMode(fullscreen));
+        return admin;
+    }
+
+    // GameScene (with the scene's SceneMainComp) > Root (the game) > UI Root > the stages, header, content and dialogs.
+    public static void BuildGame(Scene scene, Type gameType, Action<Component, Transform> buildContent)
+    {
+        var gameScene = scene.GetRootGameObjects().Select(r => r.GetComponent<GameScene>()).First(c => c != null);
+        gameScene.gameObject.AddComponent<SceneMainComp>();
+        var root = Child(gameScene.transform, "Root");
+        var ui = Child(root, "UI Root");
+        var header = Child(ui, "Header");
+        Child(header, "EndPracticeBtn");
+        var bar = Child(header, "ProgressBar");
+        bar.gameObject.AddComponent<UISprite>();
+        Add<ProgressIndicator>(Child(bar, "Progress"), typeof(UISprite));
+        var content = Child(ui, "Content");
+        Add<FixationSpriteComp>(Child(content, "Fixation"), typeof(UISprite));
+        var score = Add<ScoreTrackerComp>(Child(content, "ScoreTracker"), typeof(UISprite));
+        Add<UILabel>(Child(score.transform, "Label"));
+        var streak = Add<StreakDisplayComp>(Child(content, "Streak"), typeof(UILabel), typeof(TweenAlpha));
+        streak.GetComponent<UILabel>().ambigiousFont = Add<UIFont>(Child(streak.transform, "Font"));
+        Add<HandednessHelper>(Child(content, "Handedness"));
+
+        // The instructions dialog opens when a game shows it; its continue button accepts and closes it
+        var dialog = Child(ui, "InstructionsDialog");
+        var accept = Add<UIButton>(Child(dialog, "ContinueBtn"));
+        Add<UILabel>(Child(accept.transform, "Label"), typeof(I2.Loc.Localize));
+        dialog.gameObject.AddComponent<GameInstructions>();
+        dialog.gameObject.AddComponent<ConfirmDialog>();
+        dialog.gameObject.AddComponent<VoiceoverSpec>();
+        SetField(dialog.GetComponent<GUIAcceptCancelComp>(), "_acceptButton", accept);
+        SetField(dialog.GetComponent<GUIDescriptionComp>(), "descriptionLabel", Add<UILabel>(Child(dialog, "Description"), typeof(I2.Loc.Localize)));
+        FillAll(dialog);
+        EventDelegate.Add(accept.onClick, () => dialog.GetComponent<GUIPopup>().Close(false));
+        dialog.gameObject.SetActive(false);
+
+        // The stages wait inactive until GameScene starts them
+        var interstitial = Add<GameInterstitial>(Child(ui, "GameInterstitial"), typeof(UIWidget));
+        foreach (var panel in new[] { "_objectStartInitialTrial", "_RepeatStartingWindowTrials", "_ReadyToTest", "_InstructionsReminder", "_TimeIsOut" })
+        {
+            var panelObject = Field<GameObject>(interstitial, panel);
+            Add<UILabel>(Child(panelObject.transform, "Title")).text = panel.TrimStart('_');
+            Button(panelObject.transform, "Continue", interstitial.PlayNextStage);
+            panelObject.SetActive(false);
+        }
+        interstitial.gameObject.SetActive(false);
+
+        var tutorialObject = Child(ui, "Tutorial");
+        foreach (var arrow in new[] { "ArrowBtn", "BackwardArrowBtn" })
+        {
+            var button = Child(tutorialObject, arrow);
+            Add<UIWidget>(Child(button, "Foreground"));
+            Add<UIWidget>(Child(button, "Background"), typeof(TweenAlpha));
+            var sequenceButton = Add<SequenceButton>(button);
+            SetField(sequenceButton, "_isNextButton", arrow == "ArrowBtn");
+        }
+        var tutorial = Add<GameTutorial>(tutorialObject);
+        var sequence = Field<DialogSequence>(tutorial, "tutorialSequence");
+        foreach (var frame in new[] { "Tutorial_1", "Tutorial_2" })
+            Add<UILabel>(Child(sequence.transform, frame)).text = frame;
+        tutorialObject.gameObject.SetActive(false);
+
+        var scoreStage = Add<ScoreStage>(Child(ui, "ScoreStage"));
+        Add<UILabel>(Child(scoreStage.transform, "ScoreValue"));
+        Add<UILabel>(Child(scoreStage.transform, "ScoreLabel")).text = "Score";
+        Add<UILabel>(Child(scoreStage.transform, "MessageP1"), typeof(I2.Loc.Localize));
+        var stars = Field<Transform>(scoreStage, "_starsContainer");
+        for (int i = 0; i < 5; i++)
+            Add<TweenScale>(Child(Child(stars, "Star" + i), "Active"), typeof(AudioSource));
+        Button(scoreStage.transform, "Continue", scoreStage.Continue);
+        scoreStage.gameObject.SetActive(false);
+
+        var game = Add(root, gameType);
+        buildContent(game, content);
+
+        // Every label is drawn in a font
+        var font = Add<UIFont>(Child(gameScene.transform, "Font"));
+        foreach (var label in gameScene.GetComponentsInChildren<UILabel>(true))
+            label.ambigiousFont = font;
+
+        // The stages in order: the game (which opens with its tutorial), the tutorial, the interstitial; the score ends it.
+        SetField(gameScene, "nextGameStage", game);
+        tutorial.nextStage = interstitial;
+        interstitial.nextStage = (GameStage)game;
+        scoreStage.nextStage = null;
+        ((GameStage)game).nextStage = null;
+    }
+
+    public static void BuildTaskSwitch2(Component game, Transform content)
+    {
+        ActionButton(game, "_leftButton", content, "Sun");
+        ActionButton(game, "_rightButton", content, "Moon");
+        var stimulus = Child(content, "StimulusContainer");
+        Add<UISprite>(Child(stimulus, "ShapeIndicator"));
+        Add<UILabel>(Child(stimulus, "TypeLabel"), typeof(I2.Loc.Localize));
+        Add<StimulusContainer>(stimulus);
+    }
+
+    public static void BuildSAAT(Component game, Transform content)
+    {
+        // The UFO game of the battery is the impulsive one, which reads its stage info
+        SetField(game, "_impulsive", true);
+        ActionButton(game, "_actionButton", content, "Fire");
+        foreach (var symbol in new[] { "_topSymbolSprite", "_bottomSymbolSprite" })
+            Field<UISprite>(game, symbol).transform.SetParent(content, false);
+    }
+
+    // The stimulus container holds the drawing area: the figures to trace (sprites whose children are the paths and
+    // their vertices), the marker that follows the trace, the figure sprite, counter and feedback.
+    public static void BuildTNT(Component game, Transform content)
+    {
+        ActionButton(game, "_discriminationButton", content, "Tap");
+        var stimulus = Child(content, "StimulusContainer");
+        var drawings = Child(stimulus, "DrawingsContainer");
+        var marker = Add<UIWidget>(Child(drawings, "DrawingMarker"));
+        Child(marker.transform, "Direction").localPosition = new Vector3(1, 0, 0);
+        var figures = Add<FigureDefList>(Child(drawings, "FigureDefList"));
+        foreach (var name in new[] { "triangle", "square" })
+        {
+            var figure = Add<UISprite>(Child(figures.transform, name));
+            figure.height = 100;
+            var path = Child(figure.transform, "Path");
+            var corners = name == "triangle" ? new[] { (0, 0), (50, 80), (100, 0), (0, 0) } : new[] { (0, 0), (0, 100), (100, 100), (100, 0), (0, 0) };
+            foreach (var (x, y) in corners)
+                Child(path, "Vertex").localPosition = new Vector3(x, y, 0);
+        }
+        drawings.gameObject.AddComponent<DrawingsContainer>();
+        SetField(drawings.GetComponent<DrawingsContainer>(), "_drawingMarker", marker);
+        SetField(drawings.GetComponent<DrawingsContainer>(), "_figureDefList", figures);
+        SetField(drawings.GetComponent<DrawingsContainer>(), "_appearTween", Add<TweenAlpha>(Child(drawings, "Figure"), typeof(UISprite)));
+        SetField(drawings.GetComponent<DrawingsContainer>(), "_figureSprite", drawings.Find("Figure").GetComponent<UISprite>());
+        SetField(drawings.GetComponent<DrawingsContainer>(), "_correctFeedbackTweener", Add<TweenScale>(Child(drawings, "CorrectFeedback")));
+        FillAll(drawings);
+
+        // The cues: rows of sprites above and at both sides of the drawing area
+        var cues = Field<LANRATIX.ACE.Games.TNT.Discrimination.CuesContainer>(game, "_cuesContainer");
+        cues.transform.SetParent(content, false);
+        foreach (var (field, width, height, direction) in new[] { ("_upperContainer", 400, 50, 0), ("_leftContainer", 50, 300, 1), ("_rightContainer", 50, 300, 1) })
+        {
+            var row = Field<UIWidget>(cues, field);
+            row.width = width;
+            row.height = height;
+            row.gameObject.AddComponent<TweenAlpha>();
+            var array = Add<LANRATIX.ACE.Games.TNT.Discrimination.CuesArrayComp>(row.transform);
+            var directionField = FieldOf(array.GetType(), "_direction");
+            directionField.SetValue(array, Enum.ToObject(directionField.FieldType, direction));
+        }
+    }
+
+    // The game's buttons sit in the content, which shows while a match is played
+    private static void ActionButton(Component game, string field, Transform content, string text)
+    {
+        var button = Field<BasicButton>(game, field);
+        button.transform.SetParent(content, false);
+        button.name = text;
+        Add<UILabel>(Child(button.transform, "Label")).text = text;
+    }
+
+    // ----- building blocks -----
+
+    public static Transform Child(Transform parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go.transform;
+    }
+
+    public static T Add<T>(Transform at, params Type[] alongside) where T : Component => (T)Add(at, typeof(T), alongside);
+
+    public static Component Add(Transform at, Type type, params Type[] alongside)
+    {
+        foreach (var t in alongside)
+            if (at.GetComponent(t) == null) at.gameObject.AddComponent(t);
+        var c = at.GetComponent(type) ?? at.gameObject.AddComponent(type);
+        FillAll(at);
+        return c;
+    }
+
+    public static void FillAll(Transform at)
+    {
+        foreach (var each in at.GetComponents<Component>()) Fill(each, 0);
+    }
+
+    private static UIButton Button(Transform parent, string text, EventDelegate.Callback onClick)
+    {
+        var button = Add<UIButton>(Child(parent, text.Replace(" ", "") + "Btn"));
+        Add<UILabel>(Child(button.transform, "Label")).text = text;
+        if (onClick != null) EventDelegate.Add(button.onClick, onClick);
+        return button;
+    }
+
+    private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+    private static readonly Assembly Program = typeof(BaseComponent).Assembly;
+
+    // Null serialized fields declared by the program's own classes get blank objects: a child holding the component,
+    // an empty array or list, a new serializable instance (events), a blank asset.
+    private static void Fill(object target, int depth)
+    {
+        for (var t = target.GetType(); t != null && t.Assembly == Program; t = t.BaseType)
+            foreach (var f in t.GetFields(Declared))
+            {
+                if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+                var value = f.GetValue(target);
+                if (value == null || (value is Object o && o == null))
+                {
+                    value = Make(f.FieldType, f.Name, (target as Component)?.transform, depth);
+                    if (value != null) f.SetValue(target, value);
+                }
+            }
+    }
+
+    private static object Make(Type type, string name, Transform owner, int depth)
+    {
+        if (type == typeof(string)) return "";
+        if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
+        if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
+        if (type == typeof(GameObject)) return owner == null ? null : Child(owner, name).gameObject;
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            if (owner == null || type.IsAbstract || depth > 4 || type == typeof(Component) || type == typeof(MonoBehaviour)) return null;
+            var child = Child(owner, name);
+            var c = typeof(Transform).IsAssignableFrom(type) ? child : child.gameObject.AddComponent(type);
+            foreach (var each in child.GetComponents<Component>()) Fill(each, depth + 1);
+            return c;
+        }
+        if (typeof(Object).IsAssignableFrom(type)) return Placeholders.Asset(type, name);
+        if (type.IsClass && !type.IsAbstract && type.IsSerializable && !typeof(Delegate).IsAssignableFrom(type)
+            && type.GetConstructor(Declared, null, Type.EmptyTypes, null) != null)
+        {
+            var instance = Activator.CreateInstance(type, true);
+            if (type.Assembly == Program && depth < 4) Fill(instance, depth + 1);
+            return instance;
+        }
+        return null;
+    }
+
+    public static T Field<T>(object target, string name) => (T)FieldOf(target.GetType(), name).GetValue(target);
+
+    public static void SetField(object target, string name, object value) => FieldOf(target.GetType(), name).SetValue(target, value);
+
+    public static FieldInfo FieldOf(Type type, string name)
+    {
+        for (var t = type; t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Declared);
+            if (f != null) return f;
+        }
+        throw new MissingFieldException(type.Name, name);
     }
 }

@@ -271,6 +271,120 @@ namespace Games.Tests
             Assert.Equal("Hungry?", (string)answers[1].AsJsonObject["QuestionText"]);
         }
 
+        // Clicks continue each time it shows, until the battery ends
+        private void ContinueUntilEnded()
+        {
+            var engine = Find<WordListTaskEngine>();
+            Until(() =>
+            {
+                ConsoleScreen.Render(TextWriter.Null);
+                var shown = (System.Collections.IList)typeof(ConsoleScreen).GetField("s_Buttons", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                var next = ButtonOf(engine, "continueButton");
+                if (!batteryEnded && Shown(next) && shown.Contains(next))
+                    ConsoleScreen.Handle((shown.IndexOf(next) + 1).ToString());
+                return batteryEnded;
+            }, 30);
+        }
+
+        [Fact]
+        public void WordPairTrainingThenRecallPlayTheLibraryPairsAndRecordEachAnswer()
+        {
+            RunBattery(@"{""Name"":""WP"",""Stages"":[
+                {""Type"":""WordListWordPair"",""WordPairOrder"":""Order1"",""TimeBetweenWordsMS"":0,""TimeBetweenPairsMS"":0},
+                {""Type"":""WordListWordPairRecall"",""WordPairOrder"":""Order1"",""PlaybackSilenceTime"":0,""RecordTime"":0,
+                 ""BetweenPairsBehavior"":{""Type"":""Immediate""}}]}");
+            Until(() => batteryEnded, 60);
+
+            var pairs = (JsonArray)Entry("WordPairTraining")["WordPairs"];
+            Assert.Equal(8, pairs.Count);
+            Assert.Equal("table", (string)pairs[0].AsJsonObject["Word1"]);
+            Assert.Equal("lamp", (string)pairs[0].AsJsonObject["Word2"]);
+            var recall = ((JsonArray)Entry("WordPairRecall")["Recordings"]).Select(r => r.AsJsonObject).ToArray();
+            // Order1 recalls pair 3 first: music, answered by wagon
+            Assert.Equal("music", (string)recall.First(r => (string)r["Type"] == "Play")["Word"]);
+            Assert.Equal("wagon", (string)recall.First(r => (string)r["Type"] == "Record")["ExpectedWord"]);
+            Assert.Equal(8, recall.Count(r => (string)r["Type"] == "Record"));
+            Assert.All(recall.Where(r => (string)r["Type"] == "Record"), r => Assert.EndsWith(".ogg", (string)r["Name"]));
+        }
+
+        [Fact]
+        public void PlayAudioPlaysTheStoryThenRecordsTheAnswer()
+        {
+            RunBattery(@"{""Name"":""PA"",""Stages"":[{""Type"":""WordListPlayAudio"",""MinimumRecordingTime"":0,""MaximumRecordingTime"":90,
+                ""AudioType"":{""Type"":""Story""},""CountdownType"":{""Type"":""NoCountdown""}}]}");
+            ContinueUntilEnded();
+
+            var entry = Entry("VerbalQuestion");
+            Assert.EndsWith(".ogg", (string)entry["RecordingName"]);
+            Assert.True((double)entry["RecordingEndTime"] >= (double)entry["RecordingStartTime"]);
+        }
+
+        [Fact]
+        public void BostonImagesRecordTheNamingOfEachPicture()
+        {
+            RunBattery(@"{""Name"":""BN"",""Stages"":[{""Type"":""WordListBostonImages"",""ImageSet"":""Set1"",""UseNewImages"":false,
+                ""MinRecordTime"":0,""IntertrialInterval"":0,""NextButtonText"":""Next"",""EndTrialType"":{""Type"":""ContinueButton""}}]}");
+            ContinueUntilEnded();
+
+            var recordings = ((JsonArray)Entry("ImagesRecall")["Recordings"]).Select(r => r.AsJsonObject).ToArray();
+            Assert.Equal(15, recordings.Length);
+            Assert.Equal("tree", (string)recordings[0]["Image"]);
+            Assert.Equal("dominoes", (string)recordings[14]["Image"]);
+            Assert.All(recordings, r => Assert.EndsWith(".ogg", (string)r["RecordingName"]));
+        }
+
+        [Fact]
+        public void MultipleChoiceAsksTheQuestionsOfTheCachedFile()
+        {
+            string file = Path.Combine(Application.persistentDataPath, "DownloadCache", "act.example", "mc", "questions.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, @"{""words"":[{""prompt"":""Opposite of hot"",""correct"":""cold"",""choices"":[""warm"",""cold"",""wet""]},
+                {""prompt"":""A fruit"",""correct"":""pear"",""choices"":[""stone"",""pear""]}]}");
+            RunBattery(@"{""Name"":""MC"",""Stages"":[{""Type"":""WordListMultipleChoice"",""TitleText"":""Quiz"",
+                ""WordsJsonURL"":""https://act.example/mc/questions.json"",""Practice"":false}]}");
+            foreach (var pick in new[] { "cold", "stone" })
+            {
+                Click(() => Find<WordListTaskEngine>() is var engine
+                    ? ((Button[])engine.GetType().GetField("answerButtons", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(engine))
+                        .FirstOrDefault(b => b.gameObject.activeInHierarchy && b.GetComponentInChildren<Text>().text == pick)
+                    : null);
+                Click(() => ButtonOf(Find<WordListTaskEngine>(), "continueButton"));
+            }
+            Until(() => batteryEnded);
+
+            var entry = Entry("WordListMultipleChoice");
+            Assert.Equal(2, (int)entry["NumAnswers"]);
+            Assert.Equal(1, (int)entry["NumCorrect"]);
+            var answered = ((JsonArray)entry["Answered"]).Select(a => a.AsJsonObject).ToArray();
+            Assert.Equal("Opposite of hot", (string)answered[0]["Prompt"]);
+            Assert.Equal("stone", (string)answered[1]["Answer"]);
+            Assert.False((bool)answered[1]["IsCorrect"]);
+        }
+
+        [Fact]
+        public void MultiQuestionGridTakesAnAnswerInEachRow()
+        {
+            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionMulti"",""TitleText"":""Mood"",""GridLayout"":true,""QuestionsAndAnswers"":[
+                {""Type"":""Question"",""QuestionTitle"":""Q1"",""QuestionText"":""Slept well?""},
+                {""Type"":""Question"",""QuestionTitle"":""Q2"",""QuestionText"":""Hungry?""},
+                {""Type"":""Answer"",""AnswerTitle"":""Y"",""AnswerText"":""Yes""},{""Type"":""Answer"",""AnswerTitle"":""N"",""AnswerText"":""No""}]}]}");
+            var engine = Find<QuestionTaskEngine>();
+            var grid = (System.Collections.Generic.List<System.Collections.Generic.List<GameObject>>)typeof(QuestionTaskEngine)
+                .GetField("multiAnswerButtonObjects", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(engine);
+            // row 1 answers N, row 2 answers Y; each grid button shows its answer's title
+            Func<int, string, Button> cell = (row, title) => row < grid.Count
+                ? grid[row].FirstOrDefault(b => b.GetComponentInChildren<Text>().text == title)?.GetComponent<Button>() : null;
+            Click(() => cell(0, "N"));
+            Click(() => cell(1, "Y"));
+            Assert.True(grid[1][0].GetComponentsInChildren<Image>().Any(i => i.name == "CircleImage" && i.gameObject.activeInHierarchy));
+            Click(() => ButtonOf(engine, "continueButton"));
+            Until(() => batteryEnded);
+
+            var answers = (JsonArray)Entry("Questionnaire")["Answers"];
+            Assert.Equal(new[] { "N", "Y" }, answers.Select(a => (string)a.AsJsonObject["AnswerTitle"]));
+            Assert.Equal("Slept well?", (string)answers[0].AsJsonObject["QuestionText"]);
+        }
+
         [Fact]
         public void EachWordOrderChoiceReadsBack()
         {
