@@ -376,7 +376,7 @@ namespace Games.Tests
                 ? grid[row].FirstOrDefault(b => b.GetComponentInChildren<Text>().text == title)?.GetComponent<Button>() : null;
             Click(() => cell(0, "N"));
             Click(() => cell(1, "Y"));
-            Assert.True(grid[1][0].GetComponentsInChildren<Image>().Any(i => i.name == "CircleImage" && i.gameObject.activeInHierarchy));
+            Assert.Contains(grid[1][0].GetComponentsInChildren<Image>(), i => i.name == "CircleImage" && i.gameObject.activeInHierarchy);
             Click(() => ButtonOf(engine, "continueButton"));
             Until(() => batteryEnded);
 

@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using EFMat;
+using EFMatFluency;
+using RALNOFEN.Scripting;
+using Stimuli;
+using TaskPattern;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityStandIn;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Games.Tests
+{
+    // The EFMat hub as a battery hands it to MenuManager: its picker shows task islands; picking the Fluency island loads
+    // that task's scene beside the hub through the router, the task runs routed, and when it ends its scene is unloaded
+    // and the picker comes back, the hub stage still running.
+    public class EFMatHubTests : StandInTestBase
+    {
+        private readonly RecordingRunner runner = RecordingRunner.Install();
+
+        private static readonly FieldInfo ControllerField = typeof(EFMatTaskModePanel).GetField("_controller", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
+
+        [Fact]
+        public void PickingTheFluencyIslandRunsFluencyAndReturnsToThePicker()
+        {
+            Scenes.Register("Main", typeof(MenuManager));
+            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            Scenes.Register("EFMatHubTaskScene", typeof(EFMatHubTaskModePanel), typeof(EFMatHubControllerViewElements), typeof(EFMatRouter))
+                .Size("islandsViewElements", 2)
+                .Then(scene =>
+                {
+                    var picker = scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatHubPickerViewElements>(true)).First();
+                    picker.islandsViewElements[0].taskID = "EFMatFlankerTask";
+                    picker.islandsViewElements[1].taskID = "EFMatFluencyTask";
+                });
+            Scenes.Register("EFMatFluencyTaskScene", typeof(EFMatFluencyTaskModePanel), typeof(EFMatFluencyTaskControllerViewElements))
+                .Size("numberButtons", 10)
+                .Then(scene =>
+                {
+                    foreach (var response in scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatFluencyResponseViewElements>(true)))
+                        response.numberButtons.ForEach(b => b.button.enabled = false);
+                });
+
+            SceneManager.LoadScene("Main");
+            Engine.Run(3);
+            var menu = Object.FindObjectOfType<MenuManager>();
+            var stage = new EFMatHubTaskStageInfo();
+            menu.InitiateEFMatHubTask(stage, new GlobalRuntimeContext());
+            Engine.Run(3);
+
+            // the picker shows both islands; the user taps the Fluency one
+            var pickerElements = Object.FindObjectOfType<EFMatHubPickerViewElements>();
+            Assert.True(pickerElements.container.gameObject.activeInHierarchy);
+            EFMatTaskIslandViewElements fluencyIsland = pickerElements.islandsViewElements[1];
+            Assert.True(Clickable(fluencyIsland.button));
+            ((IScreenButton)fluencyIsland.button).ScreenClick();
+            Engine.Run(3);
+
+            // the picker is gone and Fluency runs routed in its own scene beside the hub
+            Assert.False(pickerElements.container.gameObject.activeInHierarchy);
+            Assert.True(SceneManager.GetSceneByName("EFMatFluencyTaskScene").isLoaded);
+            var panel = Object.FindObjectOfType<EFMatFluencyTaskModePanel>();
+            Assert.NotNull(panel);
+            Assert.NotNull(panel.Router);
+            var controller = (EFMatGeneralTaskController)ControllerField.GetValue(panel);
+            Assert.True(controller.RouterHandlesTaskDone());
+
+            // the user goes through Fluency: continues past each screen and types the right answer to each problem
+            var answered = new HashSet<(ITask, int)>();
+            var seen = new List<ITask>();
+            Scene fluencyScene = SceneManager.GetSceneByName("EFMatFluencyTaskScene");
+            for (int frame = 0; frame < 100000 && fluencyScene.isLoaded; frame++)
+            {
+                Engine.Step();
+                if (!fluencyScene.isLoaded) break;
+                ITask task = controller.CurrentTask;
+                if (task != null && !seen.Contains(task)) seen.Add(task);
+                var responses = fluencyScene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatFluencyResponseViewElements>(true))
+                    .Where(r => r.numberButtons.Count == 10 && Clickable(r.numberButtons[0].button) && Clickable(r.goButton.button)).ToList();
+                if (task?.ItemConfigurator is EFMatFluencyItemConfigurator configurator && configurator.Trial != null && responses.Count > 0)
+                {
+                    if (answered.Add((task, configurator.trialIndex)))
+                    {
+                        foreach (char digit in configurator.Trial.answer.ToString())
+                            ((IScreenButton)responses[0].numberButtons[digit - '0'].button).ScreenClick();
+                        ((IScreenButton)responses[0].goButton.button).ScreenClick();
+                    }
+                    continue;
+                }
+                // the screens' continue buttons (a scene of blank objects shows them all; those no screen listens to do nothing)
+                foreach (Button next in fluencyScene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<Button>(true))
+                    .Where(b => b.name == "continueButton" && Clickable(b)).ToList())
+                    ((IScreenButton)next).ScreenClick();
+            }
+            System.Console.WriteLine("seen: " + string.Join(",", seen.Select(t => t.GetType().Name)) + " answered " + answered.Count);
+
+            // the Fluency scene is unloaded, the picker is back with its islands, and the hub stage goes on
+            Engine.Run(3);
+            Assert.False(SceneManager.GetSceneByName("EFMatFluencyTaskScene").isLoaded);
+            Assert.Null(Object.FindObjectOfType<EFMatFluencyTaskModePanel>());
+            Assert.True(pickerElements.container.gameObject.activeInHierarchy);
+            Assert.True(Clickable(fluencyIsland.button));
+            Assert.Contains(seen, t => t is EFMatFluencyPracticeTask);
+            Assert.Equal(0, runner.Advanced);
+            Assert.Equal(0, runner.Aborted);
+        }
+    }
+}
