@@ -71,8 +71,9 @@ namespace Games.Tests
             var controller = (EFMatGeneralTaskController)ControllerField.GetValue(panel);
             Assert.True(controller.RouterHandlesTaskDone());
 
-            // the user goes through Fluency: continues past each screen and types the right answer to each problem
+            // the user goes through Fluency: continues past each screen and, after thinking, types the right answer to each problem
             var answered = new HashSet<(ITask, int)>();
+            var shownAt = new Dictionary<(ITask, int), float>();
             var seen = new List<ITask>();
             Scene fluencyScene = SceneManager.GetSceneByName("EFMatFluencyTaskScene");
             for (int frame = 0; frame < 100000 && fluencyScene.isLoaded; frame++)
@@ -82,14 +83,16 @@ namespace Games.Tests
                 ITask task = controller.CurrentTask;
                 if (task != null && !seen.Contains(task)) seen.Add(task);
                 var responses = fluencyScene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatFluencyResponseViewElements>(true))
-                    .Where(r => r.numberButtons.Count == 10 && Clickable(r.numberButtons[0].button) && Clickable(r.goButton.button)).ToList();
+                    .Where(r => r.numberButtons.Count == 10 && Clickable(r.numberButtons[0].button)).ToList();
                 if (task?.ItemConfigurator is EFMatFluencyItemConfigurator configurator && configurator.Trial != null && responses.Count > 0)
                 {
-                    if (answered.Add((task, configurator.trialIndex)))
+                    // a child takes a few seconds to work out each problem
+                    if (!shownAt.TryGetValue((task, configurator.trialIndex), out float shown)) shownAt[(task, configurator.trialIndex)] = shown = Time.time;
+                    if (Time.time - shown >= 3f && answered.Add((task, configurator.trialIndex)))
                     {
                         foreach (char digit in configurator.Trial.answer.ToString())
                             ((IScreenButton)responses[0].numberButtons[digit - '0'].button).ScreenClick();
-                        ((IScreenButton)responses[0].goButton.button).ScreenClick();
+                        if (Clickable(responses[0].goButton.button)) ((IScreenButton)responses[0].goButton.button).ScreenClick();
                     }
                     continue;
                 }
@@ -98,7 +101,6 @@ namespace Games.Tests
                     .Where(b => b.name == "continueButton" && Clickable(b)).ToList())
                     ((IScreenButton)next).ScreenClick();
             }
-            System.Console.WriteLine("seen: " + string.Join(",", seen.Select(t => t.GetType().Name)) + " answered " + answered.Count);
 
             // the Fluency scene is unloaded, the picker is back with its islands, and the hub stage goes on
             Engine.Run(3);
@@ -106,7 +108,10 @@ namespace Games.Tests
             Assert.Null(Object.FindObjectOfType<EFMatFluencyTaskModePanel>());
             Assert.True(pickerElements.container.gameObject.activeInHierarchy);
             Assert.True(Clickable(fluencyIsland.button));
-            Assert.Contains(seen, t => t is EFMatFluencyPracticeTask);
+            // all right in the practice: no remedial block, then the timed assessment ran to its end
+            Assert.Equal(new[] { typeof(EFMatSplashTask), typeof(EFMatFluencyTutorialTask), typeof(EFMatFluencyPracticeTask), typeof(EFMatFluencyTask) },
+                seen.Select(t => t.GetType()));
+            Assert.Contains(answered, a => a.Item1 is EFMatFluencyTask);
             Assert.Equal(0, runner.Advanced);
             Assert.Equal(0, runner.Aborted);
         }
