@@ -154,24 +154,13 @@ internal static class Program
         Scenes.Register("PodCustomSelectionTaskScene", typeof(PodCustomSelectionTaskEngine));
         Scenes.Register("PodAmbientNoiseMonitoringScene", typeof(AmbientNoiseMonitorPanelUI));
         Scenes.Register("ControlledEditorScene", typeof(ControlledSettingsUI));
-        // The ACE games' scenes: the app's managers, the stand-alone manager, the panel MenuManager shows and the GameScene
-        // that holds the game (AceScenes below builds their hierarchy)
-        Scenes.Register("TaskSwitch2", AceScenes.GameRoots).Then(s => AceScenes.BuildGame(s, typeof(TaskSwitch2Game), AceScenes.BuildTaskSwitch2));
-        Scenes.Register("SAAT", AceScenes.GameRoots).Then(s => AceScenes.BuildGame(s, typeof(SAATGame), AceScenes.BuildSAAT));
-        Scenes.Register("TNT", AceScenes.GameRoots).Then(s => AceScenes.BuildGame(s, typeof(TNTGame), AceScenes.BuildTNT));
+        // The ACE games' scenes and the stand-alone app's (AceScenes below builds their hierarchy). "BRT", "EngageCodeEntry"
+        // and "Signup" are named by the code, but nothing in the first commit is what they hold.
+        AceScenes.RegisterGames();
+        AceScenes.RegisterApp();
         Scenes.Register("KnowledgeBuildersScene", typeof(KBModePanel));
 
-        // The ACE stand-alone app: RootScene waits for its preloading components and routes; the login form sits under a
-        // router; the introduction is the sequence of the three demographic forms; the games map holds the platform, the
-        // close-session button and the local admin overlay. "BRT", "EngageCodeEntry" and "Signup" are named by the code, but
-        // nothing in the first commit is what they hold.
-        Scenes.Register("RootScene", new[] { typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp), typeof(DefaultGameDefinitions),
-                                             typeof(ScoreStarsCalculator) }.Concat(AceScenes.Managers.Where(m => m != typeof(CoroutineManagerComp))).ToArray())
-              .Size("listOfComponentsToWait", 4);
-        Scenes.Register("EngageAuthentication", typeof(UserStateRouter)).Then(AceScenes.BuildLogin);
-        Scenes.Register("Introduction", typeof(UserStateRouter)).Then(AceScenes.BuildIntroduction);
         Scenes.Register("WelcomeBack", typeof(WelcomeBack));
-        Scenes.Register("GamesMap", typeof(UserStateRouter)).Then(AceScenes.BuildGamesMap);
         Scenes.Register("Conclusion", typeof(ConclusionScreen), typeof(ConclusionSlidesCtrl));
     }
 
@@ -396,7 +385,7 @@ internal static class Program
 
 // The ACE scenes as the Unity scene files hold them: the objects the code finds by path, the stages linked in order,
 // and the app's managers that each scene carries. Fields left empty are filled with blank objects, as Scenes does.
-internal static class AceScenes
+public static class AceScenes
 {
     public static readonly Type[] Managers =
     {
@@ -406,8 +395,28 @@ internal static class AceScenes
 
     // A game scene of the battery: the managers, the stand-alone manager (its default user, its log), the panel that
     // MenuManager shows, and the GameScene that holds the game.
-    public static readonly Type[] GameRoots =
+    private static readonly Type[] GameRoots =
         Managers.Concat(new[] { typeof(StandaloneGameManager), typeof(ACEModePanel), typeof(GameScene) }).ToArray();
+
+    public static void RegisterGames()
+    {
+        Scenes.Register("TaskSwitch2", GameRoots).Then(s => BuildGame(s, typeof(TaskSwitch2Game), BuildTaskSwitch2));
+        Scenes.Register("SAAT", GameRoots).Then(s => BuildGame(s, typeof(SAATGame), BuildSAAT));
+        Scenes.Register("TNT", GameRoots).Then(s => BuildGame(s, typeof(TNTGame), BuildTNT));
+    }
+
+    // The stand-alone app: RootScene waits for its preloading components and routes; the login form sits under a router;
+    // the introduction is a sequence of the three demographic forms and a last frame that routes on; the games map holds the
+    // platform with its lights and the close-session button.
+    public static void RegisterApp()
+    {
+        Scenes.Register("RootScene", new[] { typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp), typeof(DefaultGameDefinitions),
+                                             typeof(ScoreStarsCalculator) }.Concat(Managers.Where(m => m != typeof(CoroutineManagerComp))).ToArray())
+              .Size("listOfComponentsToWait", 4);
+        Scenes.Register("EngageAuthentication", typeof(UserStateRouter)).Then(BuildLogin);
+        Scenes.Register("Introduction", typeof(UserStateRouter)).Then(BuildIntroduction);
+        Scenes.Register("GamesMap", typeof(UserStateRouter)).Then(BuildGamesMap);
+    }
 
     private static Component RootOf(Scene scene, Type type) =>
         scene.GetRootGameObjects().Select(r => r.GetComponent(type)).First(c => c != null);
@@ -419,7 +428,7 @@ internal static class AceScenes
         return input;
     }
 
-    public static void BuildLogin(Scene scene)
+    private static void BuildLogin(Scene scene)
     {
         var router = RootOf(scene, typeof(UserStateRouter));
         var form = Add<LANRATIX.ACE.Authentication.LoginForm>(Child(router.transform, "LoginForm"));
@@ -429,7 +438,7 @@ internal static class AceScenes
         EventDelegate.Add(submit.onClick, () => form.Submit(submit.gameObject));
     }
 
-    public static void BuildIntroduction(Scene scene)
+    private static void BuildIntroduction(Scene scene)
     {
         var router = (UserStateRouter)RootOf(scene, typeof(UserStateRouter));
         // The gender form sits on the sequence and opens its first frame when the scene wakes
@@ -456,7 +465,7 @@ internal static class AceScenes
         Button(done, "Continue", router.CheckUserAndReroute);
     }
 
-    public static void BuildGamesMap(Scene scene)
+    private static void BuildGamesMap(Scene scene)
     {
         var router = RootOf(scene, typeof(UserStateRouter));
         SetField(router, "_checkOnAwake", false);
@@ -482,10 +491,6 @@ internal static class AceScenes
         SetField(close, "_synchStatusLocalize", Add<I2.Loc.Localize>(Child(popup.transform, "SyncStatus"), typeof(UILabel), typeof(TweenAlpha)));
         SetField(close, "_smallCloseBtn", Button(closeObject, "Close session", close.LogoutButtonPressed).gameObject);
         FillAll(closeObject);
-
-        // The local admin overlay, which no code of this version opens: a button on the map opens it
-        var admin = BuildAdmin(ui.Find("Background"));
-        Button(ui, "Local admin", () => admin.gameObject.SetActive(true));
     }
 
     // The local admin screen (an overlay that no code of this version opens): its panel list and the user panel's toggles
@@ -511,7 +516,7 @@ internal static class AceScenes
     }
 
     // GameScene (with the scene's SceneMainComp) > Root (the game) > UI Root > the stages, header, content and dialogs.
-    public static void BuildGame(Scene scene, Type gameType, Action<Component, Transform> buildContent)
+    private static void BuildGame(Scene scene, Type gameType, Action<Component, Transform> buildContent)
     {
         var gameScene = scene.GetRootGameObjects().Select(r => r.GetComponent<GameScene>()).First(c => c != null);
         gameScene.gameObject.AddComponent<SceneMainComp>();
@@ -595,7 +600,7 @@ internal static class AceScenes
         ((GameStage)game).nextStage = null;
     }
 
-    public static void BuildTaskSwitch2(Component game, Transform content)
+    private static void BuildTaskSwitch2(Component game, Transform content)
     {
         ActionButton(game, "_leftButton", content, "Sun");
         ActionButton(game, "_rightButton", content, "Moon");
@@ -605,7 +610,7 @@ internal static class AceScenes
         Add<StimulusContainer>(stimulus);
     }
 
-    public static void BuildSAAT(Component game, Transform content)
+    private static void BuildSAAT(Component game, Transform content)
     {
         // The UFO game of the battery is the impulsive one, which reads its stage info
         SetField(game, "_impulsive", true);
@@ -616,7 +621,7 @@ internal static class AceScenes
 
     // The stimulus container holds the drawing area: the figures to trace (sprites whose children are the paths and
     // their vertices), the marker that follows the trace, the figure sprite, counter and feedback.
-    public static void BuildTNT(Component game, Transform content)
+    private static void BuildTNT(Component game, Transform content)
     {
         ActionButton(game, "_discriminationButton", content, "Tap");
         var stimulus = Child(content, "StimulusContainer");
