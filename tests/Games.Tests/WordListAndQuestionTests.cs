@@ -10,6 +10,7 @@ using LightJson;
 using LightJson.Serialization;
 using RALNOFEN.IO;
 using RALNOFEN.MonoUtility;
+using RALNOFEN.Scripting;
 using RALNOFEN.Users;
 using Stimuli;
 using UnityEngine;
@@ -187,6 +188,10 @@ namespace Games.Tests
                 return reader.ReadToEnd().Split('\n').Where(l => l.Trim().Length > 0).Select(l => (JsonObject)JsonReader.Parse(l)).ToArray();
         }
 
+        // The script variables that the battery runner handed, through MenuManager, to the question engine
+        private static GlobalRuntimeContext ScriptContext(QuestionTaskEngine engine) =>
+            (GlobalRuntimeContext)typeof(QuestionTaskEngine).GetField("scriptContext", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(engine);
+
         private static JsonObject Entry(string log) => (JsonObject)BatteryLog().Last(e => (string)e["Log"] == log)["Data"];
 
         [Fact]
@@ -235,7 +240,7 @@ namespace Games.Tests
         {
             RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionSingle"",""TitleText"":""Quiz"",""QuestionText"":""Pick B"",
                 ""Answers"":[{""AnswerTitle"":""A"",""AnswerText"":""Alpha""},{""AnswerTitle"":""B"",""AnswerText"":""Beta""}],
-                ""AnswerCheckType"":{""Type"":""CorrectAnswerCheck"",""CorrectAnswerTitle"":""B""}}]}");
+                ""AnswerCheckType"":{""Type"":""CorrectAnswerCheck"",""CorrectAnswerTitle"":""B""},""AnswerVariable"":""Choice"",""QuestionVariable"":""Asked""}]}");
             var engine = Find<QuestionTaskEngine>();
             Func<QuestionnaireAnswerPanel> answerAlpha = () => Object.FindObjectsOfType<QuestionnaireAnswerPanel>()
                 .FirstOrDefault(p => p.gameObject.activeInHierarchy && p.GetComponentInChildren<Text>().text == "Alpha");
@@ -250,25 +255,30 @@ namespace Games.Tests
             var answer = (JsonObject)((JsonArray)Entry("Questionnaire")["Answers"])[0];
             Assert.Equal("A", (string)answer["AnswerTitle"]);
             Assert.False((bool)answer["IsCorrect"]);
+            Assert.Equal("A", ScriptContext(engine).GetRawValue("Choice"));
+            Assert.Equal("Pick B", ScriptContext(engine).GetRawValue("Asked"));
         }
 
         [Fact]
         public void MultiQuestionAsksEachQuestionInTurn()
         {
-            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionMulti"",""TitleText"":""Mood"",""GridLayout"":false,""QuestionsAndAnswers"":[
+            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionMulti"",""TitleText"":""Mood"",""GridLayout"":false,""QuestionsVariable"":""Qs"",""AnswersVariable"":""As"",""QuestionsAndAnswers"":[
                 {""Type"":""Question"",""QuestionTitle"":""Q1"",""QuestionText"":""Slept well?""},
                 {""Type"":""Question"",""QuestionTitle"":""Q2"",""QuestionText"":""Hungry?""},
                 {""Type"":""Answer"",""AnswerTitle"":""Y"",""AnswerText"":""Yes""},{""Type"":""Answer"",""AnswerTitle"":""N"",""AnswerText"":""No""}]}]}");
+            var engine = Find<QuestionTaskEngine>();
             foreach (var pick in new[] { "Yes", "No" })
             {
                 Click(() => Object.FindObjectsOfType<QuestionnaireAnswerPanel>().FirstOrDefault(p => p.text.text == pick)?.GetComponent<Button>());
-                Click(() => ButtonOf(Find<QuestionTaskEngine>(), "continueButton"));
+                Click(() => ButtonOf(engine, "continueButton"));
             }
             Until(() => batteryEnded);
 
             var answers = (JsonArray)Entry("Questionnaire")["Answers"];
             Assert.Equal(new[] { "Y", "N" }, answers.Select(a => (string)a.AsJsonObject["AnswerTitle"]));
             Assert.Equal("Hungry?", (string)answers[1].AsJsonObject["QuestionText"]);
+            Assert.Equal(new[] { "Slept well?", "Hungry?" }, (System.Collections.Generic.List<string>)ScriptContext(engine).GetRawValue("Qs"));
+            Assert.Equal(new[] { "Yes", "No" }, (System.Collections.Generic.List<string>)ScriptContext(engine).GetRawValue("As"));
         }
 
         // Clicks continue each time it shows, until the battery ends
@@ -364,7 +374,7 @@ namespace Games.Tests
         [Fact]
         public void MultiQuestionGridTakesAnAnswerInEachRow()
         {
-            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionMulti"",""TitleText"":""Mood"",""GridLayout"":true,""QuestionsAndAnswers"":[
+            RunBattery(@"{""Name"":""Q"",""Stages"":[{""Type"":""QuestionMulti"",""TitleText"":""Mood"",""GridLayout"":true,""AnswersVariable"":""As"",""QuestionsAndAnswers"":[
                 {""Type"":""Question"",""QuestionTitle"":""Q1"",""QuestionText"":""Slept well?""},
                 {""Type"":""Question"",""QuestionTitle"":""Q2"",""QuestionText"":""Hungry?""},
                 {""Type"":""Answer"",""AnswerTitle"":""Y"",""AnswerText"":""Yes""},{""Type"":""Answer"",""AnswerTitle"":""N"",""AnswerText"":""No""}]}]}");
@@ -383,6 +393,7 @@ namespace Games.Tests
             var answers = (JsonArray)Entry("Questionnaire")["Answers"];
             Assert.Equal(new[] { "N", "Y" }, answers.Select(a => (string)a.AsJsonObject["AnswerTitle"]));
             Assert.Equal("Slept well?", (string)answers[0].AsJsonObject["QuestionText"]);
+            Assert.Equal(new[] { "No", "Yes" }, (System.Collections.Generic.List<string>)ScriptContext(engine).GetRawValue("As"));
         }
 
         [Fact]
