@@ -1,6 +1,8 @@
-// Stand-in for the SimpleFirebaseUnity plug-in: a database reference answered from an in-memory tree on this machine, on the next frame (no network).
+// Stand-in for the SimpleFirebaseUnity plug-in: a database reference answered on the next frame (no network) from a tree on
+// this machine, which the server keeps in Firebase.json under Application.persistentDataPath.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using SimpleFirebaseUnity.MiniJSON;
 
@@ -105,10 +107,11 @@ namespace UnityStandIn
 {
     using SimpleFirebaseUnity;
 
-    // Test hook of the Firebase stand-in: the in-memory trees (one per host) and forced failures.
+    // The Firebase server on this machine: its trees (one per host), kept as {host: tree} in FilePath, which seeds them
+    // (example/Firebase.json holds a user); and test hooks: forced failures.
     public static class FirebaseStandIn
     {
-        static readonly Dictionary<string, Dictionary<string, object>> trees = new Dictionary<string, Dictionary<string, object>>();
+        static Dictionary<string, Dictionary<string, object>> trees;
         static readonly List<(int frame, Action answer)> queue = new List<(int, Action)>();
         static bool hooked;
         static long lastPushTime;
@@ -123,9 +126,12 @@ namespace UnityStandIn
 
         public static int Pending { get { return queue.Count; } }
 
+        public static string FilePath => Path.Combine(UnityEngine.Application.persistentDataPath, "Firebase.json");
+
+        // Forgets the trees held in memory (they are read again from FilePath) and the requests.
         public static void Reset()
         {
-            trees.Clear();
+            trees = null;
             queue.Clear();
             FailNext = 0;
             Answered = 0;
@@ -155,7 +161,8 @@ namespace UnityStandIn
             value = Copy(value);
             if (segs.Length == 0)
             {
-                trees[host] = value as Dictionary<string, object> ?? new Dictionary<string, object>();
+                Trees()[host ?? ""] = value as Dictionary<string, object> ?? new Dictionary<string, object>();
+                Save();
                 return;
             }
             var d = Tree(host);
@@ -172,6 +179,7 @@ namespace UnityStandIn
             if (value == null) d.Remove(segs[segs.Length - 1]);
             else d[segs[segs.Length - 1]] = value;
             Prune(host);
+            Save();
         }
 
         internal static object Copy(object value)
@@ -231,9 +239,23 @@ namespace UnityStandIn
             foreach (var q in due) q.answer();
         }
 
+        static Dictionary<string, Dictionary<string, object>> Trees()
+        {
+            if (trees != null) return trees;
+            trees = new Dictionary<string, Dictionary<string, object>>();
+            if (File.Exists(FilePath) && Json.Deserialize(File.ReadAllText(FilePath)) is Dictionary<string, object> hosts)
+                foreach (var kv in hosts) trees[kv.Key] = kv.Value as Dictionary<string, object> ?? new Dictionary<string, object>();
+            return trees;
+        }
+
+        static void Save()
+        {
+            File.WriteAllText(FilePath, Json.Serialize(trees));
+        }
+
         static Dictionary<string, object> Tree(string host)
         {
-            if (!trees.TryGetValue(host ?? "", out var t)) trees[host ?? ""] = t = new Dictionary<string, object>();
+            if (!Trees().TryGetValue(host ?? "", out var t)) trees[host ?? ""] = t = new Dictionary<string, object>();
             return t;
         }
 
