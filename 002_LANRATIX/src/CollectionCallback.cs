@@ -1,0 +1,2 @@
+// Called when a collectible has been collected (see NBackGem.onCollection)
+public delegate void CollectionCallback();
