@@ -24,6 +24,14 @@ using Cognitive.DogsAndMonkeys;
 using Cognitive.MatrixReasoning;
 using EFMat;
 using EFMatComparison;
+using EFMatCancellation;
+using EFMatCongruency;
+using EFMatCorsi;
+using EFMatCorsiDistractor;
+using EFMatCountermanding;
+using EFMatFlanker;
+using EFMatFluency;
+using EFMatRuleSwitch;
 using EFMatMagnitude;
 using EFMatStroop;
 using I2.Loc;
@@ -57,7 +65,7 @@ using Vision;
 using Object = UnityEngine.Object;
 using GamesMap = LANRATIX.ACE.GamesMap;
 
-internal static class Program
+public static class Program
 {
     // Frames the console waits for a screen that does not change before it asks for input anyway
     private const int MaxIdleFrames = 200;
@@ -75,7 +83,7 @@ internal static class Program
     }
 
     // Scene name -> the component types of its root objects. The battery app's names are those of MenuManager.GetScene.
-    private static void RegisterScenes()
+    public static void RegisterScenes()
     {
         Scenes.Register("Main", typeof(MenuManager));
 
@@ -130,11 +138,40 @@ internal static class Program
         Scenes.Register("PLLuminanceScene", typeof(LuminanceCalibrationUI));
         Scenes.Register("PodViewCalibrationScene", typeof(ViewPodCalibrationPanel));
         Scenes.Register("PASATPlusScene", typeof(PasatPlusEngine));
-        Scenes.Register("EFMatHubTaskScene", typeof(EFMatHubTaskModePanel));
-        Scenes.Register("EFMatFlankerTaskScene", typeof(EFMatFlankerTaskModePanel));
-        Scenes.Register("EFMatCountermandingTaskScene", typeof(EFMatCountermandingTaskModePanel));
-        Scenes.Register("EFMatRuleSwitchTaskScene", typeof(EFMatRuleSwitchTaskModePanel));
-        Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel));
+        // The hub's picker holds an island for each task the router loads beside it (the task ID names the task's scene)
+        Scenes.Register("EFMatHubTaskScene", typeof(EFMatHubTaskModePanel), typeof(EFMatHubControllerViewElements), typeof(EFMatRouter))
+              .Size("islandsViewElements", 2)
+              .Then(scene =>
+              {
+                  EFMatHubPickerViewElements picker = All<EFMatHubPickerViewElements>(scene).First();
+                  picker.islandsViewElements[0].taskID = "EFMatFlankerTask";
+                  picker.islandsViewElements[1].taskID = "EFMatFluencyTask";
+              });
+        Scenes.Register("EFMatFluencyTaskScene", typeof(EFMatFluencyTaskModePanel), typeof(EFMatFluencyTaskControllerViewElements))
+              .Size("numberButtons", 10)
+              .Then(scene =>
+              {
+                  foreach (EFMatFluencyResponseViewElements pad in All<EFMatFluencyResponseViewElements>(scene))
+                      pad.numberButtons.ForEach(b => b.button.enabled = false);
+              });
+        CongruencyScene("EFMatFlankerTaskScene", "arrows", typeof(EFMatFlankerTaskModePanel), typeof(EFMatCongruencyTaskControllerViewElements),
+                        typeof(EFMatCongruencyTaskViewElements), typeof(EFMatFlankerStimulusViewElements),
+                        typeof(EFMatFlankerResponseViewElements), typeof(EFMatFlankerMockTrialViewElements));
+        CongruencyScene("EFMatCountermandingTaskScene", "default", typeof(EFMatCountermandingTaskModePanel),
+                        typeof(EFMatCountermandingTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
+                        typeof(EFMatCountermandingStimulusViewElements), typeof(EFMatCountermandingResponseViewElements),
+                        typeof(EFMatCountermandingMockTrialViewElements));
+        CongruencyScene("EFMatRuleSwitchTaskScene", "default", typeof(EFMatRuleSwitchTaskModePanel), typeof(EFMatCongruencyTaskControllerViewElements),
+                        typeof(EFMatCongruencyTaskViewElements), typeof(EFMatRuleSwitchStimulusViewElements),
+                        typeof(EFMatRuleSwitchResponseViewElements), typeof(EFMatRuleSwitchMockTrialViewElements));
+        Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel), typeof(EFMatCancellationTaskControllerViewElements))
+              .Size("EFMatCancellationStimulusViewElements.stims", 8).Size("EFMatCancellationResponseViewElements.items", 8)
+              .Size("stimulusSets", 1).Size("EFMatCancellationStimulusSet.sprites", 8)
+              .Then(scene =>
+              {
+                  All<EFMatCancellationTaskControllerViewElements>(scene).First().stimulusSets[0].key = "dogsAndCats";
+                  HidePages(scene);
+              });
         ComparisonScene("EFMatMagnitudeTaskScene", typeof(EFMatMagnitudeTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
                         typeof(EFMatMagnitudeTaskViewElements), typeof(EFMatMagnitudeStimulusViewElements),
                         typeof(EFMatMagnitudeResponseViewElements), typeof(EFMatMagnitudeMockTrialViewElements),
@@ -142,8 +179,26 @@ internal static class Program
         ComparisonScene("EFMatStroopTaskScene", typeof(EFMatStroopTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
                         typeof(EFMatStroopTaskViewElements), typeof(EFMatStroopStimulusViewElements),
                         typeof(EFMatStroopResponseViewElements), typeof(EFMatStroopMockTrialViewElements));
-        Scenes.Register("EFMatCorsiTaskScene", typeof(EFMatCorsiTaskModePanel));
-        Scenes.Register("EFMatCorsiDistractorTaskScene", typeof(EFMatCorsiDistractorTaskModePanel));
+        // Corsi: twelve blocks (UI objects whose sprite slides inside a RectTransform), Done hidden until the blocks can be
+        // tapped; the complex mode's distractor (the planets) in the same scene
+        Scenes.Register("EFMatCorsiTaskScene", typeof(EFMatCorsiTaskModePanel), typeof(EFMatComplexCorsiTaskControllerViewElements),
+                        typeof(EFMatCorsiDistractorStimulusViewElements), typeof(EFMatCorsiDistractorResponseViewElements))
+              .Size("stims", 12).Size("items", 12).Size("EFMatCorsiTaskControllerViewElements.stimulusSets", 1).Size("EFMatCorsiStimulusSet.sprites", 5)
+              .Size("EFMatCongruencyTaskControllerViewElements.stimulusSets", 1).Size("imagesA", 3).Size("imagesB", 3)
+              .Then(scene =>
+              {
+                  EFMatComplexCorsiTaskControllerViewElements elements = All<EFMatComplexCorsiTaskControllerViewElements>(scene).First();
+                  elements.stimulusSets[0].key = "example";
+                  elements.distractorTaskViewElements.stimulusSets[0].key = "distractor";
+                  foreach (EFMatCorsiStimulusItemViewElements stim in elements.taskViewElements.stimulusViewElements.stims)
+                      stim.spriteContainer = stim.spriteContainer.gameObject.AddComponent<RectTransform>();
+                  elements.taskViewElements.responseViewElements.btnDone.gameObject.SetActive(false);
+                  HidePages(scene);
+                  All<EFMatCorsiDistractorResponseViewElements>(scene).First().container.gameObject.SetActive(false);
+              });
+        CongruencyScene("EFMatCorsiDistractorTaskScene", "distractor", typeof(EFMatCorsiDistractorTaskModePanel),
+                        typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCorsiDistractorStimulusViewElements),
+                        typeof(EFMatCorsiDistractorResponseViewElements));
         Scenes.Register("EFMatNumberLineTaskScene", typeof(EFMatNumberLineTaskModePanel));
         Scenes.Register("EFMatPasatTaskScene", typeof(EFMatPasatTaskModePanel));
         Scenes.Register("VisionContourTaskScene", typeof(GaborContourTaskEngine));
@@ -173,24 +228,57 @@ internal static class Program
               .Size("stimulusSets", 1).Size("largeImages", 1).Size("smallImages", 1).Size("shapes", 1).Size("images", 6)
               .Then(scene =>
               {
-                  T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
-                  foreach (EFMatComparisonTaskControllerViewElements elements in All<EFMatComparisonTaskControllerViewElements>())
+                  foreach (EFMatComparisonTaskControllerViewElements elements in All<EFMatComparisonTaskControllerViewElements>(scene))
                       elements.stimulusSets[0].key = "basic";
-                  foreach (EFMatInfoViewElements info in All<EFMatInfoViewElements>())
-                      Hide(info.content, info.continueButton, "Continue");
-                  foreach (EFMatMockTrialViewElements mock in All<EFMatMockTrialViewElements>())
-                      Hide(mock.content, mock.continueButton, "Next");
-                  foreach (EFMatStroopResponseViewElements answers in All<EFMatStroopResponseViewElements>())
+                  HidePages(scene);
+                  foreach (EFMatStroopResponseViewElements answers in All<EFMatStroopResponseViewElements>(scene))
                       Sides(answers.responseA.button, answers.responseB.button);
-                  foreach (EFMatMagnitudeResponseViewElements answers in All<EFMatMagnitudeResponseViewElements>())
+                  foreach (EFMatMagnitudeResponseViewElements answers in All<EFMatMagnitudeResponseViewElements>(scene))
                       Sides(answers.responseA.button, answers.responseB.button);
-                  foreach (EFMatComparisonResponseViewElements answers in All<EFMatComparisonResponseViewElements>())
+                  foreach (EFMatComparisonResponseViewElements answers in All<EFMatComparisonResponseViewElements>(scene))
                   {
                       Label(answers.button, "Submit");
                       foreach (Button button in answers.GetComponentsInChildren<Button>(true))
                           button.enabled = false;
                   }
               });
+    }
+
+    // A congruency scene (Flanker, Countermanding, Rule Switch, the Corsi distractor): the panel and its view elements; one
+    // stimulus set with images and a shape on each side; the pages as in a comparison scene; the two answer buttons show
+    // a label
+    private static void CongruencyScene(string name, string stimulusSetKey, params Type[] roots)
+    {
+        Scenes.Register(name, roots)
+              .Size("stimulusSets", 1).Size("imagesA", 3).Size("imagesB", 3).Size("shapesA", 1).Size("shapesB", 1)
+              .Then(scene =>
+              {
+                  foreach (EFMatCongruencyTaskControllerViewElements elements in All<EFMatCongruencyTaskControllerViewElements>(scene))
+                      elements.stimulusSets[0].key = stimulusSetKey;
+                  HidePages(scene);
+                  foreach (EFMatCongruencyResponseViewElements answers in All<EFMatCongruencyResponseViewElements>(scene))
+                  {
+                      Button[] buttons = answers.GetComponentsInChildren<Button>(true);
+                      Sides(buttons[0], buttons[1]);
+                      // the planets take taps whenever they are shown; the other answer buttons wait for a trial
+                      if (answers is EFMatCorsiDistractorResponseViewElements planets)
+                          planets.container.gameObject.SetActive(false);
+                      else
+                          foreach (Button button in buttons)
+                              button.enabled = false;
+                  }
+              });
+    }
+
+    private static T[] All<T>(Scene scene) => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
+
+    // The info and mock-trial pages hold their continue button in their content, hidden until the page is shown
+    private static void HidePages(Scene scene)
+    {
+        foreach (EFMatInfoViewElements info in All<EFMatInfoViewElements>(scene))
+            Hide(info.content, info.continueButton, "Continue");
+        foreach (EFMatMockTrialViewElements mock in All<EFMatMockTrialViewElements>(scene))
+            Hide(mock.content, mock.continueButton, "Next");
     }
 
     private static void Hide(Transform content, Button continueButton, string text)

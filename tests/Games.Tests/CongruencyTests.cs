@@ -424,33 +424,10 @@ namespace Games.Tests
 
         // ---  Whole tasks: every block of a task, run by its controller as the task's panel starts it, answered by clicks  ---
 
-        // The scene of a task as its scene file would hold it: the panel's view elements, the family's own kinds of
-        // stimulus, response and mock-trial elements, and stimulus sets with two images, shapes and colours on each side
-        private static EFMatCongruencyTaskControllerViewElements LoadTaskScene(string sceneName, string stimulusSetKey, params Type[] roots)
+        // The task's scene as the start's table holds it
+        private static EFMatCongruencyTaskControllerViewElements LoadTaskScene(string sceneName)
         {
-            Scenes.Register(sceneName, roots)
-                .Size("stimulusSets", 1).Size("imagesA", 2).Size("imagesB", 2).Size("shapesA", 1).Size("shapesB", 1)
-                .Then(scene =>
-                {
-                    T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
-                    foreach (var elements in All<EFMatCongruencyTaskControllerViewElements>())
-                        elements.stimulusSets[0].key = stimulusSetKey;
-                    // the continue buttons are inside the panels they close, which are hidden until shown
-                    foreach (var info in All<EFMatInfoViewElements>())
-                    {
-                        info.continueButton.transform.SetParent(info.content, false);
-                        info.content.gameObject.SetActive(false);
-                    }
-                    foreach (var mock in All<EFMatMockTrialViewElements>())
-                    {
-                        mock.continueButton.transform.SetParent(mock.content, false);
-                        mock.content.gameObject.SetActive(false);
-                    }
-                    // and the answer buttons wait for a trial
-                    foreach (var answers in All<EFMatCongruencyResponseViewElements>())
-                        foreach (var button in answers.GetComponentsInChildren<Button>(true))
-                            button.enabled = false;
-                });
+            Program.RegisterScenes();
             SceneManager.LoadScene(sceneName);
             Engine.Run(2);
             return Object.FindObjectOfType<EFMatCongruencyTaskControllerViewElements>();
@@ -522,9 +499,7 @@ namespace Games.Tests
         [Fact]
         public void FlankerRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
-            var elements = LoadTaskScene("EFMatFlankerTaskScene", "arrows",
-                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
-                typeof(EFMatFlankerStimulusViewElements), typeof(EFMatFlankerResponseViewElements), typeof(EFMatFlankerMockTrialViewElements));
+            var elements = LoadTaskScene("EFMatFlankerTaskScene");
             var response = Object.FindObjectOfType<EFMatFlankerResponseViewElements>();
             var config = new EFMatCongruencyTaskConfig
             {
@@ -584,10 +559,7 @@ namespace Games.Tests
         [Fact]
         public void CountermandingRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
-            var elements = LoadTaskScene("EFMatCountermandingTaskScene", "default",
-                typeof(EFMatCountermandingTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
-                typeof(EFMatCountermandingStimulusViewElements), typeof(EFMatCountermandingResponseViewElements),
-                typeof(EFMatCountermandingMockTrialViewElements));
+            var elements = LoadTaskScene("EFMatCountermandingTaskScene");
             var response = Object.FindObjectOfType<EFMatCountermandingResponseViewElements>();
             var config = new EFMatCongruencyTaskConfig
             {
@@ -658,10 +630,7 @@ namespace Games.Tests
         [Fact]
         public void RuleSwitchRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
-            var elements = LoadTaskScene("EFMatRuleSwitchTaskScene", "default",
-                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
-                typeof(EFMatRuleSwitchStimulusViewElements), typeof(EFMatRuleSwitchResponseViewElements),
-                typeof(EFMatRuleSwitchMockTrialViewElements));
+            var elements = LoadTaskScene("EFMatRuleSwitchTaskScene");
             var response = Object.FindObjectOfType<EFMatRuleSwitchResponseViewElements>();
             var config = new EFMatRuleSwitchTaskConfig
             {

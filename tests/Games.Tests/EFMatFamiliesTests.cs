@@ -150,15 +150,8 @@ namespace Games.Tests
         public void ComplexCorsiRunsADistractorTrialAfterEachBlockAndLogsItsCounts()
         {
             // the distractor's views are the distractor kinds of the Congruency elements the scene names
-            Scenes.Register("EFMatComplexCorsiTestScene", typeof(EFMatComplexCorsiTaskControllerViewElements),
-                    typeof(EFMatCorsiDistractor.EFMatCorsiDistractorStimulusViewElements), typeof(EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements))
-                .Size("stims", 12).Size("items", 12).Size("EFMatCorsiTaskControllerViewElements.stimulusSets", 1)
-                .Size("EFMatCorsiStimulusSet.sprites", 5).Size("EFMatCongruencyTaskControllerViewElements.stimulusSets", 1)
-                .Size("imagesA", 3).Size("imagesB", 3);
-            var elements = (EFMatComplexCorsiTaskControllerViewElements)LoadCorsiScene("EFMatComplexCorsiTestScene");
-            elements.distractorTaskViewElements.stimulusSets[0].key = "distractor";
+            var elements = (EFMatComplexCorsiTaskControllerViewElements)LoadCorsiScene();
             var distractorResponse = (EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements)elements.distractorTaskViewElements.taskViewElements.responseViewElements;
-            distractorResponse.container.gameObject.SetActive(false);
 
             EFMatCorsiTaskConfig taskConfig = CorsiTaskConfig(Lives(1, 2, 3));
             taskConfig.isComplex = true;
@@ -203,15 +196,11 @@ namespace Games.Tests
         [Fact]
         public void CorsiDistractorAloneScoresEachPlanetTap()
         {
-            Scenes.Register("EFMatCorsiDistractorTestScene", typeof(EFMatCongruency.EFMatCongruencyTaskControllerViewElements),
-                    typeof(EFMatCorsiDistractor.EFMatCorsiDistractorStimulusViewElements), typeof(EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements))
-                .Size("stimulusSets", 1).Size("imagesA", 3).Size("imagesB", 3);
-            SceneManager.LoadScene("EFMatCorsiDistractorTestScene");
+            Program.RegisterScenes();
+            SceneManager.LoadScene("EFMatCorsiDistractorTaskScene");
             Engine.Step();
             var elements = Object.FindObjectOfType<EFMatCongruency.EFMatCongruencyTaskControllerViewElements>();
-            elements.stimulusSets[0].key = "distractor";
             var response = Object.FindObjectOfType<EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements>();
-            response.container.gameObject.SetActive(false);
 
             var controller = new EFMatCorsiDistractor.EFMatCorsiDistractorController();
             controller.Configure(new EFMatCongruency.EFMatCongruencyTaskControllerConfig
@@ -242,26 +231,13 @@ namespace Games.Tests
             Assert.Equal(new[] { 100.0, 50.0, 33.0 }, trials.Select(t => t["AccuracyAfterAnswer"].AsNumber));
         }
 
-        private EFMatCorsiTaskControllerViewElements LoadCorsiScene(string sceneName = null)
+        // The Corsi scene as the start's table holds it
+        private static EFMatCorsiTaskControllerViewElements LoadCorsiScene()
         {
-            if (sceneName == null)
-            {
-                sceneName = "EFMatCorsiTestScene";
-                Scenes.Register(sceneName, typeof(EFMatCorsiTaskControllerViewElements))
-                    .Size("stims", 12).Size("items", 12).Size("stimulusSets", 1).Size("EFMatCorsiStimulusSet.sprites", 5);
-            }
-            SceneManager.LoadScene(sceneName);
+            Program.RegisterScenes();
+            SceneManager.LoadScene("EFMatCorsiTaskScene");
             Engine.Step();
-            var elements = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
-            elements.stimulusSets[0].key = "example";
-            foreach (EFMatCorsiStimulusItemViewElements stim in elements.taskViewElements.stimulusViewElements.stims)
-            {
-                // a UI object: its sprite slides inside a RectTransform
-                stim.spriteContainer = stim.spriteContainer.gameObject.AddComponent<RectTransform>();
-            }
-            // hidden until the blocks can be tapped
-            elements.taskViewElements.responseViewElements.btnDone.gameObject.SetActive(false);
-            return elements;
+            return Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
         }
 
         private static EFMatCorsiTaskConfig CorsiTaskConfig(IAdaptiveDifficultyAlgorithm algorithm)

@@ -29,24 +29,7 @@ namespace Games.Tests
         [Fact]
         public void PickingTheFluencyIslandRunsFluencyAndReturnsToThePicker()
         {
-            Scenes.Register("Main", typeof(MenuManager));
-            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
-            Scenes.Register("EFMatHubTaskScene", typeof(EFMatHubTaskModePanel), typeof(EFMatHubControllerViewElements), typeof(EFMatRouter))
-                .Size("islandsViewElements", 2)
-                .Then(scene =>
-                {
-                    var picker = scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatHubPickerViewElements>(true)).First();
-                    picker.islandsViewElements[0].taskID = "EFMatFlankerTask";
-                    picker.islandsViewElements[1].taskID = "EFMatFluencyTask";
-                });
-            Scenes.Register("EFMatFluencyTaskScene", typeof(EFMatFluencyTaskModePanel), typeof(EFMatFluencyTaskControllerViewElements))
-                .Size("numberButtons", 10)
-                .Then(scene =>
-                {
-                    foreach (var response in scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatFluencyResponseViewElements>(true)))
-                        response.numberButtons.ForEach(b => b.button.enabled = false);
-                });
-
+            Program.RegisterScenes();
             SceneManager.LoadScene("Main");
             Engine.Run(3);
             var menu = Object.FindObjectOfType<MenuManager>();

@@ -40,37 +40,10 @@ namespace Games.Tests
 
         private static MenuManager StartMenu()
         {
-            Scenes.Register("Main", typeof(MenuManager));
-            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            Program.RegisterScenes();
             SceneManager.LoadScene("Main");
             Engine.Run(3);
             return Object.FindObjectOfType<MenuManager>();
-        }
-
-        // The scene of a comparison task as its scene file would hold it
-        private static void RegisterComparisonScene(string sceneName, params Type[] roots)
-        {
-            Scenes.Register(sceneName, roots)
-                .Size("stimulusSets", 1).Size("largeImages", 1).Size("smallImages", 1).Size("shapes", 1).Size("images", 6)
-                .Then(scene =>
-                {
-                    T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
-                    foreach (var elements in All<EFMatComparisonTaskControllerViewElements>())
-                        elements.stimulusSets[0].key = "basic";
-                    foreach (var info in All<EFMatInfoViewElements>())
-                    {
-                        info.continueButton.transform.SetParent(info.content, false);
-                        info.content.gameObject.SetActive(false);
-                    }
-                    foreach (var mock in All<EFMatMockTrialViewElements>())
-                    {
-                        mock.continueButton.transform.SetParent(mock.content, false);
-                        mock.content.gameObject.SetActive(false);
-                    }
-                    foreach (var answers in All<EFMatComparisonResponseViewElements>())
-                        foreach (var button in answers.GetComponentsInChildren<Button>(true))
-                            button.enabled = false;
-                });
         }
 
         private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
@@ -132,9 +105,6 @@ namespace Games.Tests
         [Fact]
         public void StroopStageRunsFromMenuManagerWithARemedialBlockAfterAFailedPractice()
         {
-            RegisterComparisonScene("EFMatStroopTaskScene", typeof(EFMatStroopTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
-                typeof(EFMatStroopTaskViewElements), typeof(EFMatStroopStimulusViewElements), typeof(EFMatStroopResponseViewElements),
-                typeof(EFMatStroopMockTrialViewElements));
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatStroopTaskStageInfo>();
             stage.NumberOfTrialsPerCondition = 2;
@@ -190,9 +160,6 @@ namespace Games.Tests
         [Fact]
         public void MagnitudeStageRunsFromMenuManagerAndSkipsTheRemedialBlockAfterAPassedPractice()
         {
-            RegisterComparisonScene("EFMatMagnitudeTaskScene", typeof(EFMatMagnitudeTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
-                typeof(EFMatMagnitudeTaskViewElements), typeof(EFMatMagnitudeStimulusViewElements), typeof(EFMatMagnitudeResponseViewElements),
-                typeof(EFMatMagnitudeMockTrialViewElements), typeof(EFMatMagnitudeTutorialViewElements));
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatMagnitudeTaskStageInfo>();
             stage.ResponseTime = 3;

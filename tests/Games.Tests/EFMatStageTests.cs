@@ -45,37 +45,10 @@ namespace Games.Tests
 
         private static MenuManager StartMenu()
         {
-            Scenes.Register("Main", typeof(MenuManager));
-            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
+            Program.RegisterScenes();
             SceneManager.LoadScene("Main");
             Engine.Run(3);
             return Object.FindObjectOfType<MenuManager>();
-        }
-
-        // A congruency task's scene as its scene file would hold it (as CongruencyTests sets it up), with the task's panel
-        private static void RegisterCongruencyScene(string sceneName, string stimulusSetKey, params Type[] roots)
-        {
-            Scenes.Register(sceneName, roots)
-                .Size("stimulusSets", 1).Size("imagesA", 2).Size("imagesB", 2).Size("shapesA", 1).Size("shapesB", 1)
-                .Then(scene =>
-                {
-                    T[] All<T>() => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
-                    foreach (var elements in All<EFMatCongruencyTaskControllerViewElements>())
-                        elements.stimulusSets[0].key = stimulusSetKey;
-                    foreach (var info in All<EFMatInfoViewElements>())
-                    {
-                        info.continueButton.transform.SetParent(info.content, false);
-                        info.content.gameObject.SetActive(false);
-                    }
-                    foreach (var mock in All<EFMatMockTrialViewElements>())
-                    {
-                        mock.continueButton.transform.SetParent(mock.content, false);
-                        mock.content.gameObject.SetActive(false);
-                    }
-                    foreach (var answers in All<EFMatCongruencyResponseViewElements>())
-                        foreach (var button in answers.GetComponentsInChildren<Button>(true))
-                            button.enabled = false;
-                });
         }
 
         private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
@@ -124,9 +97,6 @@ namespace Games.Tests
         [Fact]
         public void FlankerStageRunsFromMenuManagerThroughItsBlocks()
         {
-            RegisterCongruencyScene("EFMatFlankerTaskScene", "arrows", typeof(EFMatFlankerTaskModePanel),
-                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
-                typeof(EFMatFlankerStimulusViewElements), typeof(EFMatFlankerResponseViewElements), typeof(EFMatFlankerMockTrialViewElements));
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatFlankerTaskStageInfo>();
             stage.AssessmentRoundsPerStim = 2;
@@ -147,10 +117,6 @@ namespace Games.Tests
         [Fact]
         public void CountermandingStageRunsFromMenuManagerThroughItsBlocks()
         {
-            RegisterCongruencyScene("EFMatCountermandingTaskScene", "default", typeof(EFMatCountermandingTaskModePanel),
-                typeof(EFMatCountermandingTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
-                typeof(EFMatCountermandingStimulusViewElements), typeof(EFMatCountermandingResponseViewElements),
-                typeof(EFMatCountermandingMockTrialViewElements));
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatCountermandingTaskStageInfo>();
             stage.NumTrainingRoundsEachSide = 1;
@@ -174,10 +140,6 @@ namespace Games.Tests
         [Fact]
         public void RuleSwitchStageRunsFromMenuManagerThroughItsBlocks()
         {
-            RegisterCongruencyScene("EFMatRuleSwitchTaskScene", "default", typeof(EFMatRuleSwitchTaskModePanel),
-                typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCongruencyTaskViewElements),
-                typeof(EFMatRuleSwitchStimulusViewElements), typeof(EFMatRuleSwitchResponseViewElements),
-                typeof(EFMatRuleSwitchMockTrialViewElements));
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatRuleSwitchTaskStageInfo>();
             stage.MixedAssessmentSets = 1;
@@ -201,17 +163,6 @@ namespace Games.Tests
             [Fact]
         public void SimpleCorsiStageRunsFromMenuManagerUntilItsAlgorithmStops()
         {
-            Scenes.Register("EFMatCorsiTaskScene", typeof(EFMatCorsiTaskModePanel), typeof(EFMatCorsiTaskControllerViewElements))
-                .Size("stims", 12).Size("items", 12).Size("stimulusSets", 1).Size("EFMatCorsiStimulusSet.sprites", 5)
-                .Then(scene =>
-                {
-                    // as EFMatFamiliesTests sets the scene up: UI sprites, and Done hidden until the blocks can be tapped
-                    var elements = scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatCorsiTaskControllerViewElements>(true)).First();
-                    elements.stimulusSets[0].key = "example";
-                    foreach (EFMatCorsiStimulusItemViewElements stim in elements.taskViewElements.stimulusViewElements.stims)
-                        stim.spriteContainer = stim.spriteContainer.gameObject.AddComponent<RectTransform>();
-                    elements.taskViewElements.responseViewElements.btnDone.gameObject.SetActive(false);
-                });
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatCorsiTaskStageInfo>();
             stage.TaskOnly = true;
@@ -248,11 +199,6 @@ namespace Games.Tests
             [Fact]
         public void CancellationStageRunsFromMenuManagerUntilItsBlockTimeIsUp()
         {
-            Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel), typeof(EFMatCancellationTaskControllerViewElements))
-                .Size("EFMatCancellationStimulusViewElements.stims", 8).Size("EFMatCancellationResponseViewElements.items", 8)
-                .Size("stimulusSets", 1).Size("EFMatCancellationStimulusSet.sprites", 8)
-                .Then(scene => scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<EFMatCancellationTaskControllerViewElements>(true))
-                    .First().stimulusSets[0].key = "dogsAndCats");
             MenuManager menu = StartMenu();
             var stage = Stage<EFMatCancellationTaskStageInfo>();
             stage.TaskOnly = true;

@@ -25,104 +25,12 @@ namespace Games.Tests
     // The ACT word list and question stages, run as battery stages that MenuManager hands to their engines
     public class WordListAndQuestionTests : StandInTestBase
     {
-        // The scenes that MenuManager loads for these stages, built as their scene files hold them
-        public static class ActScenes
-        {
-            private static readonly Type LocalizedButtonType = typeof(MenuManager).Assembly.GetType("LocalizedButton");
-
-            public static void Register()
-            {
-                Scenes.Register("Main", typeof(MenuManager));
-                Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
-                Scenes.Register("WordListScene", typeof(WordListTaskEngine)).Size("answerButtons", 4).Then(BuildWordList);
-                Scenes.Register("QuestionScene", typeof(QuestionTaskEngine)).Then(BuildQuestion);
-            }
-
-            // The tap arrow holds a localized label; the continue button is a localized button; the yes, no and answer
-            // buttons show a label; the record status text is localized
-            private static void BuildWordList(Scene scene)
-            {
-                var engine = scene.GetMonoBehaviour<WordListTaskEngine>();
-                SetField(engine, "arrowPrefab", Arrow());
-                LocalizedLabel(Field<Button>(engine, "continueButton"), "Continue");
-                Label(Field<Button>(engine, "yesButton"), "YES");
-                Label(Field<Button>(engine, "noButton"), "NO");
-                foreach (Button answer in Field<Button[]>(engine, "answerButtons"))
-                    Label(answer, "");
-                Field<Text>(engine, "recordStatusText").gameObject.AddComponent<LocalizedText>();
-            }
-
-            // The prefabs: an answer panel is its button and holds its text and the right/wrong marks; the grid's texts and
-            // buttons hold a label, and a grid button its selection circle
-            private static void BuildQuestion(Scene scene)
-            {
-                var engine = scene.GetMonoBehaviour<QuestionTaskEngine>();
-                SetField(engine, "arrowPrefab", Arrow());
-                LocalizedLabel(Field<Button>(engine, "continueButton"), "Continue");
-
-                GameObject panel = Prefab("AnswerPanel");
-                panel.AddComponent<Button>().image = panel.AddComponent<Image>();
-                panel.AddComponent<QuestionnaireAnswerPanel>().text = Child(panel.transform, "Text").AddComponent<Text>();
-                Child(panel.transform, "CorrectImage").AddComponent<RawImage>();
-                Child(panel.transform, "IncorrectImage").AddComponent<RawImage>();
-                SetField(engine, "answerPanelPrefab", panel.GetComponent<QuestionnaireAnswerPanel>());
-
-                GameObject answerText = Prefab("GridAnswerText");
-                Child(answerText.transform, "Text").AddComponent<Text>();
-                SetField(engine, "gridAnswerTextPrefab", answerText);
-                GameObject questionText = Prefab("GridQuestionText");
-                Child(questionText.transform, "Text").AddComponent<Text>();
-                SetField(engine, "gridQuestionTextPrefab", questionText);
-                GameObject gridButton = Prefab("GridAnswerButton");
-                gridButton.AddComponent<Button>();
-                Child(gridButton.transform, "Text").AddComponent<Text>();
-                Child(gridButton.transform, "CircleImage").AddComponent<Image>();
-                SetField(engine, "gridAnswerButtonPrefab", gridButton);
-            }
-
-            private static GameObject Arrow()
-            {
-                GameObject arrow = Prefab("Arrow");
-                Child(arrow.transform, "Label").AddComponent<Text>().gameObject.AddComponent<LocalizedText>();
-                return arrow;
-            }
-
-            // A prefab asset: out of the scene, cloned by Instantiate
-            private static GameObject Prefab(string name)
-            {
-                var prefab = new GameObject(name, typeof(RectTransform));
-                UnityStandIn.Engine.MakeAsset(prefab);
-                return prefab;
-            }
-
-            private static void SetField(object owner, string name, object value) =>
-                owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(owner, value);
-
-            private static void LocalizedLabel(Button button, string text)
-            {
-                Label(button, text);
-                button.gameObject.AddComponent(LocalizedButtonType);
-            }
-
-            private static void Label(Button button, string text) => Child(button.transform, "Label").AddComponent<Text>().text = text;
-
-            private static GameObject Child(Transform parent, string name)
-            {
-                var child = new GameObject(name, typeof(RectTransform));
-                child.transform.SetParent(parent, false);
-                return child;
-            }
-
-            private static T Field<T>(object owner, string name) =>
-                (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
-        }
-
         private bool batteryEnded;
 
         // Loads the first scene and runs the battery through MenuManager, as the start does
         private void RunBattery(string json)
         {
-            ActScenes.Register();
+            Program.RegisterScenes();
             var battery = new BatteryInfo(JsonReader.Parse(json).AsJsonObject, BatteryFolder.Standard);
             SceneManager.LoadScene("Main");
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<SettingsInnerPanel>() != null, 200));

@@ -13,8 +13,6 @@ namespace RALNOFEN.Audio
 
     public enum TransformRMSBehavior
     {
-        Passthrough,
-        Recalculate
     }
 }
 

@@ -1,18 +1,7 @@
 namespace Stimuli.SpatialRelease
 {
+    // The call sign a masker or target track says; the tracks only name the type
     public enum Callsign
     {
-        /// <summary>
-        /// The call signs of the Coordinate Response Measure
-        /// </summary>
-        Arrow,
-        Baron,
-        Charlie,
-        Eagle,
-        Hopper,
-        Laker,
-        Ringo,
-        Tiger,
-        MAX
     };
 }
