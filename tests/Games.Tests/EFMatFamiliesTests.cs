@@ -10,6 +10,7 @@ using EFMatNumberLine;
 using EFMatPasat;
 using LightJson;
 using RALNOFEN.SequenceType;
+using Stimuli;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -26,6 +27,7 @@ namespace Games.Tests
     {
         private readonly List<(string name, JsonObject data)> logged = new List<(string, JsonObject)>();
         private readonly int monitor;
+        private readonly RecordingRunner runner = RecordingRunner.Install();
 
         public EFMatFamiliesTests()
         {
@@ -146,27 +148,47 @@ namespace Games.Tests
             Assert.Equal("SimpleCorsi", summary["CorsiTask"].AsString);
         }
 
-        [Fact]
-        public void ComplexCorsiRunsADistractorTrialAfterEachBlockAndLogsItsCounts()
+        // A battery stage handed to MenuManager, as the battery runner does; the stage's own defaults first
+        private MenuManager StartMenu()
         {
-            // the distractor's views are the distractor kinds of the Congruency elements the scene names
-            var elements = (EFMatComplexCorsiTaskControllerViewElements)LoadCorsiScene();
-            var distractorResponse = (EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements)elements.distractorTaskViewElements.taskViewElements.responseViewElements;
+            Program.RegisterScenes();
+            SceneManager.LoadScene("Main");
+            Engine.Run(3);
+            return Object.FindObjectOfType<MenuManager>();
+        }
 
-            EFMatCorsiTaskConfig taskConfig = CorsiTaskConfig(Lives(1, 2, 3));
-            taskConfig.isComplex = true;
-            var controller = new EFMatComplexCorsiTaskController();
-            controller.Configure(new EFMatCorsiTaskControllerConfig { viewElements = elements, taskConfg = taskConfig });
-            bool done = false;
-            controller.Begin(c => done = true);
+        private static T Stage<T>() where T : RALNOFEN.Parameters.IPropertyGroup, new()
+        {
+            var stage = new T();
+            stage.InitializeProperties();
+            return stage;
+        }
+
+        private static EFMatGeneralTaskController PanelController() => (EFMatGeneralTaskController)typeof(EFMatTaskModePanel)
+            .GetField("_controller", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .GetValue(Object.FindObjectOfType<EFMatTaskModePanel>());
+
+        [Fact]
+        public void ComplexCorsiStageRunsADistractorTrialAfterEachBlockAndLogsItsCounts()
+        {
+            var stage = Stage<EFMatCorsiTaskStageInfo>();
+            stage.TaskOnly = true;
+            stage.IsComplex = true;
+            stage.Sequence = new DefaultSequencesType();
+            stage.Algorithm = Lives(1, 2, 3);
+            StartMenu().InitiateEFMatCorsiTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
+            var elements = Object.FindObjectOfType<EFMatComplexCorsiTaskControllerViewElements>();
+            var distractorResponse = (EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements)elements.distractorTaskViewElements.taskViewElements.responseViewElements;
             var simpleController = (EFMatSimpleCorsiTaskController)typeof(EFMatComplexCorsiTaskController)
-                .GetField("_simpleTaskController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(controller);
+                .GetField("_simpleTaskController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(PanelController());
 
             // each distractor trial: tap the left planet; the Corsi answers: right, right, wrong, wrong
             int distractorTrials = 0;
             EFMatCorsiResponseViewElements corsiResponse = elements.taskViewElements.responseViewElements;
             var answers = new Queue<bool>(new[] { true, true, false, false });
-            while (!done && Engine.RunUntil(() => done || distractorResponse.container.gameObject.activeSelf || corsiResponse.btnDone.gameObject.activeSelf, 3000))
+            Func<bool> done = () => runner.Advanced == 1;
+            while (!done() && Engine.RunUntil(() => done() || distractorResponse.container.gameObject.activeSelf || corsiResponse.btnDone.gameObject.activeSelf, 3000))
             {
                 if (distractorResponse.container.gameObject.activeSelf)
                 {
@@ -179,7 +201,7 @@ namespace Games.Tests
                     AnswerCorsi(simpleController, elements, answers.Dequeue());
                 }
             }
-            Assert.True(done);
+            Assert.True(done());
             Assert.Empty(answers);
             // one distractor after each block shown: 2 + 3 + 3 + 3
             Assert.Equal(11, distractorTrials);
@@ -194,31 +216,20 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void CorsiDistractorAloneScoresEachPlanetTap()
+        public void CorsiDistractorStageScoresEachPlanetTap()
         {
-            Program.RegisterScenes();
-            SceneManager.LoadScene("EFMatCorsiDistractorTaskScene");
-            Engine.Step();
-            var elements = Object.FindObjectOfType<EFMatCongruency.EFMatCongruencyTaskControllerViewElements>();
+            var stage = Stage<EFMatCorsiDistractorTaskStageInfo>();
+            stage.ResponseTime = 5;
+            stage.FeedbackTime = stage.ITITime = stage.StimDisplayTime = 0.2;
+            StartMenu().InitiateEFMatCorsiDistractorTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
             var response = Object.FindObjectOfType<EFMatCorsiDistractor.EFMatCorsiDistractorResponseViewElements>();
 
-            var controller = new EFMatCorsiDistractor.EFMatCorsiDistractorController();
-            controller.Configure(new EFMatCongruency.EFMatCongruencyTaskControllerConfig
-            {
-                viewElements = elements,
-                taskConfg = new EFMatCorsiDistractor.EFMatCorsiDistractorTaskConfig
-                {
-                    TimingConfig = new EFMatCorsiDistractor.EFMatCorsiDistractorTimingConfig { responseTime = 5f, feedbackTime = 0.2f, itiTime = 0.2f, stimDisplayTime = 0.2f }
-                }
-            });
-            controller.Begin(null);
-
             // the side of the signal, the other side, then no answer within the 5 s
-            var taps = new[] { true, false };
-            foreach (bool correct in taps)
+            foreach (bool correct in new[] { true, false })
             {
                 Assert.True(Engine.RunUntil(() => response.container.gameObject.activeSelf, 1000));
-                var dataset = (EFMatCorsiDistractor.EFMatCorsiDistractorDataset)((EFMatCongruency.EFMatCongruencyTaskConfig)controller.CurrentTask.Config).dataset;
+                var dataset = (EFMatCorsiDistractor.EFMatCorsiDistractorDataset)((EFMatCongruency.EFMatCongruencyTaskConfig)PanelController().CurrentTask.Config).dataset;
                 bool leftIsRight = dataset.Evaluator.Evaluate(EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Left);
                 (leftIsRight == correct ? response.responseA : response.responseB).button.onClick.Invoke();
                 Assert.True(Engine.RunUntil(() => !response.container.gameObject.activeSelf, 100));
