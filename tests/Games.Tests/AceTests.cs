@@ -43,8 +43,6 @@ namespace Games.Tests
 
         private static void Click(Component button) => ((IScreenButton)button).ScreenClick();
 
-        private static bool Clickable(Component button) => button != null && ((IScreenButton)button).ScreenClickable;
-
         private static Dictionary<string, object> OnlySession(string userKey)
         {
             var sessions = FirebaseStandIn.Get("appdata.example", "versions/standard__131Fke6K/sessions/" + userKey) as Dictionary<string, object>;

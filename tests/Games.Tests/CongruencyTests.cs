@@ -442,8 +442,6 @@ namespace Games.Tests
             };
         }
 
-        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
-
         // Runs the controller until it is done: a panel's continue button is clicked when one is shown, and when the two
         // answer buttons can be clicked the trial's answer (0 or 1, or -1 to let the trial time out), asked once per
         // trial, is clicked (again if the buttons still wait, as a person taps again when nothing happens)
@@ -477,24 +475,6 @@ namespace Games.Tests
             }
             Assert.True(done, "the task did not finish");
         }
-
-        // The lines of the logs whose file names end in _<name>_<date>, oldest first, without their header line
-        private List<List<JsonObject>> Logs(string name)
-        {
-            LogManager.ClearAllLogs();
-            return Directory.GetFiles(DataFolder, "*_" + name + "_*.jsonl", SearchOption.AllDirectories)
-                .OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => File.ReadAllLines(f).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject).ToList())
-                .ToList();
-        }
-
-        private List<JsonObject> BatteryEntries(string logName)
-        {
-            return Logs("Battery").SelectMany(lines => lines).Where(e => e["Log"].AsString == logName)
-                .Select(e => e["Data"].AsJsonObject).ToList();
-        }
-
-        private static int Number(JsonObject o, string key) => (int)o[key].AsNumber;
 
         [Fact]
         public void FlankerRunsEveryBlockAndLogsItsTrialsAndSummaries()

@@ -148,26 +148,6 @@ namespace Games.Tests
             Assert.Equal("SimpleCorsi", summary["CorsiTask"].AsString);
         }
 
-        // A battery stage handed to MenuManager, as the battery runner does; the stage's own defaults first
-        private MenuManager StartMenu()
-        {
-            Program.RegisterScenes();
-            SceneManager.LoadScene("Main");
-            Engine.Run(3);
-            return Object.FindObjectOfType<MenuManager>();
-        }
-
-        private static T Stage<T>() where T : RALNOFEN.Parameters.IPropertyGroup, new()
-        {
-            var stage = new T();
-            stage.InitializeProperties();
-            return stage;
-        }
-
-        private static EFMatGeneralTaskController PanelController() => (EFMatGeneralTaskController)typeof(EFMatTaskModePanel)
-            .GetField("_controller", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(Object.FindObjectOfType<EFMatTaskModePanel>());
-
         [Fact]
         public void ComplexCorsiStageRunsADistractorTrialAfterEachBlockAndLogsItsCounts()
         {

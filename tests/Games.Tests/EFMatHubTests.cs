@@ -22,10 +22,6 @@ namespace Games.Tests
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
-        private static readonly FieldInfo ControllerField = typeof(EFMatTaskModePanel).GetField("_controller", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
-
         [Fact]
         public void PickingTheFluencyIslandRunsFluencyAndReturnsToThePicker()
         {
@@ -51,7 +47,7 @@ namespace Games.Tests
             var panel = Object.FindObjectOfType<EFMatFluencyTaskModePanel>();
             Assert.NotNull(panel);
             Assert.NotNull(panel.Router);
-            var controller = (EFMatGeneralTaskController)ControllerField.GetValue(panel);
+            var controller = PanelController();
             Assert.True(controller.RouterHandlesTaskDone());
 
             // the user goes through Fluency: continues past each screen and, after thinking, types the right answer to each problem

@@ -29,35 +29,15 @@ namespace Games.Tests
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
-        private static readonly FieldInfo ControllerField = typeof(EFMatTaskModePanel).GetField("_controller", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        private static T Stage<T>() where T : IPropertyGroup, new()
-        {
-            var stage = new T();
-            stage.InitializeProperties();
-            return stage;
-        }
-
-        private static MenuManager StartMenu()
-        {
-            Program.RegisterScenes();
-            SceneManager.LoadScene("Main");
-            Engine.Run(3);
-            return Object.FindObjectOfType<MenuManager>();
-        }
-
-        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
-
         // Runs the panel's task until it ends the stage: a shown continue button is clicked; when both answer buttons can
         // be clicked, the trial's answer (0 or 1, or -1 to let it time out), asked once per trial, is clicked and submitted
         private void Drive(Func<Button[]> answerButtons, Func<Button> submit, Func<ITask, int> answer, int maxFrames = 60000)
         {
-            var panel = Object.FindObjectOfType<EFMatTaskModePanel>();
             var answers = new Dictionary<(ITask, int), int>();
             for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
             {
                 Engine.Step();
-                ITask task = ((EFMatGeneralTaskController)ControllerField.GetValue(panel))?.CurrentTask;
+                ITask task = PanelController()?.CurrentTask;
                 Button[] buttons = answerButtons();
                 if (task?.ItemConfigurator is EFMatComparisonItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
                 {
@@ -82,25 +62,7 @@ namespace Games.Tests
             Assert.True(runner.Advanced == 1, "the stage did not end");
         }
 
-        // The lines of the logs whose file names end in _<name>_<date>, oldest first, without their header line
-        private List<List<JsonObject>> Logs(string name)
-        {
-            LogManager.ClearAllLogs();
-            return Directory.GetFiles(DataFolder, "*_" + name + "_*.jsonl", SearchOption.AllDirectories)
-                .OrderBy(f => f, StringComparer.Ordinal)
-                .Select(f => File.ReadAllLines(f).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject).ToList())
-                .ToList();
-        }
-
-        private List<JsonObject> BatteryEntries(string logName)
-        {
-            return Logs("Battery").SelectMany(lines => lines).Where(e => e["Log"].AsString == logName)
-                .Select(e => e["Data"].AsJsonObject).ToList();
-        }
-
         private static List<JsonObject> Trials(List<JsonObject> log) => log.Where(e => e["Event"].AsString == "Trial").ToList();
-
-        private static int Number(JsonObject o, string key) => (int)o[key].AsNumber;
 
         [Fact]
         public void StroopStageRunsFromMenuManagerWithARemedialBlockAfterAFailedPractice()

@@ -33,35 +33,14 @@ namespace Games.Tests
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
-        private static readonly System.Reflection.FieldInfo ControllerField = typeof(EFMatTaskModePanel).GetField("_controller",
-            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
-        private static T Stage<T>() where T : IPropertyGroup, new()
-        {
-            var stage = new T();
-            stage.InitializeProperties();
-            return stage;
-        }
-
-        private static MenuManager StartMenu()
-        {
-            Program.RegisterScenes();
-            SceneManager.LoadScene("Main");
-            Engine.Run(3);
-            return Object.FindObjectOfType<MenuManager>();
-        }
-
-        private static bool Clickable(Button button) => button != null && ((IScreenButton)button).ScreenClickable;
-
         // Runs the stage until it ends: when both answer buttons can be clicked, the right one for the trial is clicked;
         // else a shown continue button is clicked
         private void DriveCongruency(Func<Button[]> answerButtons, Func<Item, int> right, int maxFrames = 60000)
         {
-            var panel = Object.FindObjectOfType<EFMatTaskModePanel>();
             for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
             {
                 Engine.Step();
-                ITask task = ((EFMatGeneralTaskController)ControllerField.GetValue(panel))?.CurrentTask;
+                ITask task = PanelController()?.CurrentTask;
                 Button[] buttons = answerButtons();
                 if (task?.ItemConfigurator is EFMatCongruencyItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
                 {
@@ -81,18 +60,6 @@ namespace Games.Tests
             Assert.True(runner.Advanced == 1, "the stage did not end");
             Assert.Equal(0, runner.Aborted);
         }
-
-        // The battery-log summaries of one log name, oldest first
-        private List<JsonObject> BatteryEntries(string logName)
-        {
-            LogManager.ClearAllLogs();
-            return Directory.GetFiles(DataFolder, "*_Battery_*.jsonl", SearchOption.AllDirectories)
-                .OrderBy(f => f, StringComparer.Ordinal)
-                .SelectMany(f => File.ReadAllLines(f).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject))
-                .Where(e => e["Log"].AsString == logName).Select(e => e["Data"].AsJsonObject).ToList();
-        }
-
-        private static int Number(JsonObject o, string key) => (int)o[key].AsNumber;
 
         [Fact]
         public void FlankerStageRunsFromMenuManagerThroughItsBlocks()
@@ -176,18 +143,17 @@ namespace Games.Tests
             Engine.Run(3);
 
             // every trial: the target blocks tapped in order, then Done
-            var panel = Object.FindObjectOfType<EFMatTaskModePanel>();
             var response = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>().taskViewElements.responseViewElements;
             for (int frame = 0; frame < 60000 && runner.Advanced == 0; frame++)
             {
                 Engine.Step();
                 if (!response.btnDone.gameObject.activeSelf) continue;
-                var controller = (EFMatGeneralTaskController)ControllerField.GetValue(panel);
+                var controller = PanelController();
                 foreach (int block in ((EFMatCorsiTaskConfig)controller.CurrentTask.Config).dataset.Evaluator.GetTargetSequence())
                     response.items[block].button.onClick.Invoke();
                 response.btnDone.onClick.Invoke();
             }
-            Assert.True(runner.Advanced == 1, "the stage did not end: " + string.Join(",", ((EFMatGeneralTaskController)ControllerField.GetValue(panel))?.CurrentTask?.GetType().Name));
+            Assert.True(runner.Advanced == 1, "the stage did not end: " + string.Join(",", PanelController()?.CurrentTask?.GetType().Name));
             Assert.Equal(0, runner.Aborted);
 
             // right at 2 blocks, then twice at 3 (the longest span): the algorithm stops

@@ -42,13 +42,6 @@ namespace Games.Tests
             root.GetComponentInChildren<TTask>(true).transform.SetParent(panel, false);
         }
 
-        private static T Stage<T>() where T : IPropertyGroup, new()
-        {
-            var stage = new T();
-            stage.InitializeProperties();
-            return stage;
-        }
-
         private static string Screen()
         {
             var text = new StringWriter();
