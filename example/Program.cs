@@ -33,6 +33,8 @@ using EFMatFlanker;
 using EFMatFluency;
 using EFMatRuleSwitch;
 using EFMatMagnitude;
+using EFMatNumberLine;
+using EFMatPasat;
 using EFMatStroop;
 using I2.Loc;
 using KnowledgeBuilder;
@@ -199,8 +201,43 @@ public static class Program
         CongruencyScene("EFMatCorsiDistractorTaskScene", "distractor", typeof(EFMatCorsiDistractorTaskModePanel),
                         typeof(EFMatCongruencyTaskControllerViewElements), typeof(EFMatCorsiDistractorStimulusViewElements),
                         typeof(EFMatCorsiDistractorResponseViewElements));
-        Scenes.Register("EFMatNumberLineTaskScene", typeof(EFMatNumberLineTaskModePanel));
-        Scenes.Register("EFMatPasatTaskScene", typeof(EFMatPasatTaskModePanel));
+        // The number line is a mesh 10 units long; the submit button shows a label and starts disabled (the response view
+        // enables it)
+        Scenes.Register("EFMatNumberLineTaskScene", typeof(EFMatNumberLineTaskModePanel), typeof(EFMatNumberLineTaskControllerViewElements),
+                        typeof(EFMatNumberLineMockTrialViewElements))
+              .Then(scene =>
+              {
+                  HidePages(scene);
+                  foreach (EFMatNumberLineResponseViewElements answer in All<EFMatNumberLineResponseViewElements>(scene))
+                  {
+                      answer.numberLineViewElements.bar.AddComponent<MeshRenderer>();
+                      answer.numberLineViewElements.bar.transform.localScale = new Vector3(10, 1, 1);
+                      Label(answer.button, "Submit");
+                      answer.button.enabled = false;
+                  }
+              });
+        // The number pad: 9 keys (the sums 6 to 14), all shown, each button holding its label, disabled until the response view
+        // enables them; the mock trial's equation and pad are in its hidden content
+        Scenes.Register("EFMatPasatTaskScene", typeof(EFMatPasatTaskModePanel), typeof(EFMatPasatTaskControllerViewElements),
+                        typeof(EFMatPasatMockTrialViewElements))
+              .Size("buttons", 9)
+              .Then(scene =>
+              {
+                  HidePages(scene);
+                  foreach (EFMatPasatResponseViewElements pad in All<EFMatPasatResponseViewElements>(scene))
+                  {
+                      pad.layout.displayCount = pad.buttons.Count;
+                      foreach (EFMatPasatResponseItemViewElements key in pad.buttons)
+                          key.label.transform.SetParent(key.button.transform, false);
+                      foreach (Button button in pad.GetComponentsInChildren<Button>(true))
+                          button.enabled = false;
+                  }
+                  foreach (EFMatPasatMockTrialViewElements mock in All<EFMatPasatMockTrialViewElements>(scene))
+                  {
+                      mock.stimulusViewElements.transform.SetParent(mock.content, false);
+                      mock.responseViewElements.transform.SetParent(mock.content, false);
+                  }
+              });
         Scenes.Register("VisionContourTaskScene", typeof(GaborContourTaskEngine));
         Scenes.Register("VisionContourTutorialScene", typeof(GaborContourTutorialEngine));
         Scenes.Register("ER40Scene", typeof(ER40Engine));

@@ -62,8 +62,6 @@ namespace Games.Tests
             Assert.True(runner.Advanced == 1, "the stage did not end");
         }
 
-        private static List<JsonObject> Trials(List<JsonObject> log) => log.Where(e => e["Event"].AsString == "Trial").ToList();
-
         [Fact]
         public void StroopStageRunsFromMenuManagerWithARemedialBlockAfterAFailedPractice()
         {

@@ -84,6 +84,8 @@ namespace Games.Tests
                 .Select(e => e["Data"].AsJsonObject).ToList();
         }
 
+        protected static List<JsonObject> Trials(List<JsonObject> log) => log.Where(e => e["Event"].AsString == "Trial").ToList();
+
         protected static int Number(JsonObject o, string key) => (int)o[key].AsNumber;
     }
 }

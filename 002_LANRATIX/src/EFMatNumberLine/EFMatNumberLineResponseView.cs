@@ -87,11 +87,13 @@ namespace EFMatNumberLine {
 
 		protected override void AddListeners() {
 			base.AddListeners();
+			_elements.button.onClick.AddListener(() => TappedButton(0));
 			EnableButtons(true);
 		}
 
 		protected override void RemoveListeners() {
 			base.RemoveListeners();
+			_elements.button.onClick.RemoveAllListeners();
 			EnableButtons(false);
 		}
 
