@@ -38,11 +38,7 @@ namespace Games.Tests
 
         public BatteryTests()
         {
-            Scenes.Register("Main", typeof(MenuManager));
-            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
-            Scenes.Register("InstructionsScene", typeof(InstructionsPanelUI));
-            Scenes.Register("InputScene", typeof(InputPanelUI));
-            Scenes.Register("DogsAndMonkeysTaskScene", typeof(DogsAndMonkeysEngine));
+            Program.RegisterScenes();
             LogSettings.Logged += OnLogged;
         }
 

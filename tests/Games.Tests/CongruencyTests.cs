@@ -7,6 +7,7 @@ using EFMatCongruency;
 using EFMatCountermanding;
 using EFMatFlanker;
 using EFMatRuleSwitch;
+using Stimuli;
 using LightJson;
 using LightJson.Serialization;
 using TaskPattern;
@@ -21,10 +22,12 @@ using Object = UnityEngine.Object;
 namespace Games.Tests
 {
     // The left/right congruency family (Flanker, Countermanding, Rule Switch): the rules their trial sequences rest on,
-    // how their own task classes score a trial, and whole runs of each task through its controller on the stand-in
-    // engine, answered by clicks, read back from the trial logs and battery-log summaries they write.
+    // how their own task classes score a trial, and whole runs of each task from MenuManager on the stand-in engine,
+    // answered by clicks, read back from the trial logs and battery-log summaries they write.
     public class CongruencyTests : StandInTestBase, IDisposable
     {
+        private readonly RecordingRunner runner = RecordingRunner.Install();
+
         void IDisposable.Dispose()
         {
             LogManager.ClearAllLogs();
@@ -422,39 +425,18 @@ namespace Games.Tests
             Assert.False(((EFMatTaskOutput)remedial.TaskOutput()).failedPractice);
         }
 
-        // ---  Whole tasks: every block of a task, run by its controller as the task's panel starts it, answered by clicks  ---
+        // ---  Whole tasks: every block of a task, run from MenuManager as a battery hands it the stage, answered by clicks  ---
 
-        // The task's scene as the start's table holds it
-        private static EFMatCongruencyTaskControllerViewElements LoadTaskScene(string sceneName)
-        {
-            Program.RegisterScenes();
-            SceneManager.LoadScene(sceneName);
-            Engine.Run(2);
-            return Object.FindObjectOfType<EFMatCongruencyTaskControllerViewElements>();
-        }
-
-        private static EFMatLoggingMeta LoggingMeta(string stage)
-        {
-            return new EFMatLoggingMeta
-            {
-                serializedBatteryStageInfo = new JsonObject { { "StageLabel", stage } },
-                serializedScriptingContext = new JsonObject()
-            };
-        }
-
-        // Runs the controller until it is done: a panel's continue button is clicked when one is shown, and when the two
+        // Runs the stage until the panel ends it: a page's continue button is clicked when one is shown, and when the two
         // answer buttons can be clicked the trial's answer (0 or 1, or -1 to let the trial time out), asked once per
         // trial, is clicked (again if the buttons still wait, as a person taps again when nothing happens)
-        private static void RunController(EFMatGeneralTaskController controller, Func<Button[]> responseButtons,
-            Func<ITask, int> answer, int maxFrames = 60000)
+        private void RunStage(Func<Button[]> responseButtons, Func<ITask, int> answer, int maxFrames = 60000)
         {
-            bool done = false;
             var answers = new Dictionary<(ITask, int), int>();
-            controller.Begin(_ => done = true);
-            for (int frame = 0; frame < maxFrames && !done; frame++)
+            for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
             {
                 Engine.Step();
-                ITask task = controller.CurrentTask;
+                ITask task = PanelController()?.CurrentTask;
                 Button[] buttons = responseButtons();
                 if (task?.ItemConfigurator is EFMatCongruencyItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
                 {
@@ -473,30 +455,29 @@ namespace Games.Tests
                 EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
                 if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
             }
-            Assert.True(done, "the task did not finish");
+            Assert.True(runner.Advanced == 1, "the stage did not end");
+            Assert.Equal(0, runner.Aborted);
         }
 
         [Fact]
         public void FlankerRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
-            var elements = LoadTaskScene("EFMatFlankerTaskScene");
+            var stage = Stage<EFMatFlankerTaskStageInfo>();
+            stage.StimType = Item.StimType.Shapes;
+            stage.ResponseTime = 2;
+            stage.StimDisplayTime = 1;
+            stage.FeedbackTime = stage.ITITime = 0.5;
+            stage.PracticeRoundsPerStim = 1;
+            stage.AssessmentRoundsPerStim = 4;
+            stage.UsingJitter = true;
+            stage.PracticeErrorsForRemedial = 2;
+            StartMenu().InitiateEFMatFlankerTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
             var response = Object.FindObjectOfType<EFMatFlankerResponseViewElements>();
-            var config = new EFMatCongruencyTaskConfig
-            {
-                LoggingMeta = LoggingMeta("Flanker"),
-                stimType = Item.StimType.Shapes,
-                TimingConfig = new EFMatCongruencyTimingConfig { responseTime = 2f, stimDisplayTime = 1f, feedbackTime = 0.5f, itiTime = 0.5f },
-                practiceRoundsPerStim = 1,
-                assessmentRoundsPerStim = 4,
-                usingJitter = true,
-                practiceErrorsForRemedial = 2,
-            };
-            var controller = (EFMatGeneralTaskController)new EFMatFlankerTaskController().Configure(
-                new EFMatCongruencyTaskControllerConfig { viewElements = elements, taskConfg = config });
 
             // practice: the first two trials wrong (so the remedial block runs); assessment: a wrong answer, no answer, the rest right
             var seen = new List<ITask>();
-            RunController(controller, () => new[] { response.responseA.button, response.responseB.button }, task =>
+            RunStage(() => new[] { response.responseA.button, response.responseB.button }, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
@@ -539,33 +520,25 @@ namespace Games.Tests
         [Fact]
         public void CountermandingRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
-            var elements = LoadTaskScene("EFMatCountermandingTaskScene");
+            var stage = Stage<EFMatCountermandingTaskStageInfo>();
+            stage.ResponseTime = 2;
+            stage.ITITime = stage.FeedbackTime = 0.5;
+            stage.NumPracticeMinCorrect = 2;
+            stage.NumMixedPracticeMinCorrect = 3;
+            stage.NumPracticeRoundsEachSide = 2;
+            stage.NumTrainingRoundsEachSide = 3;
+            stage.NumMixedPracticeLeftTargetRounds = stage.NumMixedPracticeRightTargetRounds = 1;
+            stage.NumMixedPracticeLeftNonTargetRounds = stage.NumMixedPracticeRightNonTargetRounds = 1;
+            stage.NumMixedLeftTargetRounds = stage.NumMixedRightTargetRounds = 3;
+            stage.NumMixedLeftNonTargetRounds = stage.NumMixedRightNonTargetRounds = 3;
+            StartMenu().InitiateEFMatCountermandingTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
             var response = Object.FindObjectOfType<EFMatCountermandingResponseViewElements>();
-            var config = new EFMatCongruencyTaskConfig
-            {
-                LoggingMeta = LoggingMeta("Countermanding"),
-                stimType = Item.StimType.Shapes,
-                TimingConfig = new EFMatCongruencyTimingConfig { responseTime = 2f, itiTime = 0.5f, feedbackTime = 0.5f },
-                numPracticeMinCorrect = 2,
-                numMixedPracticeMinCorrect = 3,
-                numPracticeRoundsEachSide = 2,
-                numTrainingRoundsEachSide = 3,
-                numMixedPracticeLeftTargetRounds = 1,
-                numMixedPracticeRightTargetRounds = 1,
-                numMixedPracticeLeftNonTargetRounds = 1,
-                numMixedPracticeRightNonTargetRounds = 1,
-                numMixedLeftTargetRounds = 3,
-                numMixedRightTargetRounds = 3,
-                numMixedLeftNonTargetRounds = 3,
-                numMixedRightNonTargetRounds = 3,
-            };
-            var controller = (EFMatGeneralTaskController)new EFMatCountermandingController().Configure(
-                new EFMatCongruencyTaskControllerConfig { viewElements = elements, taskConfg = config });
 
             // the target practice fails (two wrong), so its remedial block runs; in the mixed assessment the
             // first two trials are not answered and the third is answered wrongly
             var seen = new List<ITask>();
-            RunController(controller, () => new[] { response.responseA.button, response.responseB.button }, task =>
+            RunStage(() => new[] { response.responseA.button, response.responseB.button }, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatCountermandingItemConfigurator)task.ItemConfigurator;
@@ -610,27 +583,24 @@ namespace Games.Tests
         [Fact]
         public void RuleSwitchRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
-            var elements = LoadTaskScene("EFMatRuleSwitchTaskScene");
+            var stage = Stage<EFMatRuleSwitchTaskStageInfo>();
+            stage.StimType = Item.StimType.Shapes;
+            stage.ResponseTime = 2;
+            stage.FeedbackTime = stage.ITITime = stage.PreTaskTime = 0.5;
+            stage.StimDisplayTime = 1;
+            stage.FirstAssessment = Item.FirstAssessment.Shapes;
+            stage.MixedAssessmentSets = 2;
+            stage.ColorAssessmentSets = stage.ShapeAssessmentSets = 1;
+            stage.SinglePracticeErrorsForRemedial = 1;
+            stage.MixedPracticeErrorsForRemedial = 2;
+            StartMenu().InitiateEFMatRuleSwitchTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
             var response = Object.FindObjectOfType<EFMatRuleSwitchResponseViewElements>();
-            var config = new EFMatRuleSwitchTaskConfig
-            {
-                LoggingMeta = LoggingMeta("RuleSwitch"),
-                stimType = Item.StimType.Shapes,
-                TimingConfig = new EFMatRuleSwitchTimingConfig { responseTime = 2f, feedbackTime = 0.5f, itiTime = 0.5f, stimDisplayTime = 1f, preTaskTime = 0.5f },
-                firstAssessment = Item.FirstAssessment.Shapes,
-                mixedAssessmentSets = 2,
-                colorAssessmentSets = 1,
-                shapeAssessmentSets = 1,
-                singlePracticeErrorsForRemedial = 1,
-                mixedPracticeErrorsForRemedial = 2,
-            };
-            var controller = (EFMatGeneralTaskController)new EFMatRuleSwitchController().Configure(
-                new EFMatCongruencyTaskControllerConfig { viewElements = elements, taskConfg = config });
 
             // button A answers red or square, B blue or round; the colour practice gets one wrong answer (so its
             // remedial block runs), and the last (mixed) assessment one wrong answer and one unanswered trial
             var seen = new List<ITask>();
-            RunController(controller, () => new[] { response.responseA.button, response.responseB.button }, task =>
+            RunStage(() => new[] { response.responseA.button, response.responseB.button }, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatRuleSwitchItemConfigurator)task.ItemConfigurator;

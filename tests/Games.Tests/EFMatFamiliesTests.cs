@@ -20,9 +20,9 @@ using Object = UnityEngine.Object;
 
 namespace Games.Tests
 {
-    // The rules of the EFMat Corsi, Cancellation, Number Line and PASAT tasks through their own classes, and runs of
-    // Corsi (simple and complex), the Corsi distractor, Cancellation, Fluency, Number Line and PASAT through their
-    // controllers on the stand-in engine, answering as a child would and reading the logs they write.
+    // The rules of the EFMat Corsi, Cancellation, Fluency, Number Line and PASAT tasks through their own classes, and
+    // Corsi (simple and complex), the Corsi distractor and Cancellation run as battery stages from MenuManager on the
+    // stand-in engine, answering as a child would and reading the logs they write.
     public class EFMatFamiliesTests : StandInTestBase, IDisposable
     {
         private readonly List<(string name, JsonObject data)> logged = new List<(string, JsonObject)>();
@@ -115,24 +115,23 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void SimpleCorsiRunsUntilItsAlgorithmStopsAndLogsTheSpan()
+        public void SimpleCorsiStageRunsUntilItsAlgorithmStopsAndLogsTheSpan()
         {
-            EFMatCorsiTaskControllerViewElements elements = LoadCorsiScene();
-            var controller = new EFMatSimpleCorsiTaskController();
-            controller.Configure(new EFMatCorsiTaskControllerConfig
-            {
-                viewElements = elements,
-                taskConfg = CorsiTaskConfig(Lives(1, 2, 3))
-            });
-            bool done = false;
-            controller.Begin(c => done = true);
+            var stage = Stage<EFMatCorsiTaskStageInfo>();
+            stage.TaskOnly = true;
+            stage.Sequence = new DefaultSequencesType();
+            stage.Algorithm = Lives(1, 2, 3);
+            StartMenu().InitiateEFMatCorsiTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
+            var elements = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
+            EFMatGeneralTaskController controller = PanelController();
 
             // right at 2 and 3 blocks (the longest span), then wrong twice at 3: the only life is spent
             AnswerCorsi(controller, elements, correct: true);
             AnswerCorsi(controller, elements, correct: true);
             AnswerCorsi(controller, elements, correct: false);
             AnswerCorsi(controller, elements, correct: false);
-            Assert.True(Engine.RunUntil(() => done, 2000));
+            Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 2000));
 
             var trials = logged.Where(l => l.name == "EFMatSimpleCorsiTrial" && l.data["Event"] == "Trial").Select(l => l.data).ToList();
             Assert.Equal(4, trials.Count);
@@ -222,29 +221,6 @@ namespace Games.Tests
             Assert.Equal(new[] { 100.0, 50.0, 33.0 }, trials.Select(t => t["AccuracyAfterAnswer"].AsNumber));
         }
 
-        // The Corsi scene as the start's table holds it
-        private static EFMatCorsiTaskControllerViewElements LoadCorsiScene()
-        {
-            Program.RegisterScenes();
-            SceneManager.LoadScene("EFMatCorsiTaskScene");
-            Engine.Step();
-            return Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
-        }
-
-        private static EFMatCorsiTaskConfig CorsiTaskConfig(IAdaptiveDifficultyAlgorithm algorithm)
-        {
-            return new EFMatCorsiTaskConfig
-            {
-                taskOnly = true,
-                stimType = EFMatCorsiDatasetItem.StimType.SmallGopher,
-                TimingConfig = new EFMatCorsiTimingConfig { stimDisplayTime = 0.1f, betweenCueDelay = 0.1f, selectionTime = 30f },
-                slideUpDuration = 0.05f,
-                slideDownDuration = 0.05f,
-                difficultyAlgorithm = algorithm,
-                sequencesType = new DefaultSequencesType()
-            };
-        }
-
         // Waits for the blocks to be tappable, taps the target sequence (or its reverse) and presses Done
         private static void AnswerCorsi(EFMatGeneralTaskController controller, EFMatCorsiTaskControllerViewElements elements, bool correct)
         {
@@ -305,36 +281,20 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void CancellationBlockTimerEndsTheBlockAfterTheRowInProgress()
+        public void CancellationStageTimerEndsTheBlockAfterTheRowInProgress()
         {
-            Scenes.Register("EFMatCancellationTestScene", typeof(EFMatCancellationTaskControllerViewElements))
-                .Size("EFMatCancellationStimulusViewElements.stims", 8).Size("EFMatCancellationResponseViewElements.items", 8)
-                .Size("stimulusSets", 1).Size("EFMatCancellationStimulusSet.sprites", 8);
-            SceneManager.LoadScene("EFMatCancellationTestScene");
-            Engine.Step();
+            var stage = Stage<EFMatCancellationTaskStageInfo>();
+            stage.TaskOnly = true;
+            stage.StimSet = EFMatCancellationTaskConfig.StimSetType.DogsAndCats;
+            stage.SingleBlockLength = stage.MixedBlockLength = 5;
+            stage.TimePerRow = 2;
+            stage.ITITime = 0.5;
+            StartMenu().InitiateEFMatCancellationTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
             var elements = Object.FindObjectOfType<EFMatCancellationTaskControllerViewElements>();
-            elements.stimulusSets[0].key = "dogsAndCats";
-
-            var controller = new EFMatCancellationTaskController();
-            controller.Configure(new EFMatCancellationTaskControllerConfig
-            {
-                viewElements = elements,
-                taskConfig = new EFMatCancellationTaskConfig
-                {
-                    taskOnly = true,
-                    stimSetType = EFMatCancellationTaskConfig.StimSetType.DogsAndCats,
-                    TimingConfig = new EFMatCancellationTimingConfig { singleBlockLength = 5, mixedBlockLength = 5, timePerRow = 2, itiTime = 0.5f },
-                    NumberOfSetsPerBlock = 10,
-                    MixedBlockAmount = 3,
-                    SingleBlockAmount = 3,
-                    PracticeBlockAmount = 3
-                }
-            });
-            bool done = false;
-            controller.Begin(c => done = true);
 
             // no taps: each row of 8 times out after 2 s, 0.5 s apart; the 5 s block ends after the row it is in
-            Assert.True(Engine.RunUntil(() => done, 5000));
+            Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 5000));
             Assert.False(elements.taskViewElements.timer.HasBeenStarted);
 
             var rows = logged.Where(l => l.name == "EFMatCancellationTrial" && l.data["Event"] == "Trial").ToList();
@@ -343,7 +303,7 @@ namespace Games.Tests
             Assert.Equal(2, summary["TotalRowsProcessed"].AsInteger);
             Assert.Equal(0, summary["Hits"].AsInteger);
             Assert.Equal(0, summary["FalseAlarms"].AsInteger);
-            Assert.Equal(summary["Misses"].AsInteger + summary["CorrectRejections"].AsInteger, 16);
+            Assert.Equal(16, summary["Misses"].AsInteger + summary["CorrectRejections"].AsInteger);
             Assert.Equal("DogsAndCats", summary["StimSet"].AsString);
         }
 

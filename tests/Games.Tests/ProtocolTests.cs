@@ -49,23 +49,6 @@ namespace Games.Tests
             BatterySerialization.SetUser(null);
         }
 
-        // The scenes MenuManager.GetScene names for the windows these elements use
-        private static void StartMenu()
-        {
-            Scenes.Register("Main", typeof(MenuManager));
-            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
-            Scenes.Register("InstructionsScene", typeof(InstructionsPanelUI)).Then(scene =>
-            {
-                Button button = scene.GetRootGameObjects().SelectMany(r => r.GetComponentsInChildren<Button>(true)).First(b => b.name == "continueButton");
-                var label = new GameObject("Label", typeof(RectTransform));
-                label.transform.SetParent(button.transform, false);
-                label.AddComponent<Text>().text = "Continue";
-            });
-            Scenes.Register("BreakScene", typeof(BreakPanelUI));
-            SceneManager.LoadScene("Main");
-            Assert.True(Engine.RunUntil(HomeShown, 200));
-        }
-
         private static bool HomeShown() => Object.FindObjectOfType<SettingsInnerPanel>() != null;
 
         private static string Screen()
