@@ -28,6 +28,9 @@ namespace Games.Tests
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
+        private static int? Trial(ITask task) =>
+            task.ItemConfigurator is EFMatCongruencyItemConfigurator c && c.Trial() != null ? c.trialIndex : (int?)null;
+
         void IDisposable.Dispose()
         {
             LogManager.ClearAllLogs();
@@ -427,38 +430,6 @@ namespace Games.Tests
 
         // ---  Whole tasks: every block of a task, run from MenuManager as a battery hands it the stage, answered by clicks  ---
 
-        // Runs the stage until the panel ends it: a page's continue button is clicked when one is shown, and when the two
-        // answer buttons can be clicked the trial's answer (0 or 1, or -1 to let the trial time out), asked once per
-        // trial, is clicked (again if the buttons still wait, as a person taps again when nothing happens)
-        private void RunStage(Func<Button[]> responseButtons, Func<ITask, int> answer, int maxFrames = 60000)
-        {
-            var answers = new Dictionary<(ITask, int), int>();
-            for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
-            {
-                Engine.Step();
-                ITask task = PanelController()?.CurrentTask;
-                Button[] buttons = responseButtons();
-                if (task?.ItemConfigurator is EFMatCongruencyItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
-                {
-                    var trial = (task, configurator.trialIndex);
-                    if (!answers.TryGetValue(trial, out int choice)) answers[trial] = choice = answer(task);
-                    if (choice >= 0) ((IScreenButton)buttons[choice]).ScreenClick();
-                    continue;
-                }
-                EFMatInfoViewElements info = Object.FindObjectsOfType<EFMatInfoViewElements>()
-                    .FirstOrDefault(e => e.GetType() == typeof(EFMatInfoViewElements) && Clickable(e.continueButton));
-                if (info != null)
-                {
-                    ((IScreenButton)info.continueButton).ScreenClick();
-                    continue;
-                }
-                EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
-                if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
-            }
-            Assert.True(runner.Advanced == 1, "the stage did not end");
-            Assert.Equal(0, runner.Aborted);
-        }
-
         [Fact]
         public void FlankerRunsEveryBlockAndLogsItsTrialsAndSummaries()
         {
@@ -477,7 +448,7 @@ namespace Games.Tests
 
             // practice: the first two trials wrong (so the remedial block runs); assessment: a wrong answer, no answer, the rest right
             var seen = new List<ITask>();
-            RunStage(() => new[] { response.responseA.button, response.responseB.button }, task =>
+            DriveEFMatStage(runner, () => new[] { response.responseA.button, response.responseB.button }, Trial, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
@@ -538,7 +509,7 @@ namespace Games.Tests
             // the target practice fails (two wrong), so its remedial block runs; in the mixed assessment the
             // first two trials are not answered and the third is answered wrongly
             var seen = new List<ITask>();
-            RunStage(() => new[] { response.responseA.button, response.responseB.button }, task =>
+            DriveEFMatStage(runner, () => new[] { response.responseA.button, response.responseB.button }, Trial, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatCountermandingItemConfigurator)task.ItemConfigurator;
@@ -600,7 +571,7 @@ namespace Games.Tests
             // button A answers red or square, B blue or round; the colour practice gets one wrong answer (so its
             // remedial block runs), and the last (mixed) assessment one wrong answer and one unanswered trial
             var seen = new List<ITask>();
-            RunStage(() => new[] { response.responseA.button, response.responseB.button }, task =>
+            DriveEFMatStage(runner, () => new[] { response.responseA.button, response.responseB.button }, Trial, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatRuleSwitchItemConfigurator)task.ItemConfigurator;

@@ -29,38 +29,8 @@ namespace Games.Tests
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
-        // Runs the panel's task until it ends the stage: a shown continue button is clicked; when both answer buttons can
-        // be clicked, the trial's answer (0 or 1, or -1 to let it time out), asked once per trial, is clicked and submitted
-        private void Drive(Func<Button[]> answerButtons, Func<Button> submit, Func<ITask, int> answer, int maxFrames = 60000)
-        {
-            var answers = new Dictionary<(ITask, int), int>();
-            for (int frame = 0; frame < maxFrames && runner.Advanced == 0; frame++)
-            {
-                Engine.Step();
-                ITask task = PanelController()?.CurrentTask;
-                Button[] buttons = answerButtons();
-                if (task?.ItemConfigurator is EFMatComparisonItemConfigurator configurator && configurator.Trial() != null && buttons.All(Clickable))
-                {
-                    var trial = (task, configurator.trialIndex);
-                    if (!answers.TryGetValue(trial, out int choice)) answers[trial] = choice = answer(task);
-                    if (choice >= 0)
-                    {
-                        ((IScreenButton)buttons[choice]).ScreenClick();
-                        if (Clickable(submit())) ((IScreenButton)submit()).ScreenClick();
-                    }
-                    continue;
-                }
-                EFMatInfoViewElements info = Object.FindObjectsOfType<EFMatInfoViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
-                if (info != null)
-                {
-                    ((IScreenButton)info.continueButton).ScreenClick();
-                    continue;
-                }
-                EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
-                if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
-            }
-            Assert.True(runner.Advanced == 1, "the stage did not end");
-        }
+        private static int? Trial(ITask task) =>
+            task.ItemConfigurator is EFMatComparisonItemConfigurator c && c.Trial() != null ? c.trialIndex : (int?)null;
 
         [Fact]
         public void StroopStageRunsFromMenuManagerWithARemedialBlockAfterAFailedPractice()
@@ -75,7 +45,7 @@ namespace Games.Tests
             // the practice's first trial wrong (one error fails it); in the assessment a wrong answer, no answer, the rest right
             var response = Object.FindObjectOfType<EFMatStroopResponseViewElements>();
             var seen = new List<ITask>();
-            Drive(() => new[] { response.responseA.button, response.responseB.button }, () => response.button, task =>
+            DriveEFMatStage(runner, () => new[] { response.responseA.button, response.responseB.button }, Trial, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatStroopItemConfigurator)task.ItemConfigurator;
@@ -84,8 +54,7 @@ namespace Games.Tests
                 if (task is EFMatStroopRemedialTask) return right;
                 if (task is EFMatStroopPracticeTask) return configurator.trialIndex == 0 ? 1 - right : right;
                 return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
-            });
-            Assert.Equal(0, runner.Aborted);
+            }, () => response.button);
             Assert.Equal(new[] { typeof(EFMatStroopPracticeTask), typeof(EFMatStroopRemedialTask), typeof(EFMatStroopTask) }, seen.Select(t => t.GetType()));
 
 
@@ -129,7 +98,7 @@ namespace Games.Tests
             // the practice all right; in the assessment the second trial wrong and the third not answered
             var response = Object.FindObjectOfType<EFMatMagnitudeResponseViewElements>();
             var seen = new List<ITask>();
-            Drive(() => new[] { response.responseA.button, response.responseB.button }, () => response.button, task =>
+            DriveEFMatStage(runner, () => new[] { response.responseA.button, response.responseB.button }, Trial, task =>
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatMagnitudeItemConfigurator)task.ItemConfigurator;
@@ -137,8 +106,7 @@ namespace Games.Tests
                 int right = pair.Number1Value == pair.LargerNumberValue ? 0 : 1;
                 if (task is EFMatMagnitudePracticeTask) return right;
                 return configurator.trialIndex == 1 ? 1 - right : configurator.trialIndex == 2 ? -1 : right;
-            });
-            Assert.Equal(0, runner.Aborted);
+            }, () => response.button);
             Assert.Equal(new[] { typeof(EFMatMagnitudePracticeTask), typeof(EFMatMagnitudeTask) }, seen.Select(t => t.GetType()));
 
             // the practice's two pairs, then the 24 pairs of the whole-number assessment

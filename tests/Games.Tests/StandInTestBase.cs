@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using TaskPattern;
+using UnityEngine.UI;
 using EFMat;
 using LightJson;
 using LightJson.Serialization;
@@ -82,6 +84,42 @@ namespace Games.Tests
         {
             return Logs("Battery").SelectMany(lines => lines).Where(e => e["Log"].AsString == logName)
                 .Select(e => e["Data"].AsJsonObject).ToList();
+        }
+
+        // Runs the shown EFMat stage until it ends: when a trial is shown (trial gives its index, or null) and the answer
+        // buttons can be clicked, the trial's answer (0 or 1, or -1 to let it time out), asked once per trial, is clicked
+        // (again if the buttons still wait, as a person taps again when nothing happens), then submit if there is one; else
+        // a shown page's continue button is clicked
+        protected static void DriveEFMatStage(RecordingRunner runner, Func<Button[]> answerButtons, Func<ITask, int?> trial,
+            Func<ITask, int> answer, Func<Button> submit = null)
+        {
+            var answers = new Dictionary<(ITask, int), int>();
+            for (int frame = 0; frame < 60000 && runner.Advanced == 0; frame++)
+            {
+                Engine.Step();
+                ITask task = PanelController()?.CurrentTask;
+                Button[] buttons = answerButtons();
+                int? index = task == null ? null : trial(task);
+                if (index != null && buttons.All(Clickable))
+                {
+                    if (!answers.TryGetValue((task, index.Value), out int choice)) answers[(task, index.Value)] = choice = answer(task);
+                    if (choice < 0) continue;
+                    ((IScreenButton)buttons[choice]).ScreenClick();
+                    if (submit != null && Clickable(submit())) ((IScreenButton)submit()).ScreenClick();
+                    continue;
+                }
+                EFMatInfoViewElements info = Object.FindObjectsOfType<EFMatInfoViewElements>()
+                    .FirstOrDefault(e => e.GetType() == typeof(EFMatInfoViewElements) && Clickable(e.continueButton));
+                if (info != null)
+                {
+                    ((IScreenButton)info.continueButton).ScreenClick();
+                    continue;
+                }
+                EFMatMockTrialViewElements mock = Object.FindObjectsOfType<EFMatMockTrialViewElements>().FirstOrDefault(e => Clickable(e.continueButton));
+                if (mock != null) ((IScreenButton)mock.continueButton).ScreenClick();
+            }
+            Assert.True(runner.Advanced == 1, "the stage did not end");
+            Assert.Equal(0, runner.Aborted);
         }
 
         protected static List<JsonObject> Trials(List<JsonObject> log) => log.Where(e => e["Event"].AsString == "Trial").ToList();
