@@ -23,29 +23,9 @@ using Object = UnityEngine.Object;
 namespace Games.Tests
 {
     // The Pod dial task, the microphone test, the Pod calibration view and the visualization, each from its entry
-    public class PodAndAudioTests : StandInTestBase, IDisposable
+    public class PodAndAudioTests : StandInTestBase
     {
-        private readonly List<string> errors = new List<string>();
         private readonly RecordingRunner runner = RecordingRunner.Install();
-
-        public PodAndAudioTests()
-        {
-            LogSettings.Logged += OnLogged;
-        }
-
-        void IDisposable.Dispose()
-        {
-            LogSettings.Logged -= OnLogged;
-            base.Dispose();
-        }
-
-        private void OnLogged(string kind, string text)
-        {
-            if (kind == "Error" || kind == "Exception")
-            {
-                errors.Add(text);
-            }
-        }
 
         private static T Field<T>(object owner, string name)
         {
@@ -142,7 +122,7 @@ namespace Games.Tests
 
             List<JsonObject> controlled = ReadLog("*_Battery_*").Where(e => e.ToString().Contains("PodDialTaskStageInfo")).ToList();
             Assert.Single(controlled);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
             [Fact]
         public void AudioTestRecordsFromTheMicrophoneThenPlaysItBack()
@@ -191,7 +171,7 @@ namespace Games.Tests
 
             Field<Button>(panel, "continueButton").onClick.Invoke();
             Assert.Equal(1, runner.Advanced);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
             [Fact]
         public void PodCalibrationViewShowsTheLevelsOfTheChosenSourceAndFrequency()
@@ -249,7 +229,7 @@ namespace Games.Tests
             types.value = 1;
             Assert.Equal(new[] { "n/a" }, frequencies.options.Select(o => o.text));
             Assert.Empty(Rows());
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         [Fact]
@@ -292,7 +272,7 @@ namespace Games.Tests
 
             Field<Button>(panel, "closeButton").onClick.Invoke();
             Assert.Equal(1, runner.Advanced);
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
     }
 }

@@ -26,29 +26,9 @@ using Object = UnityEngine.Object;
 namespace Games.Tests
 {
     // The Simple Stimulus Response task run from its panel's BeginTask on the sample zip, answered by clicks
-    public class SimpleStimulusResponseTests : StandInTestBase, IDisposable
+    public class SimpleStimulusResponseTests : StandInTestBase
     {
-        private readonly List<string> errors = new List<string>();
         private readonly RecordingRunner runner = RecordingRunner.Install();
-
-        public SimpleStimulusResponseTests()
-        {
-            LogSettings.Logged += OnLogged;
-        }
-
-        void IDisposable.Dispose()
-        {
-            LogSettings.Logged -= OnLogged;
-            base.Dispose();
-        }
-
-        private void OnLogged(string kind, string text)
-        {
-            if (kind == "Error" || kind == "Exception")
-            {
-                errors.Add(text);
-            }
-        }
 
         private const string Url = "https://tasks.test/ssr/SimpleStimulusResponseSample.zip";
 
@@ -167,7 +147,7 @@ namespace Games.Tests
             {
                 practice.Add(AnswerNextTrial(panel, id => CorrectLabel[id]));
             }
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
             Assert.Equal(new[] { "catImage", "dogImage", "birdSound" }, practice);
 
             // Assessment: right at level 1 climbs to level 2, whose first trial (in order) is the bird; a wrong answer
@@ -201,7 +181,7 @@ namespace Games.Tests
             Assert.Equal(1, summaries[1]["NumCorrect"].AsInteger);
             Assert.Equal(1, summaries[1]["NumIncorrect"].AsInteger);
             Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 200));
-            Assert.True(errors.Count == 0, string.Join("\n", errors));
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         private static SimpleStimulusResponseTaskDatasetItem Item(string id, int difficulty)

@@ -25,16 +25,29 @@ namespace Games.Tests
     {
         protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "games-tests-" + Guid.NewGuid().ToString("N"));
 
+        // The errors and exceptions the program logged during the test
+        protected readonly List<string> Errors = new List<string>();
+
         protected StandInTestBase()
         {
             LogManager.ClearAllLogs();
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataFolder);
             Engine.Reset();
             PlayerPrefsStore.Reload();
+            LogSettings.Logged += OnLogged;
+        }
+
+        private void OnLogged(string kind, string text)
+        {
+            if (kind == "Error" || kind == "Exception")
+            {
+                Errors.Add(text);
+            }
         }
 
         public void Dispose()
         {
+            LogSettings.Logged -= OnLogged;
             PlayerData.LogOut();
             RecordingRunner.Remove();
             Engine.Reset();
