@@ -80,10 +80,10 @@ namespace Games.Tests
 
             List<JsonObject> summaries = BatteryEntries("NumberLine");
             Assert.Equal(3, summaries.Count);
-            Assert.Equal(3, (int)summaries[0]["NumIncorrect"].AsNumber);
+            Assert.Equal(3, Number(summaries[0], "NumIncorrect"));
             JsonObject summary = summaries[2];
-            Assert.Equal(22, (int)summary["TotalTrials"].AsNumber);
-            Assert.Equal(22, (int)summary["NumCorrect"].AsNumber);
+            Assert.Equal(22, Number(summary, "TotalTrials"));
+            Assert.Equal(22, Number(summary, "NumCorrect"));
             List<JsonObject> assessment = Trials(Logs("EFMatNumberLine").Last());
             Assert.Equal(22, assessment.Count);
             Assert.Equal(8, assessment[0]["PercentageAbsoluteError"].AsNumber, 1);
@@ -124,9 +124,9 @@ namespace Games.Tests
             List<JsonObject> summaries = BatteryEntries("Pasat");
             Assert.Equal(3, summaries.Count);
             JsonObject summary = summaries[2];
-            Assert.Equal(3, (int)summary["TotalTrials"].AsNumber);
-            Assert.Equal(2, (int)summary["TotalHits"].AsNumber);
-            Assert.Equal(1, (int)summary["TotalMisses"].AsNumber);
+            Assert.Equal(3, Number(summary, "TotalTrials"));
+            Assert.Equal(2, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalMisses"));
             List<JsonObject> assessment = Trials(Logs("EFMatPasat").Last());
             Assert.Equal(4, assessment.Count);
             Assert.Equal(new[] { true, false, true }, assessment.Skip(1).Select(t => t["CorrectlyAnswered"].AsBoolean));
