@@ -99,7 +99,12 @@ public static class Program
         Scenes.Register("InstructionsScene", typeof(InstructionsPanelUI)).Then(scene => AddLabel(scene, "continueButton", "Continue"));
         Scenes.Register("SoundLevelWarningScene", typeof(SoundLevelDialog));
         Scenes.Register("InputScene", typeof(InputPanelUI));
-        Scenes.Register("BreakScene", typeof(BreakPanelUI));
+        // The break's continue and skip buttons show a label
+        Scenes.Register("BreakScene", typeof(BreakPanelUI)).Then(scene =>
+        {
+            AddLabel(scene, "continueButton", "Continue");
+            AddLabel(scene, "skipButton", "Skip");
+        });
         Scenes.Register("ReportScene", typeof(ReportPanelUI));
         Scenes.Register("PodInitializationScene", typeof(PodInitializationPanelUI));
         Scenes.Register("VisualizationScene", typeof(VisualizationPanelUI));
@@ -309,9 +314,12 @@ public static class Program
 
     private static T[] All<T>(Scene scene) => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
 
-    // The info and mock-trial pages hold their continue button in their content, hidden until the page is shown
+    // The info and mock-trial pages hold their continue button in their content, hidden until the page is shown; the quit
+    // panel is hidden until the task panel presents it
     private static void HidePages(Scene scene)
     {
+        foreach (QuitPanelViewElements quit in All<QuitPanelViewElements>(scene))
+            quit.gameObject.SetActive(false);
         foreach (EFMatInfoViewElements info in All<EFMatInfoViewElements>(scene))
             Hide(info.content, info.continueButton, "Continue");
         foreach (EFMatMockTrialViewElements mock in All<EFMatMockTrialViewElements>(scene))

@@ -132,6 +132,7 @@ public class EFMatTaskModePanel : ModePanel
         {
             _quitPanel = new QuitPanel();
         }
+        _quitPanel.Present(canQuit, quitPanelViewElements, OnConfirmedQuit);
     }
 
     protected virtual void OnConfirmedQuit()

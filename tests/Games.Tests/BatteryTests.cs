@@ -120,6 +120,46 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void BreakCountsDownThenWaitsForContinueOrEndsByItself()
+        {
+            var probe = new ContextProbe();
+            RunBattery(new BreakStageInfo { BreakText = "Rest your eyes", BreakDuration = 7, AllowSkipBreak = true },
+                       new BreakStageInfo { BreakText = "Almost done", BreakDuration = 2, AutomaticallyEndBreak = true }, probe);
+
+            // The first break shows its skip button from the start, and its continue button once the time is over
+            string screen = Screen();
+            Assert.Contains("Rest your eyes", screen);
+            Assert.Contains("7 s", screen);
+            Assert.Contains("Skip", screen);
+            Assert.DoesNotContain("Continue", screen);
+            Engine.RunFor(7);
+            Assert.Contains("Rest your eyes", Screen());
+            Answer("Continue");
+
+            // The second shows no button and ends by itself
+            screen = Screen();
+            Assert.Contains("Almost done", screen);
+            Assert.DoesNotContain("[", screen);
+            Engine.RunFor(1);
+            Assert.False(HomeShown());
+            Assert.True(Engine.RunUntil(HomeShown, 100));
+            Assert.NotNull(probe.Context);
+        }
+
+        [Fact]
+        public void QuitOfAnEFMatStageEndsTheBattery()
+        {
+            var probe = new ContextProbe();
+            RunBattery(Stage<EFMatStroopTaskStageInfo>(), probe);
+
+            Answer("btnQuit");
+            Answer("Confirm");
+
+            Assert.True(HomeShown());
+            Assert.Null(probe.Context);
+        }
+
+        [Fact]
         public void UnsatisfiedVariableGetsAnInputStagePrepended()
         {
             var probe = new ContextProbe();

@@ -104,7 +104,7 @@ namespace Games.Tests
                 Task<ProtocolStatus> message = ProtocolManager.ExecuteNextElement(true);
                 Assert.True(Engine.RunUntil(() => breakShown, 200));
                 Assert.Equal("Temp Break Battery", UserAdapter.currentReport.BatteryName);
-                Assert.True(Engine.RunUntil(() => HomeShown() && message.IsCompleted, 200));
+                Assert.True(Engine.RunUntil(() => HomeShown() && message.IsCompleted, 400));
                 Assert.Equal(ProtocolStatus.Success, Done(message));
             }
             finally

@@ -1,24 +1,9 @@
-// Stands for the absent battery screens (break, report, survey, sound level warning): see AbsentPanels.cs.
+// Stands for the absent battery screens (report, survey, sound level warning): see AbsentPanels.cs.
 // Each ends its stage; the sound level check itself is absent, so it never asks for the warning.
 using AbsentParts;
 using RALNOFEN.Scripting;
 using Stimuli;
 using UnityEngine;
-
-public class BreakPanelUI : AbsentEngine
-{
-    public void StartBreak(BreakStageInfo breakStageInfo, GlobalRuntimeContext scriptContext)
-    {
-        Debug.Log($"Break: {breakStageInfo.BreakText}");
-        EndStage("The break screen");
-    }
-
-    public void StartBreak(string breakText, int breakDuration, bool automaticallyEnd, bool allowSkip, GlobalRuntimeContext scriptContext)
-    {
-        Debug.Log($"Break: {breakText}");
-        EndStage("The break screen");
-    }
-}
 
 public class ReportPanelUI : AbsentEngine
 {

@@ -40,12 +40,18 @@ namespace UnityStandIn
             if (space < 0)
             {
                 if (n > s_Buttons.Count || !Live(s_Buttons[n - 1]) || !s_Buttons[n - 1].ScreenClickable) return false;
-                s_Buttons[n - 1].ScreenClick();
+                Dispatch(s_Buttons[n - 1].ScreenClick);
                 return true;
             }
             if (n > s_Inputs.Count || !Live(s_Inputs[n - 1])) return false;
-            s_Inputs[n - 1].ScreenValue = line.Substring(space + 1);
+            Dispatch(() => s_Inputs[n - 1].ScreenValue = line.Substring(space + 1));
             return true;
+        }
+
+        // As the event system does, an exception thrown by a UI event handler is logged and the frame loop goes on.
+        static void Dispatch(Action handler)
+        {
+            try { handler(); } catch (Exception e) { Debug.LogException(e); }
         }
 
         // Steps frames until the screen has changed and then stayed the same for SettleFrames frames (or nothing changed for
