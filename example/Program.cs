@@ -3,8 +3,18 @@
 // as the study protocol would, and runs the frame loop on the console screen.
 //   example <battery.json>   runs the battery; ends when the battery has ended (or on "q" or the end of input)
 //   example ace              starts the LANRATIX.ACE stand-alone app from its RootScene; ends on "q" or the end of input
+//   example protocol <protocol file> <protocol key> <user id>
+//                            runs the user's study protocol as the missing app class and the user-ID menu would: element
+//                            after element from the user's place in it; ends when the session's elements are done or one fails
 using System;
 using RALNOFEN.Scripting;
+using RALNOFEN.IO;
+using RALNOFEN.Study;
+using RALNOFEN.Users;
+using RALNOFEN.Web;
+using Serialization;
+using Study;
+using System.Threading.Tasks;
 using LANRATIX.ACE.Modularization;
 using LANRATIX.ACE.Games.TNT.Drawing;
 using LANRATIX.ACE.Games.GenericGame;
@@ -74,9 +84,14 @@ public static class Program
 
     private static int Main(string[] args)
     {
+        if (args.Length == 4 && args[0] == "protocol")
+        {
+            RegisterScenes();
+            return RunProtocol(args[1], args[2], args[3]);
+        }
         if (args.Length != 1)
         {
-            Console.Error.WriteLine("usage: example <battery.json> | example ace");
+            Console.Error.WriteLine("usage: example <battery.json> | example ace | example protocol <protocol file> <protocol key> <user id>");
             return 2;
         }
 
@@ -497,6 +512,91 @@ public static class Program
         {
             Console.WriteLine($"Battery log: {batteryLog}");
         }
+        return 0;
+    }
+
+    // The protocol file is the protocol set named after it; the other JSON files beside it are batteries, but for
+    // Switchboard.json, which holds the batteries that the MatML switchboard hands out for each primer battery
+    private static int RunProtocol(string protocolFile, string protocolKey, string userName)
+    {
+        string folder = Path.GetDirectoryName(Path.GetFullPath(protocolFile));
+        string protocolSet = Path.GetFileNameWithoutExtension(protocolFile);
+        try
+        {
+            foreach (string file in Directory.GetFiles(folder, "*.json"))
+            {
+                if (Path.GetFileName(file) == "Switchboard.json")
+                    foreach (var primer in JsonReader.Parse(File.ReadAllText(file)).AsJsonObject)
+                        MatMLSwitchboardStandIn.HoldBatteries(primer.Key, primer.Value.AsJsonArray.Select(b => b.AsJsonObject));
+                else
+                    File.Copy(file, DataManagement.PathForDataFile(file == Path.GetFullPath(protocolFile) ? "Protocols" : "Batteries", Path.GetFileName(file), true), true);
+            }
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine($"Cannot read the protocol \"{protocolFile}\" and the files beside it: {e.Message}");
+            return 1;
+        }
+
+        SceneManager.LoadScene("Main");
+        if (!Engine.RunUntil(HomeShown, MaxIdleFrames))
+        {
+            Console.Error.WriteLine("The first scene did not come up.");
+            return 1;
+        }
+
+        // The app class registers the specializers; the user-ID menu logs the user in and loads the user's place
+        CustomProtocolManager.InitializeProtocolManager();
+        PlayerData.AddUser(userName, "");
+        PlayerData.LogIn(userName, LogManager.ClearAllLogs);
+        BatterySerialization.SetUser(null);
+        ProtocolStatus status = ProtocolManager.TryUpdateProtocol(protocolSet, protocolKey, ProtocolManager.SessionNumber, ProtocolManager.ElementNumber);
+        if (status == ProtocolStatus.ElementExceedsSessionLimit)
+        {
+            ProtocolManager.SessionNumber++;
+            ProtocolManager.ElementNumber = 0;
+            status = ProtocolManager.TryUpdateProtocol(protocolSet, protocolKey, ProtocolManager.SessionNumber, ProtocolManager.ElementNumber);
+        }
+        if (status != ProtocolStatus.Success && status != ProtocolStatus.Incomplete)
+        {
+            Console.Error.WriteLine($"Cannot load protocol \"{protocolKey}\" of \"{protocolSet}\": {status}");
+            return 1;
+        }
+
+        // Each element starts once the one before it has ended (its battery left the first window and came back to it)
+        Task<ProtocolStatus> element = null;
+        string name = null;
+        bool left = false;
+        Action next = () =>
+        {
+            int index = ProtocolManager.nextSessionElementIndex;
+            name = ProtocolManager.currentSession != null && index < ProtocolManager.currentSession.sessionElements.Count
+                ? $"Session {ProtocolManager.SessionNumber + 1}, element {index + 1} ({ProtocolManager.currentSession.sessionElements[index].Element.ElementType})"
+                : $"Session {ProtocolManager.SessionNumber + 1}";
+            left = false;
+            element = ProtocolManager.ExecuteNextElement(ProtocolManager.SessionInProgress && index > 0);
+        };
+        Engine.FrameTick += () =>
+        {
+            left |= !HomeShown();
+            if (element == null || !element.IsCompleted) return;
+            if (element.IsFaulted || element.Result != ProtocolStatus.Success)
+            {
+                Exception e = element.Exception?.InnerException;
+                Console.WriteLine(e != null ? $"{name} failed: {e.GetType().Name} in {e.TargetSite?.DeclaringType?.Name}.{e.TargetSite?.Name}" : $"{name}: {element.Result}");
+                element = null;
+                Engine.RequestQuit();
+            }
+            else if (left && HomeShown())
+            {
+                Console.WriteLine($"{name}: done");
+                next();
+            }
+        };
+        next();
+
+        ConsoleScreen.RunInteractive(Console.In, Console.Out, MaxIdleFrames);
+        Engine.Quit();
         return 0;
     }
 

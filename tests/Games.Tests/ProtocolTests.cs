@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using LightJson;
+using LightJson.Serialization;
 using Newtonsoft.Json.Linq;
 using RALNOFEN.IO;
 using RALNOFEN.NexusSpace;
@@ -27,13 +29,14 @@ namespace Games.Tests
     {
         private const string ProtocolSet = "study";
 
-        // Session 1: a battery, a break, the end; session 2: the battery again
-        private const string ProtocolFile = @"{""Version"":1,""Protocols"":{""A"":[1,2]},
-            ""Sessions"":[{""Id"":1,""Password"":""pw"",""Elements"":[1,2,3]},{""Id"":2,""Elements"":[1]}],
+        // Protocol A: session 1, a battery, a break, the end; session 2, the battery again. Protocol M: a MatML element
+        private const string ProtocolFile = @"{""Version"":1,""Protocols"":{""A"":[1,2],""M"":[3]},
+            ""Sessions"":[{""Id"":1,""Password"":""pw"",""Elements"":[1,2,3]},{""Id"":2,""Elements"":[1]},{""Id"":3,""Elements"":[4]}],
             ""SessionElements"":[
               {""Id"":1,""Type"":""Battery"",""Battery"":""Welcome""},
               {""Id"":2,""Type"":""Message"",""Message"":""Take a break"",""ButtonText"":""Go"",""EnforceTimer"":true,""TimeLimit"":5},
-              {""Id"":3,""Type"":""End"",""Instructions"":""See you tomorrow"",""Lockout"":60,""Password"":""pw""}]}";
+              {""Id"":3,""Type"":""End"",""Instructions"":""See you tomorrow"",""Lockout"":60,""Password"":""pw""},
+              {""Id"":4,""Type"":""MatML"",""PrimerBatteryFilename"":""Primer""}]}";
 
         private const string WelcomeBattery = @"{""Name"":""Welcome"",""Stages"":[
             {""Type"":""Instructions"",""HeaderText"":""Welcome"",""InstructionsText"":""Click Continue.""}]}";
@@ -113,6 +116,33 @@ namespace Games.Tests
             }
             Assert.Equal(2, ProtocolManager.ElementNumber);
             Assert.Equal(0, ProtocolManager.SessionNumber);
+        }
+
+        [Fact]
+        public void MatMLElementRunsTheSwitchboardsBatteriesAndSendsBackWhatRan()
+        {
+            StartMenu();
+            MatMLSwitchboardStandIn.HoldBatteries("Primer", new[] { "Page one", "Page two" }.Select(page => JsonReader.Parse(
+                @"{""Name"":""" + page + @""",""Stages"":[{""Type"":""Instructions"",""HeaderText"":""MatML"",""InstructionsText"":""" + page + @"""}]}").AsJsonObject));
+            Assert.Equal(ProtocolStatus.Success, ProtocolManager.TryUpdateProtocol(ProtocolSet, "M", 0, 0));
+
+            // Each battery the switchboard hands out runs in turn; an empty one ends the element
+            Task<ProtocolStatus> matML = ProtocolManager.ExecuteNextElement(false);
+            foreach (string page in new[] { "Page one", "Page two" })
+            {
+                Assert.True(Engine.RunUntil(() => Screen().Contains(page), 200));
+                Match button = Regex.Match(Screen(), @"^\[(\d+)\] Continue\r?$", RegexOptions.Multiline);
+                Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
+            }
+            Assert.True(Engine.RunUntil(() => HomeShown() && matML.IsCompleted, 200));
+            Assert.Equal(ProtocolStatus.Success, Done(matML));
+
+            // Each request names the primer and sends back the stages run so far
+            List<JsonObject> requests = MatMLSwitchboardStandIn.Requests();
+            Assert.Equal(3, requests.Count);
+            Assert.All(requests, r => Assert.Equal("Primer", r["PrimerBatteryFilename"].AsString));
+            Assert.Equal(new[] { 0, 1, 2 }, requests.Select(r => r["Runs"].AsJsonArray.Count));
+            Assert.Equal("Page two", requests[2]["Runs"].AsJsonArray[1].AsJsonObject["BatteryStage"].AsJsonObject["InstructionsText"].AsString);
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stands for the absent MatML switchboard server: it keeps each request it is sent in a local folder and answers with
 // the batteries it holds for the primer battery, one per request of a session, in order; then with an empty battery.
-//   <persistentDataPath>/MatMLSwitchboard/batteries/<primer>/<n>.json   the batteries held (AddBattery)
+//   <persistentDataPath>/MatMLSwitchboard/batteries/<primer>/<n>.json   the batteries held (HoldBatteries)
 //   <persistentDataPath>/MatMLSwitchboard/requests/<session>/<n>.json   the requests received
 using System;
 using System.Collections.Generic;
@@ -17,20 +17,28 @@ namespace RALNOFEN.Web
     {
         public static string Folder => Path.Combine(Application.persistentDataPath, "MatMLSwitchboard");
 
-        // Adds a battery to those the switchboard hands out for a primer battery
-        public static void AddBattery(string primerBatteryFilename, JsonObject battery)
+        // Sets the batteries the switchboard hands out for a primer battery, in order
+        public static void HoldBatteries(string primerBatteryFilename, IEnumerable<JsonObject> batteries)
         {
             string directory = Path.Combine(Folder, "batteries", Safe(primerBatteryFilename));
+            if (Directory.Exists(directory))
+            {
+                Directory.Delete(directory, true);
+            }
             Directory.CreateDirectory(directory);
-            int number = Directory.GetFiles(directory, "*.json").Length;
-            File.WriteAllText(Path.Combine(directory, number.ToString("000") + ".json"), battery.ToString(true));
+            int number = 0;
+            foreach (JsonObject battery in batteries)
+            {
+                File.WriteAllText(Path.Combine(directory, (number++).ToString("000") + ".json"), battery.ToString(true));
+            }
         }
 
-        // The requests of a session, in order
-        public static List<JsonObject> Requests(Guid session)
+        // The requests received, session after session, in order
+        public static List<JsonObject> Requests()
         {
-            return Files(Path.Combine(Folder, "requests", session.ToString()))
-                .Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject).ToList();
+            string requests = Path.Combine(Folder, "requests");
+            return (Directory.Exists(requests) ? Directory.GetDirectories(requests) : new string[0])
+                .SelectMany(Files).Select(x => JsonReader.Parse(File.ReadAllText(x)).AsJsonObject).ToList();
         }
 
         public static Task<ServerResponse<JsonObject>> Answer(JsonObject request)
