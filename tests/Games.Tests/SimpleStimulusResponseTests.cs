@@ -98,7 +98,8 @@ namespace Games.Tests
             return ((SimpleStimulusResponseEventLogger)config.taskConfig.TrialEventLogger).EventLog;
         }
 
-        // Waits for the next trial's stimulus, then clicks the label chosen for its presentation ID; null when the task is over
+        // Waits for the next trial's stimulus, then clicks the label chosen for its presentation ID (none: lets it time out);
+        // null when the task is over
         private static string AnswerNextTrial(SimpleStimulusResponseTaskModePanel panel, Func<string, string> choose)
         {
             bool presented = Engine.RunUntil(() =>
@@ -114,6 +115,11 @@ namespace Games.Tests
 
             string id = (string)((SimpleStimulusResponseValueEvent)TrialEvents(panel)["presentationID"]).Value;
             string label = choose(id);
+            if (label == null)
+            {
+                Engine.RunFor(15f);
+                return id;
+            }
             var item = Object.FindObjectsOfType<SimpleStimulusResponseTaskResponseItemViewElements>()
                 .Single(i => i.gameObject.activeInHierarchy && i.label.text == label);
             item.button.onClick.Invoke();
@@ -136,7 +142,7 @@ namespace Games.Tests
         {
             var lives = new LivesDifficultyAlgorithm
             {
-                NumLives = 1, MinimumDifficulty = 1, MaximumDifficulty = 3, MinimumCorrectToAdvance = 1,
+                NumLives = 2, MinimumDifficulty = 1, MaximumDifficulty = 3, MinimumCorrectToAdvance = 1,
                 NumConsecutiveIncorrectToLoseLife = 1, MinCorrectAtMaxDifficultyToStop = 1
             };
             var panel = StartPanel(Stage(lives));
@@ -150,24 +156,27 @@ namespace Games.Tests
             Assert.True(Errors.Count == 0, string.Join("\n", Errors));
             Assert.Equal(new[] { "catImage", "dogImage", "birdSound" }, practice);
 
-            // Assessment: right at level 1 climbs to level 2, whose first trial (in order) is the bird; a wrong answer
-            // there costs the only life and ends the task
-            Assert.Equal("catImage", AnswerNextTrial(panel, id => CorrectLabel[id]));
+            // Assessment: a first trial left to time out costs a life; right at level 1 climbs to level 2, whose first trial
+            // (in order) is the bird; a wrong answer there costs the last life and ends the task
+            Assert.Equal("catImage", AnswerNextTrial(panel, id => null));
+            Assert.Equal("dogImage", AnswerNextTrial(panel, id => CorrectLabel[id]));
             Assert.Equal("birdSound", AnswerNextTrial(panel, id => WrongLabel(CorrectLabel[id])));
             Assert.Null(AnswerNextTrial(panel, id => CorrectLabel[id]));
 
             List<JsonObject> general = ReadLog("*SimpleStimulusResponseTask*");
             List<JsonObject> trials = general.Where(e => e.ContainsKey("Event") && e["Event"].AsString == "Trial").ToList();
-            Assert.Equal(5, trials.Count);
-            Assert.Equal(new[] { "catImage", "dogImage", "birdSound", "catImage", "birdSound" },
+            Assert.Equal(6, trials.Count);
+            Assert.Equal(new[] { "catImage", "dogImage", "birdSound", "catImage", "dogImage", "birdSound" },
                 trials.Select(t => t["PresentationID"].AsString));
-            Assert.Equal(new[] { true, true, true, true, false }, trials.Select(t => t["IsCorrect"].AsBoolean));
+            Assert.Equal(new[] { true, true, true, false, true, false }, trials.Select(t => t["IsCorrect"].AsBoolean));
+            // the timeout, with no tap before it in this task, is logged with the first label
+            Assert.True(trials[3]["TimedOut"].AsBoolean);
             Assert.Equal("Cat", trials[3]["selectedLabel"].AsString);
-            Assert.Equal("Cat", trials[4]["selectedLabel"].AsString);
-            Assert.Equal("Cat", trials[4]["answer"].AsString);
-            Assert.Equal(2, trials[4]["trialNumber"].AsInteger);
-            Assert.Equal("Bird", trials[4]["correctLabel(s)"].AsString);
-            Assert.Equal("sound", trials[4]["category"].AsString);
+            Assert.Equal("Cat", trials[5]["selectedLabel"].AsString);
+            Assert.Equal("Cat", trials[5]["answer"].AsString);
+            Assert.Equal(3, trials[5]["trialNumber"].AsInteger);
+            Assert.Equal("Bird", trials[5]["correctLabel(s)"].AsString);
+            Assert.Equal("sound", trials[5]["category"].AsString);
             Assert.Equal(2, general.Count(e => e.ContainsKey("Event") && e["Event"].AsString == "End"));
             JsonObject start = general.First(e => e.ContainsKey("Event") && e["Event"].AsString == "Start");
             Assert.Equal("SampleStudy", start["study"].AsString);

@@ -43,7 +43,7 @@ namespace TaskPattern
 
         // ---  Present  ---
 
-        public void Present(Action<ITaskView> presentDone = null)
+        public virtual void Present(Action<ITaskView> presentDone = null)
         {
             _presentDone = presentDone;
             PreparePresent();
