@@ -209,9 +209,8 @@ namespace Games.Tests
                 Engine.RunFor(2.1f);
             }
 
-            // three practice cards, then three remedial ones (the first commit never counts NumCorrect, so the remedial round
-            // always follows), then the 22 cards of the game
-            Assert.Equal(28, cards);
+            // three practice cards, all on their spots, so no remedial round, then the 22 cards of the game
+            Assert.Equal(25, cards);
             Assert.Equal(1, runner.Advanced);
         }
 

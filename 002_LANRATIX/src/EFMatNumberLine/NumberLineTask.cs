@@ -318,7 +318,7 @@ namespace EFMatNumberLine
                 allPercentageAbsoluteErrors.Add(errorVal);
 
                 trialCorrectness = CheckAnswerIsWithinCorrectThreshold(numberLine.Selection, targetValue, maxValueLog - minValueLog);
-                totalAnsweredWithinCorrectnessThreshold += trialCorrectness ? 1 : 0;
+                NumCorrect += trialCorrectness ? 1 : 0;
             }
         }
     }
