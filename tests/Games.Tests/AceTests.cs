@@ -115,6 +115,9 @@ namespace Games.Tests
             var details = ((List<object>)session["details"]).Cast<Dictionary<string, object>>().ToList();
             Assert.Equal(8, details.Count);
             Assert.All(details, d => Assert.Equal(1L, d["tapCount"]));
+            // Its log holds its eight trials, and the stand-alone manager keeps none of them for the next game's log
+            Assert.Equal(8, Assert.Single(Logs("AceSunAndMoon")).Count);
+            Assert.Empty(StandaloneGameManager._Instance.currentGameData);
             Assert.True(Find<ScoreStage>("ScoreStage").isActiveAndEnabled);
             Assert.True(game.GetComponentInChildren<ScoreTrackerComp>(true).TotalScore > 0);
         }

@@ -193,6 +193,7 @@ namespace LANRATIX.ACE.Modularization
                     logger.LogJsonObject(LightJson.Serialization.JsonReader.Parse(logJson));
                 }
                 logger.CloseFile(false);
+                currentGameData.Clear();
             }
             else
             {
