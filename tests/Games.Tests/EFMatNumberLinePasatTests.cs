@@ -104,13 +104,14 @@ namespace Games.Tests
             Engine.Run(3);
 
             // each sum tapped on the pad (the first number of a block has none), except a wrong first sum in the practice (one
-            // error fails it) and a wrong second sum in the assessment
+            // error fails it), a wrong second sum in the assessment and no tap for its last
             var pad = Object.FindObjectOfType<EFMatPasatTaskControllerViewElements>().taskViewElements.responseViewElements;
             var answered = new HashSet<(ITask, int)>();
             List<ITask> seen = Drive(task =>
             {
                 if (!(task.ItemConfigurator is EFMatPasatItemConfigurator configurator) || configurator.Trial == null) return false;
                 if (!Clickable(pad.buttons[0].button) || !answered.Add((task, configurator.trialIndex))) return true;
+                if (task.GetType() == typeof(EFMatPasatTask) && configurator.trialIndex == 3) return true;
                 EFMatPasatDatasetItem trial = configurator.Trial;
                 Type kind = task.GetType();
                 bool wrong = configurator.trialIndex == (kind == typeof(EFMatPasatPracticeTask) ? 1 : kind == typeof(EFMatPasatTask) ? 2 : -1);
@@ -125,11 +126,14 @@ namespace Games.Tests
             Assert.Equal(3, summaries.Count);
             JsonObject summary = summaries[2];
             Assert.Equal(3, Number(summary, "TotalTrials"));
-            Assert.Equal(2, Number(summary, "TotalHits"));
+            Assert.Equal(1, Number(summary, "TotalHits"));
             Assert.Equal(1, Number(summary, "TotalMisses"));
+            Assert.Equal(1, Number(summary, "TotalNoResponse"));
             List<JsonObject> assessment = Trials(Logs("EFMatPasat").Last());
             Assert.Equal(4, assessment.Count);
-            Assert.Equal(new[] { true, false, true }, assessment.Skip(1).Select(t => t["CorrectlyAnswered"].AsBoolean));
+            Assert.Equal(new[] { true, false, false }, assessment.Skip(1).Select(t => t["CorrectlyAnswered"].AsBoolean));
+            // the trial with no tap holds no answer of the trial before it
+            Assert.Equal(0, assessment[3]["Response"].AsInteger);
             // each sum is that of the number shown and the one before it
             for (int i = 1; i < 4; i++)
             {

@@ -33,6 +33,7 @@ namespace EFMatPasat
         protected override bool DoPresent()
         {
             var result = base.DoPresent();
+            selectedAnswer = 0;
 
             _buttonsPresenter.Present();
 
