@@ -215,7 +215,7 @@ public class UILabel : UIWidget, UnityStandIn.IScreenText
     string UnityStandIn.IScreenText.ScreenText { get { return mText; } }
 }
 
-public class UISprite : UIWidget
+public class UISprite : UIWidget, UnityStandIn.IScreenPicture
 {
     public UIAtlas atlas;
     public string spriteName;
@@ -225,6 +225,17 @@ public class UISprite : UIWidget
     public void SetDirty() { MarkAsChanged(); }
 
     public void MakePixelPerfect() { MarkAsChanged(); }
+
+    // A sprite named by the scene or the code, unless it or a widget above it is faded out.
+    string UnityStandIn.IScreenPicture.ScreenPicture
+    {
+        get
+        {
+            for (UIRect r = this; r != null; r = r.parent)
+                if (r.alpha <= 0f) return null;
+            return string.IsNullOrEmpty(spriteName) ? null : UnityStandIn.ConsoleScreen.Picture(spriteName, color);
+        }
+    }
 }
 
 public class UIPanel : UIRect

@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine: the screen and input device on the console (not a Unity name). It shows the texts of the
-// components that implement IScreenText, numbers the clickable IScreenButton ones and the IScreenInput fields, and takes lines.
+// components that implement IScreenText and the pictures of the IScreenPicture ones, numbers the clickable IScreenButton ones
+// and the IScreenInput fields, and takes lines.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -12,7 +14,7 @@ namespace UnityStandIn
     public static class ConsoleScreen
     {
         // How many frames in a row the screen must stay the same after a change before it is shown.
-        public static int SettleFrames { get; set; } = 5;
+        public static int SettleFrames { get; set; } = 3;
 
         static string s_Shown;
         static readonly List<IScreenButton> s_Buttons = new List<IScreenButton>();
@@ -116,8 +118,42 @@ namespace UnityStandIn
             foreach (var c in components)
                 if (c is IScreenText t && !used.Contains(t) && !(c is Behaviour b1 && !b1.isActiveAndEnabled) && !string.IsNullOrEmpty(t.ScreenText))
                     sb.AppendLine(t.ScreenText);
-            for (int k = 0; k < go.transform.childCount; k++) Walk(go.transform.GetChild(k).gameObject, sb, used, buttons, inputs, ref nb, ref ni);
+            foreach (var c in components)
+                if (c is IScreenPicture p && !(c is Behaviour b2 && !b2.isActiveAndEnabled) && !string.IsNullOrEmpty(p.ScreenPicture))
+                    sb.Append("(picture ").Append(p.ScreenPicture).AppendLine(")");
+            // Children that show only a picture, one after another (a row of them), show on one line
+            var row = new List<string>();
+            for (int k = 0; k < go.transform.childCount; k++)
+            {
+                var part = new StringBuilder();
+                Walk(go.transform.GetChild(k).gameObject, part, used, buttons, inputs, ref nb, ref ni);
+                string shown = part.ToString(), end = ")" + Environment.NewLine;
+                if (shown.StartsWith("(picture ") && shown.EndsWith(end) && shown.IndexOf('\n') == shown.Length - 1)
+                    row.Add(shown.Substring(9, shown.Length - 9 - end.Length));
+                else
+                {
+                    Row(sb, row);
+                    sb.Append(shown);
+                }
+            }
+            Row(sb, row);
         }
+
+        // A row of pictures; one that repeats a shorter row shows it once, with the count
+        static void Row(StringBuilder sb, List<string> row)
+        {
+            if (row.Count == 0) return;
+            int period = 1;
+            while (row.Count % period != 0 || !row.Skip(period).Select((name, i) => name == row[i]).All(same => same)) period++;
+            sb.Append("(picture ").Append(string.Join(", ", row.Take(period))).Append(')');
+            sb.AppendLine(period < row.Count ? " x" + row.Count / period : "");
+            row.Clear();
+        }
+
+        // The sprite's name, and its tint when it has one (the only way a colour shows on the console).
+        public static string Picture(string sprite, Color tint) =>
+            tint.r == 1f && tint.g == 1f && tint.b == 1f ? sprite
+            : sprite + " #" + ((int)(tint.r * 255 + .5f)).ToString("X2") + ((int)(tint.g * 255 + .5f)).ToString("X2") + ((int)(tint.b * 255 + .5f)).ToString("X2");
 
         // The first shown text inside a button or field names it; the texts inside it are not listed again.
         static string Label(GameObject go, HashSet<IScreenText> used, string except)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the hooks by which the stand-in's parts meet (not a Unity name).
 // Screen hooks: a component that shows text, takes a click or takes typed text on the console screen
-// implements one of these (UI.Text, TMP_Text, UILabel; UI.Button, UIButton; InputField, UIInput).
+// implements one of these (UI.Text, TMP_Text, UILabel; UI.Button, UIButton; InputField, UIInput); a picture (UI.Image,
+// UISprite) shows the name of the sprite it was given, if any.
 namespace UnityStandIn
 {
     public interface IScreenText
@@ -12,6 +13,11 @@ namespace UnityStandIn
     {
         bool ScreenClickable { get; }
         void ScreenClick();
+    }
+
+    public interface IScreenPicture
+    {
+        string ScreenPicture { get; }
     }
 
     public interface IScreenInput

@@ -31,7 +31,7 @@ namespace UnityEngine.UI
         public void Clear() { }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : MaskableGraphic, IScreenPicture
     {
         Sprite m_Sprite, m_OverrideSprite;
         float m_FillAmount = 1f;
@@ -39,6 +39,9 @@ namespace UnityEngine.UI
         public Sprite sprite { get => m_Sprite; set { m_Sprite = value; SetVerticesDirty(); } }
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set { m_OverrideSprite = value; SetVerticesDirty(); } }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+
+        // The sprite the code gave it (a scene's images hold none here), unless it is transparent.
+        string IScreenPicture.ScreenPicture => overrideSprite == null || color.a <= 0f ? null : ConsoleScreen.Picture(overrideSprite.name, color);
     }
 
     public class RawImage : MaskableGraphic
