@@ -51,14 +51,19 @@ using LANRATIX.ACE.Introduction;
 using LANRATIX.ACE.NewUser;
 using LANRATIX.ACE.UI;
 using LightJson.Serialization;
+using NumericalStroop;
 using PL;
 using PL.LandoltC;
 using PL.Periphery;
 using PL.TL;
+using PasatPlusTraining;
 using Pod;
 using RALNOFEN.MonoUtility;
 using SR.Databased;
+using SimpleStimulusResponse.PART;
+using SimpleStimulusResponse.Task.Stimulus;
 using Stimuli;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -138,9 +143,18 @@ public static class Program
         Scenes.Register("PLTLTaskScene", typeof(TLTaskEngine));
         Scenes.Register("PLLandoltCTaskScene", typeof(LandoltCTaskEngine));
         Scenes.Register("PLLuminanceScene", typeof(LuminanceCalibrationUI));
-        Scenes.Register("PodViewCalibrationScene", typeof(ViewPodCalibrationPanel));
+        // The calibration table's row: the gain, level and measured level texts
+        Scenes.Register("PodViewCalibrationScene", typeof(ViewPodCalibrationPanel))
+              .Then(scene =>
+              {
+                  GameObject row = Prefab("FreqRow");
+                  for (int i = 0; i < 3; i++)
+                      UiChild(row.transform, "Cell" + i).AddComponent<Text>();
+                  SetField(scene.GetMonoBehaviour<ViewPodCalibrationPanel>(), "freqRowPrefab", row);
+              });
         Scenes.Register("PASATPlusScene", typeof(PasatPlusEngine));
-        // The hub's picker holds an island for each task the router loads beside it (the task ID names the task's scene)
+        // The hub's picker holds an island for each task the router loads beside it (the task ID names the task's scene), in its
+        // container, which the picker hides while a task runs
         Scenes.Register("EFMatHubTaskScene", typeof(EFMatHubTaskModePanel), typeof(EFMatHubControllerViewElements), typeof(EFMatRouter))
               .Size("islandsViewElements", 2)
               .Then(scene =>
@@ -148,6 +162,7 @@ public static class Program
                   EFMatHubPickerViewElements picker = All<EFMatHubPickerViewElements>(scene).First();
                   picker.islandsViewElements[0].taskID = "EFMatFlankerTask";
                   picker.islandsViewElements[1].taskID = "EFMatFluencyTask";
+                  picker.islandsViewElements.ForEach(island => island.transform.SetParent(picker.container, false));
               });
         Scenes.Register("EFMatFluencyTaskScene", typeof(EFMatFluencyTaskModePanel), typeof(EFMatFluencyTaskControllerViewElements))
               .Size("numberButtons", 10)
@@ -166,13 +181,37 @@ public static class Program
         CongruencyScene("EFMatRuleSwitchTaskScene", "default", typeof(EFMatRuleSwitchTaskModePanel), typeof(EFMatCongruencyTaskControllerViewElements),
                         typeof(EFMatCongruencyTaskViewElements), typeof(EFMatRuleSwitchStimulusViewElements),
                         typeof(EFMatRuleSwitchResponseViewElements), typeof(EFMatRuleSwitchMockTrialViewElements));
-        Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel), typeof(EFMatCancellationTaskControllerViewElements))
+        Scenes.Register("EFMatCancellationTaskScene", typeof(EFMatCancellationTaskModePanel), typeof(EFMatCancellationTaskControllerViewElements),
+                        typeof(EFMatCancellationMockTrialViewElements), typeof(EFMatCancellationInfoAuxViewElements))
               .Size("EFMatCancellationStimulusViewElements.stims", 8).Size("EFMatCancellationResponseViewElements.items", 8)
               .Size("stimulusSets", 1).Size("EFMatCancellationStimulusSet.sprites", 8)
               .Then(scene =>
               {
-                  All<EFMatCancellationTaskControllerViewElements>(scene).First().stimulusSets[0].key = "dogsAndCats";
+                  EFMatCancellationTaskControllerViewElements elements = All<EFMatCancellationTaskControllerViewElements>(scene).First();
+                  elements.stimulusSets[0].key = "dogsAndCats";
                   HidePages(scene);
+                  // the pictures: the dog and the cat to find, then three other dogs and three other cats
+                  string[] animals = { "dog-target", "cat-target", "dog-1", "dog-2", "dog-3", "cat-1", "cat-2", "cat-3" };
+                  foreach (EFMatCancellationStimulusSet set in new[] { elements.stimulusSets[0], All<EFMatCancellationMockTrialViewElements>(scene).First().stimulusSet })
+                      for (int i = 0; i < animals.Length; i++)
+                          set.sprites[i].name = animals[i];
+                  // the row (the task's, hidden until it is shown, and the mock trial's, in its hidden content): each picture and
+                  // each button with its marks in their item's container
+                  foreach (EFMatCancellationStimulusItemViewElements stim in All<EFMatCancellationStimulusItemViewElements>(scene))
+                      foreach (Component part in new Component[] { stim.image, stim.label })
+                          part.transform.SetParent(stim.container, false);
+                  foreach (EFMatCancellationResponseItemViewElements item in All<EFMatCancellationResponseItemViewElements>(scene))
+                      foreach (Component part in new Component[] { item.button, item.checkmark.transform, item.cross.transform, item.feedback })
+                          part.transform.SetParent(item.container, false);
+                  EFMatCancellationTaskViewElements task = elements.taskViewElements;
+                  foreach (Component part in new Component[] { task.timer, task.stimulusViewElements, task.responseViewElements })
+                      part.transform.SetParent(task.container, false);
+                  task.container.gameObject.SetActive(false);
+                  foreach (EFMatCancellationMockTrialViewElements mock in All<EFMatCancellationMockTrialViewElements>(scene))
+                  {
+                      mock.stimulusViewElements.transform.SetParent(mock.content, false);
+                      mock.responseViewElements.transform.SetParent(mock.content, false);
+                  }
               });
         ComparisonScene("EFMatMagnitudeTaskScene", typeof(EFMatMagnitudeTaskModePanel), typeof(EFMatComparisonTaskControllerViewElements),
                         typeof(EFMatMagnitudeTaskViewElements), typeof(EFMatMagnitudeStimulusViewElements),
@@ -238,6 +277,55 @@ public static class Program
                       mock.responseViewElements.transform.SetParent(mock.content, false);
                   }
               });
+        // The screens that nothing in this version routes to, each with its panel's layout (their entry is BeginTask, or
+        // TestAudio for the microphone test). The older games' task object lives in the engine's task panel, which hides it.
+        Scenes.Register("NumericalStroopScene", typeof(NumericalStroopTaskModePanel)).Then(TaskInTaskPanel<NumericalStroopEngine, NumericalStroopTask>);
+        Scenes.Register("MagnitudeComparisonScene", typeof(MagnitudeComparisonTaskModePanel))
+              .Then(TaskInTaskPanel<MagnitudeComparisonEngine, EFMatMagnitude.MagnitudeComparisonTask>);
+        // The number line panel sits on a canvas; its line runs 1000 units right from its pivot inside its border, its cards
+        // are UI and its marks images
+        Scenes.Register("NumberLineScene", typeof(NumberLineTaskModePanel))
+              .Then(TaskInTaskPanel<NumberLineEngine, NumberLineTask>)
+              .Then(scene =>
+              {
+                  scene.GetRootGameObjects()[0].AddComponent<Canvas>();
+                  foreach (NumberLineMark mark in All<NumberLineMark>(scene))
+                      mark.gameObject.AddComponent<Image>();
+                  foreach (NumberLine line in All<NumberLine>(scene))
+                  {
+                      line.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1000, 20);
+                      var border = (RectTransform)line.transform.Find("imageBorderRT");
+                      border.localPosition = new Vector3(500, 0, 0);
+                      border.sizeDelta = new Vector2(1000, 20);
+                  }
+                  foreach (NumberLineCard card in All<NumberLineCard>(scene))
+                      card.gameObject.AddComponent<RectTransform>();
+              });
+        // PASAT+ Training: the equation shows the stimulus's two numbers, each of the ten answer buttons its number on a label
+        // inside it; the explanation screen starts hidden
+        Scenes.Register("PasatPlusTrainingScene", typeof(PasatPlusTrainingModePanel)).Size("buttons", 10)
+              .Then(scene =>
+              {
+                  PasatPlusStimulusAffordanceElements stimulus = All<PasatPlusStimulusAffordanceElements>(scene).First();
+                  stimulus.equationSequence.numberLeft = stimulus.numberLeft;
+                  stimulus.equationSequence.numberRight = stimulus.numberRight;
+                  All<TutorialFeedbackViewElements>(scene).First().gameObject.SetActive(false);
+                  foreach (Button button in All<PasatPlusResponseAffordanceElements>(scene).First().buttons)
+                      UiChild(button.transform, "label").AddComponent<TextMeshProUGUI>();
+              });
+        Scenes.Register("EFMatPasatPlusTaskScene", typeof(EFMatPasatPlusTaskModePanel));
+        // The Simple Stimulus Response panel with the download cache it is handed; the stimulus image keeps its aspect
+        Scenes.Register("SimpleStimulusResponseScene", typeof(SimpleStimulusResponseTaskModePanel), typeof(DownloadCache))
+              .Size("taskViewElements", 1).Size("responseItems", 3)
+              .Then(scene =>
+              {
+                  foreach (SimpleStimulusResponseTaskStimulusViewElements elements in All<SimpleStimulusResponseTaskStimulusViewElements>(scene))
+                      elements.image.gameObject.AddComponent<AspectRatioFitter>();
+              });
+        // The microphone test: the record button holds its label
+        Scenes.Register("TestAudioScene", typeof(TestAudioPanelUI))
+              .Then(scene => UiChild(GetField<Button>(scene.GetMonoBehaviour<TestAudioPanelUI>(), "recordButton").transform, "Label").AddComponent<Text>());
+        Scenes.Register("PodDialTaskScene", typeof(PodDialTaskEngine));
         Scenes.Register("VisionContourTaskScene", typeof(GaborContourTaskEngine));
         Scenes.Register("VisionContourTutorialScene", typeof(GaborContourTutorialEngine));
         Scenes.Register("ER40Scene", typeof(ER40Engine));
@@ -307,13 +395,23 @@ public static class Program
               });
     }
 
+    private static void TaskInTaskPanel<TEngine, TTask>(Scene scene) where TEngine : Component where TTask : Component
+    {
+        All<TTask>(scene).First().transform.SetParent(All<TEngine>(scene).First().transform.Find("taskPanel"), false);
+    }
+
     private static T[] All<T>(Scene scene) => scene.GetRootGameObjects().SelectMany(root => root.GetComponentsInChildren<T>(true)).Distinct().ToArray();
 
-    // The info and mock-trial pages hold their continue button in their content, hidden until the page is shown
+    // The info and mock-trial pages hold their continue button (an info page also its texts) in their content, hidden until
+    // the page is shown
     private static void HidePages(Scene scene)
     {
         foreach (EFMatInfoViewElements info in All<EFMatInfoViewElements>(scene))
+        {
             Hide(info.content, info.continueButton, "Continue");
+            foreach (TMP_Text text in new[] { info.title, info.body, info.tip })
+                text.transform.SetParent(info.content, false);
+        }
         foreach (EFMatMockTrialViewElements mock in All<EFMatMockTrialViewElements>(scene))
             Hide(mock.content, mock.continueButton, "Next");
     }
@@ -525,9 +623,18 @@ public static class AceScenes
 
     public static void RegisterGames()
     {
-        Scenes.Register("TaskSwitch2", GameRoots).Then(s => BuildGame(s, typeof(TaskSwitch2Game), BuildTaskSwitch2));
-        Scenes.Register("SAAT", GameRoots).Then(s => BuildGame(s, typeof(SAATGame), BuildSAAT));
-        Scenes.Register("TNT", GameRoots).Then(s => BuildGame(s, typeof(TNTGame), BuildTNT));
+        Scenes.Register("TaskSwitch2", GameRoots).Then(BuildDebugPanel).Then(s => BuildGame(s, typeof(TaskSwitch2Game), BuildTaskSwitch2));
+        Scenes.Register("SAAT", GameRoots).Then(BuildDebugPanel).Then(s => BuildGame(s, typeof(SAATGame), BuildSAAT));
+        Scenes.Register("TNT", GameRoots).Then(BuildDebugPanel).Then(s => BuildGame(s, typeof(TNTGame), BuildTNT));
+    }
+
+    // The timing texts of the debug overlay sit in its label panel, which it hides unless the stats are on
+    private static void BuildDebugPanel(Scene scene)
+    {
+        var debug = (ActionButtonDebugMessage)RootOf(scene, typeof(ActionButtonDebugMessage));
+        var panel = Field<GameObject>(debug, "_labelPanel").transform;
+        foreach (var text in new[] { "_currentTime", "_FPSLabel", "_meanFPSLabel", "_NGUITime", "_nativeTouchPluginTime", "_differenceLabel" })
+            Field<Text>(debug, text).transform.SetParent(panel, false);
     }
 
     // The stand-alone app: RootScene waits for its preloading components and routes; the login form sits under a router;
@@ -537,7 +644,7 @@ public static class AceScenes
     {
         Scenes.Register("RootScene", new[] { typeof(RootScene), typeof(PreLoadUser), typeof(CoroutineManagerComp), typeof(DefaultGameDefinitions),
                                              typeof(ScoreStarsCalculator) }.Concat(Managers.Where(m => m != typeof(CoroutineManagerComp))).ToArray())
-              .Size("listOfComponentsToWait", 4);
+              .Size("listOfComponentsToWait", 4).Then(BuildDebugPanel);
         Scenes.Register("EngageAuthentication", typeof(UserStateRouter)).Then(BuildLogin);
         Scenes.Register("Introduction", typeof(UserStateRouter)).Then(BuildIntroduction);
         Scenes.Register("GamesMap", typeof(UserStateRouter)).Then(BuildGamesMap);
@@ -740,8 +847,12 @@ public static class AceScenes
         // The UFO game of the battery is the impulsive one, which reads its stage info
         SetField(game, "_impulsive", true);
         ActionButton(game, "_actionButton", content, "Fire");
-        foreach (var symbol in new[] { "_topSymbolSprite", "_bottomSymbolSprite" })
+        // The cue: the top symbol (a target: fire) or the bottom one (hold fire)
+        foreach (var (symbol, sprite) in new[] { ("_topSymbolSprite", "top-symbol"), ("_bottomSymbolSprite", "bottom-symbol") })
+        {
             Field<UISprite>(game, symbol).transform.SetParent(content, false);
+            Field<UISprite>(game, symbol).spriteName = sprite;
+        }
     }
 
     // The stimulus container holds the drawing area: the figures to trace (sprites whose children are the paths and

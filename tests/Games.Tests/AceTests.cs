@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using LANRATIX.ACE;
 using LANRATIX.ACE.Core;
 using LANRATIX.ACE.Core.AdvancedCoroutine;
@@ -87,19 +88,19 @@ namespace Games.Tests
             StandaloneGameManager.currentTaskType = ACETaskType.SunAndMoonTask;
             var game = StartGame<TaskSwitch2Game>("TaskSwitch2",
                 new SunAndMoonStageInfo { EnablePractice = false, NumberOfTrials = 8, SwitchRatio = 0.5, HintIntervalMs = 200 });
-            var shape = Find<UISprite>("ShapeIndicator");
-            var hint = Find<I2.Loc.Localize>("TypeLabel");
-            var sun = Find<BasicButton>("Sun");
-            var moon = Find<BasicButton>("Moon");
             bool answered = false;
             int answers = 0;
             Play(() => Find<ScoreStage>("ScoreStage").isActiveAndEnabled, () =>
             {
-                if (!shape.gameObject.activeInHierarchy) { answered = false; return false; }
+                // As a player on the console: the stimulus is a picture line, its rule the hint above it
+                string screen = Screen();
+                Match stimulus = Regex.Match(screen, @"^\(picture (sun|moon)-glyph #(\w+)\)", RegexOptions.Multiline);
+                if (!stimulus.Success) { answered = false; return false; }
                 if (answered) return false;
+                Assert.DoesNotContain("FPS", screen);
                 // Shape: the sun is answered with the sun button; color: orange is answered with the sun button
-                bool sunAnswer = hint.Term.EndsWith("Shape") ? shape.spriteName == "sun-glyph" : shape.color.b < 0.5f;
-                Click(sunAnswer ? sun : moon);
+                bool sunAnswer = screen.Contains("Hint_Shape") ? stimulus.Groups[1].Value == "sun" : stimulus.Groups[2].Value == "FE9405";
+                Click(sunAnswer ? "Sun" : "Moon");
                 answered = true;
                 answers++;
                 return true;

@@ -61,13 +61,6 @@ namespace Games.Tests
             Engine.Run(20);
         }
 
-        private static string Screen()
-        {
-            var screen = new StringWriter();
-            ConsoleScreen.Render(screen);
-            return screen.ToString();
-        }
-
         // Types the number of the first button or field at or after the line that holds the label, then the text if any
         private static void Answer(string label, string text = null)
         {

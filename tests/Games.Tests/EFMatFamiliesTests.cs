@@ -307,6 +307,22 @@ namespace Games.Tests
             Assert.Equal("DogsAndCats", summary["StimSet"].AsString);
         }
 
+        [Fact]
+        public void CancellationTutorialLeadsFromItsSplashToThePractice()
+        {
+            StartMenu().InitiateEFMatCancellationTask(Stage<EFMatCancellationTaskStageInfo>(), new RALNOFEN.Scripting.GlobalRuntimeContext());
+
+            // the splash and the tutorial's pages over the mock rows, continued on the console, lead to the first practice row
+            for (int frame = 0; frame < 3000 && !(PanelController()?.CurrentTask is EFMatCancellationPracticeTask); frame++)
+            {
+                Engine.Step();
+                if (Screen().Contains("] Continue")) Click("Continue");
+            }
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+            Assert.IsAssignableFrom<EFMatCancellationPracticeTask>(PanelController().CurrentTask);
+            Assert.Matches(@"\(picture .*dog-target", Screen());
+        }
+
         // ---  Fluency  ---
 
         [Fact]

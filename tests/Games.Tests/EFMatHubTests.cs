@@ -41,8 +41,9 @@ namespace Games.Tests
             ((IScreenButton)fluencyIsland.button).ScreenClick();
             Engine.Run(3);
 
-            // the picker is gone and Fluency runs routed in its own scene beside the hub
+            // the picker is gone with its islands and Fluency runs routed in its own scene beside the hub
             Assert.False(pickerElements.container.gameObject.activeInHierarchy);
+            Assert.False(Clickable(pickerElements.islandsViewElements[0].button));
             Assert.True(SceneManager.GetSceneByName("EFMatFluencyTaskScene").isLoaded);
             var panel = Object.FindObjectOfType<EFMatFluencyTaskModePanel>();
             Assert.NotNull(panel);

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using TMPro;
 using EFMatNumberLine;
 using NumericalStroop;
 using PasatPlusTraining;
@@ -14,48 +13,26 @@ using Stimuli;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 using Object = UnityEngine.Object;
 
 namespace Games.Tests
 {
-    // The four legacy screens that no menu routes to (Numerical Stroop, Magnitude Comparison, Number Line, PASAT+ Training),
-    // each run from its panel's BeginTask on the stand-in engine and answered by clicks until the panel ends the stage.
+    // The legacy screens that no menu routes to (Numerical Stroop, Magnitude Comparison, Number Line, PASAT+ Training, EFMat
+    // PASAT+), each run from its panel's BeginTask in its scene of the start's table and answered by clicks until the panel
+    // ends the stage.
     public class LegacyScreensTests : StandInTestBase
     {
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
+        // The panel's scene from the start's table
         private static T Begin<T>(string scene) where T : MonoBehaviour
         {
+            Program.RegisterScenes();
             SceneManager.LoadScene(scene);
             Engine.Step();
             return Object.FindObjectOfType<T>();
-        }
-
-        // The game's task object lives in the engine's task panel, as in the game's scene: it stops when the panel is hidden
-        private static void TaskInTaskPanel<TEngine, TTask>(Scene scene) where TEngine : Component where TTask : Component
-        {
-            var root = scene.GetRootGameObjects()[0];
-            var panel = root.GetComponentInChildren<TEngine>(true).transform.Find("taskPanel");
-            root.GetComponentInChildren<TTask>(true).transform.SetParent(panel, false);
-        }
-
-        private static string Screen()
-        {
-            var text = new StringWriter();
-            ConsoleScreen.Render(text);
-            return text.ToString();
-        }
-
-        // Clicks the button that the screen shows with this label
-        private static void Click(string label)
-        {
-            Match button = Regex.Match(Screen(), @"^\[(\d+)\] " + Regex.Escape(label) + @"\r?$", RegexOptions.Multiline);
-            Assert.True(button.Success, "no button '" + label + "' on the screen:\n" + Screen());
-            Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
-            Engine.Run(2);
         }
 
         private static T Named<T>(string name) where T : Component
@@ -78,8 +55,6 @@ namespace Games.Tests
         [Fact]
         public void NumericalStroopGivesARemedialPracticeAfterAMistakeThenRunsSixtyPairs()
         {
-            Scenes.Register("NumericalStroopScene", typeof(NumericalStroopTaskModePanel))
-                .Then(TaskInTaskPanel<NumericalStroopEngine, NumericalStroopTask>);
             var panel = Begin<NumericalStroopTaskModePanel>("NumericalStroopScene");
             panel.BeginTask(Stage<NumericalStroopTaskStageInfo>(), new GlobalRuntimeContext());
             Engine.Run(2);
@@ -117,8 +92,6 @@ namespace Games.Tests
         [Fact]
         public void MagnitudeComparisonMovesFromPracticeToTwentyFourPairsAndEnds()
         {
-            Scenes.Register("MagnitudeComparisonScene", typeof(MagnitudeComparisonTaskModePanel))
-                .Then(TaskInTaskPanel<MagnitudeComparisonEngine, EFMatMagnitude.MagnitudeComparisonTask>);
             var panel = Begin<MagnitudeComparisonTaskModePanel>("MagnitudeComparisonScene");
             panel.BeginTask(Stage<MagnitudeComparisonTaskStageInfo>(), new GlobalRuntimeContext());
             Engine.Run(2);
@@ -151,30 +124,6 @@ namespace Games.Tests
         [Fact]
         public void NumberLineTakesADraggedCardOnSubmitAndEndsAfterItsPairs()
         {
-            Scenes.Register("NumberLineScene", typeof(NumberLineTaskModePanel))
-                .Then(TaskInTaskPanel<NumberLineEngine, NumberLineTask>)
-                .Then(scene =>
-                {
-                    // the panel sits on a canvas; the number line runs 1000 units right from its pivot inside its border, its
-                    // cards are UI and its marks images
-                    var root = scene.GetRootGameObjects()[0];
-                    root.AddComponent<Canvas>();
-                    foreach (var mark in root.GetComponentsInChildren<NumberLineMark>(true))
-                    {
-                        mark.gameObject.AddComponent<Image>();
-                    }
-                    foreach (var line in root.GetComponentsInChildren<NumberLine>(true))
-                    {
-                        line.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(1000, 20);
-                        var border = (RectTransform)line.transform.Find("imageBorderRT");
-                        border.localPosition = new Vector3(500, 0, 0);
-                        border.sizeDelta = new Vector2(1000, 20);
-                    }
-                    foreach (var card in root.GetComponentsInChildren<NumberLineCard>(true))
-                    {
-                        card.gameObject.AddComponent<RectTransform>();
-                    }
-                });
             var panel = Begin<NumberLineTaskModePanel>("NumberLineScene");
             panel.BeginTask(Stage<NumberLineTaskStageInfo>(), new GlobalRuntimeContext());
             Engine.Run(2);
@@ -218,23 +167,6 @@ namespace Games.Tests
         [Fact]
         public void PasatPlusTrainingRunsIntroTutorialAndBlocksUntilTheStageEnds()
         {
-            Scenes.Register("PasatPlusTrainingScene", typeof(PasatPlusTrainingModePanel)).Size("buttons", 10)
-                .Then(scene =>
-                {
-                    // the equation shows the two numbers of the stimulus, each answer button its number on a label inside it;
-                    // the explanation screen starts hidden
-                    var root = scene.GetRootGameObjects()[0];
-                    var stimulus = root.GetComponentInChildren<PasatPlusStimulusAffordanceElements>(true);
-                    stimulus.equationSequence.numberLeft = stimulus.numberLeft;
-                    stimulus.equationSequence.numberRight = stimulus.numberRight;
-                    root.GetComponentInChildren<TutorialFeedbackViewElements>(true).gameObject.SetActive(false);
-                    foreach (var button in root.GetComponentInChildren<PasatPlusResponseAffordanceElements>(true).buttons)
-                    {
-                        var label = new GameObject("label");
-                        label.transform.SetParent(button.transform, false);
-                        label.AddComponent<TextMeshProUGUI>();
-                    }
-                });
             var panel = Begin<PasatPlusTrainingModePanel>("PasatPlusTrainingScene");
             panel.BeginTask(Stage<PasatPlusTrainingStageInfo>(), new GlobalRuntimeContext());
             Engine.Run(2);
@@ -270,6 +202,23 @@ namespace Games.Tests
             // six practice sums right, the explanation before the game, then the game's block of ten
             Assert.Equal(16, answered);
             Assert.Equal(1, explanations);
+        }
+
+        [Fact]
+        public void EFMatPasatPlusOffersOnlyItsQuitButtonWhichAbortsTheBatteryOnceConfirmed()
+        {
+            StartMenu();
+            SceneManager.LoadScene("EFMatPasatPlusTaskScene", LoadSceneMode.Additive);
+            Engine.Step();
+            Object.FindObjectOfType<EFMatPasatPlusTaskModePanel>().BeginTask(Stage<EFMatPasatPlusTaskStageInfo>(), new GlobalRuntimeContext());
+            Engine.Run(2);
+
+            // its controller has no task to run: the quit button, then the dialog's confirmation, abort the battery
+            Click("btnQuit");
+            Assert.Equal(0, runner.Aborted);
+            Click("Confirm");
+            Assert.Equal(1, runner.Aborted);
+            Assert.Equal(0, runner.Advanced);
         }
     }
 }

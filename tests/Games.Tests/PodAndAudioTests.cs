@@ -39,9 +39,10 @@ namespace Games.Tests
                 .ToList();
         }
 
+        // The panel's scene from the start's table
         private static T Load<T>(string sceneName) where T : Component
         {
-            Scenes.Register(sceneName, typeof(T));
+            Program.RegisterScenes();
             SceneManager.LoadScene(sceneName);
             Engine.Step();
             return Object.FindObjectOfType<T>();
@@ -127,17 +128,7 @@ namespace Games.Tests
             [Fact]
         public void AudioTestRecordsFromTheMicrophoneThenPlaysItBack()
         {
-            Scenes.Register("TestAudioScene", typeof(TestAudioPanelUI)).Then(scene =>
-            {
-                // The record button's label, as the panel's prefab has it
-                var panel = scene.GetRootGameObjects()[0].GetComponent<TestAudioPanelUI>();
-                var label = new GameObject("Label");
-                label.AddComponent<Text>();
-                label.transform.SetParent(Field<Button>(panel, "recordButton").transform, false);
-            });
-            SceneManager.LoadScene("TestAudioScene");
-            Engine.Step();
-            var panel = Object.FindObjectOfType<TestAudioPanelUI>();
+            var panel = Load<TestAudioPanelUI>("TestAudioScene");
 
             var stage = new TestAudioStageInfo();
             ((IPropertyGroup)stage).InitializeProperties();
@@ -176,24 +167,7 @@ namespace Games.Tests
             [Fact]
         public void PodCalibrationViewShowsTheLevelsOfTheChosenSourceAndFrequency()
         {
-            Scenes.Register("PodCalibrationScene", typeof(Pod.ViewPodCalibrationPanel)).Then(scene =>
-            {
-                // A table row of the panel's prefab: gain, level and measured level texts
-                var panel = scene.GetRootGameObjects()[0].GetComponent<Pod.ViewPodCalibrationPanel>();
-                var row = new GameObject("FreqRow");
-                for (int i = 0; i < 3; i++)
-                {
-                    var cell = new GameObject("Cell" + i);
-                    cell.AddComponent<Text>();
-                    cell.transform.SetParent(row.transform, false);
-                }
-                row.transform.SetParent(panel.transform, false);
-                row.SetActive(false);
-                typeof(Pod.ViewPodCalibrationPanel).GetField("freqRowPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, row);
-            });
-            SceneManager.LoadScene("PodCalibrationScene");
-            Engine.Step();
-            var panel = Object.FindObjectOfType<Pod.ViewPodCalibrationPanel>();
+            var panel = Load<Pod.ViewPodCalibrationPanel>("PodViewCalibrationScene");
             panel.Initialize(null);
 
             var profile = new RALNOFEN.Audio.Audiometry.CalibrationProfile { CalibrationDate = new DateTime(2024, 5, 1, 10, 0, 0) };
@@ -235,16 +209,12 @@ namespace Games.Tests
         [Fact]
         public void VisualizationShowsPlaysAndSavesTheStimuliOfAnAssessment()
         {
-            Scenes.Register("Main", typeof(MenuManager));
-            Scenes.Register("SettingsMenuScene", typeof(SettingsInnerPanel));
-            Scenes.Register("VisualizationScene", typeof(VisualizationPanelUI));
-            SceneManager.LoadScene("Main");
-            Engine.Run(3);
+            var menu = StartMenu();
             var assessment = new AssessmentInfo();
             ((IPropertyGroup)assessment).InitializeProperties();
             assessment.Name = "Four Interval";
             assessment.TaskType = TaskType._4I2C;
-            Object.FindObjectOfType<MenuManager>().InitiateVisualization(assessment, new GlobalRuntimeContext());
+            menu.InitiateVisualization(assessment, new GlobalRuntimeContext());
             Engine.Run(10);
 
             var panel = Object.FindObjectOfType<VisualizationPanelUI>();

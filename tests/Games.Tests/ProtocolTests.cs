@@ -51,13 +51,6 @@ namespace Games.Tests
 
         private static bool HomeShown() => Object.FindObjectOfType<SettingsInnerPanel>() != null;
 
-        private static string Screen()
-        {
-            var text = new StringWriter();
-            ConsoleScreen.Render(text);
-            return text.ToString();
-        }
-
         // The element has started (the frames it needed have run): its status
         private static ProtocolStatus Done(Task<ProtocolStatus> element)
         {

@@ -18,7 +18,6 @@ using SimpleStimulusResponse.Task.Stimulus;
 using TaskPattern;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using UnityStandIn;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -45,20 +44,7 @@ namespace Games.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(cached));
             File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "SimpleStimulusResponseSample.zip"), cached);
 
-            Scenes.Register("SimpleStimulusResponseScene", typeof(SimpleStimulusResponseTaskModePanel), typeof(DownloadCache))
-                .Size("taskViewElements", 1)
-                .Size("responseItems", 3)
-                .Then(scene =>
-                {
-                    // The stimulus image keeps its aspect with a fitter, as the panel's prefab has it
-                    foreach (var root in scene.GetRootGameObjects())
-                    {
-                        foreach (var elements in root.GetComponentsInChildren<SimpleStimulusResponseTaskStimulusViewElements>(true))
-                        {
-                            elements.image.gameObject.AddComponent<AspectRatioFitter>();
-                        }
-                    }
-                });
+            Program.RegisterScenes();
             SceneManager.LoadScene("SimpleStimulusResponseScene");
             Engine.Run(2);
 

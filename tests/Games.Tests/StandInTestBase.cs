@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using TaskPattern;
 using UnityEngine.UI;
 using EFMat;
@@ -70,6 +71,23 @@ namespace Games.Tests
             var stage = new T();
             stage.InitializeProperties();
             return stage;
+        }
+
+        // What the console screen shows
+        protected static string Screen()
+        {
+            var text = new StringWriter();
+            ConsoleScreen.Render(text);
+            return text.ToString();
+        }
+
+        // Clicks the button that the screen shows with this label, as a player types its number
+        protected static void Click(string label)
+        {
+            Match button = Regex.Match(Screen(), @"^\[(\d+)\] " + Regex.Escape(label) + @"\r?$", RegexOptions.Multiline);
+            Assert.True(button.Success, "no button '" + label + "' on the screen:\n" + Screen());
+            Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
+            Engine.Run(2);
         }
 
         protected static bool Clickable(Component button) => button != null && ((IScreenButton)button).ScreenClickable;
