@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using LightJson;
 using LightJson.Serialization;
@@ -54,13 +53,6 @@ namespace Games.Tests
 
         private static bool HomeShown() => Object.FindObjectOfType<SettingsInnerPanel>() != null;
 
-        private static string Screen()
-        {
-            var text = new StringWriter();
-            ConsoleScreen.Render(text);
-            return text.ToString();
-        }
-
         // The element has started (the frames it needed have run): its status
         private static ProtocolStatus Done(Task<ProtocolStatus> element)
         {
@@ -84,10 +76,8 @@ namespace Games.Tests
             Assert.Equal(1, ProtocolManager.ElementNumber);
             Assert.True(ProtocolManager.SessionInProgress);
             Assert.Equal("Welcome", UserAdapter.currentReport.BatteryName);
-            string screen = Screen();
-            Assert.Contains("Click Continue.", screen);
-            Match button = Regex.Match(screen, @"^\[(\d+)\] Continue\r?$", RegexOptions.Multiline);
-            Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
+            Assert.Contains("Click Continue.", Screen());
+            Click("Continue");
             Assert.True(Engine.RunUntil(() => HomeShown() && battery.IsCompleted, 200));
             Assert.Equal(ProtocolStatus.Success, Done(battery));
 
@@ -131,8 +121,7 @@ namespace Games.Tests
             foreach (string page in new[] { "Page one", "Page two" })
             {
                 Assert.True(Engine.RunUntil(() => Screen().Contains(page), 200));
-                Match button = Regex.Match(Screen(), @"^\[(\d+)\] Continue\r?$", RegexOptions.Multiline);
-                Assert.True(ConsoleScreen.Handle(button.Groups[1].Value));
+                Click("Continue");
             }
             Assert.True(Engine.RunUntil(() => HomeShown() && matML.IsCompleted, 200));
             Assert.Equal(ProtocolStatus.Success, Done(matML));
