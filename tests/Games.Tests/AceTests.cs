@@ -203,6 +203,8 @@ namespace Games.Tests
             Assert.NotEmpty(Trials("discriminationAndTraceStage", "trace"));
             var traced = Assert.Single(Trials("traceOnlyStage", "trace"));
             Assert.NotEmpty((List<object>)traced["samples"]);
+            // Each instructions dialog opened with its labels' fonts
+            Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
         // The longest run of items that hold the condition

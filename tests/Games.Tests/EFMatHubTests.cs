@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using EFMat;
 using EFMatFluency;
+using LightJson;
 using RALNOFEN.Scripting;
 using Stimuli;
 using TaskPattern;
@@ -68,6 +69,8 @@ namespace Games.Tests
                 {
                     // a child takes a few seconds to work out each problem
                     if (!shownAt.TryGetValue((task, configurator.trialIndex), out float shown)) shownAt[(task, configurator.trialIndex)] = shown = Time.time;
+                    // except the assessment's third problem, which the child lets time out
+                    if (task.GetType() == typeof(EFMatFluencyTask) && configurator.trialIndex == 2) continue;
                     if (Time.time - shown >= 3f && answered.Add((task, configurator.trialIndex)))
                     {
                         foreach (char digit in configurator.Trial.answer.ToString())
@@ -92,6 +95,11 @@ namespace Games.Tests
             Assert.Equal(new[] { typeof(EFMatSplashTask), typeof(EFMatFluencyTutorialTask), typeof(EFMatFluencyPracticeTask), typeof(EFMatFluencyTask) },
                 seen.Select(t => t.GetType()));
             Assert.Contains(answered, a => a.Item1 is EFMatFluencyTask);
+            // the timed-out problem logs no answer, not the one typed for the problem before it
+            List<JsonObject> assessment = Trials(Logs("EFMatFluency").Last());
+            Assert.True(assessment[1]["CorrectlyAnswered"].AsBoolean);
+            Assert.True(assessment[2]["TimedOut"].AsBoolean);
+            Assert.Equal(-1, assessment[2]["Response"].AsInteger);
             Assert.Equal(0, runner.Advanced);
             Assert.Equal(0, runner.Aborted);
         }

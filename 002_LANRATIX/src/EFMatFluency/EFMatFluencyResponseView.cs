@@ -50,6 +50,7 @@ namespace EFMatFluency
         protected override bool DoPresent()
         {
             bool ret = base.DoPresent();
+            selectedAnswer = -1;
             _buttonsPresenter.Present();
             _inputLabelView.LabelText = "";
             EnableButtons(true);

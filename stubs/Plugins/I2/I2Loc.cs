@@ -1,6 +1,7 @@
 // Stand-in for the I2 Localization plug-in: terms, the current language, and Localize components that show a term's translation.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 namespace I2.Loc
@@ -59,7 +60,12 @@ namespace I2.Loc
             return Translations.TryGetValue(lang + "\n" + Term, out var text) || Translations.TryGetValue("\n" + Term, out text) ? text : Term;
         }
 
-        public static T GetTranslatedObjectByTermName<T>(string Term, string overrideLanguage = null) where T : Object => null;
+        // The loaded object of type T that the term's translation names (a component or asset before a GameObject of that name); null when none is.
+        public static T GetTranslatedObjectByTermName<T>(string Term, string overrideLanguage = null) where T : Object
+        {
+            string name = GetTermTranslation(Term, overrideLanguage: overrideLanguage);
+            return Resources.FindObjectsOfTypeAll<T>().Where(o => o.name == name).OrderBy(o => o is GameObject).FirstOrDefault();
+        }
 
         public static string GetLanguageCode(string language)
         {
