@@ -73,7 +73,7 @@ namespace RALNOFEN.NexusSpace
                 if (!response.dataSended)
                 {
                     LoadConfig();
-                    SendLoginResponse(true);
+                    if (!response.dataSended) SendLoginResponse(false);
                 }
             }
         }
@@ -94,7 +94,7 @@ namespace RALNOFEN.NexusSpace
                 if (!response.dataSended)
                 {
                     LoadConfig();
-                    SendLoginResponse(true);
+                    if (!response.dataSended) SendLoginResponse(false);
                 }
             }
         }
