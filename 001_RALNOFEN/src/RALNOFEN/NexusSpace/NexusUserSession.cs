@@ -38,6 +38,7 @@ namespace RALNOFEN.NexusSpace
             {
                 yield return LoadPIDFromNexusServer();
             }
+            yield return LoadProgressionData();
 
             if (temporalDataFromNexus.Count == 0)
             {
@@ -90,6 +91,7 @@ namespace RALNOFEN.NexusSpace
             var dic = JsonConvert.DeserializeObject<Dictionary<string, object>>(Convert.ToString(lcs[0]));
             progressionSlotId = (string)dic["id"];
             temporalProgressionData = JsonConvert.DeserializeObject<Dictionary<string, object>>(Convert.ToString(dic["data"]));
+            progressionData = temporalProgressionData;
         }
 
         private IEnumerator LoadFromNexusServer()
@@ -149,8 +151,6 @@ namespace RALNOFEN.NexusSpace
                 extraDemographicStudyData = lcs;
                 Nexus.DemographicsHaveExtraData?.Invoke();
             }
-
-            yield return LoadProgressionData();
         }
 
         private IEnumerator LoadPIDFromNexusServer()
