@@ -22,6 +22,10 @@ namespace RALNOFEN.UI.Panels
         public override void FocusLost()
         {
             SnapshotImage.enabled = false;
+            if (SnapshotImage.texture != null)
+            {
+                UnityEngine.Object.Destroy(SnapshotImage.texture);
+            }
             SnapshotImage.texture = null;
         }
 
