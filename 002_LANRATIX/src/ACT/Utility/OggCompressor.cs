@@ -92,6 +92,14 @@ namespace ACT.Utility
             if (null != this.processingState)
             {
                 this.processingState.WriteEndOfStream();
+
+                OggVorbisEncoder.OggPacket packet;
+                while (!this.oggStream.Finished && this.processingState.PacketOut(out packet))
+                {
+                    this.oggStream.PacketIn(packet);
+                    this.FlushPages(false);
+                }
+
                 this.processingState = null; // can't write anything else to the stream
             }
 
