@@ -22,7 +22,7 @@ namespace ACT.Utility
         IEnumerable<PresentationConstraints> presentationConstraints;
 
         public override int Channels => this.vorbisReader?.Channels ?? 1;
-        public override int TotalSamples => (int)(this.vorbisReader?.TotalSamples ?? 0);
+        public override int TotalSamples => (int)(this.vorbisReader?.TotalSamples ?? 0) * this.Channels;
         public override int ChannelSamples => this.TotalSamples / this.Channels;
         public override float SamplingRate => this.vorbisReader?.SampleRate ?? 44100.0f;
 
@@ -109,7 +109,7 @@ namespace ACT.Utility
 
         public override int Read(float[] data, int offset, int count)
         {
-            if (null == this.vorbisReader || this.position >= this.ChannelSamples)
+            if (null == this.vorbisReader || this.position >= this.TotalSamples)
                 return 0;
 
             int totalSamples = 0;
