@@ -41,6 +41,7 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static float dpi => 96f;
+        public static Resolution currentResolution => new Resolution { width = Display.displays[0].systemWidth, height = Display.displays[0].systemHeight };
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static bool autorotateToPortrait { get; set; }
@@ -52,6 +53,12 @@ namespace UnityEngine
         {
             Screen.width = width; Screen.height = height; fullScreenMode = fullscreenMode;
         }
+    }
+
+    public struct Resolution
+    {
+        public int width;
+        public int height;
     }
 
     public class Display

@@ -64,6 +64,11 @@ namespace ACT.Utility
                 this.lastWindowedWidth = Screen.width;
                 this.lastWindowedHeight = Screen.height;
             }
+            else
+            {
+                this.lastWindowedWidth = Screen.currentResolution.width;
+                this.lastWindowedHeight = Screen.currentResolution.height;
+            }
 
             if (Application.platform == RuntimePlatform.WindowsPlayer ||
                 Application.platform == RuntimePlatform.OSXPlayer)
