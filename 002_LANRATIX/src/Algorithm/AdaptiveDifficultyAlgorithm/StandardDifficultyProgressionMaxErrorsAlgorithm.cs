@@ -52,6 +52,7 @@ namespace Algorithm.AdaptiveDifficultyAlgorithm
             threshold = StartingDifficulty - 1;
 
             isDone = false;
+            endAtMinimumTime = false;
 
             TimeConstraint.Initialize();
         }
