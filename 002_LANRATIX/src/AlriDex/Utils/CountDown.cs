@@ -13,6 +13,7 @@ namespace AlriDex.Utils
     {
         [NotNull] private readonly ITimeProvider _timeProvider;
         private int _beginTime;
+        private bool _started;
         private readonly int _durationMs;
         private DateTime _responseWindowStart;
 
@@ -29,6 +30,7 @@ namespace AlriDex.Utils
         {
             _timeProvider = timeProvider;
             _beginTime = 0;
+            _started = false;
             _durationMs = durationMs;
             _responseWindowStart = new DateTime();
         }
@@ -36,6 +38,7 @@ namespace AlriDex.Utils
         public void Start()
         {
             _beginTime = _timeProvider.FixedTimeMs;
+            _started = true;
         }
 
         public float TimeLeft()
@@ -65,12 +68,13 @@ namespace AlriDex.Utils
 
         public bool Started()
         {
-            return _beginTime > 0;
+            return _started;
         }
 
         public void Reset()
         {
             _beginTime = 0;
+            _started = false;
         }
     }
 }
