@@ -38,7 +38,7 @@ namespace EFMat
         {
             _elements.container.gameObject.SetActive(false);
             ShowIntroPanel(false);
-            _introPanel.contentContainer.gameObject.SetActive(false);
+            _introPanel?.contentContainer.gameObject.SetActive(false);
             return false;
         }
 
