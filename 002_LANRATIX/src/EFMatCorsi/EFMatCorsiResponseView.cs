@@ -76,7 +76,7 @@ public class EFMatCorsiResponseView : GeneralTaskResponseView {
 		foreach(var item in _elements.items) {
 			item.button.enabled = enable;
 		}
-		_displayDoneTime = Epoch.Time;
+		if (enable) _displayDoneTime = Epoch.Time;
 	}
 	
 	
