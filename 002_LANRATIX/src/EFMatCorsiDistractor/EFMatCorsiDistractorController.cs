@@ -56,6 +56,7 @@ namespace EFMatCorsiDistractor
 				return false;
 			}
 
+			_hasStartedTasks = true;
 			if (IsTaskRunner())
 			{
 				StartRunTasks();
