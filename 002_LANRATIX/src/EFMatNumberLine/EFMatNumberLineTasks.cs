@@ -123,6 +123,7 @@ namespace EFMatNumberLine
 			};
 			
 			this.Tasks.Add(practiceTaskBuilder.BuildTask());
+			this.PracticeTask = this.LastTask();
 		}
 
 		private void BuildRemedial()
@@ -152,6 +153,7 @@ namespace EFMatNumberLine
 			};
 			
 			this.Tasks.Add(assessmentTaskBuilder.BuildTask());
+			this.AssessmentTask = this.LastTask();
 		}
 		
 		private EFMatNumberLineTask LastTask()
