@@ -100,7 +100,7 @@ namespace EFMatNumberLine
 
         public float GetRectTransformTopBorder()
         {
-            return imageBorderRT.position.y + imageBorderRT.rect.height / 2; // /2 because pivot point is center
+            return imageBorderRT.position.y + imageBorderRT.rect.height * canvas.scaleFactor / 2; // /2 because pivot point is center
         }
 
         public float GetRectTransformLeftBorder()
