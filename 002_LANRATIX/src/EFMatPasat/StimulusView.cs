@@ -232,7 +232,7 @@ namespace EFMatPasat
         public void DropMeteorite()
         {
             ShowMeteorite(true);
-            MeteoriteTransform.DOMove(new Vector3(
+            MeteoriteTransform.DOLocalMove(new Vector3(
                 numberLeft.transform.localPosition.x,
                 numberLeft.transform.localPosition.y,
                 numberLeft.transform.localPosition.z), 0.33f).SetEase(Ease.OutQuad);
