@@ -125,7 +125,7 @@ public class InputPanelUI : ModePanel
                 {
                     OnEndEdit(s, tempIndex);
                 });
-                runtimeContext.AddOrSetValue(inputElement.Key, typeof(List<double>), 0.0d);
+                runtimeContext.AddOrSetValue(inputElement.Key, typeof(List<double>), new List<double>());
             }
             else if(inputElement.type == typeof(List<RALNOFEN.Audio.Visualization.PlotPoint>))
             {
@@ -162,7 +162,12 @@ public class InputPanelUI : ModePanel
         }
         else if(inputElements[index].type == typeof(List<double>))
         {
-            runtimeContext.AddOrSetValue(inputElements[index].Key, typeof(List<double>), input.Split(',').Select(double.Parse).ToList());
+            string[] parts = input.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            double parsedValue;
+            if(parts.All(part => double.TryParse(part, out parsedValue)) == true)
+            {
+                runtimeContext.AddOrSetValue(inputElements[index].Key, typeof(List<double>), parts.Select(double.Parse).ToList());
+            }
         }
         else
         {
@@ -202,7 +207,8 @@ public class InputPanelUI : ModePanel
         var inputObject = new JsonObject();
         foreach(InputStageElement inputElement in inputElements)
         {
-            inputObject.Add(inputElement.Key, runtimeContext.GetRawValue(inputElement.Key).ToString());
+            object rawValue = runtimeContext.GetRawValue(inputElement.Key);
+            inputObject.Add(inputElement.Key, rawValue is List<double> ? string.Join(",", (List<double>)rawValue) : rawValue.ToString());
         }
 
         var batteryLog = LogManager.GetBatteryLog();
