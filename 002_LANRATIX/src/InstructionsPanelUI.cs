@@ -92,7 +92,8 @@ public class InstructionsPanelUI : ModePanel
 
         continueButton.GetComponentInChildren<Text>().text = "Quit";
 
-        continueButton.gameObject.SetActive(false);
+        continueButton.gameObject.SetActive(showQuitButton);
+        continueButton.interactable = true;
         this.showQuitButton = showQuitButton;
 
         statusPanel.gameObject.SetActive(false);
