@@ -33,6 +33,8 @@ namespace LANRATIX.ACE.Assets.AlriDex.Utils
 
         public static bool Compare(object firstValue, object secondValue)
         {
+            if (ReferenceEquals(firstValue, secondValue)) return true;
+            if (firstValue == null || secondValue == null) return false;
             if (firstValue.GetType() != secondValue.GetType()) return false;
             return firstValue is object[] objectArray ? CompareArrays(objectArray, (object[])secondValue) :
                 firstValue is Dictionary<string, object> ? CompareDictionaries(
