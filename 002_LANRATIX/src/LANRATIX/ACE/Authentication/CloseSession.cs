@@ -56,7 +56,9 @@ namespace LANRATIX.ACE.Authentication {
 		}
 
 		public void LogoutButtonPressed() {
-			_timeScale = Time.timeScale;
+			if (!_ConfirmationPopup.gameObject.activeSelf) {
+				_timeScale = Time.timeScale;
+			}
 			Time.timeScale = 0.0f;
 			OpenConfirmationPopup();
 			SetPopupButtonsState (UIButtonColor.State.Normal);
