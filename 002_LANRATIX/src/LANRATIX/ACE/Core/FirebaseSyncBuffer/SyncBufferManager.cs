@@ -59,7 +59,7 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
         {
             get
             {
-                if (_bufferOperations == null || _bufferOperations.Length == 0 || string.IsNullOrEmpty(LastErrorMessage))
+                if ((_bufferOperations == null || _bufferOperations.Length == 0) && string.IsNullOrEmpty(LastErrorMessage))
                 {
                     return SyncStatus.Synchronized;
                 }
@@ -104,7 +104,7 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
                 _bufferOperations = instances?.ToArray();
             }));
             yield return getOperationsRoutine.CoroutineRef;
-            for (int i = 0; i < _bufferOperations.Length; i++)
+            for (int i = 0; _bufferOperations != null && i < _bufferOperations.Length; i++)
             {
                 string dataValue = GetDataValue(Json.Deserialize(_bufferOperations[i].JsonData), "prefsKey");
                 if (dataValue != null)
@@ -136,6 +136,7 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
                 }
                 SyncResults result = SyncResults.Successful;
                 Coroutine<string>[] asyncTasks = new Coroutine<string>[_bufferOperations.Length];
+                BufferOperation[] operations = _bufferOperations;
                 for (int i = 0; i < _bufferOperations.Length; i++)
                 {
                     BufferOperation bufferOperation = _bufferOperations[i];
@@ -167,9 +168,9 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
                         DebugX.LogWarning("Error in push: " + ex.Message);
                         continue;
                     }
-                    if (_pushSuccessful)
+                    if (routine.Value != null)
                     {
-                        BufferOperation bufferOperation2 = _bufferOperations[index];
+                        BufferOperation bufferOperation2 = operations[index];
                         Coroutine<int> deleteRoutine = StartCoroutine<int>(bufferOperation2.Delete());
                         yield return deleteRoutine.CoroutineRef;
                         try
