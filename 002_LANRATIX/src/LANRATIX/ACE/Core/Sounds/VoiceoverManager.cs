@@ -238,6 +238,8 @@ namespace LANRATIX.ACE.Core.Sounds
 
             _audioSource.volume = volume;
             _audioSource.loop = false;
+            if (!tempClips.Exists(c => c != null))
+                loop = false;
 
             for (var firstTimeSequence = true; (firstTimeSequence || loop) && _playingComplexAudio; firstTimeSequence = false)
             {
