@@ -117,25 +117,26 @@ namespace LANRATIX.ACE.Core
 
         protected void OnLocalize()
         {
+            string lookupKey = key;
             try
             {
-                key = string.Format(this.key, keyParameters);
+                lookupKey = string.Format(this.key, keyParameters);
             }
             catch (System.Exception e)
             {
             }
-            if (string.IsNullOrEmpty(key))
+            if (string.IsNullOrEmpty(lookupKey))
             {
                 UILabel lbl = GetComponent<UILabel>();
                 if (lbl != null)
                 {
-                    key = lbl.text; // If no key, use the label's text as the key
+                    lookupKey = key = lbl.text; // If no key, use the label's text as the key
                 }
             }
 
-            if (!string.IsNullOrEmpty(key))
+            if (!string.IsNullOrEmpty(lookupKey))
             {
-                var value = I2.Loc.LocalizationManager.GetTermTranslation(key, true, maxCharactersInRTL, ignoreNumbersInRTL, false, null, null, true);
+                var value = I2.Loc.LocalizationManager.GetTermTranslation(lookupKey, true, maxCharactersInRTL, ignoreNumbersInRTL, false, null, null, true);
 
                 try
                 {
