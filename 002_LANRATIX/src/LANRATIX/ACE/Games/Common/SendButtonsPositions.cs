@@ -28,7 +28,7 @@ namespace LANRATIX.ACE.Games.Common
         return;
       }
 
-      if (_buttons == null)
+      if (_buttons == null || _buttons.Length == 0)
       {
         _buttons = new GameObject[buttonsToSave.Length];
         for (int i = 0; i < buttonsToSave.Length; i++)
