@@ -231,7 +231,7 @@ namespace LANRATIX.ACE.Games.GenericGame
 
         public virtual void RemoveLastResponseTime()
         {
-            _responseTimesAcumulated.Dequeue();
+            _responseTimesAcumulated = new Queue<int>(_responseTimesAcumulated.Take(_responseTimesAcumulated.Count - 1));
         }
 
         public void ClearList()
