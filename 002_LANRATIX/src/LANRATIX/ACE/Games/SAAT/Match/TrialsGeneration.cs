@@ -37,7 +37,7 @@ namespace LANRATIX.ACE.Games.SAAT.Match
 
             int blocks = 10;
             int maxBlockTargetAmmount = Mathf.Max(1, gameDef.trialCount / blocks);
-            int numberOfTargetsPerBlock = Mathf.RoundToInt(targetsExpected / (maxBlockTargetAmmount));
+            int numberOfTargetsPerBlock = Mathf.CeilToInt((float)targetsExpected / (maxBlockTargetAmmount));
 
             int howManyTrialsPerBlock = 0;
 
@@ -137,7 +137,7 @@ namespace LANRATIX.ACE.Games.SAAT.Match
             int added = 0;
             bool previousWasTarget = false;
 
-            for (int idx = indexToCheck - 2; idx < indexToCheck + 2; idx++)
+            for (int idx = indexToCheck - 2; idx <= indexToCheck + 2; idx++)
             {
                 if (idx >= 0 && trialDefs.Count > idx)
                 {
