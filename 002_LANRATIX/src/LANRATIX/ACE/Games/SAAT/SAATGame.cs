@@ -153,7 +153,7 @@ namespace LANRATIX.ACE.Games.SAAT {
                 OnGameStarted(user, controller.GameDef);
 
                 // Inform the user that it is time to get ready
-                OpenDialog(gameType == GameType.Initial, user.IsLeftHanded, false);
+                OpenDialog(gameType == GameType.Initial, user.IsLeftHanded, !_impulsive);
                 yield return StartCoroutine(confirmDialog.Wait());
 
                 //if we cancel the game
