@@ -79,7 +79,7 @@ namespace LANRATIX.ACE.GamesMap {
         IEnumerator _Open(DialogSequence sequence = null, Action callback = null) {
             do {
                 yield return null;
-            } while (!_started && !_isOnTransition);
+            } while (!_started || _isOnTransition);
             _widget.rightAnchor.absolute = -4000;
             _widget.transform.localScale = Vector3.one;
             _isOnTransition = true;
@@ -123,7 +123,7 @@ namespace LANRATIX.ACE.GamesMap {
         IEnumerator _Close(Action callback = null) {
             do {
                 yield return null;
-            } while (!_started && !_isOnTransition);
+            } while (!_started || _isOnTransition);
             var currentSeq = _sequenceBtn.GetSequence();
             if (currentSeq != null) {
                 currentSeq.Hide();
