@@ -47,7 +47,12 @@ namespace LANRATIX.ACE.LocalAdmin.Forms
             {
                 InputFieldLinker input = _inputFields[i];
                 IInput handler = _inputHandlers[i];
-                object value = modelType.GetField(input.fieldName).GetValue(model);
+                FieldInfo fieldInfo = modelType.GetField(input.fieldName);
+                if (fieldInfo == null)
+                {
+                    continue;
+                }
+                object value = fieldInfo.GetValue(model);
                 handler.SetValue(value);
             }
         }
