@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using I2.Loc;
 using LANRATIX.ACE.Core;
 using LANRATIX.ACE.Core.Models;
@@ -133,7 +134,7 @@ namespace LANRATIX.ACE.LocalAdmin.Forms
             switch(_inputType)
             {
                 case InputTypes.Number:
-                    return Single.Parse(_inputWidget.value);
+                    return Single.Parse(_inputWidget.value, CultureInfo.InvariantCulture);
 
                 case InputTypes.Integer:
                     return int.Parse(_inputWidget.value);
@@ -153,7 +154,7 @@ namespace LANRATIX.ACE.LocalAdmin.Forms
             _value = value;
             if (_valueWidget != null && value != null)
             {
-                _inputWidget.value = value.ToString();
+                _inputWidget.value = Convert.ToString(value, CultureInfo.InvariantCulture);
             }
         }
 
