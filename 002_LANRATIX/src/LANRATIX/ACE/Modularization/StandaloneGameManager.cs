@@ -50,6 +50,7 @@ namespace LANRATIX.ACE.Modularization
             if (_Instance != null && _Instance != this)
             {
                 Destroy(this.gameObject);
+                return;
             }
             else
             {
