@@ -25,6 +25,7 @@ namespace LANRATIX.ACE.UI
         private UIWidget _foregroundWidget;
         private UIWidget _backgroundWidget;
         private UITweener _backgroundTween;
+        private Coroutine _enableRoutine;
 
         public DialogSequence GetSequence()
         {
@@ -55,6 +56,11 @@ namespace LANRATIX.ACE.UI
             else
             {
                 _backgroundTween.PlayReverse();
+            }
+            if (_enableRoutine != null)
+            {
+                StopCoroutine(_enableRoutine);
+                _enableRoutine = null;
             }
             SetEnabled(false);
         }
@@ -126,7 +132,7 @@ namespace LANRATIX.ACE.UI
                 return;
             }
 
-            if (direction.x < 0 && Mathf.Approximately(direction.y, 0))
+            if (_isNextButton && direction.x < 0 && Mathf.Approximately(direction.y, 0))
             {
                 Execute();
                 AnalyticsManager.Get().DashUsed(name, SceneManager.GetActiveScene().name);
@@ -164,7 +170,7 @@ namespace LANRATIX.ACE.UI
                         _actualActivationDelay = delay;
                     }
                 }
-                StartCoroutine (_Enable ());
+                _enableRoutine = StartCoroutine (_Enable ());
             } 
         }
             
