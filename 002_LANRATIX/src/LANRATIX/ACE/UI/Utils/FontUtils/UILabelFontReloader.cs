@@ -100,10 +100,12 @@ namespace LANRATIX.ACE.UI.Utils.FontUtils
                     if (lbl != null)
                     {
                         if (pair.fontProxy != null)
+                        {
                             lbl.ambigiousFont = pair.fontProxy;
 
-                        var newFontSize = lbl.fontSize * pair.proxyScale;
-                        lbl.fontSize = (int)newFontSize;
+                            var newFontSize = lbl.fontSize * pair.proxyScale;
+                            lbl.fontSize = (int)newFontSize;
+                        }
                     }
                 }
             }
