@@ -42,7 +42,7 @@ public class PasatPlusEquationSequence : MonoBehaviour
 	public void DropMeteorite()
 	{
 		meteorite.gameObject.SetActive(true);
-		meteorite.transform.DOMove(new Vector3(numberLeft.transform.localPosition.x,
+		meteorite.transform.DOLocalMove(new Vector3(numberLeft.transform.localPosition.x,
 					numberLeft.transform.localPosition.y,
 					numberLeft.transform.localPosition.z),
 				0.33f)
