@@ -252,10 +252,10 @@ public class PodDialTaskEngine : ModePanel
             // LeftAttenuation and RightAttenuation while keeping the mask level constant
 
             int adjustedLeftAttenuation = PodManager.PodStream().LeftAttenuation 
-                - (int)(10 * AudiometricCalibration.GetOscillatorAttenuation(volume, frequency, AudioChannel.Left, AudiometricCalibration.Source.HEARO));
+                - (int)(10 * AudiometricCalibration.GetOscillatorAttenuation(volume, newValue, AudioChannel.Left, AudiometricCalibration.Source.HEARO));
 
             int adjustedRightAttenuation = PodManager.PodStream().RightAttenuation 
-                - (int)(10 * AudiometricCalibration.GetOscillatorAttenuation(volume, frequency, AudioChannel.Right, AudiometricCalibration.Source.HEARO));
+                - (int)(10 * AudiometricCalibration.GetOscillatorAttenuation(volume, newValue, AudioChannel.Right, AudiometricCalibration.Source.HEARO));
 
             PodManager.SetPreAmpGain(updater, AudioChannel.Left, startingGainL + adjustedLeftAttenuation / 5);
             PodManager.SetPreAmpGain(updater, AudioChannel.Right, startingGainR + adjustedRightAttenuation / 5);
@@ -277,7 +277,10 @@ public class PodDialTaskEngine : ModePanel
 
         await updater.Send();
 
-        ApplyAdjustmentsAndPlay(volume);
+        PodStateBatchUpdater gainUpdater = PodManager.CreateBatchUpdater();
+        PodManager.SetPreAmpGain(gainUpdater, audioChannelToModify, volume - high);
+        await gainUpdater.Send(wait: true);
+        initialMute = false;
 
         await PodManager.SetMuteStateAsync(audioChannelToModify, false);
     }
@@ -372,6 +375,14 @@ public class PodDialTaskEngine : ModePanel
                 if (Mathf.Abs(diff) > 0)
                 {
                     int adjustedValue = (int)(((high - (float)low) * taskDial.T()) + low);
+                    if (adjustmentType == AdjustmentType.Volume)
+                    {
+                        this.volume = adjustedValue;
+                    }
+                    else if (adjustmentType == AdjustmentType.Frequency)
+                    {
+                        this.frequency = adjustedValue;
+                    }
                     ApplyAdjustmentsAndPlay(adjustedValue);
                 }
                 diff = 0;
