@@ -581,6 +581,7 @@ public class QuestionTaskEngine : PortraitModePanel
         multiAnswerStrings.Clear();
 
         selectedMultiAnswerIndex.Clear();
+        correctAnswerDisplayed = false;
     }
 
     #endregion
