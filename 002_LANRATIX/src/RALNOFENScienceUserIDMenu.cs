@@ -851,12 +851,12 @@ public class RALNOFENScienceUserIDMenu : SubFrame {
                 Debug.LogError("Uninitialized");
                 ModalDialog.ShowSimpleModal(ModalDialog.Mode.OkOnly, "Protocol Failure",
                     $"Failed to load or locate protocol set \"{RALNOFENScience.ProtocolSet}\".\n\nChange to valid value, like \"DefaultSet\", before proceeding.");
-                return true;
+                return false;
             case ProtocolStatus.InvalidProtocol:
                 Debug.LogError("Invalid Protocol");
                 ModalDialog.ShowSimpleModal(ModalDialog.Mode.OkOnly, "Protocol Failure",
                     $"Invalid protocolKey \"{RALNOFENScience.ProtocolKey}\".\n\nChange to a valid value before proceeding.");
-                return true;
+                return false;
             case ProtocolStatus.ElementExceedsSessionLimit:
                 // This condition can occur if a new protocol is being applied.
                 Debug.LogError("Session Element Limit Exceeded");
@@ -868,7 +868,7 @@ public class RALNOFENScienceUserIDMenu : SubFrame {
                 Debug.LogError($"Unexpected ProtocolStatus: {result}");
                 ModalDialog.ShowSimpleModal(ModalDialog.Mode.OkOnly, "Load user error",
                     $"There was an error - unable to Initiate Study.  Error code: {result}");
-                return true;
+                return false;
         }
     }
 
