@@ -44,9 +44,21 @@ public class SimpleOverlayUI : Singleton<SimpleOverlayUI>
         }
 
         canvasGroup = gameObject.AddComponent<CanvasGroup>();
+        if (GetComponent<Canvas>() == null)
+        {
+            Canvas canvas = gameObject.AddComponent<Canvas>();
+            canvas.sortingOrder = short.MaxValue;
+            gameObject.AddComponent<GraphicRaycaster>();
+        }
         var textObject = new GameObject("Message", typeof(RectTransform));
         textObject.transform.SetParent(transform, false);
+        RectTransform textRect = (RectTransform)textObject.transform;
+        textRect.anchorMin = Vector2.zero;
+        textRect.anchorMax = Vector2.one;
+        textRect.sizeDelta = Vector2.zero;
         messageText = textObject.AddComponent<Text>();
+        messageText.font = Resources.GetBuiltinResource<Font>("Arial.ttf");
+        messageText.alignment = TextAnchor.MiddleCenter;
     }
 
     private IEnumerator FadeIn(float fadeInTime)

@@ -70,4 +70,8 @@ namespace UnityEngine
         public Material(Material source) { m_Name = source.name; color = source.color; }
         public Color color { get; set; } = Color.white;
     }
+
+    public class Font : Object
+    {
+    }
 }

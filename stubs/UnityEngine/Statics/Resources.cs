@@ -12,6 +12,8 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance) => Placeholders.Load(path, systemTypeInstance);
 
+        public static T GetBuiltinResource<T>(string path) where T : Object => Load<T>(path);
+
         public static T[] LoadAll<T>(string path) where T : Object => Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o);
         public static Object[] LoadAll(string path, Type systemTypeInstance) => Placeholders.LoadAll(path, systemTypeInstance);
 
@@ -61,6 +63,7 @@ namespace UnityStandIn
             else if (type == typeof(UnityEngine.AudioClip)) o = UnityEngine.AudioClip.Create(name, 44100, 1, 44100, false);
             else if (type == typeof(UnityEngine.TextAsset)) o = new UnityEngine.TextAsset("");
             else if (type == typeof(UnityEngine.Material)) o = new UnityEngine.Material();
+            else if (type == typeof(UnityEngine.Font)) o = new UnityEngine.Font();
             else if (typeof(UnityEngine.ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) o = UnityEngine.ScriptableObject.CreateInstance(type);
             else return null;
             o.name = name;

@@ -56,7 +56,9 @@ namespace UnityEngine.UI
         TextGenerator m_Generator;
 
         public virtual string text { get => m_Text; set { m_Text = value ?? ""; SetVerticesDirty(); } }
+        public Font font { get; set; }
         public int fontSize { get; set; } = 14;
+        public TextAnchor alignment { get; set; }
         public bool resizeTextForBestFit { get; set; }
         public int resizeTextMinSize { get; set; } = 10;
         public int resizeTextMaxSize { get; set; } = 40;
@@ -97,6 +99,7 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         public float scaleFactor { get; set; } = 1f;
+        public int sortingOrder { get; set; }
         public Camera worldCamera { get; set; }
 
         public Canvas rootCanvas
