@@ -36,11 +36,18 @@ namespace SimpleStimulusResponse.Task.DataSource.DataLoading
                 normalizeVolume = config.downloadVolume
             });
 
-            new SimpleStimulusResponseDownloadExtraction(downloadCache, url, handler);
+            var extraction = new SimpleStimulusResponseDownloadExtraction(downloadCache, url, handler);
             
-            while (!handler.IsReady)
+            while (!handler.IsReady && !extraction.Failed)
             {
                 yield return null;
+            }
+            
+            if (!handler.IsReady)
+            {
+                ModalDialog.CloseCurrentModal();
+                BatteryManager.AdvanceBatteryStage();
+                yield break;
             }
             
             onLoaded(handler);
@@ -59,6 +66,7 @@ namespace SimpleStimulusResponse.Task.DataSource.DataLoading
     public class SimpleStimulusResponseDownloadExtraction
     {
         private SimpleStimulusResponseTaskEntryHandler entryHandler;
+        public bool Failed { get; private set; }
         public SimpleStimulusResponseDownloadExtraction(DownloadCache downloadCache, string url, SimpleStimulusResponseTaskEntryHandler entryHandler)
         {
             this.entryHandler = entryHandler;
@@ -81,6 +89,7 @@ namespace SimpleStimulusResponse.Task.DataSource.DataLoading
             catch (Exception ex)
             {
                 Debug.LogException(ex);
+                Failed = true;
             }
         }
         
@@ -110,6 +119,7 @@ namespace SimpleStimulusResponse.Task.DataSource.DataLoading
         void HandleError(string error)
         {
             Debug.LogError("Error downloading task data: " + error);
+            Failed = true;
         }
     }
     
