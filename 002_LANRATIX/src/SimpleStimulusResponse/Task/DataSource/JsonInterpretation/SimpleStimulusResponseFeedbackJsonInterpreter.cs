@@ -46,10 +46,10 @@ namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation
 
             return new SimpleStimulusResponseStimFeedbackSettings()
             {
-                enableAudio = (bool)audioObj.Get("enable", false),
-                enableVideo = (bool)videoObj.Get("enable", false),
-                enableImage = (bool)imageObj.Get("enable", false),
-                enableLabel = (bool)labelObj.Get("enable", false)
+                enableAudio = audioObj != null && (bool)audioObj.Get("enable", false),
+                enableVideo = videoObj != null && (bool)videoObj.Get("enable", false),
+                enableImage = imageObj != null && (bool)imageObj.Get("enable", false),
+                enableLabel = labelObj != null && (bool)labelObj.Get("enable", false)
             };
         }
 
@@ -62,8 +62,8 @@ namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation
 
             return new SimpleStimulusResponseResponseFeedbackSettings()
             {
-                enableItem = (bool)itemObj.Get("enable", false),
-                highlightCorrect = (bool)itemObj.Get("highlightCorrect", false)
+                enableItem = itemObj != null && (bool)itemObj.Get("enable", false),
+                highlightCorrect = itemObj != null && (bool)itemObj.Get("highlightCorrect", false)
             };
         }
 
