@@ -80,6 +80,7 @@ namespace Stimuli
             {
                 maxFrequencyIndex = minFrequencyIndex + 1;
             }
+            maxFrequencyIndex = System.Math.Min(maxFrequencyIndex, psd.Length);
 
             double averagePower = 0;
             int points = 0;
