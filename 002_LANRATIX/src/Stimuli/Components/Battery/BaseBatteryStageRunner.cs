@@ -410,6 +410,10 @@ namespace Stimuli.Components.Battery
                             }
                             menuManager.InitiateVisualization(assessmentInfo, scriptContext);
                         }
+                        else
+                        {
+                            menuManager.InitiateErrorBreak($"Missing Assessment: {vizInfo.DisplayText}", ErrorCount.NO_ASSESSMENT, false, true, scriptContext);
+                        }
                         return true;
                     }
                 case MatrixReasoningStageInfo matrixReasoningInfo:
