@@ -121,11 +121,31 @@ namespace Stimuli.DichoticSentences
                 // Convert byte array to float array
                 // Load audio clip using float array
                 byte[] bytes = File.ReadAllBytes(FilePath);
-                myClip = AudioClip.Create(FilePath, bytes.Length, 1, 48000, false);
-                float[] floatArray = ConvertByteToFloat(bytes);
+                int dataOffset = FindDataChunk(bytes, out int dataLength);
+                byte[] data = new byte[dataLength];
+                Array.Copy(bytes, dataOffset, data, 0, dataLength);
+                float[] floatArray = ConvertByteToFloat(data);
+                myClip = AudioClip.Create(FilePath, floatArray.Length, 1, 48000, false);
                 myClip.SetData(floatArray, 0);
             }
             return myClip;
+        }
+
+        private static int FindDataChunk(byte[] bytes, out int length)
+        {
+            int offset = 12;
+            while (offset + 8 <= bytes.Length)
+            {
+                int size = bytes[offset + 4] | (bytes[offset + 5] << 8) | (bytes[offset + 6] << 16) | (bytes[offset + 7] << 24);
+                if (bytes[offset] == 'd' && bytes[offset + 1] == 'a' && bytes[offset + 2] == 't' && bytes[offset + 3] == 'a')
+                {
+                    length = Math.Min(size, bytes.Length - offset - 8);
+                    return offset + 8;
+                }
+                offset += 8 + size + (size & 1);
+            }
+            length = bytes.Length;
+            return 0;
         }
 
         private static float[] ConvertByteToFloat(byte[] array) 
@@ -133,9 +153,9 @@ namespace Stimuli.DichoticSentences
             float[] floatArr = new float[array.Length / 4];
             for (int i=0; i<floatArr.Length; i++) 
             {
-                if (BitConverter.IsLittleEndian) 
+                if (!BitConverter.IsLittleEndian) 
                     Array.Reverse(array, i*4, 4);
-                floatArr[i] = BitConverter.ToSingle(array, i*4) / 0x80000000;
+                floatArr[i] = BitConverter.ToInt32(array, i*4) / (float)0x80000000;
             }
             return floatArr;
         }
