@@ -53,7 +53,7 @@ public class TestAudioPanelUI : ModePanel
         recordingText = recordButton.GetComponentInChildren<Text>();
         recordButton.onClick.AddListener(ToggleRecordingAndPlayback);
         // Get the first microphone name from the list of all available
-        microphoneName = Microphone.devices[0];
+        microphoneName = Microphone.devices.Length > 0 ? Microphone.devices[0] : string.Empty;
         // Set the name of the microphone to the display text object
         microphoneNameDisplay.text = microphoneName;
     }
