@@ -402,7 +402,7 @@ public class VisualizationPanelUI : ModePanel
         var dirPath = Path.Combine(DataManagement.PathForDataDirectory("Stimuli"), assessmentName + "_" + dateTimeString);
         Directory.CreateDirectory(dirPath);
 
-        if (assessment.TaskConfiguration is ICRMGridTask || assessment.TaskConfiguration is ICRMPipesTask)
+        if (!fullStimulusSet)
         {
             stimCollection.Save(0,
                 FilePath.NextAvailableFilePath(Path.Combine(dirPath, assessmentName + ".wav")));
