@@ -1409,7 +1409,7 @@ public class WordListTaskEngine : PortraitModePanel
             case PlaybackState.PlayingClip:
                 if (!clipPlayer.IsPlaying)
                 {
-                    if (playAudioStageInfo.CountdownType is Countdown)
+                    if (playAudioStageInfo.CountdownType is Countdown && countdownWords != null && countdownWords.Count > 0)
                         SetPlaybackState(PlaybackState.RecordingCountdown);
                     else
                         SetPlaybackState(PlaybackState.Recording);
@@ -1878,7 +1878,8 @@ public class WordListTaskEngine : PortraitModePanel
         }, 
         s =>
         {
-            throw new Exception(s);
+            Debug.LogError(s);
+            finishTask = true;
         });
     }
 
