@@ -85,7 +85,14 @@ namespace ZENTANOR
 			if (node is TKeyframeSequenceEventNode)
 			{
 				var eventNode = node as TKeyframeSequenceEventNode;
-				sequenceEventDelegate?.SequenceEvent(this, eventNode, NodeEventHandled);
+				if (sequenceEventDelegate != null)
+				{
+					sequenceEventDelegate.SequenceEvent(this, eventNode, NodeEventHandled);
+				}
+				else
+				{
+					NodeEventHandled(node);
+				}
 			}
 			else
 			{
