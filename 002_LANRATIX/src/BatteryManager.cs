@@ -311,7 +311,7 @@ public static class BatteryManager
       }
       else if (battery is VisualizationStageInfo visualizationStageInfo)
       {
-        if (!visualizationStageInfo.AssessmentInfo.HasLevelRegulation())
+        if (visualizationStageInfo.AssessmentInfo != null && !visualizationStageInfo.AssessmentInfo.HasLevelRegulation())
           return true;
       }
     }
