@@ -109,6 +109,7 @@ namespace Algorithm.AdaptiveDifficultyAlgorithm
             reversalStats = new StatsAccumulator();
             lastStep = 0;
             isDone = false;
+            endAtMinimumTime = false;
             TimeConstraint.Initialize();
 			
             beta = Beta;
