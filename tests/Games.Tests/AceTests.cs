@@ -153,6 +153,26 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ALeftSwipeTurnsTheTutorialToItsNextPage()
+        {
+            StandaloneGameManager.currentTaskType = ACETaskType.UFOTask;
+            StartGame<SAATGame>("SAAT", new UFOStageInfo { EnablePractice = false, NumberOfTrials = 10, TargetFrequency = 0.8 });
+            var next = Find<SequenceButton>("ArrowBtn");
+            var back = Find<SequenceButton>("BackwardArrowBtn");
+            Assert.True(Engine.RunUntil(() => Clickable(next) && Clickable(back), 500));
+            Engine.Run(2);
+            Assert.Contains("Tutorial_1", Screen());
+
+            // The player swipes to the left across the screen, as NGUI reports a drag
+            UICamera.onDragStart(next.gameObject);
+            UICamera.onDrag(next.gameObject, new Vector2(-250, 0));
+            Engine.Run(5);
+
+            Assert.Contains("Tutorial_2", Screen());
+            Assert.DoesNotContain("Tutorial_1", Screen());
+        }
+
+        [Fact]
         public void TriangleTraceTapsTheTargetCuesWhileTracingAndRecordsTheSession()
         {
             StandaloneGameManager.currentTaskType = ACETaskType.TriangleTraceTask;
@@ -334,6 +354,49 @@ namespace Games.Tests
             Assert.True(manager.BufferIsEmpty);
             var again = manager.TryToSyncWithServer();
             Assert.True(Engine.RunUntil(() => again.Value == SyncBufferManager.SyncResults.NothingToSync, 100));
+        }
+
+        [Fact]
+        public void TheSyncBufferReplaysSeveralSessionsAndKeepsTheOneThatFails()
+        {
+            var manager = new GameObject("FirebaseSyncBuffer").AddComponent<SyncBufferManager>();
+            manager.AutoSync = false;
+            Engine.Run(2);
+            var sessions = Context.Get().FbBasePath.Child("sessions").Child("player");
+            foreach (var key in new[] { "session-1", "session-2", "session-3" })
+            {
+                FirebaseStandIn.FailNext = 1;
+                manager.Push(sessions, new Dictionary<string, object> { { "prefsKey", key }, { "gameType", "TNT" }, { "FinishStatus", "Given_for_finished" } });
+                Assert.True(Engine.RunUntil(() => FirebaseStandIn.FailNext == 0 && !manager.PerformingPushAction, 100));
+            }
+            Func<string, object> stored = key => FirebaseStandIn.Get("appdata.example", "versions/standard__131Fke6K/sessions/player/" + key);
+
+            // The replay sends the first and the third session; the second fails and stays in the buffer for the next sync
+            manager.TryToSyncWithServer();
+            Assert.True(Engine.RunUntil(() => stored("session-1") != null, 100));
+            FirebaseStandIn.FailNext = 1;
+            Assert.True(Engine.RunUntil(() => stored("session-3") != null, 100));
+            Engine.Run(10);
+            Assert.Null(stored("session-2"));
+            var again = manager.TryToSyncWithServer();
+            Assert.True(Engine.RunUntil(() => again.Value == SyncBufferManager.SyncResults.Successful, 200));
+            Assert.NotNull(stored("session-2"));
+        }
+
+        [Fact]
+        public void CancellingTheLogOutAfterPressingCloseTwiceLetsTheTimeRunOn()
+        {
+            AceScenes.RegisterApp();
+            Context.Get().CurrentUser = new LANRATIX.ACE.Users.User("ada");
+            SceneManager.LoadScene("GamesMap");
+            Engine.Run(10);
+            Click(Find<UIButton>("ClosesessionBtn"));
+            Engine.Run(2);
+            Click(Find<UIButton>("ClosesessionBtn"));
+            Engine.Run(2);
+            Click(Find<UIButton>("CancelBtn"));
+            Engine.Run(2);
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]

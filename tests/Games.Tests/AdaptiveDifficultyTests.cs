@@ -89,5 +89,28 @@ namespace Games.Tests
             Assert.True(algorithm.IsDone);
             Assert.Equal(2, algorithm.Threshold);
         }
+        [Fact]
+        public void StaircaseRunAgainKeepsItsTerminationRuleAfterARunThatWaitedForTheMinimumTime()
+        {
+            var algorithm = new SimpleStaircaseDifficultyAlgorithm
+            {
+                StartingDifficulty = 1, MinimumDifficulty = 1, MaximumDifficulty = 5, NumHitsToProgress = 1, NumErrorsToRegress = 1,
+                ProgressionStepSize = 1, RegressionStepSize = 1,
+                TerminationRule = new Algorithm.AdaptiveDifficultyAlgorithm.SimpleStaircase.TrialCountTermination { Value = 3 },
+                TimeConstraint = new AlgorithmMinTimeConstraint { MinimumTime = 1 }
+            };
+            var correct = IAdaptiveDifficultyAlgorithm.TrialResult.Correct;
+            algorithm.Initialize();
+            for (int i = 0; i < 3; i++) Assert.True(algorithm.SubmitTrialResult(correct));
+            UnityStandIn.Engine.RunFor(1.1f);
+            Assert.False(algorithm.SubmitTrialResult(correct));
+
+            // the same algorithm runs the next part (the practice's and the assessment's datasets share it)
+            algorithm.Initialize();
+            UnityStandIn.Engine.RunFor(1.1f);
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.True(algorithm.SubmitTrialResult(correct));
+            Assert.False(algorithm.SubmitTrialResult(correct));
+        }
     }
 }

@@ -102,6 +102,22 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void InputOfAListOfNumbersWritesTheNumbersToTheBatteryLog()
+        {
+            var input = new InputStageInfo("Participant", "Enter the scores");
+            input.Elements.Add(new InputStageElement("Scores", "scores", typeof(List<double>)));
+            RunBattery(input);
+
+            Answer("Scores", "1,2");
+            Answer("continueButton");
+
+            Assert.True(HomeShown());
+            string log = Directory.GetFiles(DataFolder, "*_Battery_*.jsonl", SearchOption.AllDirectories).Single();
+            JsonObject entry = File.ReadAllLines(log).Skip(1).Select(l => JsonReader.Parse(l).AsJsonObject).Single();
+            Assert.Equal("1,2", entry["Data"].AsJsonObject["Input"].AsJsonObject["scores"].AsString);
+        }
+
+        [Fact]
         public void StageOfAnAbsentEngineIsPassedOver()
         {
             var probe = new ContextProbe();
@@ -136,6 +152,18 @@ namespace Games.Tests
             Engine.RunFor(1);
             Assert.False(HomeShown());
             Assert.True(Engine.RunUntil(HomeShown, 100));
+            Assert.NotNull(probe.Context);
+        }
+
+        [Fact]
+        public void VisualizationWithoutItsAssessmentShowsAnErrorBreak()
+        {
+            var probe = new ContextProbe();
+            RunBattery(new VisualizationStageInfo(), probe);
+
+            Assert.Contains("Missing Assessment", Screen());
+            Answer("Skip");
+            Assert.True(HomeShown());
             Assert.NotNull(probe.Context);
         }
 

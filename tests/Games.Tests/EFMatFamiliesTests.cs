@@ -148,6 +148,27 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void CorsiTrialLogsTheResponseStartWhenTheBlocksBecameTappable()
+        {
+            var stage = Stage<EFMatCorsiTaskStageInfo>();
+            stage.TaskOnly = true;
+            stage.Sequence = new DefaultSequencesType();
+            stage.Algorithm = Lives(1, 2, 3);
+            StartMenu().InitiateEFMatCorsiTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
+            Engine.Run(3);
+            var elements = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
+            Assert.True(Engine.RunUntil(() => elements.taskViewElements.responseViewElements.btnDone.gameObject.activeSelf, 2000));
+            double shown = RALNOFEN.Utility.Epoch.Time;
+            System.Threading.Thread.Sleep(50);
+
+            AnswerCorsi(PanelController(), elements, correct: true);
+            Assert.True(Engine.RunUntil(() => logged.Any(l => l.name == "EFMatSimpleCorsiTrial" && l.data["Event"] == "Trial"), 100));
+
+            JsonObject trial = logged.First(l => l.name == "EFMatSimpleCorsiTrial" && l.data["Event"] == "Trial").data;
+            Assert.True(trial["ResponseStartTime"].AsNumber <= shown);
+        }
+
+        [Fact]
         public void ComplexCorsiStageRunsADistractorTrialAfterEachBlockAndLogsItsCounts()
         {
             var stage = Stage<EFMatCorsiTaskStageInfo>();

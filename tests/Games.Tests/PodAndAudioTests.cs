@@ -120,6 +120,9 @@ namespace Games.Tests
             Assert.Equal(start1, trials[0]["PresentationSteps"].AsJsonArray[0].AsInteger);
             Assert.Equal(start2, trials[1]["PresentationSteps"].AsJsonArray[0].AsInteger);
             Assert.All(trials, t => Assert.Equal("Volume", t["Adjustment Type"].AsString));
+            // Each trial logs the level the participant dialled, not the random level it started at
+            Assert.Equal(level1, trials[0]["Value"].AsInteger);
+            Assert.Equal((int)((80 - 40f) * (chosen2 / 19f) + 40), trials[1]["Value"].AsInteger);
 
             List<JsonObject> controlled = ReadLog("*_Battery_*").Where(e => e.ToString().Contains("PodDialTaskStageInfo")).ToList();
             Assert.Single(controlled);
@@ -243,6 +246,24 @@ namespace Games.Tests
             Field<Button>(panel, "closeButton").onClick.Invoke();
             Assert.Equal(1, runner.Advanced);
             Assert.True(Errors.Count == 0, string.Join("\n", Errors));
+        }
+
+        [Fact]
+        public void VisualizationSavesTheOneIntervalOfATargetOnlyTask()
+        {
+            var menu = StartMenu();
+            var assessment = new AssessmentInfo();
+            ((IPropertyGroup)assessment).InitializeProperties();
+            assessment.Name = "Digits";
+            assessment.TaskType = TaskType.DigitSequence;
+            menu.InitiateVisualization(assessment, new GlobalRuntimeContext());
+            Engine.Run(10);
+
+            var panel = Object.FindObjectOfType<VisualizationPanelUI>();
+            Field<Button>(panel, "saveWavButton").onClick.Invoke();
+            string[] wavs = Directory.GetFiles(Path.Combine(DataFolder, "Stimuli"), "*.wav", SearchOption.AllDirectories)
+                .Select(Path.GetFileName).ToArray();
+            Assert.Equal(new[] { "Digits.wav" }, wavs);
         }
     }
 }

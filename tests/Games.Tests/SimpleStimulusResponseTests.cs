@@ -179,6 +179,20 @@ namespace Games.Tests
             Assert.True(Errors.Count == 0, string.Join("\n", Errors));
         }
 
+        [Fact]
+        public void TaskDataMissingFromTheCacheEndsTheStage()
+        {
+            Program.RegisterScenes();
+            SceneManager.LoadScene("SimpleStimulusResponseScene");
+            Engine.Run(2);
+
+            var panel = Object.FindObjectOfType<SimpleStimulusResponseTaskModePanel>();
+            panel.BeginTask(Stage(null), new GlobalRuntimeContext(), Object.FindObjectOfType<DownloadCache>());
+
+            Assert.True(Engine.RunUntil(() => runner.Advanced == 1, 200));
+            Assert.DoesNotContain("Loading Task...", Screen());
+        }
+
         private static SimpleStimulusResponseTaskDatasetItem Item(string id, int difficulty)
         {
             return new SimpleStimulusResponseTaskDatasetItem { presentationID = id, difficulty = difficulty };

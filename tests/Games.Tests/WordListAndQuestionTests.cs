@@ -238,6 +238,16 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void PlayAudioWithAnEmptyCountdownRecordsTheAnswer()
+        {
+            RunBattery(@"{""Name"":""PA"",""Stages"":[{""Type"":""WordListPlayAudio"",""MinimumRecordingTime"":0,""MaximumRecordingTime"":90,
+                ""AudioType"":{""Type"":""Story""},""CountdownType"":{""Type"":""Countdown"",""CountdownText"":"""",""CountdownRate"":1}}]}");
+            ContinueUntilEnded();
+
+            Assert.EndsWith(".ogg", (string)Entry("VerbalQuestion")["RecordingName"]);
+        }
+
+        [Fact]
         public void BostonImagesRecordTheNamingOfEachPicture()
         {
             RunBattery(@"{""Name"":""BN"",""Stages"":[{""Type"":""WordListBostonImages"",""ImageSet"":""Set1"",""UseNewImages"":false,
