@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using JetBrains.Annotations;
 using LANRATIX.ACE.Core.Models;
 using LANRATIX.ACE.UI;
+using LANRATIX.ACE.Users;
 using UnityEngine;
 
 namespace LANRATIX.ACE.Introduction
@@ -39,7 +40,7 @@ namespace LANRATIX.ACE.Introduction
                 }
                 catch (ModelInstanceValidationException e)
                 {
-                    if (e.GetErrorCode() != 3) throw;
+                    if (e.GetErrorCode() != (int)User.ValidationErrors.InvalidAge) throw;
                     _ageInput.SetError("Intro_ErrorAgeFormat");
                     button.IsEnabled = true;
                     yield break;

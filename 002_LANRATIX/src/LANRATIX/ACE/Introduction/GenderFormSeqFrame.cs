@@ -2,6 +2,7 @@ using System.Collections;
 using JetBrains.Annotations;
 using LANRATIX.ACE.Core.Models;
 using LANRATIX.ACE.UI;
+using LANRATIX.ACE.Users;
 using UnityEngine;
 
 namespace LANRATIX.ACE.Introduction
@@ -20,19 +21,19 @@ namespace LANRATIX.ACE.Introduction
         [UsedImplicitly]
         public void SubmitMale()
         {
-            StartCoroutine(_Submit("MALE"));
+            StartCoroutine(_Submit(User.GenderMale));
         }
 
         [UsedImplicitly]
         public void SubmitFemale()
         {
-            StartCoroutine(_Submit("FEMALE"));
+            StartCoroutine(_Submit(User.GenderFemale));
         }
 
         [UsedImplicitly]
         public void SubmitOther()
         {
-            StartCoroutine(_Submit("OTHER"));
+            StartCoroutine(_Submit(User.GenderOther));
         }
 
         private IEnumerator _Submit(string gender)
@@ -51,7 +52,7 @@ namespace LANRATIX.ACE.Introduction
             }
             catch (ModelInstanceValidationException e)
             {
-                if (e.GetErrorCode() != 2) throw;
+                if (e.GetErrorCode() != (int)User.ValidationErrors.InvalidGender) throw;
                 foreach (var btn in _buttons)
                 {
                     btn.IsEnabled = true;
