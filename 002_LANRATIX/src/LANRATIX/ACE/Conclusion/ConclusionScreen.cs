@@ -56,11 +56,9 @@ namespace LANRATIX.ACE.Conclusion
             /// Gets the exact number that the user is looking for, by managing rotation.
             int endingIndex = Mathf.Max(_user.TimesFinishedGame - 1, 0) % endingsCount;
 
-            var texture = Resources.Load<Texture>($"Conclusion/Backgrounds/AlienLandscape_{GlobalSettings.Get().Endings[endingIndex]}");
-            _background.mainTexture = texture;
+            _background.mainTexture = Resources.Load<Texture>($"Conclusion/Backgrounds/AlienLandscape_{GlobalSettings.Get().Endings[endingIndex]}");
 
-            string endingsTerm = "";
-            endingsTerm = GlobalSettings.Get().Endings[endingIndex];
+            string endingsTerm = GlobalSettings.Get().Endings[endingIndex];
             locText.SetTerm($"Conclusion_IntroText{endingsTerm}");
             locText.SendMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
 

@@ -13,9 +13,8 @@ namespace LANRATIX.ACE.Conclusion {
 			var endingsObjs = transform.Find("EndingsList");
 			_portraits = new UISprite[endingsObjs.childCount];
 			for (int i = 0; i < endingsObjs.childCount; i++) {
-				UISprite portrait = endingsObjs.GetChild(i).Find("Portrait")
+				_portraits[i] = endingsObjs.GetChild(i).Find("Portrait")
 					.GetComponentInChildren<UISprite>(true);
-				_portraits[i] = portrait;
 			}
 		}
 

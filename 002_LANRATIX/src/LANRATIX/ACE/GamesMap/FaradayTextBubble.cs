@@ -81,8 +81,7 @@ namespace LANRATIX.ACE.GamesMap
 
         public void StartGameCompletionSequence()
         {
-            var timesGameFinish = _context.CurrentUser.TimesFinishedGame;
-            StartCoroutine(_StartGameCompletionSequence(timesGameFinish));
+            StartCoroutine(_StartGameCompletionSequence(_context.CurrentUser.TimesFinishedGame));
         }
 
         public void SpeechBubbleIsOpen()

@@ -200,7 +200,7 @@ namespace LANRATIX.ACE.UI
             else
             {
 
-                _differenceTimeValue = (float)(_NGUItime - _nativeTouchTimeValue);
+                _differenceTimeValue = _NGUItime - _nativeTouchTimeValue;
 
                 if (_differenceTimeValue < 0)
                 {

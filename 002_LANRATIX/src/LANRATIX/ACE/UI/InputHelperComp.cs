@@ -27,8 +27,7 @@ namespace LANRATIX.ACE.UI
 
             _uiInput = GetComponent<UIInput>();
             _uiSprite = GetComponent<UISprite>();
-            var errorMessage = transform.Find("ErrorMessage");
-            _uiErrorMessageLocalize = errorMessage.GetComponent<I2.Loc.Localize>();
+            _uiErrorMessageLocalize = transform.Find("ErrorMessage").GetComponent<I2.Loc.Localize>();
             _originalSpriteColor = _uiSprite.color;
             
             EventDelegate.Add(_uiInput.onChange, OnInputChange);

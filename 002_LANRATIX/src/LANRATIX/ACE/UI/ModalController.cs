@@ -81,8 +81,7 @@ namespace LANRATIX.ACE.UI
 
             _modalWidget = _modalInstance.transform.Find("Modal").GetComponent<UIWidget>();
             _backdrop = _modalInstance.transform.Find("Backdrop").GetComponent<BasicButton>();
-            var closeTransform = _modalInstance.transform.Find("Modal/CloseBtn");
-            _closeBtn = closeTransform.GetComponent<BasicButton>();
+            _closeBtn = _modalInstance.transform.Find("Modal/CloseBtn").GetComponent<BasicButton>();
             _backdrop.Released += OnCloseTriggerActivated;
             _closeBtn.Released += OnCloseTriggerActivated;
         }

@@ -61,8 +61,7 @@ namespace LANRATIX.ACE.Utilities
             {
                 for (int i = 0; i < KeyCodes.Length; i++) 
                 {
-                    KeyCode loopedKeyCode = KeyCodes[i];
-                    TestKey(loopedKeyCode);
+                    TestKey(KeyCodes[i]);
                 }
             }
         }

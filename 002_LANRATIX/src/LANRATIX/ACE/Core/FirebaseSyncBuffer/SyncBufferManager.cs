@@ -170,8 +170,7 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
                     }
                     if (routine.Value != null)
                     {
-                        BufferOperation bufferOperation2 = operations[index];
-                        Coroutine<int> deleteRoutine = StartCoroutine<int>(bufferOperation2.Delete());
+                        Coroutine<int> deleteRoutine = StartCoroutine<int>(operations[index].Delete());
                         yield return deleteRoutine.CoroutineRef;
                         try
                         {
@@ -299,7 +298,7 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
             {
                 return 10f;
             }
-            return 5f + (float)retryCount;
+            return 5f + retryCount;
         }
 
         private IEnumerator _Start()

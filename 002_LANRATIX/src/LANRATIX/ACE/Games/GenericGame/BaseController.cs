@@ -169,7 +169,7 @@ namespace LANRATIX.ACE.Games.GenericGame
 
         public virtual void FinishTrial()
         {
-            var trial = (BaseTrial<TrialDef>)CurrentTrial;
+            BaseTrial<TrialDef> trial = CurrentTrial;
 
             CurrentTrial = default;
 
@@ -296,7 +296,7 @@ namespace LANRATIX.ACE.Games.GenericGame
                 }
                 else
                 {
-                    return response[(int)decimal.ToInt32((decimal)Math.Floor((decimal)response.Count / 2))];
+                    return response[decimal.ToInt32(Math.Floor((decimal)response.Count / 2))];
                 }
             }
 

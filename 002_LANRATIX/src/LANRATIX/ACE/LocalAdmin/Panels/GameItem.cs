@@ -89,8 +89,7 @@ namespace LANRATIX.ACE.LocalAdmin.Panels
 
         private void ToggleCallback()
         {
-            bool active = _toggle.value;
-            GlobalConfig.Get().SetGameActive(_gameName, active);
+            GlobalConfig.Get().SetGameActive(_gameName, _toggle.value);
             GetComponentInParent<GamesListPanel>().UpdateActiveGamesList();
         }
 

@@ -48,9 +48,9 @@ namespace LANRATIX.ACE.Games.SAAT.Match
 
             int cicles = 1000;
 
-            float targetsExpectedOnThisBlock = (float)(targetsExpected - targetCounter) / (float)numberOfTargetsPerBlock >= 1
+            float targetsExpectedOnThisBlock = (float)(targetsExpected - targetCounter) / numberOfTargetsPerBlock >= 1
                 ? numberOfTargetsPerBlock
-                : (float)(targetsExpected - targetCounter) % (float)numberOfTargetsPerBlock;
+                : (float)(targetsExpected - targetCounter) % numberOfTargetsPerBlock;
 
             //Generate Defs
             while (blockMaxSize > 0)
@@ -112,9 +112,9 @@ namespace LANRATIX.ACE.Games.SAAT.Match
                     targetOnThisBlock = (float)blockMaxSize / blocks >= 1 ? blocks : blockMaxSize % blocks;
                     howManyTrialsPerBlock = 0;
                     targetCounterPerBlock = 0;
-                    targetsExpectedOnThisBlock = (float)(targetsExpected - targetCounter) / (float)numberOfTargetsPerBlock >= 1
+                    targetsExpectedOnThisBlock = (float)(targetsExpected - targetCounter) / numberOfTargetsPerBlock >= 1
                         ? numberOfTargetsPerBlock
-                        : (float)(targetsExpected - targetCounter) % (float)numberOfTargetsPerBlock;
+                        : (float)(targetsExpected - targetCounter) % numberOfTargetsPerBlock;
                     cicles = 1000;
                 }
             }
@@ -161,8 +161,7 @@ namespace LANRATIX.ACE.Games.SAAT.Match
         protected override void Init(GameDef gameDef, INumberGenerator numberGenerator)
         {
             _totalTrials = gameDef.trialCount;
-            float targetFrequency = gameDef.targetFrequency;
-            _targetsExpected = Mathf.Max(1, Mathf.RoundToInt(_totalTrials * targetFrequency));
+            _targetsExpected = Mathf.Max(1, Mathf.RoundToInt(_totalTrials * gameDef.targetFrequency));
             _noTargetsExpected = _totalTrials - _targetsExpected;
             _targetCounter = 0;
 

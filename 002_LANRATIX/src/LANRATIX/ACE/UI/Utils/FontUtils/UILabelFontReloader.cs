@@ -157,9 +157,7 @@ namespace LANRATIX.ACE.UI.Utils.FontUtils
             if (fallback == null)
                 return;
 
-            var proxyFont = fallback.fallback;
-
-            lbl.ambigiousFont = proxyFont;
+            lbl.ambigiousFont = fallback.fallback;
         }
 
         public void ReloadFont()
