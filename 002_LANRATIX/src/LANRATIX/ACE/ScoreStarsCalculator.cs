@@ -45,7 +45,7 @@ namespace LANRATIX.ACE
         {
             IGameStarsCalculator gameStarsCalculator = GetGameStarsCalculator(gameName);
             gameStarsCalculator.Load();
-            return gameStarsCalculator.GetStartsFromScore(score, user.Section, GlobalConfig.Get().MinimunStars, 5);
+            return gameStarsCalculator.GetStarsFromScore(score, user.Section, GlobalConfig.Get().MinimunStars, 5);
         }
         
         private IGameStarsCalculator GetGameStarsCalculator(string gameName)

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace LANRATIX.ACE.Conclusion {
 	[ExecuteInEditMode]
 	public class SectionScoresSlide : BaseComponent, IConclusionSlide {
-		private UITweener[] _startsTweeners;
+		private UITweener[] _starsTweeners;
 		private string _sectionName;
 		private List<string> _sectionActiveGames;
 
@@ -49,10 +49,9 @@ namespace LANRATIX.ACE.Conclusion {
 			}
 
 			Transform starsTr = transform.Find("Overall Stars");
-			_startsTweeners = new UITweener[5];
+			_starsTweeners = new UITweener[5];
 			for (int i = 0; i < starsTr.childCount; i++) {
-				UITweener tweener = starsTr.GetChild(i).Find("Active").GetComponent<UITweener>();
-				_startsTweeners[i] = tweener;
+				_starsTweeners[i] = starsTr.GetChild(i).Find("Active").GetComponent<UITweener>();
 			}
 		}
 
@@ -93,8 +92,8 @@ namespace LANRATIX.ACE.Conclusion {
 			yield return waiter;
 
 			for (int i = 0; i < count; i++) {
-				_startsTweeners[i].PlayForward();
-				_startsTweeners[i].ResetToBeginning();
+				_starsTweeners[i].PlayForward();
+				_starsTweeners[i].ResetToBeginning();
 				yield return new WaitForSeconds(.35f);
 			}
 		}

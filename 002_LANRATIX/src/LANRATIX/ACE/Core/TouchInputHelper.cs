@@ -12,7 +12,7 @@ namespace LANRATIX.ACE.Core
         private const float DashSumLength = 200;
 
         private Vector2 _dashDeltaSum;
-        private bool _currentlyDrashing;
+        private bool _currentlyDashing;
 
         public static TouchInputHelper Inst { get; private set; }
         protected override void Awake()
@@ -51,7 +51,7 @@ namespace LANRATIX.ACE.Core
 
         private void _onDrag(GameObject go, Vector2 delta)
         {
-            if (!_currentlyDrashing || delta.magnitude < 20)
+            if (!_currentlyDashing || delta.magnitude < 20)
                 return;
             _dashDeltaSum += delta;
 
@@ -60,32 +60,32 @@ namespace LANRATIX.ACE.Core
             if (_dashDeltaSum.x > DashSumLength)
             {
                 vec.x = 1;
-                _currentlyDrashing = false;
+                _currentlyDashing = false;
             }
             else if (_dashDeltaSum.x < -DashSumLength)
             {
-                _currentlyDrashing = false;
+                _currentlyDashing = false;
                 vec.x = -1;
             }
 
             if (_dashDeltaSum.y > DashSumLength)
             {
                 vec.y = 1;
-                _currentlyDrashing = false;
+                _currentlyDashing = false;
             }
             else if (_dashDeltaSum.y < -DashSumLength)
             {
-                _currentlyDrashing = false;
+                _currentlyDashing = false;
                 vec.y = -1;
             }
 
-            if (!_currentlyDrashing)
+            if (!_currentlyDashing)
                 OnDash?.Invoke(vec);
         }
 
         private void _onDragStart(GameObject go)
         {
-            _currentlyDrashing = true;
+            _currentlyDashing = true;
             _dashDeltaSum = Vector2.zero;
         }
     }

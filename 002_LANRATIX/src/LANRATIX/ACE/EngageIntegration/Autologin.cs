@@ -85,15 +85,15 @@ namespace LANRATIX.ACE.EngageIntegration
 
             DebugX.Log("Querys for login found");
 
-            LockUI(true);
+            SetButtonsEnabled(true);
             _languageSelector.SetLanguage(_queryParams["lang"]);
         }
 
-		private void LockUI(bool locked)
+		private void SetButtonsEnabled(bool enabled)
 		{
 			foreach(UIButton uiButton in _loginForm.GetComponentsInChildren<UIButton>())
 			{
-				uiButton.enabled = locked;
+				uiButton.enabled = enabled;
 			}
 		}
 

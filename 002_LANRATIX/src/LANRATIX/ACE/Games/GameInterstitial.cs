@@ -37,7 +37,7 @@ namespace LANRATIX.ACE.Games {
       _gameStage = GetComponentInParent<GenericGame.BaseGame>();
     }
 
-    public void SeInterstitialType(GenericGame.IntersitialType _intersitialType, bool automaticSkip) {
+    public void SetInterstitialType(GenericGame.IntersitialType _intersitialType, bool automaticSkip) {
       this._intersitialType = _intersitialType;
       Tutorial = false;
       if (_intersitialType == GenericGame.IntersitialType.INSTRUCTIONSREMINDER) {

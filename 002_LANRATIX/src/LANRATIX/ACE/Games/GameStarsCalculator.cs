@@ -11,7 +11,7 @@ namespace LANRATIX.ACE.Games {
     protected Dictionary<string, float[]> Values;
     protected string DefaultSection;
 
-    public int GetStartsFromScore(float score, string section, int MinimunStars, int MaximunStars)
+    public int GetStarsFromScore(float score, string section, int MinimunStars, int MaximunStars)
     {
       
       if (!Values.ContainsKey(section)) {

@@ -15,17 +15,17 @@ namespace LANRATIX.ACE.Games {
       }
 
       foreach (var widget in _handednessSensitiveWidgets) {
-        var right = CloneAnchor(widget.rightAnchor);
-        var leftt = CloneAnchor(widget.leftAnchor);
+        var rightAnchor = CloneAnchor(widget.rightAnchor);
+        var leftAnchor = CloneAnchor(widget.leftAnchor);
 
-        if (!Mathf.Approximately(right.relative, 0.5f) && !Mathf.Approximately(leftt.relative, 0.5f)) {
-          if (Mathf.Approximately(right.relative, leftt.relative)) {
-            Debug.LogFormat("{0}, is ==, rightAnchor: rel: {1}, abs: {2} ", widget.gameObject.name, 1f - leftt.relative, -leftt.absolute);
-            widget.rightAnchor.Set(1f - leftt.relative, -leftt.absolute);
-            widget.leftAnchor.Set(1f - right.relative, -right.absolute);
-          }else if(Mathf.Approximately(right.relative, 1) && Mathf.Approximately(leftt.relative, 0)) {
-            widget.rightAnchor.Set(right.relative,-leftt.absolute);
-            widget.leftAnchor.Set(leftt.relative,-right.absolute);
+        if (!Mathf.Approximately(rightAnchor.relative, 0.5f) && !Mathf.Approximately(leftAnchor.relative, 0.5f)) {
+          if (Mathf.Approximately(rightAnchor.relative, leftAnchor.relative)) {
+            Debug.LogFormat("{0}, is ==, rightAnchor: rel: {1}, abs: {2} ", widget.gameObject.name, 1f - leftAnchor.relative, -leftAnchor.absolute);
+            widget.rightAnchor.Set(1f - leftAnchor.relative, -leftAnchor.absolute);
+            widget.leftAnchor.Set(1f - rightAnchor.relative, -rightAnchor.absolute);
+          }else if(Mathf.Approximately(rightAnchor.relative, 1) && Mathf.Approximately(leftAnchor.relative, 0)) {
+            widget.rightAnchor.Set(rightAnchor.relative,-leftAnchor.absolute);
+            widget.leftAnchor.Set(leftAnchor.relative,-rightAnchor.absolute);
           }
           else {
             throw new NotImplementedException();

@@ -16,7 +16,7 @@ namespace LANRATIX.ACE.Games
         /// </summary>
         /// <param name="score">Score the student got</param>
         /// <param name="section">Section to use. Useful for games that have seveval difficuly levels</param>
-        int GetStartsFromScore(float score, [NotNull] string section, int minimunStars, int maximumStars);
+        int GetStarsFromScore(float score, [NotNull] string section, int minimunStars, int maximumStars);
         #endregion //Public abstract methods
     }
 }

@@ -26,8 +26,8 @@ namespace LANRATIX.ACE.Games {
 
     public UnityEvent OnStart;
 
-    private UITweener[] _startsTweeners;
-    private AudioSource[] _startsAudioSources;
+    private UITweener[] _starsTweeners;
+    private AudioSource[] _starsAudioSources;
 
     private UILabel _scoreValueLabel;
 
@@ -39,15 +39,13 @@ namespace LANRATIX.ACE.Games {
     protected override void Awake() {
       base.Awake();
 
-      _startsTweeners = new UITweener[5];
-      _startsAudioSources = new AudioSource[5];
+      _starsTweeners = new UITweener[5];
+      _starsAudioSources = new AudioSource[5];
 
       for (var i = 0; i < _starsContainer.childCount; i++) {
-        var startOff = _starsContainer.GetChild(i).Find("Active");
-        var boo = startOff.GetComponent<UITweener>();
-        _startsTweeners[i] = boo;
-        var asc = startOff.GetComponent<AudioSource>();
-        _startsAudioSources[i] = asc;
+        var activeStar = _starsContainer.GetChild(i).Find("Active");
+        _starsTweeners[i] = activeStar.GetComponent<UITweener>();
+        _starsAudioSources[i] = activeStar.GetComponent<AudioSource>();
       }
 
       _scoreValueLabel = transform.Find("ScoreValue").GetComponent<UILabel>();
@@ -98,9 +96,9 @@ namespace LANRATIX.ACE.Games {
       }
       yield return new WaitForSeconds(1);
       for (var i = 0; i < count; i++) {
-        _startsAudioSources[i].Play();
-        _startsTweeners[i].PlayForward();
-        _startsTweeners[i].ResetToBeginning();
+        _starsAudioSources[i].Play();
+        _starsTweeners[i].PlayForward();
+        _starsTweeners[i].ResetToBeginning();
 
         yield return new WaitForSeconds(0.35f);
       }
@@ -112,7 +110,7 @@ namespace LANRATIX.ACE.Games {
     }
 
     private int CalculateNumberOfStars(float score, IGameStarsCalculator starsCalculator) {
-      return starsCalculator.GetStartsFromScore(score, "default", GlobalConfig.Get().MinimunStars, 5);
+      return starsCalculator.GetStarsFromScore(score, "default", GlobalConfig.Get().MinimunStars, 5);
     }
 
     protected override void FinishStage() {

@@ -123,10 +123,10 @@ namespace LANRATIX.ACE.Styles
                 }
             }
 
-            var widget2 = GetComponent<UISprite>();
-            widget2.applyGradient = false;
-            widget2.pivot = UIWidget.Pivot.Center;
-            widget2.autoResizeBoxCollider = false;
+            var sprite = GetComponent<UISprite>();
+            sprite.applyGradient = false;
+            sprite.pivot = UIWidget.Pivot.Center;
+            sprite.autoResizeBoxCollider = false;
         }
 
         private static bool IsUserLeftHanded()

@@ -222,7 +222,7 @@ namespace LANRATIX.ACE.Users
 
         public Dictionary<string, object> UserData { get; private set; }
 
-        private bool _loadingUserSuccessful;
+        private bool _savingUserSuccessful;
 
         public string ServerSlotID = "";
         public bool nexusPID = false;
@@ -427,12 +427,12 @@ namespace LANRATIX.ACE.Users
             if (!GlobalConfig.DemoMode)
             {
                 int actualTry = 0;
-                _loadingUserSuccessful = false;
-                while (!_loadingUserSuccessful)
+                _savingUserSuccessful = false;
+                while (!_savingUserSuccessful)
                 {
                     yield return SaveToServerCorutine(firebase);
                     if (_waitingAnswer) yield return new WaitWhile(() => _waitingAnswer);
-                    if (_loadingUserSuccessful) break;
+                    if (_savingUserSuccessful) break;
                     if (++actualTry == 3) break;
                     yield return new WaitForSeconds(GetWaitTimeExp(actualTry));
                 }
@@ -522,12 +522,12 @@ namespace LANRATIX.ACE.Users
                     yield break;
                 }
 
-                _loadingUserSuccessful = true;
+                _savingUserSuccessful = true;
                 
             }
             else
             {
-                _loadingUserSuccessful = true;
+                _savingUserSuccessful = true;
                 yield return 0;
             }
             _waitingAnswer = false;
@@ -543,7 +543,7 @@ namespace LANRATIX.ACE.Users
         {
             var parsed = (Dictionary<string, object>)Json.Deserialize(data);
             this.ServerSlotID = (string)parsed["id"];
-            _loadingUserSuccessful = true;
+            _savingUserSuccessful = true;
         }
 
         public string EscapeUsername()
@@ -716,8 +716,7 @@ namespace LANRATIX.ACE.Users
         public static float GetWaitTimeExp(int retryCount)
         {
             if (retryCount >= 5) return 32;
-            var time = (float) Math.Pow(2, retryCount);
-            return time;
+            return (float) Math.Pow(2, retryCount);
         }
 
         #region nexus

@@ -52,8 +52,7 @@ namespace LANRATIX.ACE.Utilities
         public void Change()
         {
             loginButton.IsEnabled = false;
-            var lang = popup.value;
-            StartCoroutine(SwapLanguge(lang));
+            StartCoroutine(SwapLanguage(popup.value));
         }
 
         /// <summary>
@@ -65,7 +64,7 @@ namespace LANRATIX.ACE.Utilities
             languageCode = LanguageCodeParse(languageCode);
             popup.value = languageCode;
             DebugX.Log("Language selected: " + languageCode);
-            StartCoroutine(SwapLanguge(languageCode));
+            StartCoroutine(SwapLanguage(languageCode));
         }
         public static string LanguageCodeParse(string languageCode )
         {
@@ -115,7 +114,7 @@ namespace LANRATIX.ACE.Utilities
         }
         #region Private Methods
 
-        private IEnumerator SwapLanguge(string lang)
+        private IEnumerator SwapLanguage(string lang)
         {
             
             Localization.language = "English";

@@ -4,7 +4,7 @@ namespace LANRATIX.ACE.Utilities
 {
     public static class CollectionUtilities
     {
-        public static void UpdateVale<T,V>(this IDictionary<T, V> dictionary, T key, V value)
+        public static void UpdateValue<T,V>(this IDictionary<T, V> dictionary, T key, V value)
         {
             if (dictionary.ContainsKey(key))
                 dictionary[key] = value;

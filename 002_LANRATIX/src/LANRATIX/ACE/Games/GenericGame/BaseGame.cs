@@ -284,7 +284,7 @@ namespace LANRATIX.ACE.Games.GenericGame
             base.OnDestroy();
         }
 
-        public string _initControllers(GameType _gameType, string Extrakey="")
+        public string GetGameKey(GameType _gameType, string Extrakey="")
         {
             string _key = "";
             if (GlobalConfig.DemoMode)
@@ -507,8 +507,7 @@ namespace LANRATIX.ACE.Games.GenericGame
         {
             if (_TimeOutPractice == null)
                 return;
-            float _currentTime = Time.time - _initialTime;
-            _gameTimeoutCounter -= _currentTime;
+            _gameTimeoutCounter -= Time.time - _initialTime;
             StopTimeoutCoroutime();
         }
 
@@ -539,7 +538,7 @@ namespace LANRATIX.ACE.Games.GenericGame
 				}
 				else
 				{
-					_gameInterstitial.SeInterstitialType(IntersitialType.TIMEISOUT, false);
+					_gameInterstitial.SetInterstitialType(IntersitialType.TIMEISOUT, false);
 				}
 				FinishByTimeOut = false;
 				practiceIndicator.SetActive(false);

@@ -141,17 +141,17 @@ namespace LANRATIX.ACE.Games.GenericGame
             switch (_correctGameFlow[_flowPosition])
             {
                 case GameType.TUTORIAL:
-                    _interstitialStage.SeInterstitialType(IntersitialType.INSTRUCTIONSREMINDER, false);
+                    _interstitialStage.SetInterstitialType(IntersitialType.INSTRUCTIONSREMINDER, false);
                     break;
                 case GameType.Initial:
-                    _interstitialStage.SeInterstitialType(IntersitialType.STARTINITIALTRIALS, true);
+                    _interstitialStage.SetInterstitialType(IntersitialType.STARTINITIALTRIALS, true);
                     break;
                 case GameType.StartingWindow:
                     _alreadFirstAttend = !_alreadFirstAttend;
-                    _interstitialStage.SeInterstitialType(IntersitialType.REPEATSTARTINGWINDOWTRIALS, _alreadFirstAttend);
+                    _interstitialStage.SetInterstitialType(IntersitialType.REPEATSTARTINGWINDOWTRIALS, _alreadFirstAttend);
                     break;
                 case GameType.Real:
-                    _interstitialStage.SeInterstitialType(IntersitialType.READYTOTEST, false);
+                    _interstitialStage.SetInterstitialType(IntersitialType.READYTOTEST, false);
                     break;
             }
         }
@@ -195,7 +195,7 @@ namespace LANRATIX.ACE.Games.GenericGame
 
         public  bool MatchApprovedTrialPercentage()
         {
-            var latestTrialsAccuracy = (float) _goodTrialsCounter / (float) _totalTrials;
+            var latestTrialsAccuracy = (float) _goodTrialsCounter / _totalTrials;
             _matchApprovedTrialPercentage = latestTrialsAccuracy >= _percentageToPass;
             _goodTrialsCounter = 0;
             if (_diferentConditionsGoodTrialsCounter.Count > 0)

@@ -136,8 +136,8 @@ namespace LANRATIX.ACE.Games.GenericGame
                 pos.Add(keys[i], positions[keys[i]]);
             }
 
-            GameSettings.UpdateVale("actionButtonsPosition", positions);
-            SessionData.UpdateVale("gameSettings", GameSettings);
+            GameSettings.UpdateValue("actionButtonsPosition", positions);
+            SessionData.UpdateValue("gameSettings", GameSettings);
         }
 
         public void SetFpsData(float meanFps, float varianceFps)
@@ -178,17 +178,17 @@ namespace LANRATIX.ACE.Games.GenericGame
         {
             DateTime sessionfinished = DateTime.UtcNow;
             string sessionFinished = sessionfinished.ToString("o");
-            SessionData.UpdateVale("FinishStatus", _finishMode.ToString());
+            SessionData.UpdateValue("FinishStatus", _finishMode.ToString());
             SessionData.Add("is_partial", _finishMode == FinishMode.Incomplete || !SessionData["Key"].Equals("Real"));
-            SessionData.UpdateVale("FPSMean", _meanFps);
-            SessionData.UpdateVale("FPSVariance", _varianceFps);
+            SessionData.UpdateValue("FPSMean", _meanFps);
+            SessionData.UpdateValue("FPSVariance", _varianceFps);
             
             TimeZone localTimeZone = TimeZone.CurrentTimeZone;
             DateTime currentDate = DateTime.Now;
             TimeSpan currentOffset = localTimeZone.GetUtcOffset(currentDate);
-            SessionData.UpdateVale("clientTimeZone", localTimeZone.StandardName);
-            SessionData.UpdateVale("clientTimeZoneOffset", currentOffset.TotalHours);
-            SessionData.UpdateVale("timesFinishedGame", Context.Get().CurrentUser.TimesFinishedGame);
+            SessionData.UpdateValue("clientTimeZone", localTimeZone.StandardName);
+            SessionData.UpdateValue("clientTimeZoneOffset", currentOffset.TotalHours);
+            SessionData.UpdateValue("timesFinishedGame", Context.Get().CurrentUser.TimesFinishedGame);
 
             string sessionCompleted = DateTime.UtcNow.ToString("o");
             SessionData.Add("sessionCompletedUtc", sessionCompleted);

@@ -134,11 +134,9 @@ namespace LANRATIX.ACE.Games.SAAT {
             }
             gameDef.Load();
 
-            GameDef ufoGameDef = gameDef;
-            ufoGameDef.TrialsUsingAllRules = useHeavyRules;
+            gameDef.TrialsUsingAllRules = useHeavyRules;
 
-            Controller UfoTaskGameCtrl = (Controller)rawCtrl;
-            UfoTaskGameCtrl.StartMatch(ufoGameDef, isPractice, !_impulsive, useHeavyRules);
+            ((Controller)rawCtrl).StartMatch(gameDef, isPractice, !_impulsive, useHeavyRules);
         }
 
         protected override IEnumerator _PlayGame(GameType gameType) {
@@ -149,7 +147,7 @@ namespace LANRATIX.ACE.Games.SAAT {
 
             if (gameType != GameType.Initial) {
                 string sufix = _impulsive ? "" : "-s";
-                Controller controller = GetGeneratedGame<Controller>(_initControllers(gameType, sufix));
+                Controller controller = GetGeneratedGame<Controller>(GetGameKey(gameType, sufix));
                 OnGameStarted(user, controller.GameDef);
 
                 // Inform the user that it is time to get ready

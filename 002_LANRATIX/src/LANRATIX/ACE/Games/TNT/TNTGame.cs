@@ -132,10 +132,10 @@ namespace LANRATIX.ACE.Games.TNT {
         }
 
         private void Start() {
-            StartCoroutine(AssingInstructionsKeys());
+            StartCoroutine(AssignInstructionsKeys());
         }
 
-        private IEnumerator AssingInstructionsKeys() {
+        private IEnumerator AssignInstructionsKeys() {
             yield return new WaitUntil(() => Context.Get().CurrentUser!=null);
             var dominant = Context.Get().CurrentUser.IsLeftHanded ? "_Left" : "_Right";
             var nondominant = Context.Get().CurrentUser.IsLeftHanded ? "_Right" : "_Left";
@@ -161,9 +161,9 @@ namespace LANRATIX.ACE.Games.TNT {
         }
 
         protected override void GenerateGameStartMatch(object rawCtrl, GameCtrlGeneration ctx, bool useHeavyRules) {
-            var game = ctx.GetGameDef<GameDef>() ?? ctx.SetGameDefinition(new GameDef(ctx.GameDefKey,(Stimuli.BatteryStageInfo)ctx.StageInfo));
-            game.Load();
-            ((BaseController<Trial, TrialDef, GameDef>)(Controller) rawCtrl).StartMatch(game, isPractice, true);
+            var gameDef = ctx.GetGameDef<GameDef>() ?? ctx.SetGameDefinition(new GameDef(ctx.GameDefKey,(Stimuli.BatteryStageInfo)ctx.StageInfo));
+            gameDef.Load();
+            ((BaseController<Trial, TrialDef, GameDef>)(Controller) rawCtrl).StartMatch(gameDef, isPractice, true);
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace LANRATIX.ACE.Games.TNT {
             // Setup the right instructions text
             var textDrawingInstruction = isPractice ? InstructionForDrawingPractice : InstructionForDrawing;
 
-            var discriminationCtrl = GetGeneratedGame<Controller>(_initControllers(gameType,""));
+            var discriminationCtrl = GetGeneratedGame<Controller>(GetGameKey(gameType,""));
             _gameDef = discriminationCtrl.GameDef;
             OnGameStarted(user, discriminationCtrl);
 
@@ -256,17 +256,17 @@ namespace LANRATIX.ACE.Games.TNT {
         /// <returns>Count trials.</returns>
         /// <param name="controller">Controller.</param>
         private int GetTotalTrialsForMatch(Controller controller) {
-            int discriminationOnlyTrialCount = 0;
             int drawingOnlyTrialCount = 0;
-            int multitaskTrialCount = Mathf.CeilToInt(controller.GameDef.tapTrialCount * controller.GameDef.percentageOfTargetCues);
+            int multitaskTrialCount = 0;
+            int discriminationOnlyTrialCount = Mathf.CeilToInt(controller.GameDef.tapTrialCount * controller.GameDef.percentageOfTargetCues);
             
-            discriminationOnlyTrialCount = controller.GameDef.traceTrialCount;
+            drawingOnlyTrialCount = controller.GameDef.traceTrialCount;
             
-            drawingOnlyTrialCount = Mathf.CeilToInt(controller.GameDef.tntTrialCount * controller.GameDef.percentageOfTargetCues);
+            multitaskTrialCount = Mathf.CeilToInt(controller.GameDef.tntTrialCount * controller.GameDef.percentageOfTargetCues);
             
             
 
-            return multitaskTrialCount + discriminationOnlyTrialCount + drawingOnlyTrialCount;
+            return discriminationOnlyTrialCount + drawingOnlyTrialCount + multitaskTrialCount;
         }
 
         /// <summary>
@@ -372,7 +372,7 @@ namespace LANRATIX.ACE.Games.TNT {
             this.FinishSession(_session);
             scoreStage.Score = ScoreTrackerComp.TotalScore;
 
-            var TNT_GameScore = ((float)(_stpDiscrimination - _mtpDiscrimination) / _stpDiscrimination) * 100f;
+            var TNT_GameScore = ((_stpDiscrimination - _mtpDiscrimination) / _stpDiscrimination) * 100f;
             ScoreTrackerComp.gameObject.SetActive(false);
 
             Debug.LogFormat(
@@ -618,7 +618,7 @@ namespace LANRATIX.ACE.Games.TNT {
 
             fixationSprite.SendFeedback(trial.Result, gameDef.TrialResultIntervalSec);
 
-            progressDisplay.Progress = (float) controller.TrialsDone / (float) controller.TotalTrials;
+            progressDisplay.Progress = (float) controller.TrialsDone / controller.TotalTrials;
         }
 
         private void OnDiscriminationEnded(Stages stage, Controller controller) {

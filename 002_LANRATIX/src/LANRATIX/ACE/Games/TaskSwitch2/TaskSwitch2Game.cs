@@ -111,7 +111,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 		override protected IEnumerator _PlayGame(GameType gameType)
 		{
 			var user = context.CurrentUser;
-			var controller = GetGeneratedGame<Controller>(_initControllers(gameType));
+			var controller = GetGeneratedGame<Controller>(GetGameKey(gameType));
 
 			_gameTypeCompleted = false;
 			OnGameStarted(user, controller);
@@ -294,8 +294,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2
 
 
 			_session.SetTrialStartDate();
-			var currentCondition = trial.TrialDef;
-			_stimulusContainer.DisplayHint( currentCondition.testType );
+			_stimulusContainer.DisplayHint( trial.TrialDef.testType );
 			OnTrialShowCue.Invoke();
 			CountDown hintCountDown = new CountDown(gameDef.HintIntervalSec, timeProvider);
 			hintCountDown.Start();

@@ -59,31 +59,31 @@ namespace LANRATIX.ACE.Games.SAAT.Match {
         }
 
         public override void FinishTrial() {
-            Trial explodeTrial = CurrentTrial;
+            Trial trial = CurrentTrial;
             CurrentTrial = null;
-            int responseTime = explodeTrial.TimeFromBegining(_timeProvider.FixedTimeMs);
-            if (explodeTrial.PlayerAnswered()) {
-                explodeTrial.ResponseTime = responseTime;
-                AddResponseTime(explodeTrial.ResponseTime);
+            int responseTime = trial.TimeFromBegining(_timeProvider.FixedTimeMs);
+            if (trial.PlayerAnswered()) {
+                trial.ResponseTime = responseTime;
+                AddResponseTime(trial.ResponseTime);
             }
 
-            AnswerResult result = CheckAnswer(explodeTrial);
+            AnswerResult result = CheckAnswer(trial);
 
             if (!_isPractice) {
                 // Correct times recorded always as 0s at top trial deactivation script before this gets called. Therefore simply planting 
                 // a check for if lateAnswerBad always set correct to wrong. May need more robust checks for better handling of the edge case scenarios.
-                if (explodeTrial.Result == AnswerResult.lateAnswerBad) {
+                if (trial.Result == AnswerResult.lateAnswerBad) {
                     result = AnswerResult.Wrong;
                 }
 
-                UpdateTimeMetrics(explodeTrial, responseTime, result);
+                UpdateTimeMetrics(trial, responseTime, result);
             }
-            explodeTrial.Result = result;
+            trial.Result = result;
 
             TrialsDone++;
 
-            if (explodeTrial.Result == AnswerResult.Correct) {
-                if (explodeTrial.TrialDef.isTarget) {
+            if (trial.Result == AnswerResult.Correct) {
+                if (trial.TrialDef.isTarget) {
                     Streak++;
                 }
             }

@@ -70,9 +70,9 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 		}
 	
 		[Pure]
-		public override TestTypeData GetTestTypeData(TrialDef testType)
+		public override TestTypeData GetTestTypeData(TrialDef trialDef)
 		{
-			return testType.isASwitch ? SwitchTrialsData : StayTrialsData;
+			return trialDef.isASwitch ? SwitchTrialsData : StayTrialsData;
 		}
 
 

@@ -22,7 +22,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 		private int _switchExpected;
 
 		private int _stayCounter;
-		private int _swtichCounter;
+		private int _switchCounter;
 		private int actualSceneario = -1;
 		private SwitchType _switchType;
 
@@ -101,7 +101,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 			_stayExpected = Mathf.CeilToInt(0.5f * _totalTrials);
 			_switchExpected = _totalTrials - _stayExpected;
 
-			_stayCounter = _swtichCounter = 0;
+			_stayCounter = _switchCounter = 0;
 
 			hasColorOnly = gameDef.OnlyColorTrials != 0;
 			hasShapeOnly = gameDef.OnlyShapeTrials != 0;
@@ -184,7 +184,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 			int switchPoint = 1 - stayPoint;
 
 			float diffStaysToExpected = (_stayExpected - _stayCounter - stayPoint);
-			float diffSwithesToExpected = (_switchExpected - _swtichCounter - switchPoint);
+			float diffSwithesToExpected = (_switchExpected - _switchCounter - switchPoint);
 
 			if(diffStaysToExpected < 0)
 			{
@@ -375,7 +375,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 				}
 				else
 				{
-					_swtichCounter++;
+					_switchCounter++;
 				}
 			}
 			base.AddNode(node);
@@ -398,7 +398,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 					}
 					else
 					{
-						_swtichCounter--;
+						_switchCounter--;
 					}
 				}
 				catch { }
@@ -542,7 +542,7 @@ namespace LANRATIX.ACE.Games.TaskSwitch2.Match
 
 			currentTrials++;
 
-			if((Count+1) > Concurrence * Mathf.CeilToInt((float)currentTrials/(float)Every))
+			if((Count+1) > Concurrence * Mathf.CeilToInt((float)currentTrials/Every))
 				return false;
 
 			return true;
