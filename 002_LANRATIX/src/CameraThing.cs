@@ -30,8 +30,8 @@ public class CameraThing : MonoBehaviour
         if(ratio<.6f) hfov=50f;
         if(ratio<.5f) hfov=59f;
 
-        float vami = Mathf.Tan(hfov * 0.5f * Mathf.Deg2Rad ) * Screen.height / Screen.width;
-        verticalFoV = 2 * Mathf.Atan(vami ) * Mathf.Rad2Deg;
+        float tanHalfVerticalFoV = Mathf.Tan(hfov * 0.5f * Mathf.Deg2Rad ) * Screen.height / Screen.width;
+        verticalFoV = 2 * Mathf.Atan(tanHalfVerticalFoV ) * Mathf.Rad2Deg;
         
         _camera.fieldOfView = verticalFoV;
     }

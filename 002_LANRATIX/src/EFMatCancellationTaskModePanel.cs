@@ -23,41 +23,41 @@ public class EFMatCancellationTaskModePanel : EFMatTaskModePanel
 
     private EFMatCancellationTaskConfig CreateTaskConfig()
     {
-        EFMatCancellationTaskStageInfo taskConfig = this.baseStageInfo as EFMatCancellationTaskStageInfo;
-        if (taskConfig != null)
+        EFMatCancellationTaskStageInfo stageInfo = this.baseStageInfo as EFMatCancellationTaskStageInfo;
+        if (stageInfo != null)
         {
             return new EFMatCancellationTaskConfig()
             {
-                taskOnly = taskConfig.TaskOnly,
+                taskOnly = stageInfo.TaskOnly,
                 loggingMeta = _loggingMeta,
-                enableDogTutorial = taskConfig.EnableDogTutorial,
-                enableDogPractice = taskConfig.EnableDogPractice,
-                enableDogRemedial = taskConfig.EnableDogRemedial,
-                enableDogAssessment = taskConfig.EnableDogAssessment,
-                enableCatTutorial = taskConfig.EnableCatTutorial,
-                enableCatPractice = taskConfig.EnableCatPractice,
-                enableCatRemedial = taskConfig.EnableCatRemedial,
-                enableCatAssessment = taskConfig.EnableCatAssessment,
-                enableMixedTutorial = taskConfig.EnableMixedTutorial,
-                enableMixedPractice = taskConfig.EnableMixedPractice,
-                enableMixedRemedial = taskConfig.EnableMixedRemedial,
-                enableMixedAssessment = taskConfig.EnableMixedAssessment,
-                stimSetType = taskConfig.StimSet,
-                EnableInstructions = taskConfig.EnableInstructions,
-                ShowScore = taskConfig.ShowScore,
-                PracticeBlockAmount = taskConfig.PracticeBlockAmount,
-                SingleBlockAmount = taskConfig.SingleBlockAmount,
-                MixedBlockAmount = taskConfig.MixedBlockAmount,
-                practiceErrorsForRemedial = taskConfig.PracticeErrorsForRemedial,
+                enableDogTutorial = stageInfo.EnableDogTutorial,
+                enableDogPractice = stageInfo.EnableDogPractice,
+                enableDogRemedial = stageInfo.EnableDogRemedial,
+                enableDogAssessment = stageInfo.EnableDogAssessment,
+                enableCatTutorial = stageInfo.EnableCatTutorial,
+                enableCatPractice = stageInfo.EnableCatPractice,
+                enableCatRemedial = stageInfo.EnableCatRemedial,
+                enableCatAssessment = stageInfo.EnableCatAssessment,
+                enableMixedTutorial = stageInfo.EnableMixedTutorial,
+                enableMixedPractice = stageInfo.EnableMixedPractice,
+                enableMixedRemedial = stageInfo.EnableMixedRemedial,
+                enableMixedAssessment = stageInfo.EnableMixedAssessment,
+                stimSetType = stageInfo.StimSet,
+                EnableInstructions = stageInfo.EnableInstructions,
+                ShowScore = stageInfo.ShowScore,
+                PracticeBlockAmount = stageInfo.PracticeBlockAmount,
+                SingleBlockAmount = stageInfo.SingleBlockAmount,
+                MixedBlockAmount = stageInfo.MixedBlockAmount,
+                practiceErrorsForRemedial = stageInfo.PracticeErrorsForRemedial,
                 TimingConfig = new EFMatCancellationTimingConfig()
                 {
-                    singleBlockLength = taskConfig.SingleBlockLength,
-                    mixedBlockLength = taskConfig.MixedBlockLength,
-                    timePerRow = (float)taskConfig.TimePerRow,
-                    itiTime = (float)taskConfig.ITITime
+                    singleBlockLength = stageInfo.SingleBlockLength,
+                    mixedBlockLength = stageInfo.MixedBlockLength,
+                    timePerRow = (float)stageInfo.TimePerRow,
+                    itiTime = (float)stageInfo.ITITime
                 },
                 showFeedback = false,
-                NumberOfSetsPerBlock = taskConfig.NumOfSetsPerBlock
+                NumberOfSetsPerBlock = stageInfo.NumOfSetsPerBlock
             };
         }
         else

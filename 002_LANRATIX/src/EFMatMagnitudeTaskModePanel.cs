@@ -21,27 +21,27 @@ public class EFMatMagnitudeTaskModePanel : EFMatComparisonTaskModePanel
     }
     protected override EFMatComparisonTaskConfig CreateTaskConfig()
     {
-        EFMatMagnitudeTaskStageInfo taskConfig = this.baseStageInfo as EFMatMagnitudeTaskStageInfo;
-        if (taskConfig != null)
+        EFMatMagnitudeTaskStageInfo stageInfo = this.baseStageInfo as EFMatMagnitudeTaskStageInfo;
+        if (stageInfo != null)
         {
             return new EFMatComparisonTaskConfig()
             {   
-                taskOnly = taskConfig.TaskOnly,
-                enableTutorial = taskConfig.EnableTutorial,
-                enablePractice = taskConfig.EnablePractice,
-                enableRemedial = taskConfig.EnableRemedial,
+                taskOnly = stageInfo.TaskOnly,
+                enableTutorial = stageInfo.EnableTutorial,
+                enablePractice = stageInfo.EnablePractice,
+                enableRemedial = stageInfo.EnableRemedial,
                 LoggingMeta = _loggingMeta,
                 stimType = EFMatComparisonDatasetItem.StimType.Numbers,
-                numberSetLabel = taskConfig.NumberType,
+                numberSetLabel = stageInfo.NumberType,
                 TimingConfig = new EFMatMagnitudeTimingConfig()
                 {
-                    highlightTime = (float)taskConfig.HighlightTime,
-                    feedbackTime = (float)taskConfig.FeedbackTime,
-                    responseTime = (float)taskConfig.ResponseTime
+                    highlightTime = (float)stageInfo.HighlightTime,
+                    feedbackTime = (float)stageInfo.FeedbackTime,
+                    responseTime = (float)stageInfo.ResponseTime
                 },
-                useSubmit = taskConfig.UseSubmitButton,
-                usingRemedial = taskConfig.UsingRemedial,
-                practiceErrorsForRemedial = taskConfig.PracticeErrorsForRemedial
+                useSubmit = stageInfo.UseSubmitButton,
+                usingRemedial = stageInfo.UsingRemedial,
+                practiceErrorsForRemedial = stageInfo.PracticeErrorsForRemedial
             };
         }
         else

@@ -83,7 +83,7 @@ namespace EFMat
             sequence.Play(PlaySequenceWithIdDone);           
         }
 
-        protected TKeyframeSequence SequenceWithId(string seuqnceId)
+        protected TKeyframeSequence SequenceWithId(string sequenceId)
         {
             if (_elements.sequences == null)
             {
@@ -92,7 +92,7 @@ namespace EFMat
             TKeyframeSequence sequence = null;
             for (int i = 0; i < _elements.sequences.Count; i++)
             {
-                if (_elements.sequences[i].id == seuqnceId)
+                if (_elements.sequences[i].id == sequenceId)
                 {
                     sequence = _elements.sequences[i];
                     break;
@@ -103,13 +103,13 @@ namespace EFMat
 
         void PlaySequenceWithIdDone(TKeyframeSequence sequence)
         {
-            Action volteDone = _sequenceDone;
+            Action done = _sequenceDone;
             _sequenceDone = null;
-            if (volteDone == null)
+            if (done == null)
             {
                 return;
             }
-            volteDone();
+            done();
         }
 
         // Listeners 

@@ -34,13 +34,13 @@ namespace EFMatCorsi
             var subviews = new List<EFMatCorsiStimulusItemView>();
             for (var i = 0; i < itemViewsElements.Count; i++)
             {
-                subviews.Add(CreateSbuview(itemViewsElements[i]));
+                subviews.Add(CreateSubview(itemViewsElements[i]));
             }
 
             return subviews;
         }
 
-        EFMatCorsiStimulusItemView CreateSbuview(EFMatCorsiStimulusItemViewElements elements)
+        EFMatCorsiStimulusItemView CreateSubview(EFMatCorsiStimulusItemViewElements elements)
         {
             var subview = new EFMatCorsiStimulusItemView();
             subview.SetElements(elements);

@@ -43,8 +43,8 @@ namespace EFMatCorsiDistractor
             {
                 return;
             }
-            responseAView = CreateSbuview(elements: responseAElements, itemConfig: responseAConfig);
-            responseBView = CreateSbuview(elements: responseBElements, itemConfig: responseBConfig);
+            responseAView = CreateSubview(elements: responseAElements, itemConfig: responseAConfig);
+            responseBView = CreateSubview(elements: responseBElements, itemConfig: responseBConfig);
         }
 
         public void ShowSubviews(bool show)
@@ -53,7 +53,7 @@ namespace EFMatCorsiDistractor
             responseBView.Show(show: show);
         }
 
-        private EFMatCorsiDistractorResponseItemView CreateSbuview(EFMatCorsiDistractorResponseItemViewElements elements, EFMatCongruencyItemConfig itemConfig)
+        private EFMatCorsiDistractorResponseItemView CreateSubview(EFMatCorsiDistractorResponseItemViewElements elements, EFMatCongruencyItemConfig itemConfig)
         {
             var ret = new EFMatCorsiDistractorResponseItemView();
 

@@ -43,8 +43,8 @@ namespace EFMatCountermanding
 			{
 				return;
 			}
-			stimLeftView = CreateSbuview(stimElementsLeft, stimulusConfig);
-			stimRightView = CreateSbuview(stimElementsRight, stimulusConfig);
+			stimLeftView = CreateSubview(stimElementsLeft, stimulusConfig);
+			stimRightView = CreateSubview(stimElementsRight, stimulusConfig);
 		}
 
 		public void ShowSubviews(bool show)
@@ -53,7 +53,7 @@ namespace EFMatCountermanding
 			stimRightView.Show(show);
 		}
 
-		private EFMatCountermandingStimulusItemView CreateSbuview(EFMatCountermandingStimulusItemViewElements elements, EFMatCongruency.EFMatCongruencyItemConfig itemConfig)
+		private EFMatCountermandingStimulusItemView CreateSubview(EFMatCountermandingStimulusItemViewElements elements, EFMatCongruency.EFMatCongruencyItemConfig itemConfig)
 		{
 			EFMatCountermandingStimulusItemView view = new EFMatCountermandingStimulusItemView();
 			view.SetElements(elements);

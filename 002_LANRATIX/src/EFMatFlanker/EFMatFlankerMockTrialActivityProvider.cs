@@ -10,9 +10,7 @@ namespace EFMatFlanker
             if (Activity != null) {
                 return;
             }
-            EFMatFlankerMockTrialTutorialActivity _mockTrialActivity = new();
-            MockTrialActivity baseActivity = _mockTrialActivity;
-            Activity = _mockTrialActivity;
+            Activity = new EFMatFlankerMockTrialTutorialActivity();
         }
     }
 }

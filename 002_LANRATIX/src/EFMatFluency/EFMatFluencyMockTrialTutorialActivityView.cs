@@ -60,7 +60,7 @@ namespace EFMatFluency
                 if (int.TryParse(eventTokens[1], out var tappedIndex))
                 {
                     // show feedback, when finished-> SequenceEventDone
-                    _trialView.SelectResonse(tappedIndex, SequenceEventDone);
+                    _trialView.SelectResponse(tappedIndex, SequenceEventDone);
                     return;
                 }
             }

@@ -16,7 +16,7 @@ namespace EFMatFluency
 
         private List<EFMatFluencyResponseItemViewElements> _responseElements;
         private List<EFMatFluencyResponseItemView> _responseItemViews;
-        private Action _selectResponeDone;
+        private Action _selectResponseDone;
 
         private EFMatFluencyMockTrialViewElements _elements => Elements as EFMatFluencyMockTrialViewElements;
         protected override bool DoPresent()
@@ -47,21 +47,21 @@ namespace EFMatFluency
             CreateItemViews();
         }
         
-        public void SelectResonse(int itemIdex, Action done)
+        public void SelectResponse(int itemIdex, Action done)
         {
-            _selectResponeDone = done;
+            _selectResponseDone = done;
             _responseItemViews[itemIdex].PresentFeedback(Color.green, 0.5f, PresentResponseFeedbackDone);
         }
         
         private void PresentResponseFeedbackDone(ITaskView sender)
         {
-            SelectResonseDone();
+            SelectResponseDone();
         }
         
-        private void SelectResonseDone()
+        private void SelectResponseDone()
         {
-            var done = _selectResponeDone;
-            _selectResponeDone = null;
+            var done = _selectResponseDone;
+            _selectResponseDone = null;
             done?.Invoke();
         }
         

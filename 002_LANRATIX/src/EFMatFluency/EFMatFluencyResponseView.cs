@@ -14,7 +14,7 @@ namespace EFMatFluency
         private EFMatFluencyResponseInputView _inputLabelView;
         private EFMatFluencyResponseItemView _deleteButtonView;
         private EFMatFluencyResponseItemView _submitButtonView;
-        protected Action<ITaskTrialFeedback> cfl;
+        protected Action<ITaskTrialFeedback> _trialFeedbackDone;
         private int selectedAnswer;
         private EFMatFluencyResponseViewElements _elements => Elements as EFMatFluencyResponseViewElements;
         private EFMatFluencyResponseViewConfig _config => Config as EFMatFluencyResponseViewConfig;
@@ -150,7 +150,7 @@ namespace EFMatFluency
         } 
         public virtual void PresentTrialFeedback(ITaskTrialFeedbackProperties properties, Action<ITaskTrialFeedback> done)
         {
-            cfl = done;
+            _trialFeedbackDone = done;
             EFMatFluencyFeedbackProperties props = properties as EFMatFluencyFeedbackProperties;
             Debug.Log(string.Format("[EFMatFluencyResponseView] PresentTrialFeedback: {0}\n", props.duration));
             RunAfterDelay(props.duration, FeedbackDone);
@@ -158,8 +158,8 @@ namespace EFMatFluency
         
         protected void FeedbackDone()
         {
-            cfl?.Invoke(this);
-            cfl = null;
+            _trialFeedbackDone?.Invoke(this);
+            _trialFeedbackDone = null;
         }
 
         public string GetAnswerOptions()

@@ -38,7 +38,7 @@ namespace EFMatFluency
 	            activityControlsUFO = true,
 	            activityViewElements = _viewElements.mockTrialTutorialViewElements,
 	            mockTrialProvider = new EFMatFluencyMockTrialProvider().SetViewElements(_viewElements.mockTrialViewElements),
-	            activityProvider = new EFMatFluencyMockTrialActivityProivder()
+	            activityProvider = new EFMatFluencyMockTrialActivityProvider()
 	        };
 	    }
 

@@ -73,7 +73,7 @@ namespace EFMatMagnitude
                 {
                     mockTrialType = UseMockTrialType()
                 }),
-                activityProvider = new EFMatMagnigudeMockTrialActivityProvider()
+                activityProvider = new EFMatMagnitudeMockTrialActivityProvider()
             };
         }
         protected virtual EFMatMagnitudeMockTrialViewConfig.MockTrialType UseMockTrialType()

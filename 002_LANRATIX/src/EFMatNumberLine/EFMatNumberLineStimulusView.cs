@@ -20,10 +20,10 @@ namespace EFMatNumberLine {
 
 		private void CreateSubviews() {
 			if(_stimView == null)
-				_stimView = CreateSbuview(_elements.itemViewElements);
+				_stimView = CreateSubview(_elements.itemViewElements);
 		}
 
-		private EFMatNumberLineStimulusItemView CreateSbuview(EFMatNumberLineStimulusItemViewElements elements) {
+		private EFMatNumberLineStimulusItemView CreateSubview(EFMatNumberLineStimulusItemViewElements elements) {
 			EFMatNumberLineStimulusItemView view = new EFMatNumberLineStimulusItemView();
 			view.SetElements(elements);
 

@@ -77,7 +77,7 @@ namespace EFMatPasat
                 && int.TryParse(args[1], out int buttonNum)
             )
             {
-                _trialView.SelectResonse(buttonNum, SequenceEventDone);
+                _trialView.SelectResponse(buttonNum, SequenceEventDone);
                 return;
             }
 

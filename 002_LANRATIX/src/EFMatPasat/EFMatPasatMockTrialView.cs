@@ -8,7 +8,7 @@ namespace EFMatPasat {
     public class EFMatPasatMockTrialView : EFMat.EFMatMockTrialView {
         private List<EFMatPasatResponseItemViewElements> _responseElements;
         private List<EFMatPasatResponseItemView> _responseItemViews;
-        private System.Action _selectResponeDone;
+        private System.Action _selectResponseDone;
 
 
         private EFMatPasatMockTrialViewElements _elements {
@@ -37,20 +37,20 @@ namespace EFMatPasat {
         }
 
 
-        public void SelectResonse(int itemIdex, System.Action done) {
-            _selectResponeDone = done;
+        public void SelectResponse(int itemIdex, System.Action done) {
+            _selectResponseDone = done;
             _responseItemViews[itemIdex].PresentFeedback(Color.green, 0.5f, PresentResponseFeedbackDone);
         }
 
 
         private void PresentResponseFeedbackDone(ITaskView sender) {
-            SelectResonseDone();
+            SelectResponseDone();
         }
 
 
-        private void SelectResonseDone() {
-            System.Action action = _selectResponeDone;
-            _selectResponeDone = null;
+        private void SelectResponseDone() {
+            System.Action action = _selectResponseDone;
+            _selectResponseDone = null;
 
             if (action == null) return;
             action();

@@ -15,9 +15,9 @@ namespace EFMatPasat
         )
         {
             var result = base.EvaluateTrial(trial, trialOutput);
-            var matMethResult = result as EFMatPasatTaskTrialResult;
+            var trialResult = result as EFMatPasatTaskTrialResult;
 
-            if (!matMethResult.isCorrect)
+            if (!trialResult.isCorrect)
             {
                 practiceErrors += 1;
             }

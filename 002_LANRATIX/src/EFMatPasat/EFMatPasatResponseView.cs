@@ -12,7 +12,7 @@ namespace EFMatPasat
         protected EFMatPasatResponseItemPresenter _buttonsPresenter;
         private int selectedAnswer;
 
-        protected Action<ITaskTrialFeedback> anp;
+        protected Action<ITaskTrialFeedback> _trialFeedbackDone;
 
         private EFMatPasatResponseViewElements _elements => Elements as EFMatPasatResponseViewElements;
         private EFMatPasatResponseViewConfig _config => Config as EFMatPasatResponseViewConfig;
@@ -126,7 +126,7 @@ namespace EFMatPasat
 			// response view subtypes should provide specialized feedback, e.g., animation
 			// for the tapped response item, etc.
 
-			anp = done;
+			_trialFeedbackDone = done;
             var castedProperties = properties as EFMatPasatFeedbackProperties;
 
             Debug.Log($"[EFMatPasatResponseView] PresentTrialFeedback: {castedProperties.duration}\n");
@@ -136,8 +136,8 @@ namespace EFMatPasat
 
         protected void FeedbackDone()
         {
-            anp?.Invoke(this);
-            anp = null;
+            _trialFeedbackDone?.Invoke(this);
+            _trialFeedbackDone = null;
         }
 
         public string GetAnswerOptions()

@@ -64,7 +64,7 @@ namespace EFMatPasat {
                 activityControlsUFO = true,
                 activityViewElements = _viewElements.mockTrialTutorialViewElements,
                 mockTrialProvider = new EFMatPasatMockTrialProvider().SetViewElements(_viewElements.mockTrialViewElements),
-                activityProvider = new EFMatPasatMockTrialActivityProivder()
+                activityProvider = new EFMatPasatMockTrialActivityProvider()
             };
         }
 

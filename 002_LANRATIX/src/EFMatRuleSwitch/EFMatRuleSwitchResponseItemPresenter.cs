@@ -30,8 +30,8 @@ namespace EFMatRuleSwitch {
 			if (this.responseAView != null) {
 				return;
 			}
-			this.responseAView = CreateSbuview(this.responseAElements, this.responseAConfig);
-			this.responseBView = CreateSbuview(this.responseBElements, this.responseBConfig);
+			this.responseAView = CreateSubview(this.responseAElements, this.responseAConfig);
+			this.responseBView = CreateSubview(this.responseBElements, this.responseBConfig);
 		}
 
 		public void ShowSubviews(bool show) {
@@ -39,7 +39,7 @@ namespace EFMatRuleSwitch {
 			this.responseBView.Show(show);
 		}
 
-		private EFMatRuleSwitchResponseItemView CreateSbuview(EFMatRuleSwitchResponseItemViewElements elements, EFMatCongruencyItemConfig itemConfig) {
+		private EFMatRuleSwitchResponseItemView CreateSubview(EFMatRuleSwitchResponseItemViewElements elements, EFMatCongruencyItemConfig itemConfig) {
 			EFMatRuleSwitchResponseItemView subview = new EFMatRuleSwitchResponseItemView();
 			subview.SetElements(elements);
 			return subview;

@@ -27,14 +27,14 @@ namespace EFMatRuleSwitch {
 			if (this.stimView != null) {
 				return;
 			}
-			this.stimView = CreateSbuview(this.stimElements, this.stimulusConfig);
+			this.stimView = CreateSubview(this.stimElements, this.stimulusConfig);
 		}
 
 		public void ShowSubviews(bool show) {
 			this.stimView.Show(show);
 		}
 
-		private EFMatRuleSwitchStimulusItemView CreateSbuview(EFMatRuleSwitchStimulusItemViewElements elements, EFMatCongruencyItemConfig itemConfig) {
+		private EFMatRuleSwitchStimulusItemView CreateSubview(EFMatRuleSwitchStimulusItemViewElements elements, EFMatCongruencyItemConfig itemConfig) {
 			EFMatRuleSwitchStimulusItemView subview = new EFMatRuleSwitchStimulusItemView();
 			subview.SetElements(elements);
 			return subview;

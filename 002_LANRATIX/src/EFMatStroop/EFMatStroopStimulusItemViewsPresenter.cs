@@ -26,8 +26,8 @@ namespace EFMatStroop {
       if (stimLeftView != null) {
         return;
       }
-      stimLeftView = CreateSbuview(stimElementsLeft, stimConfigLeft);
-      stimRightView = CreateSbuview(stimElementsRight, stimConfigRight);
+      stimLeftView = CreateSubview(stimElementsLeft, stimConfigLeft);
+      stimRightView = CreateSubview(stimElementsRight, stimConfigRight);
     }
 
     public void ShowSubviews(bool show) {
@@ -35,7 +35,7 @@ namespace EFMatStroop {
       stimRightView.Show(show);
     }
 
-    private EFMatStroopStimulusItemView CreateSbuview(EFMatStroopStimulusItemViewElements elements, EFMatStroopItemConfig itemConfig) {
+    private EFMatStroopStimulusItemView CreateSubview(EFMatStroopStimulusItemViewElements elements, EFMatStroopItemConfig itemConfig) {
       EFMatStroopStimulusItemView views;
       if (!itemConfig.isNumber) {
         views = new EFMatStroopStimulusSpriteItemView();

@@ -2,7 +2,7 @@ using UnityEngine;
 using TaskPattern;
 
 namespace EFMatPasat {
-    public class EFMatPasatMockTrialActivityProivder : EFMat.MockTrialActivityProvider {
+    public class EFMatPasatMockTrialActivityProvider : EFMat.MockTrialActivityProvider {
         protected override void CreateActivity() {
             if (Activity == null) {
                 Activity = new EFMatPasatMockTrialTutorialActivity();

@@ -8,7 +8,7 @@ using RALNOFEN.Scripting;
 using RALNOFEN.Extensions;
 
 namespace EFMatMagnitude {
-	public class EFMatMagnigudeMockTrialActivityProvider : MockTrialActivityProvider {
+	public class EFMatMagnitudeMockTrialActivityProvider : MockTrialActivityProvider {
 
 		protected override void CreateActivity() {
 			if (Activity == null) {

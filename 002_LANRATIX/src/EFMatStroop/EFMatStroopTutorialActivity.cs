@@ -7,10 +7,10 @@ using Engine;
 using EFMat;
 
 namespace EFMatStroop {
-  public class EFMatStroopTutorialActvity : EFMatTutorialActivity {
+  public class EFMatStroopTutorialActivity : EFMatTutorialActivity {
 
     protected override void PlayTutorial() {
-      Debug.Log("[EFMatStroopTutorialActvity] PlayTutorial\n");
+      Debug.Log("[EFMatStroopTutorialActivity] PlayTutorial\n");
       _tutorialView.Play();
     }
 

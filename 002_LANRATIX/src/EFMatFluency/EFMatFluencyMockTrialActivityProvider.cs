@@ -1,0 +1,16 @@
+using EFMat;
+using UnityEngine;
+
+namespace EFMatFluency
+{
+    public class EFMatFluencyMockTrialActivityProvider : MockTrialActivityProvider 
+    {
+        protected override void CreateActivity()
+        {
+            if (Activity == null)
+            {
+                Activity = new EFMatFluencyMockTrialTutorialActivity();
+            }
+        }
+    }
+}
