@@ -281,7 +281,7 @@ public class QuestionTaskEngine : PortraitModePanel
     {
         if (prevSingleAnswerSelection != null)
         {
-            ((Graphic)prevSingleAnswerSelection.image).color = Color.white;
+            prevSingleAnswerSelection.image.color = Color.white;
             prevSingleAnswerSelection = null;
         }
     }
@@ -292,13 +292,13 @@ public class QuestionTaskEngine : PortraitModePanel
         if (prevSingleAnswerSelection == null)
         {
             prevSingleAnswerSelection = currSingleAnswerSelection;
-            ((Graphic)currSingleAnswerSelection.image).color = Color.green;
+            currSingleAnswerSelection.image.color = Color.green;
         }
         else
         {
-            ((Graphic)prevSingleAnswerSelection.image).color = Color.white;
+            prevSingleAnswerSelection.image.color = Color.white;
             prevSingleAnswerSelection = currSingleAnswerSelection;
-            ((Graphic)currSingleAnswerSelection.image).color = Color.green;
+            currSingleAnswerSelection.image.color = Color.green;
         }
     }
 

@@ -87,7 +87,7 @@ namespace EFMatCancellation
             {
                 taskView.StartTimer();
             }
-			CoroutineUtility.RunFunctionAfterTime((float)_timingConfig.itiTime, () => {
+			CoroutineUtility.RunFunctionAfterTime(_timingConfig.itiTime, () => {
             	base.DoPretrial(trial);
 			});
 		}
@@ -154,7 +154,7 @@ namespace EFMatCancellation
 			((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
 			((EFMatSummaryLogger)TaskSummaryLogger).logName = "Cancellation";
 
-			EFMatLoggingMeta loggingMeta = (_taskConfig as EFMatCancellationTaskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+			EFMatLoggingMeta loggingMeta = _taskConfig?.LoggingMeta;
         	if(loggingMeta == null)
 				return;
 			((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;

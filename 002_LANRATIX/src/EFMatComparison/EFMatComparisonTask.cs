@@ -92,7 +92,7 @@ namespace EFMatComparison
             ((EFMatSummaryLogger)TaskSummaryLogger).startTime = Epoch.Time;
             ((EFMatSummaryLogger)TaskSummaryLogger).logName = "Comparison";
 
-            var loggingMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+            var loggingMeta = _taskConfig?.LoggingMeta;
             if (loggingMeta == null) return;
 
             ((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;

@@ -70,7 +70,6 @@ public class EFMatCongruencyTask : GeneralTask
     {
         Debug.Log("[EFMatCongruencyTask] NextTrial\n");
         SimpleSequenceAlgorithmValue sequenceValue = algorithmValue as SimpleSequenceAlgorithmValue;
-        EFMatCongruencyItemConfigurator _itemConfigurator = ItemConfigurator as EFMatCongruencyItemConfigurator;
         _itemConfigurator.trialIndex = sequenceValue.SequenceIndex;
         _itemConfigurator.UpdateConfiguration();
         currentTrial.Stimulus.Presenter.TaskView.SetConfig(NextStimulusViewConfig());

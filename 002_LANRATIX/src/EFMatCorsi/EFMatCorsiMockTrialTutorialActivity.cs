@@ -9,7 +9,7 @@ namespace EFMatCorsi
 		public bool isComplex = false;
 		protected override void CreateView () {
 			if (View == null) {
-				View = new EFMatCorsiMockTrialTutorialActivityView ().SetMockTrialView(MockTrialView ()) as ITaskView;
+				View = new EFMatCorsiMockTrialTutorialActivityView ().SetMockTrialView(MockTrialView ());
 			}
 		}
 

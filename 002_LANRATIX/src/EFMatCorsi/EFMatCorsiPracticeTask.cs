@@ -35,7 +35,7 @@ namespace EFMatCorsi
 		public override ITaskOutput TaskOutput() {
 			return new EFMatTaskOutput {
 				failedPractice = FailedPractice ()
-			} as ITaskOutput;
+			};
 		}
 
 		protected override ITaskTrialFeedbackProperties CreateTrialFeedbackProperties (ITaskTrialOutput trialOutput, ITaskTrialResult trialResult) {

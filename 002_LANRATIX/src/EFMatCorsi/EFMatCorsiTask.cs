@@ -32,7 +32,6 @@ namespace EFMatCorsi
 
         protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
         {
-            var itemConfigurator = _itemConfigurator;
             ResponseOutput(trialOutput);
             var responderOutput = ResponderOutput(trialOutput) as EFMatCorsiResponderOutput;
             var tappedButtons = responderOutput.tappedButtons;
@@ -169,7 +168,7 @@ namespace EFMatCorsi
             (TaskSummaryLogger as EFMatSummaryLogger).startTime = OldEFMatPresentationTime;
             (TaskSummaryLogger as EFMatSummaryLogger).logName = "Corsi";
 
-            var loggingMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+            var loggingMeta = _taskConfig?.LoggingMeta;
             if (loggingMeta == null)
             {
                 return;

@@ -179,7 +179,7 @@ namespace EFMatCorsiDistractor
             ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
             ((EFMatSummaryLogger)TaskSummaryLogger).logName = "CorsiComplexDistractor";
 
-            var loggingMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+            var loggingMeta = _taskConfig?.LoggingMeta;
             if (loggingMeta == null) { return; }
 
             ((EFMatTrialLogger)TrialLogger).serializedStageInfo = loggingMeta.serializedBatteryStageInfo;

@@ -22,7 +22,7 @@ namespace EFMatCountermanding
 			var responderOut = ResponderOutput(trialOutput) as EFMatCountermandingResponderOutput;
 
 			var config = _itemConfigurator as EFMatCountermandingItemConfigurator;
-			EFMatCongruency.EFMatCongruencyDatasetItem dataItem = config.Trial() as EFMatCongruency.EFMatCongruencyDatasetItem;
+			EFMatCongruency.EFMatCongruencyDatasetItem dataItem = config.Trial();
 
 			if (config.trialIndex > 0)
 			{
@@ -95,7 +95,7 @@ namespace EFMatCountermanding
 			(TaskSummaryLogger as EFMat.EFMatSummaryLogger).startTime = RALNOFEN.Utility.Epoch.Time;
 			(TaskSummaryLogger as EFMat.EFMatSummaryLogger).logName = "EFMatCountermanding";
 
-			EFMat.EFMatLoggingMeta loggingMeta = ((EFMat.IEFMatHasLoggingMeta)_taskConfig)?.LoggingMeta;
+			EFMat.EFMatLoggingMeta loggingMeta = _taskConfig?.LoggingMeta;
 			if (loggingMeta == null)
 			{
 				return;

@@ -11,7 +11,7 @@ namespace EFMatFlanker
             Debug.Log("[EFMatFlankerMockTrialProvider] CreateView\n");
             if (View == null)
 			{
-				View = new EFMatFlankerMockTrialView() as EFMat.EFMatMockTrialView;
+				View = new EFMatFlankerMockTrialView();
 			}
         }
 

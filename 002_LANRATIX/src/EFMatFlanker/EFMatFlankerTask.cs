@@ -67,7 +67,7 @@ namespace EFMatFlanker
             ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
             ((EFMatSummaryLogger)TaskSummaryLogger).logName = "Flanker";
 
-            if (_taskConfig is not IEFMatHasLoggingMeta meta || meta.LoggingMeta is not { } loggingMeta)
+            if (_taskConfig?.LoggingMeta is not { } loggingMeta)
             {
                 return;
             }

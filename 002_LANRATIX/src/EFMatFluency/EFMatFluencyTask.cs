@@ -79,7 +79,7 @@ namespace EFMatFluency
         taskView.StartTimer();
       }
 
-      CoroutineUtility.RunFunctionAfterTime((float)timingConfig.itiTime, () => {
+      CoroutineUtility.RunFunctionAfterTime(timingConfig.itiTime, () => {
         base.DoPretrial(trial);
       });
     }
@@ -105,8 +105,6 @@ namespace EFMatFluency
     }
 
     protected virtual EFMatFluencyStimulusViewConfig NextStimulusViewConfig() {
-      EFMatFluencyItemConfigurator _itemConfigurator = ItemConfigurator as EFMatFluencyItemConfigurator;
-
       return new EFMatFluencyStimulusViewConfig {
         timingConfig = _taskConfig.TimingConfig as EFMatFluencyTimingConfig,
         itemConfig = _itemConfigurator.StimulusItemConfig,
@@ -115,8 +113,6 @@ namespace EFMatFluency
     }
 
     protected virtual EFMatFluencyResponseViewConfig NextResponseViewConfig() {
-      EFMatFluencyItemConfigurator _itemConfigurator = ItemConfigurator as EFMatFluencyItemConfigurator;
-
       return new EFMatFluencyResponseViewConfig {
         timingConfig = _taskConfig.TimingConfig as EFMatFluencyTimingConfig,
         itemConfig = _itemConfigurator.StimulusItemConfig,
@@ -134,7 +130,7 @@ namespace EFMatFluency
         return;
       }
 
-      var scope = (_taskConfig as IEFMatHasLoggingMeta).LoggingMeta;
+      var scope = _taskConfig.LoggingMeta;
       if (scope is null) {
         return;
       }

@@ -91,7 +91,7 @@ namespace EFMatMagnitude
             ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
             ((EFMatSummaryLogger)TaskSummaryLogger).logName = "MagnitudeComparison";
 
-            var loggingMeta = (((IEFMatHasLoggingMeta)_taskConfig)?.LoggingMeta);
+            var loggingMeta = _taskConfig?.LoggingMeta;
             if (loggingMeta is null) return;
 
 

@@ -108,7 +108,7 @@ namespace EFMatMagnitude
         {
             EFMatMagnitudeDataSource dataSource = new EFMatMagnitudeDataSource();
 
-            var tmpConfig = (TaskConfig as EFMatComparisonTaskConfig);
+            var tmpConfig = TaskConfig;
             dataSource.Configure(new EFMatMagnitudeDataSourceConfig
             {
                 taskOnly = tmpConfig.taskOnly,

@@ -595,7 +595,6 @@ namespace EFMatNumberLine
 
         protected virtual void SetStim()
         {
-            EFMatNumberLineDatasetItem.NumberSetLabel numberSetLabel = _trial.numberSetLabel;
             Stim.numeratorString = _trial.numeratorString;
             Stim.numerator = _trial.numerator;
             Stim.denominatorString = _trial.denominatorString;
@@ -817,7 +816,7 @@ namespace EFMatNumberLine
         protected override void CreateView()
         {
             Debug.Log("[EFMatNumberLineMockTrialProvider] CreateView\n");
-            View ??= new EFMatNumberLineMockTrialView() as EFMat.EFMatMockTrialView;
+            View ??= new EFMatNumberLineMockTrialView();
         }
     }
     #endregion

@@ -147,7 +147,7 @@ namespace EFMatNumberLine
             (TaskSummaryLogger as EFMatSummaryLogger).startTime = OldEFMatPresentationTime;
             (TaskSummaryLogger as EFMatSummaryLogger).logName = "NumberLine";
 
-            var logMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+            var logMeta = _taskConfig?.LoggingMeta;
             if (logMeta == null) return;
             (TrialLogger as EFMatTrialLogger).serializedStageInfo = logMeta.serializedBatteryStageInfo;
             (TaskSummaryLogger as EFMatSummaryLogger).serializedScriptContext = logMeta.serializedScriptingContext;

@@ -137,21 +137,21 @@ namespace EFMatRuleSwitch
 
 
             //ONLY applied down here after presenting first trial..
-            if ((itemConfigurator as EFMatRuleSwitchItemConfigurator).trialIndex > 0)
+            if (itemConfigurator.trialIndex > 0)
             {
                 //set previous problem then set current problem
                 previousProblem = currentProblem;
-                currentProblem = ((itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().problemType, (itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().stimShape, (itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().stimColor);
+                currentProblem = (itemConfigurator.Trial().problemType, itemConfigurator.Trial().stimShape, itemConfigurator.Trial().stimColor);
             }
             //make sure that we tracked whatever the current problem is on each each;
             else
-                currentProblem = ((itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().problemType, (itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().stimShape, (itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().stimColor);
+                currentProblem = (itemConfigurator.Trial().problemType, itemConfigurator.Trial().stimShape, itemConfigurator.Trial().stimColor);
                 
 
             (EFMatCongruencyDatasetItem.ProblemType, EFMatCongruencyDatasetItem.StimShape, EFMatCongruencyDatasetItem.StimColor) response = responderOutput.timedOut
             ? (EFMatCongruencyDatasetItem.ProblemType.MAX, EFMatCongruencyDatasetItem.StimShape.MAX, EFMatCongruencyDatasetItem.StimColor.MAX)
-            : responderOutput.tappedIndex == 0 ? ((itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().problemType, EFMatCongruencyDatasetItem.StimShape.Square, EFMatCongruencyDatasetItem.StimColor.Red)
-            : ((itemConfigurator as EFMatRuleSwitchItemConfigurator).Trial().problemType, EFMatCongruencyDatasetItem.StimShape.Circle, EFMatCongruencyDatasetItem.StimColor.Blue);
+            : responderOutput.tappedIndex == 0 ? (itemConfigurator.Trial().problemType, EFMatCongruencyDatasetItem.StimShape.Square, EFMatCongruencyDatasetItem.StimColor.Red)
+            : (itemConfigurator.Trial().problemType, EFMatCongruencyDatasetItem.StimShape.Circle, EFMatCongruencyDatasetItem.StimColor.Blue);
 
             EFMatRuleSwitchTimingConfig tConfig = _taskConfig.TimingConfig as EFMatRuleSwitchTimingConfig;
 
@@ -160,7 +160,7 @@ namespace EFMatRuleSwitch
                 presentationTime = EFMatNonITIPresentationTime + tConfig.preTaskTime * 1000, //ms
                 responseTime = responderOutput.timedOut ? -1 : responderOutput.responseTime,    //ms,
                 isCorrect = !responderOutput.timedOut && itemConfigurator.IsCorrect(response),
-                isSwitchTrial = (itemConfigurator as EFMatRuleSwitchItemConfigurator).trialIndex != 0 && !(previousProblem.Item1 == currentProblem.Item1),
+                isSwitchTrial = itemConfigurator.trialIndex != 0 && !(previousProblem.Item1 == currentProblem.Item1),
                 timedOut = responderOutput.timedOut,
                 response = response
             };
@@ -175,7 +175,7 @@ namespace EFMatRuleSwitch
             ((EFMatSummaryLogger)TaskSummaryLogger).startTime = OldEFMatPresentationTime;
             ((EFMatSummaryLogger)TaskSummaryLogger).logName = "RuleSwitch";
 
-            var meta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+            var meta = _taskConfig?.LoggingMeta;
 
             if (meta == null)
             {

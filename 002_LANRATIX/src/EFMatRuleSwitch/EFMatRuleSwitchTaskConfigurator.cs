@@ -47,7 +47,6 @@ namespace EFMatRuleSwitch
 
         protected virtual void TrialEvaluator(int trialIndex)
         {
-            var dataset = Config.dataset as EFMatRuleSwitchDataset;
         }
 
         protected virtual void SetTypeIndicator()

@@ -104,7 +104,7 @@ namespace EFMatStroop
             ((EFMatSummaryLogger)TaskSummaryLogger).startTime = this.OldEFMatPresentationTime;
             ((EFMatSummaryLogger)TaskSummaryLogger).logName = "NumericalStroop";
 
-            var loggingMeta = (_taskConfig as IEFMatHasLoggingMeta)?.LoggingMeta;
+            var loggingMeta = _taskConfig?.LoggingMeta;
             if (loggingMeta == null)
             {
                 return;
