@@ -13,7 +13,6 @@ public class EFMatAnchorToEdge : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Vector3 outpos = camera.ScreenToWorldPoint(pos);
-        transform.position = outpos;
+        transform.position = camera.ScreenToWorldPoint(pos);
     }
 }

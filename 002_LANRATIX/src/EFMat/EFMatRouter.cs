@@ -102,7 +102,7 @@ namespace EFMat
 		
 		private void UnloadSceneNamed( string sceneName )
 		{
-			AsyncOperation operation = SceneManager.UnloadSceneAsync( sceneName,
+			SceneManager.UnloadSceneAsync( sceneName,
 			                                                         UnloadSceneOptions.None );
 		}
 		#endregion

@@ -22,8 +22,7 @@ namespace EFMat
 		{
 			if( View == null )
 			{
-				EFMatTroActivityView view = new EFMatTroActivityView();
-				View = view;
+				View = new EFMatTroActivityView();
 			}
 		}
 		

@@ -290,7 +290,6 @@ namespace EFMatCancellation
             var dataSource = new EFMatCancellationDataSource();
 
             var taskConfig = TaskConfig;
-            var timingConfig = taskConfig.TimingConfig;
 
             dataSource.Configure(new EFMatCancellationDataSourceConfig
             {
@@ -321,8 +320,7 @@ namespace EFMatCancellation
 
         protected virtual EFMatCancellationTaskConfig ShallowCloneConfig(EFMatCancellationTaskConfig taskConfig)
         {
-            var clone = EFMatCloneUtil.ShallowClone(taskConfig);
-            return clone;
+            return EFMatCloneUtil.ShallowClone(taskConfig);
         }
     }
 }

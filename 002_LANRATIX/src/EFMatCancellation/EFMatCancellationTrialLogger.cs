@@ -33,7 +33,6 @@ namespace EFMatCancellation
 
         public override void AddResults(TaskPattern.ITaskTrialResult taskTrialResult, TaskPattern.ITaskTrialOutput trialOutput)
         {
-            var timeNow = RALNOFEN.Utility.Epoch.Time;
             var result = taskTrialResult as EFMatCancellationTaskTrialResult;
             if (TrialLog == null)
             {

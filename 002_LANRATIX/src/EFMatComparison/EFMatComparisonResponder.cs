@@ -18,7 +18,6 @@ namespace EFMatComparison
 
         protected override void OnTimeout()
         {
-            ITaskView taskView = TaskView;
         }
 
         protected override ITaskResponderOutput ConstructOutput(ITaskView sender)

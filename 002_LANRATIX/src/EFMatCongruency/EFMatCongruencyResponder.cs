@@ -23,7 +23,6 @@ public class EFMatCongruencyResponder : GeneralTaskResponder
 
     protected override void OnTimeout()
     {
-        var sender = this.TaskView;
     }
 
 

@@ -103,8 +103,7 @@ namespace EFMatCorsi
 
         protected virtual EFMatCorsiItemConfigurator ItemConfiguratorWithKey(string stimTypeKey)
         {
-            EFMatCorsiItemConfigurator itemConfigurator = new EFMatCorsiItemConfigurator();
-            return itemConfigurator;
+            return new EFMatCorsiItemConfigurator();
         }
 
         protected virtual EFMatCorsiItemConfiguratorConfig ItemConfiguratorConfig(EFMatCorsiDataset dataset)

@@ -148,8 +148,7 @@ namespace EFMatCorsi
         /// <returns>List of ints to identify the stimuli, ordered.</returns>
         private List<int> GetTargetSequenceList()
         {
-            List<int> targetSequence = new List<int>(taskConfigurator.dataset.Evaluator.GetTargetSequence());
-            return targetSequence;
+            return new List<int>(taskConfigurator.dataset.Evaluator.GetTargetSequence());
         }
         
         

@@ -25,8 +25,7 @@ namespace EFMatCorsiDistractor
 
 		private EFMatCorsiDistractorTrialEvaluator CreateEvaluator(EFMatCongruencyDatasetItem trial)
 		{
-			var evaluator = new EFMatCorsiDistractorTrialEvaluator(trial);
-			return evaluator;
+			return new EFMatCorsiDistractorTrialEvaluator(trial);
 		}
 
 		public EFMatCongruencyDatasetItem NextTrial(bool previousTrialCorrect)

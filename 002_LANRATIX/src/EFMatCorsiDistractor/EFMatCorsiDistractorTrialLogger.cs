@@ -33,7 +33,6 @@ namespace EFMatCorsiDistractor
 
         public override void AddResults(ITaskTrialResult taskTrialResult, ITaskTrialOutput trialOutput)
         {
-            double absTime = Epoch.Time;
 
             var taskResult  = taskTrialResult as EFMatCorsiDistractorTaskTrialResult;
 

@@ -11,9 +11,7 @@ namespace EFMatFlanker
             if (View != null) {
                 return;
             }
-            MockTrialActivityView _view = new EFMatFlankerMockTrialTutorialActivityView().SetMockTrialView(MockTrialView());
-            ITaskView baseView = _view;
-            View = _view;
+            View = new EFMatFlankerMockTrialTutorialActivityView().SetMockTrialView(MockTrialView());
         }
 
         protected override void SetViewConfig()

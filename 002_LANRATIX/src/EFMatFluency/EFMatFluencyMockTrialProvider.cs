@@ -10,8 +10,7 @@ namespace EFMatFluency
             Debug.Log("[EFMatFluencyMockTrialProvider] CreateView\n");
             if (View == null)
             {
-                EFMatMockTrialView view = new EFMatFluencyMockTrialView();
-                View = view;
+                View = new EFMatFluencyMockTrialView();
             }
         }
     }

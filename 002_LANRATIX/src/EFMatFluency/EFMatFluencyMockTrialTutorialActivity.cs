@@ -8,8 +8,7 @@ namespace EFMatFluency
         {
             if (View == null)
             {
-                var view = new EFMatFluencyMockTrialTutorialActivityView().SetMockTrialView(MockTrialView());
-                View = view;
+                View = new EFMatFluencyMockTrialTutorialActivityView().SetMockTrialView(MockTrialView());
             }
         }
 

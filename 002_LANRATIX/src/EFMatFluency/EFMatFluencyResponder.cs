@@ -22,7 +22,6 @@ namespace EFMatFluency
         }
         protected override void OnTimeout()
         {
-            var view = TaskView;
             Debug.Log("[EFMatFluencyResponder] OnTimeout\n");
         }
 

@@ -36,8 +36,7 @@ namespace EFMatNumberLine
 
         protected override ITaskActivity UseTaskIntro()
         {
-            var mockTaskIntro = new MockTrialActivityIntro();
-            return mockTaskIntro;
+            return new MockTrialActivityIntro();
         }
 
         protected override ITaskActivityConfig UseTaskIntroConfig()

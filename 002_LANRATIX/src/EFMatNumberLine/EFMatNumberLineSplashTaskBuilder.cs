@@ -62,8 +62,7 @@ namespace EFMatNumberLine
 
         protected override ITaskActivity UseTaskIntro()
         {
-            var mockTaskIntro = new MockTrialSplashActivityIntro();
-            return mockTaskIntro;
+            return new MockTrialSplashActivityIntro();
         }
 
         protected override ITaskActivityConfig UseTaskIntroConfig()

@@ -25,7 +25,6 @@ namespace EFMatPasat
 
         protected override void OnTimeout()
         {
-            var taskView = TaskView;
 
             Debug.Log("[EFMatPasatResponder] OnTimeout\n");
         }

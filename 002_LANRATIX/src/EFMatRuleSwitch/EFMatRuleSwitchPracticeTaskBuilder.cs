@@ -6,8 +6,7 @@ using EFMat;
 namespace EFMatRuleSwitch {
 	public class EFMatRuleSwitchPracticeTaskBuilder : EFMatRuleSwitchAssessmentTaskBuilder {
 		protected override GeneralTaskBuilder BaseBuilder() {
-			GeneralTaskBuilder builder = base.BaseBuilder();
-			return builder;
+			return base.BaseBuilder();
 		}
 		protected override GeneralTask UseTask() {
 			return new EFMatRuleSwitchPracticeMixedTask();

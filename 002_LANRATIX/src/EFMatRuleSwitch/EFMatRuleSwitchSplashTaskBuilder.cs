@@ -31,8 +31,7 @@ namespace EFMatRuleSwitch {
 			return _viewElements.tutorialViewElements;
 		}
 		protected override ITaskActivity UseTaskIntro() {
-			MockTrialSplashActivityIntro activity = new MockTrialSplashActivityIntro();
-			return activity;
+			return new MockTrialSplashActivityIntro();
 		}
 		protected override ITaskActivityConfig UseTaskIntroConfig() {
 			MockTrialActivityIntroConfig config = new MockTrialActivityIntroConfig() {

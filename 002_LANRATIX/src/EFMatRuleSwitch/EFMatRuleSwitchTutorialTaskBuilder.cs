@@ -37,8 +37,7 @@ namespace EFMatRuleSwitch {
 			return _viewElements.taskViewElements.responseViewElements;
 		}
 		protected override ITaskActivity UseTaskIntro() {
-			MockTrialActivityIntro activity = new MockTrialActivityIntro();
-			return activity;
+			return new MockTrialActivityIntro();
 		}
 		protected override ITaskActivityConfig UseTaskIntroConfig() {
 			MockTrialActivityIntroConfig config = new MockTrialActivityIntroConfig() {
