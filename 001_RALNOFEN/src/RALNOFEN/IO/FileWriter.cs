@@ -12,8 +12,7 @@ namespace RALNOFEN.IO
         {
             try
             {
-                JsonObject json = createJson();
-                File.WriteAllText(path, json.ToString(true));
+                File.WriteAllText(path, createJson().ToString(true));
                 return true;
             }
             catch (Exception e)

@@ -236,7 +236,7 @@ namespace RALNOFEN.NexusSpace
             }
             NexusGlobalVar.InstanceId = token.Value<string>();
 
-            Nexus.NexusInstance.StartCoroutine(ReadPIDServerPIDExtraData(requestText));
+            Nexus.NexusInstance.StartCoroutine(ReadPIDServerExtraData(requestText));
         }
 
         private IEnumerator ReadServerExtraData(string requestText)
@@ -301,7 +301,7 @@ namespace RALNOFEN.NexusSpace
             response.hasTaskAvailable = true;
         }
 
-        private IEnumerator ReadPIDServerPIDExtraData(string requestText)
+        private IEnumerator ReadPIDServerExtraData(string requestText)
         {
             JToken token;
             if (!JObject.Parse(requestText).TryGetValue("config", out token))
@@ -413,9 +413,9 @@ namespace RALNOFEN.NexusSpace
 
             sessionData.groups = new List<TeacherGroup>();
 
-            foreach (JObject requestUser in requestGroup)
+            foreach (JObject groupToken in requestGroup)
             {
-                Dictionary<string, object> objValues = requestUser.ToObject<Dictionary<string, object>>();
+                Dictionary<string, object> objValues = groupToken.ToObject<Dictionary<string, object>>();
                 sessionData.groups.Add(new TeacherGroup()
                 {
                     id = (string)objValues["id"],
@@ -551,7 +551,7 @@ namespace RALNOFEN.NexusSpace
             loadingScreenPanel.SetActive(false);
         }
 
-        public IEnumerator IEAuthAsAdministeredTeacher(string administeredId, GameObject loadingScreenPanel)
+        public IEnumerator IEAuthAsAdministeredTeacher(string administeredUsername, GameObject loadingScreenPanel)
         {
             loadingScreenPanel.SetActive(true);
             NexusGlobalVar nexusStruct = Nexus.vars;
@@ -563,7 +563,7 @@ namespace RALNOFEN.NexusSpace
             authData.Add("instance", instance);
             authData.Add("appId", appId);
             authData.Add("api_key", nexusStruct.apiKey);
-            authData.Add("username", administeredId);
+            authData.Add("username", administeredUsername);
 
             string data = "";
             UnityAction<string> onFinished = text => data = text;
@@ -628,9 +628,7 @@ namespace RALNOFEN.NexusSpace
 
             Debug.Log("User preloaded");
 
-            string urlServer = nexusVars.urlServer;
-
-            yield return nexusRequest.RefreshAuthentication(token, urlServer + "/authentication/token/", nexusVars.appId, nexusVars.instance);
+            yield return nexusRequest.RefreshAuthentication(token, nexusVars.urlServer + "/authentication/token/", nexusVars.appId, nexusVars.instance);
 
             yield return Nexus.NexusInstance.LoadNexusLoginScene();
 
@@ -683,8 +681,7 @@ namespace RALNOFEN.NexusSpace
 
         private IEnumerator ChargeConfigParticipantUser()
         {
-            UnityWebRequest request = nexusRequest.UWebRequest;
-            yield return ReadServerData(request.downloadHandler.text);
+            yield return ReadServerData(nexusRequest.UWebRequest.downloadHandler.text);
 
             LoadConfig();
             Loaded = true;

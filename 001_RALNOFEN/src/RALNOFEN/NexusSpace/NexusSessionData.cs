@@ -83,9 +83,7 @@ namespace RALNOFEN.NexusSpace
             NexusGlobalVar vars = Nexus.vars;
 
             StartDateTime = DateTime.UtcNow;
-            string timeGameplayedUtc = StartDateTime.ToString("o");
-
-            SessionData["timeGameplayedUtc"] = timeGameplayedUtc;
+            SessionData["timeGameplayedUtc"] = StartDateTime.ToString("o");
             SessionData["participantTaskId"]= NexusGlobalVar.ParticipantTaskID;
 
             SessionData["participantId"] = NexusGlobalVar.UserId;
@@ -171,11 +169,8 @@ namespace RALNOFEN.NexusSpace
         public void AddEndData()
         {
             TimeZone curTimeZone = TimeZone.CurrentTimeZone;
-            DateTime currentDate = DateTime.Now;
-
-            TimeSpan ts = curTimeZone.GetUtcOffset(currentDate);
-            string sessionCompletedUtc = DateTime.UtcNow.ToString("o");
-            SessionData["sessionCompletedUtc"] = sessionCompletedUtc;
+            TimeSpan ts = curTimeZone.GetUtcOffset(DateTime.Now);
+            SessionData["sessionCompletedUtc"] = DateTime.UtcNow.ToString("o");
 
             ClientData["OSVersion"] = SystemInfo.operatingSystem;
             ClientData["screenHeight"] = Screen.height;

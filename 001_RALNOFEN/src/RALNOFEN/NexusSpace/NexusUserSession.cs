@@ -178,7 +178,6 @@ namespace RALNOFEN.NexusSpace
             }
 
 
-            string studyId = NexusGlobalVar.UserName;
             object[] args = cosas.ToArray();
 
             var requestURL = string.Format(IsProgressionData ?

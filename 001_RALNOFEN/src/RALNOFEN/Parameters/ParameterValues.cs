@@ -102,7 +102,7 @@ namespace RALNOFEN.Parameters
                 }
                 return list;
             }
-            return Convert(json.IsString ? (object)json.AsString : json.AsNumber, type);
+            return Convert(json.IsString ? json.AsString : json.AsNumber, type);
         }
     }
 }

@@ -77,9 +77,7 @@ namespace RALNOFEN.Study
             currentSession = null;
             nextSessionElementIndex = 0;
 
-            ProtocolStatus status = LoadProtocol(protocolSet, protocolKey, out Protocol protocol);
-            currentProtocol = protocol;
-            return status;
+            return LoadProtocol(protocolSet, protocolKey, out currentProtocol);
         }
 
         // Loads the protocol and goes to element elementNumber of session sessionNumber
