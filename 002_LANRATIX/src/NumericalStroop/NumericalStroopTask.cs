@@ -85,7 +85,7 @@ namespace NumericalStroop
 			DepletableBag<CardPair> neutralCardPairs = new DepletableBag<CardPair>();
 
 			//Congruent small
-			for (int i = 0; i < numberOfTrialsPerCondition/2; ++i)
+			for (int i = 0; i < numberOfTrialsPerCondition/numberOfStimulusSizes; ++i)
 			{
 				NumericalStroopTask.ProblemType problemType = NumericalStroopTask.ProblemType.Congruent;
 				NumericalStroopTask.StimulusSize leftStimulusSize = NumericalStroopTask.StimulusSize.Large;
@@ -96,7 +96,7 @@ namespace NumericalStroop
 			}
 
 			//Congruent large
-			for (int i = 0; i < numberOfTrialsPerCondition/2; ++i)
+			for (int i = 0; i < numberOfTrialsPerCondition/numberOfStimulusSizes; ++i)
 			{
 				NumericalStroopTask.ProblemType problemType = NumericalStroopTask.ProblemType.Congruent;
 				NumericalStroopTask.StimulusSize leftStimulusSize = NumericalStroopTask.StimulusSize.Small;
@@ -107,7 +107,7 @@ namespace NumericalStroop
 			}
 
 			//incongruent small
-			for (int i = 0; i < numberOfTrialsPerCondition/2; ++i)
+			for (int i = 0; i < numberOfTrialsPerCondition/numberOfStimulusSizes; ++i)
 			{
 				NumericalStroopTask.ProblemType problemType = NumericalStroopTask.ProblemType.Incongruent;
 				NumericalStroopTask.StimulusSize leftStimulusSize = NumericalStroopTask.StimulusSize.Small;
@@ -118,7 +118,7 @@ namespace NumericalStroop
 			}
 
 			//incongruent large
-			for (int i = 0; i < numberOfTrialsPerCondition/2; ++i)
+			for (int i = 0; i < numberOfTrialsPerCondition/numberOfStimulusSizes; ++i)
 			{
 				NumericalStroopTask.ProblemType problemType = NumericalStroopTask.ProblemType.Incongruent;
 				NumericalStroopTask.StimulusSize leftStimulusSize = NumericalStroopTask.StimulusSize.Large;
@@ -441,8 +441,6 @@ namespace NumericalStroop
 		{
 			leftCardStack.TopCard.MarkWrong();
 			rightCardStack.TopCard.MarkWrong();
-			int leftNum = leftCardStack.TopCard.Value;
-			int rightNum = rightCardStack.TopCard.Value;
 
 			LogTrial(true, false);
 
@@ -617,7 +615,7 @@ namespace NumericalStroop
 		{
 			leftCardStack.PopAndDestroyTopCard(true);
 			rightCardStack.PopAndDestroyTopCard(true);
-			progressBar.ChangeFillPercent((float)(trialNumber) / (float)TotalNumberOfTrials);
+			progressBar.ChangeFillPercent((float)(trialNumber) / TotalNumberOfTrials);
 
 			if (!engine.IsPracticeStage && !leftCardStack.HasCards)
 			{
@@ -627,11 +625,6 @@ namespace NumericalStroop
 
 		private void LogTrial(bool timedOut, bool answeredCorrectly)
 		{
-			NumericalStroopCard leftCard = leftCardStack.TopCard;
-			NumericalStroopCard rightCard = rightCardStack.TopCard;
-			int leftNum = leftCard.Value;
-			int rightNum = rightCard.Value;
-			bool isPracticeStage = engine.IsPracticeStage;
 		}
 
 		public enum ProblemType

@@ -41,7 +41,6 @@ public class PasatPlusTrainingController {
 
 	private void BuildTask() {
 		CreateTutorialFeedback();
-		Stimuli.PasatPlusTrainingStageInfo baseStageInfo = _config.baseStageInfo;
 		PasatPlusTrainingTaskBuilderConfig builderConfig = new PasatPlusTrainingTaskBuilderConfig() {
 			responseElements = _config.viewElements.responseElements,
 			stimulusElements = _config.viewElements.stimulusElements,

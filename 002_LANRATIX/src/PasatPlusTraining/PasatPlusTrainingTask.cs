@@ -46,19 +46,19 @@ namespace PasatPlusTraining {
 			if (algo._currentProblemSet == PasatSingleCueAlgorithm.TrialBlock.FirstBlock)
 			{
 				if (algo.isRemedial) {
-					_tutorialFeedback.Show1(ShowInstructionsDone);
+					_tutorialFeedback.ShowRemedialPracticeIntro(ShowInstructionsDone);
 				} else if (algo.isPractice) {
-					_tutorialFeedback.Show2(ShowInstructionsDone);
+					_tutorialFeedback.ShowPracticeIntro(ShowInstructionsDone);
 				} else {
-					_tutorialFeedback.Show3(ShowInstructionsDone);
+					_tutorialFeedback.ShowAssessmentIntro(ShowInstructionsDone);
 				}
 			} else if (algo._currentProblemSet == PasatSingleCueAlgorithm.TrialBlock.FirstBlock) {
 				if (algo.isRemedial) {
-					_tutorialFeedback.Show4(ShowInstructionsDone);
+					_tutorialFeedback.ShowLargerSumsRemedialPracticeIntro(ShowInstructionsDone);
 				} else if (algo.isPractice) {
-					_tutorialFeedback.Show5(ShowInstructionsDone);
+					_tutorialFeedback.ShowLargerSumsPracticeIntro(ShowInstructionsDone);
 				} else {
-					_tutorialFeedback.Show6(ShowInstructionsDone);
+					_tutorialFeedback.ShowLargerSumsAssessmentIntro(ShowInstructionsDone);
 				}
 			} else {
 				showedFeedback = false; 

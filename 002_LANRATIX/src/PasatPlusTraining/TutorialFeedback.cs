@@ -24,12 +24,12 @@ public class TutorialFeedback
 		_elements = elements;
 	}
 
-	public void Show1(Action done) { Show("Let's practice once more. Add the last two numbers you saw and tap the answer.", done); }
-	public void Show2(Action done) { Show("Let's practice. Add the last two numbers you saw and tap the answer.", done); }
-	public void Show3(Action done) { Show("Now let's play! Add the last two numbers you saw and tap the answer as fast as you can.", done); }
-	public void Show4(Action done) { Show("The sums get bigger now. Let's practice once more.", done); }
-	public void Show5(Action done) { Show("The sums get bigger now. Let's practice.", done); }
-	public void Show6(Action done) { Show("The sums get bigger now. Keep adding the last two numbers as fast as you can.", done); }
+	public void ShowRemedialPracticeIntro(Action done) { Show("Let's practice once more. Add the last two numbers you saw and tap the answer.", done); }
+	public void ShowPracticeIntro(Action done) { Show("Let's practice. Add the last two numbers you saw and tap the answer.", done); }
+	public void ShowAssessmentIntro(Action done) { Show("Now let's play! Add the last two numbers you saw and tap the answer as fast as you can.", done); }
+	public void ShowLargerSumsRemedialPracticeIntro(Action done) { Show("The sums get bigger now. Let's practice once more.", done); }
+	public void ShowLargerSumsPracticeIntro(Action done) { Show("The sums get bigger now. Let's practice.", done); }
+	public void ShowLargerSumsAssessmentIntro(Action done) { Show("The sums get bigger now. Keep adding the last two numbers as fast as you can.", done); }
 
 	private void Show(string message, Action done)
 	{

@@ -32,7 +32,7 @@ namespace Stimuli
     [DoubleFieldDisplay(nameof(DurationPerSet), "Duration Per Set", 180, 1, double.MaxValue, "s")]
 
     [BoolDisplay(nameof(PresentKeypadTypePicker), "Present Keypad Type Picker", true)]
-    [EnumDropdownDisplay(nameof(KeypadType), "Keypad Type", 1, nameof(GetKeypadType))]
+    [EnumDropdownDisplay(nameof(KeypadType), "Keypad Type", (int)EFMatFluency.EFMatFluencyTaskConfig.KeypadType.Right, nameof(GetKeypadType))]
 
     [DoubleFieldDisplay(nameof(StimPrepDuration), "Stim Prep Duration", 1f, 0, double.MaxValue, "s")]
     [DoubleFieldDisplay(nameof(CueDuration), "Cue Duration", 3f, 0, double.MaxValue, "s")]

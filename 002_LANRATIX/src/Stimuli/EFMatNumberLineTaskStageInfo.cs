@@ -13,7 +13,7 @@ namespace Stimuli
      BoolDisplay("EnableTutorial", "EnableTutorial", true),
      BoolDisplay("EnablePractice", "EnablePractice", true),
      BoolDisplay("EnableRemedial", "EnableRemedial", true),
-     EnumDropdownDisplay("NumberType", "Number Type", 0, "GetNumberType"),
+     EnumDropdownDisplay("NumberType", "Number Type", (int)EFMatNumberLine.EFMatNumberLineDatasetItem.NumberSetLabel.WholeNumbers, "GetNumberType"),
      BoolDisplay("UseSubmitButton", "Use Submit Button", true),
      BoolDisplay("UsingRemedial", "Using Remedial", true),
      IntFieldDisplay("PracticeErrorsForRemedial", "Num Practice Errors For Remedial", 1),

@@ -77,8 +77,8 @@ namespace Stimuli
 		
 		public static List<ValueNamePair> GetContourClass()
 		{
-			List<ValueNamePair> result = new List<ValueNamePair>(39);
-			for (ContourClass i = 0; (int)i < 39; i++)
+			List<ValueNamePair> result = new List<ValueNamePair>((int)ContourClass.MAX);
+			for (ContourClass i = 0; i < ContourClass.MAX; i++)
 			{
 				result.Add(new ValueNamePair((int)i, ContourClassSerialization.ToSerializationString(i)));
 			}
@@ -87,8 +87,8 @@ namespace Stimuli
 
 		public static List<ValueNamePair> GetContourAdaptiveParameter()
 		{
-			List<ValueNamePair> result = new List<ValueNamePair>(4);
-			for (ContourAdaptiveParameter i = 0; (int)i < 4; i++)
+			List<ValueNamePair> result = new List<ValueNamePair>((int)ContourAdaptiveParameter.MAX);
+			for (ContourAdaptiveParameter i = 0; i < ContourAdaptiveParameter.MAX; i++)
 			{
 				result.Add(new ValueNamePair((int)i, ContourAdaptiveParameterSerialization.ToSerializationString(i)));
 			}
@@ -97,8 +97,8 @@ namespace Stimuli
 
 		public static List<ValueNamePair> GetContourRegenerationParameter()
 		{
-			List<ValueNamePair> result = new List<ValueNamePair>(3);
-			for (ContourRegeneration i = 0; (int)i < 3; i++)
+			List<ValueNamePair> result = new List<ValueNamePair>((int)ContourRegeneration.MAX);
+			for (ContourRegeneration i = 0; i < ContourRegeneration.MAX; i++)
 			{
 				result.Add(new ValueNamePair((int)i, ContourRegenerationSerialization.ToSerializationString(i)));
 			}

@@ -37,8 +37,8 @@ namespace Stimuli
 		
 		public static List<ValueNamePair> GetContourClass()
 		{
-			List<ValueNamePair> result = new List<ValueNamePair>(39);
-			for (ContourClass i = 0; (int)i < 39; i++)
+			List<ValueNamePair> result = new List<ValueNamePair>((int)ContourClass.MAX);
+			for (ContourClass i = 0; i < ContourClass.MAX; i++)
 			{
 				result.Add(new ValueNamePair((int)i, ContourClassSerialization.ToSerializationString(i)));
 			}

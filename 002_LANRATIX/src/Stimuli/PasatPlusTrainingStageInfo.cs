@@ -10,8 +10,8 @@ namespace Stimuli
     [
         PropertyChoiceTitle("PASAT Plus Training", "PasatPlusTraining"), PropertyChoiceInfo("PASAT Plus Training"),
      StringFieldDisplay("StageLabel", "Stage Label", "PASAT Plus Training"),
-        EnumDropdownDisplay("CueType", "Cue Type", 0, "GetCueType"),
-     EnumDropdownDisplay("ResponseType", "Response Type", 1, "GetResponseType")
+        EnumDropdownDisplay("CueType", "Cue Type", (int)PasatPlusTraining.PasatPlusTrainingProperties.CueType.Single, "GetCueType"),
+     EnumDropdownDisplay("ResponseType", "Response Type", (int)PasatPlusTraining.PasatPlusTrainingProperties.ResponseType.MultipleChoice, "GetResponseType")
     ]
     public class PasatPlusTrainingStageInfo : GeneralBatteryStageInfo
     {

@@ -41,7 +41,7 @@ namespace ZENTANOR
 
 			if(!cam)
 			{
-				Debug.LogWarning("[TVirtualCameraCamera] no camera found");
+				Debug.LogWarning("[PTProtoCameraCamera] no camera found");
 				return;
 			}
 			

@@ -51,8 +51,7 @@ namespace ZENTANOR
 
 			if (group != null)
 			{
-				var groupParams = group.gameObject.GetComponent<ITransitionParams>();
-				return groupParams;
+				return group.gameObject.GetComponent<ITransitionParams>();
 			}
 
 			return null;

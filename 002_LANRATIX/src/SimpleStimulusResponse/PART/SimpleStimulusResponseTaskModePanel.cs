@@ -131,7 +131,7 @@ namespace SimpleStimulusResponse.PART
             _loggingMeta = new SimpleStimulusResponseTaskLoggingMeta
             {
                 serializedBatteryStageInfo = baseStageInfo.Serialize(),
-                serializedScriptingContext = ((RuntimeContext)scriptContext).Serialize()
+                serializedScriptingContext = scriptContext.Serialize()
             };
 
             extraDataLoader.SetConfig(new SimpleStimulusResponseDataLoaderConfig

@@ -15,8 +15,8 @@ namespace Stimuli.Pod
     [StringFieldDisplay(nameof(TitleText), "Title", "")]
     [StringFieldDisplay(nameof(IncreaseText), "Step Up Label", "")]
     [StringFieldDisplay(nameof(DecreaseText), "Step Down Label", "")]
-    [EnumDropdownDisplay(nameof(DialType), "Dial Type", 0, nameof(GetDialType))]
-    [EnumDropdownDisplay(nameof(AdjustmentType), "Adjustment Type", 0, nameof(GetAdjustmentType))]
+    [EnumDropdownDisplay(nameof(DialType), "Dial Type", (int)DialType.Knob, nameof(GetDialType))]
+    [EnumDropdownDisplay(nameof(AdjustmentType), "Adjustment Type", (int)AdjustmentType.Frequency, nameof(GetAdjustmentType))]
     [BoolDisplay(nameof(MaskBounds), "Mask Bounds", false)]
     
     [IntFieldDisplay(nameof(StepRange), "Step Range", 10, 1, 10000, "steps")]

@@ -83,8 +83,7 @@ namespace SimpleStimulusResponse.Task.AssetSource.AssetSet
                 assetSelector = _config.AssetSelector
             };
 
-            var downloadedImages = _config.DataAccessor.DownloadedImages;
-            var assetPack = new SimpleStimulusResponseTextureAssetPack(config, downloadedImages, resourcesInfo);
+            var assetPack = new SimpleStimulusResponseTextureAssetPack(config, _config.DataAccessor.DownloadedImages, resourcesInfo);
             assetPack.Initialize();
             return assetPack;
         }
@@ -97,8 +96,7 @@ namespace SimpleStimulusResponse.Task.AssetSource.AssetSet
                 assetSelector = _config.AssetSelector
             };
 
-            var downloadedAudio = _config.DataAccessor.DownloadedAudio;
-            var assetPack = new SimpleStimulusResponseAudioClipAssetPack(config, downloadedAudio, resourcesInfo);
+            var assetPack = new SimpleStimulusResponseAudioClipAssetPack(config, _config.DataAccessor.DownloadedAudio, resourcesInfo);
             assetPack.Initialize();
             return assetPack;
         }
@@ -111,8 +109,7 @@ namespace SimpleStimulusResponse.Task.AssetSource.AssetSet
                 assetSelector = _config.AssetSelector
             };
 
-            var downloadedVideoPaths = _config.DataAccessor.DownloadedVideoPaths;
-            var assetPack = new SimpleStimulusResponseVideoAssetPack(config, downloadedVideoPaths, resourcesInfo);
+            var assetPack = new SimpleStimulusResponseVideoAssetPack(config, _config.DataAccessor.DownloadedVideoPaths, resourcesInfo);
             assetPack.Initialize();
             return assetPack;
         }

@@ -14,7 +14,7 @@ namespace SimpleStimulusResponse.Task.DataSource.Dataset
         public List<SimpleStimulusResponseTaskDatasetItem> Trials { get; protected set; }
         protected List<List<SimpleStimulusResponseTaskDatasetItem>> TrialsByDifficulty;
         protected IAdaptiveDifficultyAlgorithm _trialAdaptiveDifficultyAlgorithm;
-        protected List<IIndexSelector> _trailSelectorsByDifficulty;
+        protected List<IIndexSelector> _trialSelectorsByDifficulty;
         protected List<IEnumerator<int>> _selectorEnumeratorByDifficulty;
         public int Count
         {
@@ -57,8 +57,7 @@ namespace SimpleStimulusResponse.Task.DataSource.Dataset
             var difficultyLevel = _trialAdaptiveDifficultyAlgorithm.Difficulty;
             
             var index = AdvanceEnumerator(difficultyLevel);
-            var datasetItem = GetTrial(difficultyLevel, index);
-            return datasetItem;
+            return GetTrial(difficultyLevel, index);
         }
 
         // this method is expensive, which is the reason to not call this method at each trial
@@ -81,7 +80,7 @@ namespace SimpleStimulusResponse.Task.DataSource.Dataset
 
         private void CreateIndexSelectors()
         {
-            _trailSelectorsByDifficulty = new List<IIndexSelector>();
+            _trialSelectorsByDifficulty = new List<IIndexSelector>();
             _selectorEnumeratorByDifficulty = new List<IEnumerator<int>>();
             var listsInDifficulty = TrialsByDifficulty.Count;
             for (var i = 0; i < listsInDifficulty; i++)
@@ -89,7 +88,7 @@ namespace SimpleStimulusResponse.Task.DataSource.Dataset
                 // We need to clone our selector, because each difficulty needs its own state. 
                 var selector = _config.ProgressionAlgorithm.Clone();
                 selector.Initialize(TrialsByDifficulty[i].Count);
-                _trailSelectorsByDifficulty.Add(selector);
+                _trialSelectorsByDifficulty.Add(selector);
                 _selectorEnumeratorByDifficulty.Add(selector.GetEnumerator());
             }
         }
@@ -100,7 +99,7 @@ namespace SimpleStimulusResponse.Task.DataSource.Dataset
             var selector = _config.ProgressionAlgorithm.Clone();
             selector.Initialize(TrialsByDifficulty[difficultyIndex].Count);
             var enumerator = selector.GetEnumerator();
-            _trailSelectorsByDifficulty[difficultyIndex] = selector;
+            _trialSelectorsByDifficulty[difficultyIndex] = selector;
             _selectorEnumeratorByDifficulty[difficultyIndex] = enumerator;
             return enumerator;
         }
@@ -122,8 +121,7 @@ namespace SimpleStimulusResponse.Task.DataSource.Dataset
         private SimpleStimulusResponseTaskDatasetItem GetTrial(int difficultyLevel, int trialIndex)
         {
             var difficultyIndex = difficultyLevel - 1;
-            var trial = TrialsByDifficulty[difficultyIndex][trialIndex];
-            return trial;
+            return TrialsByDifficulty[difficultyIndex][trialIndex];
         }
     }
 }

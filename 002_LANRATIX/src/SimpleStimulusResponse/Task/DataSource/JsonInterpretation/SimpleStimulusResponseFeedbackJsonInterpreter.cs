@@ -38,7 +38,6 @@ namespace SimpleStimulusResponse.Task.DataSource.JsonInterpretation
             if (stim == null)
                 return null;
 
-            JsonObject containerObj = (JsonObject)stim["container"];
             JsonObject audioObj = (JsonObject)stim["audio"];
             JsonObject videoObj = (JsonObject)stim["video"];
             JsonObject imageObj = (JsonObject)stim["image"];

@@ -40,7 +40,7 @@ public class SimpleStimulusResponseInstructionInterpreter
                     return;
                 }
 
-                double reactionTime = ((double)endEvent.Time - (double)startEvent.Time);
+                double reactionTime = (endEvent.Time - startEvent.Time);
 
                 switch(reactionInstr.Unit)
                 {
