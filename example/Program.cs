@@ -600,7 +600,7 @@ public static class Program
 
         Console.WriteLine("----");
         Console.WriteLine(ended ? $"The battery \"{battery.Name}\" has ended." : "Stopped before the battery ended.");
-        string logs = Path.Combine(Application.persistentDataPath, "Logs");
+        string logs = Path.Combine(Application.persistentDataPath, LogDirectories.LogsDirectory);
         string batteryLog = Directory.Exists(logs)
             ? Directory.GetFiles(logs, "*_Battery_*.jsonl", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTimeUtc).LastOrDefault()
             : null;
@@ -738,7 +738,7 @@ public static class AceScenes
     // The timing texts of the debug overlay sit in its label panel, which it hides unless the stats are on
     private static void BuildDebugPanel(Scene scene)
     {
-        var debug = (ActionButtonDebugMessage)RootOf(scene, typeof(ActionButtonDebugMessage));
+        var debug = RootOf(scene, typeof(ActionButtonDebugMessage));
         var panel = Field<GameObject>(debug, "_labelPanel").transform;
         foreach (var text in new[] { "_currentTime", "_FPSLabel", "_meanFPSLabel", "_NGUITime", "_nativeTouchPluginTime", "_differenceLabel" })
             Field<Text>(debug, text).transform.SetParent(panel, false);
@@ -1047,13 +1047,13 @@ public static class AceScenes
     }
 
     private const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-    private static readonly Assembly Program = typeof(BaseComponent).Assembly;
+    private static readonly Assembly ProgramAssembly = typeof(BaseComponent).Assembly;
 
     // Null serialized fields declared by the program's own classes get blank objects: a child holding the component,
     // an empty array or list, a new serializable instance (events), a blank asset.
     private static void Fill(object target, int depth)
     {
-        for (var t = target.GetType(); t != null && t.Assembly == Program; t = t.BaseType)
+        for (var t = target.GetType(); t != null && t.Assembly == ProgramAssembly; t = t.BaseType)
             foreach (var f in t.GetFields(Declared))
             {
                 if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
@@ -1085,7 +1085,7 @@ public static class AceScenes
             && type.GetConstructor(Declared, null, Type.EmptyTypes, null) != null)
         {
             var instance = Activator.CreateInstance(type, true);
-            if (type.Assembly == Program && depth < 4) Fill(instance, depth + 1);
+            if (type.Assembly == ProgramAssembly && depth < 4) Fill(instance, depth + 1);
             return instance;
         }
         return null;

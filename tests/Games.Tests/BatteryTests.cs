@@ -186,8 +186,7 @@ namespace Games.Tests
             var probe = new ContextProbe();
             RunBattery(DogsAndMonkeys("showScore"), probe);
 
-            string screen = Screen();
-            Assert.Contains("Unsatisfied Variables", screen);
+            Assert.Contains("Unsatisfied Variables", Screen());
             Answer("showScore");
             Answer("continueButton");
 

@@ -29,7 +29,7 @@ namespace Games.Tests
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
         private static int? Trial(ITask task) =>
-            task.ItemConfigurator is EFMatCongruencyItemConfigurator c && c.Trial() != null ? c.trialIndex : (int?)null;
+            task.ItemConfigurator is EFMatCongruencyItemConfigurator c && c.Trial() != null ? c.trialIndex : null;
 
         void IDisposable.Dispose()
         {
@@ -219,9 +219,9 @@ namespace Games.Tests
                 Item trial = dataset.Trials[i];
                 int correctButton = trial.direction == Item.Direction.Left ? 0 : 1;
 
-                EFMatFlankerTaskTrialResult right = FlankerAnswer(task, i, correctButton);
-                Assert.True(right.isCorrect);
-                Assert.Equal(trial.direction, right.response);
+                EFMatFlankerTaskTrialResult correctAnswer = FlankerAnswer(task, i, correctButton);
+                Assert.True(correctAnswer.isCorrect);
+                Assert.Equal(trial.direction, correctAnswer.response);
                 // the target points to its side; congruent flankers point the same way, incongruent ones the other way
                 Assert.Equal(trial.direction == Item.Direction.Left, configurator.targetConfg.useImagesA);
                 Assert.All(configurator.distractorConfigs, d =>
@@ -452,10 +452,10 @@ namespace Games.Tests
             {
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatFlankerItemConfigurator)task.ItemConfigurator;
-                int right = configurator.Trial().direction == Item.Direction.Left ? 0 : 1;
-                if (task is EFMatFlankerRemedialTask) return right;
-                if (task is EFMatFlankerPracticeTask) return configurator.trialIndex < 2 ? 1 - right : right;
-                return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
+                int correctButton = configurator.Trial().direction == Item.Direction.Left ? 0 : 1;
+                if (task is EFMatFlankerRemedialTask) return correctButton;
+                if (task is EFMatFlankerPracticeTask) return configurator.trialIndex < 2 ? 1 - correctButton : correctButton;
+                return configurator.trialIndex == 0 ? 1 - correctButton : configurator.trialIndex == 1 ? -1 : correctButton;
             });
             Assert.Equal(3, seen.Count);
             Assert.IsType<EFMatFlankerPracticeTask>(seen[0]);
@@ -514,12 +514,12 @@ namespace Games.Tests
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatCountermandingItemConfigurator)task.ItemConfigurator;
                 Item.Stim stim = configurator.Trial().stim;
-                int right = (stim == Item.Stim.TargetLeft || stim == Item.Stim.NonTargetRight) ? 0 : 1;
-                if (seen.IndexOf(task) == 0) return configurator.trialIndex < 2 ? 1 - right : right;
-                if (task is EFMatCountermandingPracticeTask) return right;
+                int correctButton = (stim == Item.Stim.TargetLeft || stim == Item.Stim.NonTargetRight) ? 0 : 1;
+                if (seen.IndexOf(task) == 0) return configurator.trialIndex < 2 ? 1 - correctButton : correctButton;
+                if (task is EFMatCountermandingPracticeTask) return correctButton;
                 if (seen.IndexOf(task) == seen.Count - 1 && task is EFMatCountermandingTask && seen.Count == 7)
-                    return configurator.trialIndex < 2 ? -1 : configurator.trialIndex == 2 ? 1 - right : right;
-                return right;
+                    return configurator.trialIndex < 2 ? -1 : configurator.trialIndex == 2 ? 1 - correctButton : correctButton;
+                return correctButton;
             });
             // target practice, remedial, assessment; non-target practice, assessment; mixed practice, assessment
             Assert.Equal(7, seen.Count);
@@ -576,13 +576,13 @@ namespace Games.Tests
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatRuleSwitchItemConfigurator)task.ItemConfigurator;
                 Item trial = configurator.Trial();
-                int right = trial.problemType == Item.ProblemType.Color
+                int correctButton = trial.problemType == Item.ProblemType.Color
                     ? (trial.stimColor == Item.StimColor.Red ? 0 : 1)
                     : (trial.stimShape == Item.StimShape.Square ? 0 : 1);
-                if (seen.IndexOf(task) == 0) return configurator.trialIndex == 0 ? 1 - right : right;
+                if (seen.IndexOf(task) == 0) return configurator.trialIndex == 0 ? 1 - correctButton : correctButton;
                 if (seen.Count == 7 && seen.IndexOf(task) == 6)
-                    return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
-                return right;
+                    return configurator.trialIndex == 0 ? 1 - correctButton : configurator.trialIndex == 1 ? -1 : correctButton;
+                return correctButton;
             });
             // colour practice, remedial, assessment; shape practice, assessment; mixed practice, assessment
             Assert.Equal(7, seen.Count);

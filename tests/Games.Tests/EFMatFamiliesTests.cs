@@ -230,8 +230,8 @@ namespace Games.Tests
             {
                 Assert.True(Engine.RunUntil(() => response.container.gameObject.activeSelf, 1000));
                 var dataset = (EFMatCorsiDistractor.EFMatCorsiDistractorDataset)((EFMatCongruency.EFMatCongruencyTaskConfig)PanelController().CurrentTask.Config).dataset;
-                bool leftIsRight = dataset.Evaluator.Evaluate(EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Left);
-                (leftIsRight == correct ? response.responseA : response.responseB).button.onClick.Invoke();
+                bool leftIsCorrect = dataset.Evaluator.Evaluate(EFMatCongruency.EFMatCongruencyDatasetItem.Direction.Left);
+                (leftIsCorrect == correct ? response.responseA : response.responseB).button.onClick.Invoke();
                 Assert.True(Engine.RunUntil(() => !response.container.gameObject.activeSelf, 100));
             }
             Assert.True(Engine.RunUntil(() => logged.Count(l => l.name == "EFMatComplexCorsiDistractionTrial" && l.data["Event"] == "Trial") == 3, 1000));

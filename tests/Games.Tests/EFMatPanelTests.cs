@@ -30,7 +30,7 @@ namespace Games.Tests
         private readonly RecordingRunner runner = RecordingRunner.Install();
 
         private static int? Trial(ITask task) =>
-            task.ItemConfigurator is EFMatComparisonItemConfigurator c && c.Trial() != null ? c.trialIndex : (int?)null;
+            task.ItemConfigurator is EFMatComparisonItemConfigurator c && c.Trial() != null ? c.trialIndex : null;
 
         [Fact]
         public void StroopStageRunsFromMenuManagerWithARemedialBlockAfterAFailedPractice()
@@ -50,10 +50,10 @@ namespace Games.Tests
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatStroopItemConfigurator)task.ItemConfigurator;
                 EFMatComparisonNumberPair pair = configurator.Trial().numberPair;
-                int right = pair.Number1Value > pair.Number2Value ? 0 : 1;
-                if (task is EFMatStroopRemedialTask) return right;
-                if (task is EFMatStroopPracticeTask) return configurator.trialIndex == 0 ? 1 - right : right;
-                return configurator.trialIndex == 0 ? 1 - right : configurator.trialIndex == 1 ? -1 : right;
+                int correctButton = pair.Number1Value > pair.Number2Value ? 0 : 1;
+                if (task is EFMatStroopRemedialTask) return correctButton;
+                if (task is EFMatStroopPracticeTask) return configurator.trialIndex == 0 ? 1 - correctButton : correctButton;
+                return configurator.trialIndex == 0 ? 1 - correctButton : configurator.trialIndex == 1 ? -1 : correctButton;
             }, () => response.button);
             Assert.Equal(new[] { typeof(EFMatStroopPracticeTask), typeof(EFMatStroopRemedialTask), typeof(EFMatStroopTask) }, seen.Select(t => t.GetType()));
 
@@ -103,9 +103,9 @@ namespace Games.Tests
                 if (!seen.Contains(task)) seen.Add(task);
                 var configurator = (EFMatMagnitudeItemConfigurator)task.ItemConfigurator;
                 EFMatComparisonNumberPair pair = configurator.Trial().numberPair;
-                int right = pair.Number1Value == pair.LargerNumberValue ? 0 : 1;
-                if (task is EFMatMagnitudePracticeTask) return right;
-                return configurator.trialIndex == 1 ? 1 - right : configurator.trialIndex == 2 ? -1 : right;
+                int correctButton = pair.Number1Value == pair.LargerNumberValue ? 0 : 1;
+                if (task is EFMatMagnitudePracticeTask) return correctButton;
+                return configurator.trialIndex == 1 ? 1 - correctButton : configurator.trialIndex == 2 ? -1 : correctButton;
             }, () => response.button);
             Assert.Equal(new[] { typeof(EFMatMagnitudePracticeTask), typeof(EFMatMagnitudeTask) }, seen.Select(t => t.GetType()));
 

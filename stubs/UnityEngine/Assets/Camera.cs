@@ -20,8 +20,7 @@ namespace UnityEngine
                         if (first == null) first = cam;
                     }
                 if (first != null) return first;
-                var go = new GameObject("Main Camera") { tag = "MainCamera" };
-                return go.AddComponent<Camera>();
+                return new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             }
         }
 

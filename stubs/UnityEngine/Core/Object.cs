@@ -90,7 +90,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var c in Engine.FindActive(type)) return c as Object;
+            foreach (var c in Engine.FindActive(type)) return c;
             return null;
         }
 

@@ -154,7 +154,7 @@ namespace UnityStandIn
                 {
                     if (owner == null) return null;
                     var go = Child(name, owner);
-                    return type == typeof(GameObject) ? (Object)go : go.AddComponent(type);
+                    return type == typeof(GameObject) ? go : go.AddComponent(type);
                 }
                 if (typeof(Component).IsAssignableFrom(type))
                 {

@@ -39,7 +39,7 @@ namespace UnityStandIn
             var path = FilePath;
             if (File.Exists(path))
                 foreach (var p in JObject.Parse(File.ReadAllText(path)).Properties())
-                    values[p.Name] = p.Value.Type == JTokenType.Integer ? (object)p.Value.Value<int>()
+                    values[p.Name] = p.Value.Type == JTokenType.Integer ? p.Value.Value<int>()
                         : p.Value.Type == JTokenType.Float ? p.Value.Value<float>() : p.Value.ToString();
             s_Values = values;
         }
