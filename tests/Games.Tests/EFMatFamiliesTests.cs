@@ -125,6 +125,10 @@ namespace Games.Tests
             Engine.Run(3);
             var elements = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
             EFMatGeneralTaskController controller = PanelController();
+            // the response starts when the blocks become tappable, not when the answer is done
+            Assert.True(Engine.RunUntil(() => elements.taskViewElements.responseViewElements.btnDone.gameObject.activeSelf, 2000));
+            double tappable = RALNOFEN.Utility.Epoch.Time;
+            System.Threading.Thread.Sleep(50);
 
             // right at 2 and 3 blocks (the longest span), then wrong twice at 3: the only life is spent
             AnswerCorsi(controller, elements, correct: true);
@@ -137,6 +141,7 @@ namespace Games.Tests
             Assert.Equal(4, trials.Count);
             Assert.Equal(new[] { true, true, false, false }, trials.Select(t => t["PerfectAnswer"].AsBoolean));
             Assert.Equal(trials[0]["TargetSequence"].AsString, trials[0]["ResponseSequence"].AsString);
+            Assert.True(trials[0]["ResponseStartTime"].AsNumber <= tappable);
 
             JsonObject summary = logged.Single(l => l.name == "Corsi").data;
             Assert.Equal(4, summary["TotalTrials"].AsInteger);
@@ -145,27 +150,6 @@ namespace Games.Tests
             Assert.Equal(2, summary["TotalMisses"].AsInteger);
             Assert.Equal(2, summary["ImperfectTrials"].AsInteger);
             Assert.Equal("SimpleCorsi", summary["CorsiTask"].AsString);
-        }
-
-        [Fact]
-        public void CorsiTrialLogsTheResponseStartWhenTheBlocksBecameTappable()
-        {
-            var stage = Stage<EFMatCorsiTaskStageInfo>();
-            stage.TaskOnly = true;
-            stage.Sequence = new DefaultSequencesType();
-            stage.Algorithm = Lives(1, 2, 3);
-            StartMenu().InitiateEFMatCorsiTask(stage, new RALNOFEN.Scripting.GlobalRuntimeContext());
-            Engine.Run(3);
-            var elements = Object.FindObjectOfType<EFMatCorsiTaskControllerViewElements>();
-            Assert.True(Engine.RunUntil(() => elements.taskViewElements.responseViewElements.btnDone.gameObject.activeSelf, 2000));
-            double shown = RALNOFEN.Utility.Epoch.Time;
-            System.Threading.Thread.Sleep(50);
-
-            AnswerCorsi(PanelController(), elements, correct: true);
-            Assert.True(Engine.RunUntil(() => logged.Any(l => l.name == "EFMatSimpleCorsiTrial" && l.data["Event"] == "Trial"), 100));
-
-            JsonObject trial = logged.First(l => l.name == "EFMatSimpleCorsiTrial" && l.data["Event"] == "Trial").data;
-            Assert.True(trial["ResponseStartTime"].AsNumber <= shown);
         }
 
         [Fact]
