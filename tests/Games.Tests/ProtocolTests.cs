@@ -135,21 +135,21 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void EndElementFailsOnTheDeprecatedScienceProxyThenTheSessionRunsOut()
+        public void EndElementClosesTheSessionBehindTheLockdownThenTheSessionRunsOut()
         {
             StartMenu();
             Assert.Equal(ProtocolStatus.Success, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, 2));
             SettingsMenu.RunNumber = 4;
 
-            // A resumed element keeps the run number; End sets RALNOFENScience.LockoutRelease first, which throws
-            Task<ProtocolStatus> end = ProtocolManager.ExecuteNextElement(true);
-            Engine.Run(10);
-            Assert.IsType<NotSupportedException>(end.Exception.InnerException);
+            // A resumed element keeps the run number; End keeps the session's password, moves the place on to the next
+            // session and shows the lockdown
+            Assert.Equal(ProtocolStatus.Success, Done(ProtocolManager.ExecuteNextElement(true)));
             Assert.Equal(4, SettingsMenu.RunNumber);
-            Assert.Equal(3, ProtocolManager.ElementNumber);
-            Assert.Equal(0, ProtocolManager.SessionNumber);
-            Assert.True(ProtocolManager.SessionInProgress);
-            Assert.Null(Object.FindObjectOfType<InstructionsPanelUI>());
+            Assert.Equal("pw", RALNOFENScience.StudyPassword);
+            Assert.Equal(0, ProtocolManager.ElementNumber);
+            Assert.Equal(1, ProtocolManager.SessionNumber);
+            Assert.False(ProtocolManager.SessionInProgress);
+            Assert.True(Engine.RunUntil(() => Screen().Contains("See you tomorrow"), 200));
 
             // Past the last element the session is over: not in progress, its cleanup resets the run number
             Assert.Equal(ProtocolStatus.NoSessionsRemaining, Done(ProtocolManager.ExecuteNextElement(false)));
@@ -159,7 +159,7 @@ namespace Games.Tests
             // A fresh (not resumed) element resets the run number before it runs
             Assert.Equal(ProtocolStatus.Success, ProtocolManager.TryUpdateProtocol(ProtocolSet, "A", 0, 2));
             SettingsMenu.RunNumber = 4;
-            Assert.True(ProtocolManager.ExecuteNextElement(false).IsFaulted);
+            Assert.Equal(ProtocolStatus.Success, Done(ProtocolManager.ExecuteNextElement(false)));
             Assert.Equal(-1, SettingsMenu.RunNumber);
         }
 

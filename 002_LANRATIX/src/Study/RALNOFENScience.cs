@@ -33,11 +33,7 @@ namespace Study
 			set => throw new NotSupportedException();
 		}
 
-        public static string StudyPassword
-        {
-            get => throw new NotSupportedException();
-            set => throw new NotSupportedException();
-        }
+        public static string StudyPassword { get; set; }
 
         public static string ProtocolName { get => throw new NotSupportedException(); }
 
@@ -47,11 +43,7 @@ namespace Study
             set => throw new NotSupportedException();
         }
 
-        public static DateTime LockoutRelease
-        {
-            get => throw new NotSupportedException();
-            set => throw new NotSupportedException();
-        }
+        public static DateTime LockoutRelease { get; set; }
 
         public static int SessionNumber
         {
