@@ -81,6 +81,11 @@ namespace Games.Tests
             Assert.True(Engine.RunUntil(() => HomeShown() && battery.IsCompleted, 200));
             Assert.Equal(ProtocolStatus.Success, Done(battery));
 
+            // Logging the same user in again keeps what was not saved yet
+            PlayerData.SetInt("Rating", 3);
+            Assert.True(PlayerData.LogIn("u1", null));
+            Assert.Equal(3, PlayerData.GetInt("Rating"));
+
             // The program restarts: the saved place resumes at the message element
             ProtocolManager.HardClearAll();
             PlayerData.Save();

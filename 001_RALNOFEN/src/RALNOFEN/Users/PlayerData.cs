@@ -147,6 +147,7 @@ namespace RALNOFEN.Users
         // Returns false if there is no such user.
         public static bool LogIn(string userName, Action userChanged)
         {
+            Save();
             var user = new UserData(userName, "");
             if (!user.Deserialize())
             {
@@ -154,7 +155,6 @@ namespace RALNOFEN.Users
                 return false;
             }
 
-            Save();
             if (user.UserName != UserName)
             {
                 userChanged?.Invoke();
