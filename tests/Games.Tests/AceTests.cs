@@ -357,6 +357,22 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AnIncompleteModuleWithoutAKeyIsBufferedUnderTheServersKeySoItsReplayUpdatesTheSameRecord()
+        {
+            var manager = new GameObject("FirebaseSyncBuffer").AddComponent<SyncBufferManager>();
+            manager.AutoSync = false;
+            Engine.Run(2);
+            var sessions = Context.Get().FbBasePath.Child("sessions").Child("player");
+            manager.Push(sessions, new Dictionary<string, object> { { "gameType", "TNT" }, { "FinishStatus", "Incomplete" } });
+            Assert.True(Engine.RunUntil(() => !manager.PerformingPushAction, 100));
+
+            var sync = manager.TryToSyncWithServer();
+            Assert.True(Engine.RunUntil(() => sync.Value == SyncBufferManager.SyncResults.Successful, 200));
+            var records = (Dictionary<string, object>)FirebaseStandIn.Get("appdata.example", "versions/standard__131Fke6K/sessions/player");
+            Assert.Single(records);
+        }
+
+        [Fact]
         public void TheSyncBufferReplaysSeveralSessionsAndKeepsTheOneThatFails()
         {
             var manager = new GameObject("FirebaseSyncBuffer").AddComponent<SyncBufferManager>();

@@ -270,6 +270,11 @@ namespace LANRATIX.ACE.Core.FirebaseSyncBuffer
                     {
                         DebugX.LogWarning("Module saved as Incomplete");
                         DebugX.Log("Firebase key saved on local Buffer");
+                        if (prefsKey.Equals(""))
+                        {
+                            yield return StartCoroutine(bufferOperation.Delete());
+                            ((Dictionary<string, object>)dataCopy)[PREFSKEY] = ((Dictionary<string, object>)Json.Deserialize(snapshot.RawJson))["name"];
+                        }
                         yield return StartCoroutine(SaveToBuffer(EOperationType.Push, path, dataCopy, param));
                     }
                     else
