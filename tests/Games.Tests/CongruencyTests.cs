@@ -494,7 +494,7 @@ namespace Games.Tests
             var stage = Stage<EFMatCountermandingTaskStageInfo>();
             stage.ResponseTime = 2;
             stage.ITITime = stage.FeedbackTime = 0.5;
-            stage.NumPracticeMinCorrect = 2;
+            stage.NumPracticeMinCorrect = 3;
             stage.NumMixedPracticeMinCorrect = 3;
             stage.NumPracticeRoundsEachSide = 2;
             stage.NumTrainingRoundsEachSide = 3;
@@ -506,7 +506,7 @@ namespace Games.Tests
             Engine.Run(3);
             var response = Object.FindObjectOfType<EFMatCountermandingResponseViewElements>();
 
-            // the target practice fails (two wrong), so its remedial block runs; in the mixed assessment the
+            // the target practice fails (two right of four, three needed), so its remedial block runs; in the mixed assessment the
             // first two trials are not answered and the third is answered wrongly
             var seen = new List<ITask>();
             DriveEFMatStage(runner, () => new[] { response.responseA.button, response.responseB.button }, Trial, task =>

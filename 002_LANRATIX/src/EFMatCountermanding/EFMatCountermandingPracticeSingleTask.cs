@@ -6,7 +6,7 @@ namespace EFMatCountermanding
     {
         protected override bool FailedPractice()
         {
-            return PracticeMissCount() >= _taskConfig.numPracticeMinCorrect;
+            return practiceCorrect < _taskConfig.numPracticeMinCorrect;
         }
     }
 }

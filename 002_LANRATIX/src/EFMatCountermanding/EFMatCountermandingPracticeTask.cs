@@ -6,12 +6,15 @@ namespace EFMatCountermanding
     public class EFMatCountermandingPracticeTask : EFMatCountermandingTask, IPracticeTask, IAbortablePracticeTask
     {
         protected int practiceErrors;
+        protected int practiceCorrect;
 
         protected override ITaskTrialResult EvaluateTrial(ITaskTrial trial, ITaskTrialOutput trialOutput)
         {
             EFMatCountermandingTaskTrialResult result = base.EvaluateTrial(trial, trialOutput) as EFMatCountermandingTaskTrialResult;
             if (!result.isCorrect)
             { practiceErrors++; }
+            else
+            { practiceCorrect++; }
             return result;
         }
 
