@@ -28,7 +28,7 @@ namespace EFMatFluency
 
         protected override GeneralTaskView UseStimulusView()
         {
-            return new EFMatFluencyTutorialResponseView();
+            return new EFMatFluencyTutorialStimulusView();
         }
 
         protected override GeneralTaskResponseView UseResponseView()

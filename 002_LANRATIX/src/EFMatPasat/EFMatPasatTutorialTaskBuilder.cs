@@ -24,7 +24,7 @@ namespace EFMatPasat {
         }
 
         protected override GeneralTaskView UseStimulusView() {
-            return new EFMatPasatTutorialResponseView();
+            return new EFMatPasatTutorialStimulusView();
         }
 
         protected override GeneralTaskResponseView UseResponseView() {
